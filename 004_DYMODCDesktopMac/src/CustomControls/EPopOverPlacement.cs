@@ -1,0 +1,14 @@
+namespace DYMO.DCDesktop.Mac.CustomControls
+{
+    /// <summary>
+    /// Where a popover sits relative to its anchor.
+    /// </summary>
+    public enum EPopOverPlacement
+    {
+        BottomCentered,
+        BottomLeft,
+        BottomRight,
+        RightCentered,
+        AboveCentered
+    }
+}

@@ -1,0 +1,11 @@
+using Foundation;
+
+namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterStatus
+{
+    partial class WifiConfigurationController
+    {
+        void ReleaseDesignerOutlets()
+        {
+        }
+    }
+}

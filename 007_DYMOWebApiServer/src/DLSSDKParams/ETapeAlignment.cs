@@ -1,0 +1,9 @@
+namespace DYMO.WebApi.Server.DLSSDKParams
+{
+    public enum ETapeAlignment
+    {        
+        Center,
+        Left,
+        Right
+    }
+}

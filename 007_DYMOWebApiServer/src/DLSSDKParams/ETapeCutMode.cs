@@ -1,0 +1,8 @@
+namespace DYMO.WebApi.Server.DLSSDKParams
+{
+    public enum ETapeCutMode
+    {        
+        AutoCut,
+        ChainMarks
+    }
+}

@@ -1,0 +1,67 @@
+using DYMO.CrossPlatform.Common.Enums;
+using DYMO.CrossPlatform.Services.Interfaces;
+using DYMO.DCDesktop.Resources.Localization;
+
+namespace DYMO.DCDesktop.ViewModels
+{
+    /// <summary>
+    /// Preference section for the English or metric units, bound to two option buttons.
+    /// </summary>
+    public class UnitsOfMeasureViewModel : BasePreferenceVM
+    {
+        public override string Title => PreferencesLoc.UnitsOfMeasure;
+
+        public override string Message => PreferencesLoc.UnitsOfMeasureLongText;
+
+        #region Public Properties
+
+        private EMeasurementType currentMeasurement;
+
+        public bool IsEnglish
+        {
+            get => currentMeasurement.Equals(EMeasurementType.MEASURE_EN);
+            set
+            {
+                // Setting false is ignored; only the button that becomes selected sets the unit,
+                // so a button clearing never leaves neither selected.
+                if (!value)
+                    return;
+
+                currentMeasurement = EMeasurementType.MEASURE_EN;
+                OnPropertyChanged(nameof(IsEnglish));
+                OnPropertyChanged(nameof(IsMetric));
+            }
+        }
+        public bool IsMetric
+        {
+            get => currentMeasurement.Equals(EMeasurementType.MEASURE_METRIC);
+            set
+            {
+                if (!value)
+                    return;
+
+                currentMeasurement = EMeasurementType.MEASURE_METRIC;
+                OnPropertyChanged(nameof(IsMetric));
+                OnPropertyChanged(nameof(IsEnglish));
+            }
+        }
+
+        #endregion  
+        #region Tasks
+
+        public override void Initialize()
+        {
+            // Sets the field directly, so both properties are raised by hand.
+            currentMeasurement = ((IConsumableServicePreferences)DesktopPreferenceService).CurrentMeasurementType;
+            OnPropertyChanged(nameof(IsMetric));
+            OnPropertyChanged(nameof(IsEnglish));
+        }
+
+        public override void Commit()
+        {
+            ((IConsumableServicePreferences)DesktopPreferenceService).CurrentMeasurementType = currentMeasurement;
+        }
+        #endregion
+
+    }
+}
