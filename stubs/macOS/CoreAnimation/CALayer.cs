@@ -1,0 +1,12 @@
+// Stand-in for the Apple platform's CALayer (see stubs/README.md): it keeps what is set; nothing
+// draws.
+using CoreGraphics;
+using Foundation;
+
+namespace CoreAnimation
+{
+	public class CALayer : NSObject
+	{
+		public CGColor BackgroundColor { get; set; }
+	}
+}
