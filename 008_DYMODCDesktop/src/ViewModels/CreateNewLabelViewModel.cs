@@ -297,12 +297,12 @@ namespace DYMO.DCDesktop.ViewModels
             // twice.
             if (ConsumableInPrinterChangedTicket == null)
             {
-                this.ConsumableInPrinterChangedTicket = this.EventService.GetEvent<ConsumableInPrinterChangedEvent>().Subscribe(OnConsumableInPrinterChanged, EDYMOEventType.UI);
+                this.ConsumableInPrinterChangedTicket = this.EventService.GetEvent<ConsumableInPrinterChangedEvent>().Subscribe(OnConsumableInPrinterChanged, EDYMOEventType.UIThread);
             }
 
             if (RollStatusChangedTicket == null)
             {
-                this.RollStatusChangedTicket = this.EventService.GetEvent<RollStatusChangedEvent>().Subscribe(OnRollStatusChanged, EDYMOEventType.UI);
+                this.RollStatusChangedTicket = this.EventService.GetEvent<RollStatusChangedEvent>().Subscribe(OnRollStatusChanged, EDYMOEventType.UIThread);
             }
         }
 

@@ -26,8 +26,8 @@ namespace DYMO.DCDesktop.Wrappers
             // Subscribes to both the pre and post phases of a consumable change, so that saving
             // defaults can be paused while the consumable changes. The tickets are kept so that
             // Dispose can unsubscribe.
-            PreEventTicket = EventService.GetEvent<ConsumableChangedEvent>().Subscribe(OnConsumableChangedPre, DYMO.CrossPlatform.Services.ServiceImplementations.EventService.EDYMOEventType.pre);
-            PostEventTicket = EventService.GetEvent<ConsumableChangedEvent>().Subscribe(OnConsumableChangedPost, DYMO.CrossPlatform.Services.ServiceImplementations.EventService.EDYMOEventType.post);
+            PreEventTicket = EventService.GetEvent<ConsumableChangedEvent>().Subscribe(OnConsumableChangedPre, DYMO.CrossPlatform.Services.ServiceImplementations.EventService.EDYMOEventType.Pre);
+            PostEventTicket = EventService.GetEvent<ConsumableChangedEvent>().Subscribe(OnConsumableChangedPost, DYMO.CrossPlatform.Services.ServiceImplementations.EventService.EDYMOEventType.Post);
         }
 
         private IDYMOEventService _eventService = null;

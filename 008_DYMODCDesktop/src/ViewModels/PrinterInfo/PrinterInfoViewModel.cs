@@ -95,7 +95,7 @@ namespace DYMO.DCDesktop.ViewModels.PrinterInfo
             if (TwinTurboUseBothRollsSelectionTicket == null)
             {
                 TwinTurboUseBothRollsSelectionTicket = EventService.GetEvent<TwinTurboUseBothRollsSelectionEvent>()
-                                                                   .Subscribe(OnTwinTurboUseBothRollsSelectionChanged, EDYMOEventType.WEAK);
+                                                                   .Subscribe(OnTwinTurboUseBothRollsSelectionChanged, EDYMOEventType.Weak);
             }
         }
 
