@@ -66,7 +66,7 @@ namespace DYMO.DCDesktop
             var desktopPrference = ServiceLocator.Instance.CreateServiceFromInterface<IDesktopPreferenceService>().Value;
             // for the first time use the default unit determined by region
             if (desktopPrference.IsFirstRun)
-                ((IConsumableServicePreferences)desktopPrference).CurrentMeasurementType = DYMORegionHelper.CurrentRegion == 0 ? EMeasurementType.Inch : EMeasurementType.Metric;
+                ((IConsumableServicePreferences)desktopPrference).CurrentMeasurementType = DYMORegionHelper.CurrentRegion == 0 ? EMeasurementType.English : EMeasurementType.Metric;
             // get last used printer
 
             IPrinter printer = ((IPrinterServicePreferences)desktopPrference).LastUsedPrinter;

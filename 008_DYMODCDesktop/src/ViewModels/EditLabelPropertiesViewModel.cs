@@ -447,7 +447,7 @@ namespace DYMO.DCDesktop.ViewModels
         private const int MAX_LENGTH_MM = 400;
         private const float RATIO_INCH_MM = 25.4f;
 
-        public string LabelLengthTitle => DesktopPreferenceService.CurrentMeasurementType == EMeasurementType.Imperial
+        public string LabelLengthTitle => DesktopPreferenceService.CurrentMeasurementType == EMeasurementType.English
             ? Resources.Localization.EditPropertiesLoc.LabelLengthInch
             : Resources.Localization.EditPropertiesLoc.LabelLengthMM;
 

@@ -19,7 +19,7 @@ namespace DYMO.DCDesktop.ViewModels
 
         public bool IsEnglish
         {
-            get => currentMeasurement.Equals(EMeasurementType.MEASURE_EN);
+            get => currentMeasurement.Equals(EMeasurementType.English);
             set
             {
                 // Setting false is ignored; only the button that becomes selected sets the unit,
@@ -27,20 +27,20 @@ namespace DYMO.DCDesktop.ViewModels
                 if (!value)
                     return;
 
-                currentMeasurement = EMeasurementType.MEASURE_EN;
+                currentMeasurement = EMeasurementType.English;
                 OnPropertyChanged(nameof(IsEnglish));
                 OnPropertyChanged(nameof(IsMetric));
             }
         }
         public bool IsMetric
         {
-            get => currentMeasurement.Equals(EMeasurementType.MEASURE_METRIC);
+            get => currentMeasurement.Equals(EMeasurementType.Metric);
             set
             {
                 if (!value)
                     return;
 
-                currentMeasurement = EMeasurementType.MEASURE_METRIC;
+                currentMeasurement = EMeasurementType.Metric;
                 OnPropertyChanged(nameof(IsMetric));
                 OnPropertyChanged(nameof(IsEnglish));
             }

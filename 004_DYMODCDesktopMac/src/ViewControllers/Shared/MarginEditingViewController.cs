@@ -107,7 +107,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Shared
         {
             // Only inches get the imperial heading; every other measurement type falls back to the
             // metric text.
-            _setMarginsTextField.StringValue = _preferenceService.CurrentMeasurementType == DYMO.CrossPlatform.Common.Enums.EMeasurementType.Inch ?
+            _setMarginsTextField.StringValue = _preferenceService.CurrentMeasurementType == DYMO.CrossPlatform.Common.Enums.EMeasurementType.English ?
                 Resources.Localization.EditPropertiesLoc.SetMarginsImperial : Resources.Localization.EditPropertiesLoc.SetMarginsMetric;
             _leftLabel.StringValue = Resources.Localization.EditPropertiesLoc.MarginLeft;
             _rightLabel.StringValue = Resources.Localization.EditPropertiesLoc.MarginRight;

@@ -1,0 +1,8 @@
+namespace DYMO.CrossPlatform.Common.Enums
+{
+    public enum EOperatingSystem
+    {
+        MacOS,
+        iOS
+    }
+}
