@@ -1,0 +1,16 @@
+using System.Linq;
+using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.MultiBinding;
+
+namespace DYMO.CrossPlatform.Common.MVVM.Binding.Converters
+{
+    /// <summary>
+    /// True when any source is true.
+    /// </summary>
+    public class OrConverter : MultiValueConverter<bool>
+    {
+        protected override bool Convert(object[] values)
+        {
+            return values.Any(IsTrue);
+        }
+    }
+}

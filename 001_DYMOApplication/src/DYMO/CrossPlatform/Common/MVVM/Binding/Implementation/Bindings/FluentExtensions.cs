@@ -1,0 +1,40 @@
+using System;
+using System.Linq.Expressions;
+
+namespace DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings
+{
+    /// <summary>
+    /// Sets the ends of a binding on any object, by property name or by property expression.
+    /// BindingExtensions has the NSObject forms, which also find the change notifications of
+    /// controls.
+    /// </summary>
+    public static class FluentExtensions
+    {
+        public static Binding<T> FromSource<T>(this Binding<T> binding, object obj, string propName)
+        {
+            binding.Source = obj;
+            binding.SourcePropName = propName;
+            return binding;
+        }
+
+        public static Binding<T> ToDestination<T>(this Binding<T> binding, object obj, string propName)
+        {
+            binding.Destination = obj;
+            binding.DestinationPropName = propName;
+            return binding;
+        }
+
+        /// <summary>
+        /// Source given as an expression, for example FromSource(vm, x => x.Printer.Name).
+        /// </summary>
+        public static Binding<T> FromSource<T, TSource, TProp>(this Binding<T> binding, TSource obj, Expression<Func<TSource, TProp>> property)
+        {
+            return binding.FromSource(obj, PropertyPath.FromExpression(property));
+        }
+
+        public static Binding<T> ToDestination<T, TDest, TProp>(this Binding<T> binding, TDest obj, Expression<Func<TDest, TProp>> property)
+        {
+            return binding.ToDestination(obj, PropertyPath.FromExpression(property));
+        }
+    }
+}
