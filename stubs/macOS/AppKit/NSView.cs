@@ -2,6 +2,7 @@
 // keep what is set; nothing draws.
 using System.Collections.Generic;
 using CoreAnimation;
+using CoreGraphics;
 using Foundation;
 using ObjCRuntime;
 
@@ -17,7 +18,9 @@ namespace AppKit
 	public class NSView : NSResponder
 	{
 		readonly List<NSView> _subviews = new List<NSView> ();
+		readonly List<NSGestureRecognizer> _gestureRecognizers = new List<NSGestureRecognizer> ();
 		bool _wantsLayer;
+		CGRect _frame;
 		NSWindow _window;
 
 		public NSView () { }
@@ -25,6 +28,17 @@ namespace AppKit
 		public NSView (NativeHandle handle) : base (handle) { }
 
 		public virtual bool Hidden { get; set; }
+
+		/// <summary>Setting the frame sizes the bounds to it, as in AppKit.</summary>
+		public virtual CGRect Frame {
+			get => _frame;
+			set {
+				_frame = value;
+				Bounds = new CGRect (Bounds.X, Bounds.Y, value.Width, value.Height);
+			}
+		}
+
+		public virtual CGRect Bounds { get; set; }
 
 		public NSView Superview { get; private set; }
 
@@ -53,6 +67,16 @@ namespace AppKit
 			aView.Superview = this;
 		}
 
+		public void AddGestureRecognizer (NSGestureRecognizer gestureRecognizer)
+		{
+			_gestureRecognizers.Add (gestureRecognizer);
+		}
+
+		public void RemoveGestureRecognizer (NSGestureRecognizer gestureRecognizer)
+		{
+			_gestureRecognizers.Remove (gestureRecognizer);
+		}
+
 		public void RemoveFromSuperview ()
 		{
 			Superview?._subviews.Remove (this);
@@ -67,6 +91,11 @@ namespace AppKit
 		public NSViewController () { }
 
 		public NSViewController (NativeHandle handle) : base (handle) { }
+
+		public NSViewController (NSCoder coder) { }
+
+		/// <summary>No nib is shipped: the view is made and its outlets filled when it is first asked for.</summary>
+		public NSViewController (string nibNameOrNull, NSBundle nibBundleOrNull) { }
 
 		public virtual string Title { get; set; }
 

@@ -1,5 +1,6 @@
 // Stand-in for the Apple platform's windows (see stubs/README.md): a window that is shown writes
 // one line with its title to standard output; nothing draws.
+using System.Collections.Generic;
 using Foundation;
 using ObjCRuntime;
 
@@ -9,6 +10,7 @@ namespace AppKit
 	{
 		NSViewController _contentViewController;
 		NSView _contentView;
+		readonly Dictionary<NSWindowButton, NSButton> _standardButtons = new Dictionary<NSWindowButton, NSButton> ();
 
 		public NSWindow () { }
 
@@ -17,6 +19,26 @@ namespace AppKit
 		public virtual string Title { get; set; }
 
 		public bool IsVisible { get; private set; }
+
+		public bool IsOpaque { get; set; } = true;
+
+		public NSColor BackgroundColor { get; set; }
+
+		public bool TitlebarAppearsTransparent { get; set; }
+
+		public bool IsMovable { get; set; } = true;
+
+		public NSWindowStyle StyleMask { get; set; } = NSWindowStyle.Titled | NSWindowStyle.Closable | NSWindowStyle.Resizable;
+
+		/// <summary>The title bar's button of that kind; a borderless window has none.</summary>
+		public NSButton StandardWindowButton (NSWindowButton b)
+		{
+			if (StyleMask == NSWindowStyle.Borderless)
+				return null;
+			if (!_standardButtons.TryGetValue (b, out var button))
+				_standardButtons [b] = button = new NSButton ();
+			return button;
+		}
 
 		public NSViewController ContentViewController {
 			get => _contentViewController;

@@ -8,5 +8,11 @@ namespace CoreAnimation
 	public class CALayer : NSObject
 	{
 		public CGColor BackgroundColor { get; set; }
+
+		public CGPoint AnchorPoint { get; set; } = new CGPoint ((nfloat) 0.5f, (nfloat) 0.5f);
+
+		public CGPoint Position { get; set; }
+
+		public CGAffineTransform AffineTransform { get; set; } = CGAffineTransform.MakeIdentity ();
 	}
 }

@@ -1,0 +1,41 @@
+// Stand-in for the Apple platform's combo box (see stubs/README.md): it keeps what is set, and
+// selecting an item tells its delegate, as a user's choice does.
+using Foundation;
+using ObjCRuntime;
+
+namespace AppKit
+{
+	public interface INSComboBoxDelegate
+	{
+	}
+
+	public class NSComboBox : NSTextField
+	{
+		public NSObject WeakDelegate { get; set; }
+
+		public bool UsesDataSource { get; set; }
+
+		public NSComboBoxDataSource DataSource { get; set; }
+
+		public nint SelectedIndex { get; private set; } = -1;
+
+		/// <summary>Selects the item, shows its text, and sends comboBoxSelectionDidChange: to the delegate.</summary>
+		public void SelectItem (nint index)
+		{
+			SelectedIndex = index;
+			if (UsesDataSource && DataSource != null && index >= 0)
+				StringValue = DataSource.ObjectValueForItem (this, index)?.ToString () ?? string.Empty;
+			if (WeakDelegate != null)
+				NSApplication.SharedApplication.SendAction (new Selector ("comboBoxSelectionDidChange:"), WeakDelegate, new NSNotification ("NSComboBoxSelectionDidChangeNotification", this));
+		}
+	}
+
+	public abstract class NSComboBoxDataSource : NSObject
+	{
+		public abstract nint IndexOfItem (NSComboBox comboBox, string value);
+
+		public abstract nint ItemCount (NSComboBox comboBox);
+
+		public abstract NSObject ObjectValueForItem (NSComboBox comboBox, nint index);
+	}
+}

@@ -1,0 +1,17 @@
+// Stand-in for the Apple platform's images (see stubs/README.md): an image keeps its size and
+// nothing draws.
+using CoreGraphics;
+using Foundation;
+
+namespace AppKit
+{
+	public class NSImage : NSObject
+	{
+		public NSImage (CGSize size)
+		{
+			Size = size;
+		}
+
+		public CGSize Size { get; set; }
+	}
+}

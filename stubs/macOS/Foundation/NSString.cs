@@ -1,0 +1,32 @@
+// Stand-in for the Apple platform's NSString, NSError and NSCoder (see stubs/README.md): a string
+// object keeps its text; nothing is archived.
+using Contacts;
+
+namespace Foundation
+{
+	public class NSString : NSObject, ICNKeyDescriptor
+	{
+		readonly string _value;
+
+		public NSString (string str)
+		{
+			_value = str ?? string.Empty;
+		}
+
+		public static explicit operator string (NSString str) => str?._value;
+
+		public override string ToString () => _value;
+
+		public override bool Equals (object obj) => obj is NSString other && other._value == _value;
+
+		public override int GetHashCode () => _value.GetHashCode ();
+	}
+
+	public class NSError : NSObject
+	{
+	}
+
+	public class NSCoder : NSObject
+	{
+	}
+}
