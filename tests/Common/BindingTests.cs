@@ -12,6 +12,9 @@ namespace DYMO.Tests.Common
         {
             bool _lockLayout;
             public bool LockLayout { get => _lockLayout; set => SetField(ref _lockLayout, value); }
+
+            LayoutViewModel _inner;
+            public LayoutViewModel Inner { get => _inner; set => SetField(ref _inner, value); }
         }
 
         // A check box bound to a bool as in AppDelegate's menu state bindings: converter from
@@ -57,6 +60,20 @@ namespace DYMO.Tests.Common
 
             Assert.Equal(NSCellStateValue.Off, checkBox.State);
             Assert.True(vm.LockLayout);
+        }
+
+        [Fact]
+        public void SourcePathFollowsAReplacedIntermediateObject()
+        {
+            var vm = new LayoutViewModel { Inner = new LayoutViewModel() };
+            var view = new NSView();
+            Binding<bool>.Create().FromSource(vm, x => x.Inner.LockLayout).ToDestination(view, x => x.Hidden).OneWay().Bind();
+
+            vm.Inner = new LayoutViewModel { LockLayout = true };
+            Assert.True(view.Hidden);
+
+            vm.Inner.LockLayout = false;
+            Assert.False(view.Hidden);
         }
     }
 }
