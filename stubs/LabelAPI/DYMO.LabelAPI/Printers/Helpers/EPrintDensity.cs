@@ -1,0 +1,9 @@
+// Stand-in for the label engine's EPrintDensity (printer library).
+
+namespace DYMO.LabelAPI.Helpers
+{
+    public enum EPrintDensity
+    {
+        Normal
+    }
+}

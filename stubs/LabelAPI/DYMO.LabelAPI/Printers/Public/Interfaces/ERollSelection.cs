@@ -1,0 +1,20 @@
+// Stand-in for the label engine's ERollSelection (printer library).
+
+namespace DYMO.LabelAPI.Public.Interfaces
+{
+    public enum ERollSelection
+    {
+        AutoSelect,
+        Roll1,
+        Roll2,
+        Left,
+        Right,
+        Both,
+        Auto_Left,
+        Auto_Right,
+        Manual_Left,
+        Manual_Right,
+        NoRoll,
+        Unknown
+    }
+}
