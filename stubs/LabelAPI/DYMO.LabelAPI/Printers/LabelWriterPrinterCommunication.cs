@@ -58,11 +58,11 @@ namespace DYMO.LabelAPI.Printers
         public IFirmwarePrinterManager GetFirmwarePrinterManager() => _firmwarePrinterManager ??= new FirmwarePrinterManager(this);
 
         /// <summary>
-        /// The consumable of a SKU for this printer; null for no SKU or an unknown one.
+        /// The consumable of a SKU in the label data; null for no SKU or an unknown one.
         /// </summary>
-        protected ILabelInfo<IPaperInfo> FindConsumable(string sku)
+        protected static ILabelInfo<IPaperInfo> FindConsumable(string sku)
         {
-            return string.IsNullOrEmpty(sku) ? null : LabelInfoFactory.GetRegionableLabelInfoForPrinterBySKU(Entry.DriverName ?? Entry.Name, sku);
+            return string.IsNullOrEmpty(sku) ? null : LabelData.FindBySKU(sku);
         }
 
         protected override void OnEntryChanged(PrinterEntry old, PrinterEntry fresh)

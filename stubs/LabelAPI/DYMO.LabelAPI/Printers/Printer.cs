@@ -3,11 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Xml;
-using DYMO.CrossPlatform.Common.Interfaces;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.LabelAPI.Helpers;
 using DYMO.LabelAPI.Interfaces;
@@ -47,7 +44,7 @@ namespace DYMO.LabelAPI.Printers
 
         public Resolution Resolution => new Resolution(Entry.Dpi);
 
-        public double MinimumLabelLength => Entry.MinimumLabelLength;
+        public float MinimumLabelLength => Entry.MinimumLabelLength;
 
         public bool IsBatteryAvailable => Entry.Battery != null;
 
@@ -86,19 +83,23 @@ namespace DYMO.LabelAPI.Printers
             foreach (var label in printed)
             {
                 string file = Path.Combine(outputPath, $"{string.Concat(Name.Split(Path.GetInvalidFileNameChars()))}-{DateTime.Now:yyyyMMddHHmmss}-{job}-{++index:D3}");
-                File.WriteAllText(file + ".xml", ToXml(label));
+                File.WriteAllText(file + ".xml", LabelFactory.ToXml(label));
                 if (renderer != null)
                     File.WriteAllBytes(file + ".png", renderer.RenderPng(label, Resolution));
+                UpdateAfterPrint(label, printParameters?.LabelForUpdate);
             }
             return Task.CompletedTask;
         }
 
-        private static string ToXml(ILabel<ILayoutManager> label)
+        /// <summary>
+        /// Moves on the objects (counters) of the printed label, and of the label the caller keeps
+        /// for update, once per printed label.
+        /// </summary>
+        private static void UpdateAfterPrint(ILabel<ILayoutManager> printed, ILabel<ILayoutManager> labelForUpdate)
         {
-            var text = new StringBuilder();
-            using (var writer = XmlWriter.Create(text, new XmlWriterSettings { Indent = true }))
-                (label as IDYMOXMLSerializable)?.Serialize(writer);
-            return text.ToString();
+            var labels = labelForUpdate == null || labelForUpdate == printed ? new[] { printed } : new[] { printed, labelForUpdate };
+            foreach (var update in labels.SelectMany(l => l.LayoutManager.LabelObjects.OfType<IUpdateAfterPrint>()))
+                update.UpdateAfterPrint();
         }
 
         private static BaseLegacyPrinterCommunication CreateCommunication(PrinterEntry entry)

@@ -108,7 +108,7 @@ namespace DYMO.LabelAPI.Printers
         public ConnectionType Connection { get; set; } = ConnectionType.USB;
         public bool Connected { get; set; } = true;
         public float Dpi { get; set; } = 300;
-        public double MinimumLabelLength { get; set; }
+        public float MinimumLabelLength { get; set; }
         public bool AutoCutter { get; set; }
         public string[] Errors { get; set; } = Array.Empty<string>();
         public RollEntry Roll { get; set; }

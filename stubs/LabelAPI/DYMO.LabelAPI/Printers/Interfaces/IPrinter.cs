@@ -18,7 +18,7 @@ namespace DYMO.LabelAPI.Interfaces
         /// <summary>
         /// The shortest label the printer feeds, in the label model's length unit.
         /// </summary>
-        double MinimumLabelLength { get; }
+        float MinimumLabelLength { get; }
 
         bool IsBatteryAvailable { get; }
 

@@ -1,0 +1,25 @@
+// Stand-in for the label engine's screen resolution and font provider interfaces (see stubs/README.md).
+using System.Collections.Generic;
+
+namespace DYMO.LabelAPI.Interfaces
+{
+    /// <summary>Gives the resolution labels are drawn at on screen.</summary>
+    public interface IScreenResolutionFactory
+    {
+        IResolution ScreenResolution { get; }
+    }
+
+    /// <summary>The platform's screen DPI and backing scale; the platform registers it.</summary>
+    public interface IScreenDPIHelper
+    {
+        float GetScreenDPI();
+        float GetScreenScale();
+    }
+
+    /// <summary>The font families the platform has; the platform registers it.</summary>
+    public interface IFontFamilyProvider
+    {
+        IEnumerable<string> FontFamilies { get; }
+        string GetDefaultFontFamily();
+    }
+}

@@ -1,0 +1,63 @@
+// Stand-in for the label engine's address object (see stubs/README.md).
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml;
+using DYMO.LabelAPI.Barcode;
+using DYMO.LabelAPI.Interfaces;
+using DYMO.LabelAPI.Xml;
+
+namespace DYMO.LabelAPI
+{
+    /// <summary>An address: a text object whose lines may map data columns, with a postal barcode position.</summary>
+    public class AddressObject : TextObject, IAddressObject
+    {
+        private static readonly Regex UsLastLine = new Regex(@"\b[A-Z]{2}\s+\d{5}(-\d{4})?\s*$");
+        private EHRTPosition _barcodePosition = EHRTPosition.Hide;
+
+        public override string XmlName => "AddressObject";
+
+        public EHRTPosition BarcodePosition { get => _barcodePosition; set => SetField(ref _barcodePosition, value); }
+
+        public bool ValidateUSAddress()
+        {
+            var lines = FormattedText.LineTextSpans.Select(l => l.ToString().Trim()).Where(l => l.Length > 0).ToList();
+            return lines.Count >= 2 && UsLastLine.IsMatch(lines.Last());
+        }
+
+        #region IDataMappable
+
+        public IEnumerable<string> GetMappedColumns() => FormattedText.AllTextSpans.OfType<DataMappingTextSpan>().Select(s => s.ColumnName).ToList();
+
+        public void AddMapping(string columnName) => FormattedText.AddAutoAddressColumnMapping(columnName);
+
+        public void RemoveMapping(string columnName)
+        {
+            foreach (var span in FormattedText.AllTextSpans.OfType<DataMappingTextSpan>().Where(s => s.ColumnName == columnName).ToList())
+                FormattedText.RemoveSpan(span);
+        }
+
+        public void MapData(DataTable table, DataRow row)
+        {
+            foreach (var span in FormattedText.AllTextSpans.OfType<DataMappingTextSpan>())
+                span.MappedValue = row?[span.ColumnName];
+            RaiseChanged(nameof(FormattedText));
+        }
+
+        #endregion
+
+        protected override void WriteProperties(XmlWriter writer)
+        {
+            base.WriteProperties(writer);
+            LabelXml.Element(writer, "BarcodePosition", BarcodePosition);
+        }
+
+        protected override bool ReadProperty(XmlReader reader)
+        {
+            if (reader.Name != "BarcodePosition")
+                return base.ReadProperty(reader);
+            BarcodePosition = LabelXml.Enum<EHRTPosition>(reader);
+            return true;
+        }
+    }
+}

@@ -1,0 +1,80 @@
+// Stand-in for the label engine's text object (see stubs/README.md).
+using System.Xml;
+using DYMO.LabelAPI.Interfaces;
+using DYMO.LabelAPI.Xml;
+
+namespace DYMO.LabelAPI
+{
+    /// <summary>A text object: formatted text with fit mode and orientation.</summary>
+    public class TextObject : LabelObject, ITextObject
+    {
+        private DYMOFormattedText _formattedText;
+
+        public TextObject()
+        {
+            FormattedText = new DYMOFormattedText(string.Empty, new FontInfo(), EHorizAlignment.Center, EVertAlignment.Middle);
+        }
+
+        public override string XmlName => "TextObject";
+
+        public DYMOFormattedText FormattedText
+        {
+            get => _formattedText;
+            set
+            {
+                if (ReferenceEquals(_formattedText, value))
+                    return;
+                if (_formattedText != null)
+                    _formattedText.FormattedTextChanged -= OnFormattedTextChanged;
+                _formattedText = value ?? new DYMOFormattedText();
+                _formattedText.FormattedTextChanged += OnFormattedTextChanged;
+                RaiseChanged(nameof(FormattedText));
+            }
+        }
+
+        private void OnFormattedTextChanged(object sender, DYMOFormattedTextChangedEventArgs e) => RaiseChanged(nameof(FormattedText), e);
+
+        public ETextFitMode FitMode
+        {
+            get => _formattedText.FitMode;
+            set
+            {
+                if (_formattedText.FitMode == value)
+                    return;
+                _formattedText.FitMode = value;
+                _formattedText.UpdateAutoFitFontSize(Layout.Size);
+                RaiseChanged(nameof(FitMode));
+            }
+        }
+
+        public bool IsVertical
+        {
+            get => _formattedText.IsVertical;
+            set
+            {
+                if (_formattedText.IsVertical == value)
+                    return;
+                _formattedText.IsVertical = value;
+                RaiseChanged(nameof(IsVertical));
+            }
+        }
+
+        protected override void WriteProperties(XmlWriter writer)
+        {
+            LabelXml.Element(writer, "FitMode", FitMode);
+            LabelXml.Element(writer, "IsVertical", IsVertical);
+            LabelXml.FormattedText(writer, FormattedText);
+        }
+
+        protected override bool ReadProperty(XmlReader reader)
+        {
+            switch (reader.Name)
+            {
+                case "FitMode": reader.Skip(); return true; // also inside FormattedText
+                case "IsVertical": reader.Skip(); return true;
+                case "FormattedText": FormattedText = LabelXml.FormattedText(reader); return true;
+                default: return false;
+            }
+        }
+    }
+}
