@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.CrossPlatform.Services.ServiceImplementations.EventService;
@@ -59,6 +61,33 @@ namespace DYMO.Tests.Common
             evt.Publish(0, "a");
 
             Assert.Equal(new[] { "a", "all" }, received);
+        }
+
+        private class Listener
+        {
+            public static int Calls;
+
+            public void OnEvent(int payload) => Calls++;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void SubscribeWeakListener(EventsTestEvent evt)
+        {
+            evt.Subscribe(new Listener().OnEvent, EDYMOEventType.Weak);
+        }
+
+        [Fact]
+        public void WeakSubscriptionEndsWhenItsObjectIsCollected()
+        {
+            var evt = new EventsTestEvent();
+            SubscribeWeakListener(evt);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+
+            evt.Publish(0);
+
+            Assert.Equal(0, Listener.Calls);
+            Assert.Empty(evt.Subscribers);
         }
     }
 }
