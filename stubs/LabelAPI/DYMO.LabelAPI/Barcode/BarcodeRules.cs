@@ -1,7 +1,7 @@
 // Stand-in for the label engine's barcode data rules (see stubs/README.md).
 using System.Linq;
 
-namespace DYMO.LabelAPI
+namespace DYMO.LabelAPI.Utilities
 {
     /// <summary>Checks barcode data against what its symbology can encode.</summary>
     public static class BarcodeRules

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml;
 using DYMO.LabelAPI.Barcode;
 using DYMO.LabelAPI.Interfaces;
+using DYMO.LabelAPI.Utilities;
 using DYMO.LabelAPI.Xml;
 
 namespace DYMO.LabelAPI

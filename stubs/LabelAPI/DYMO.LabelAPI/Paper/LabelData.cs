@@ -5,8 +5,9 @@ using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using DYMO.LabelAPI.Interfaces;
+using DYMO.LabelAPI.Public;
 
-namespace DYMO.LabelAPI
+namespace DYMO.LabelAPI.Public
 {
     /// <summary>A printer family: the printers (driver names) that take the same papers.</summary>
     public class PrinterFamilyInfo
@@ -24,6 +25,10 @@ namespace DYMO.LabelAPI
         public bool SupportsContinuousPaper { get; set; }
     }
 
+}
+
+namespace DYMO.LabelAPI
+{
     /// <summary>The printer families, label applications, papers and consumables of the label data file.</summary>
     public static class LabelData
     {

@@ -32,10 +32,7 @@ namespace DYMO.LabelAPI
             ListOfInnerEventArgs.AddRange(changes);
         }
     }
-}
 
-namespace DYMO.LabelAPI.Interfaces
-{
     /// <summary>A change of a label object's content: the property and, for text, the inner changes.</summary>
     public class LabelObjectContentChangedEventArgs : EventArgs
     {
