@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using AppKit;
+using DYMO.CrossPlatform.Common.ServiceLocator;
+using DYMO.CrossPlatform.Services.Interfaces;
+using Foundation;
+using ObjCRuntime;
+
+namespace DYMO.Application.Mac.ViewControllers
+{
+	/// <summary>
+	/// Base of the view controllers. When the view has loaded it sets the control properties, then
+	/// creates the bindings, which it keeps in Bindings and disposes together.
+	/// </summary>
+	public abstract class BaseViewController : NSViewController
+	{
+		#region Fields
+
+		private IDYMOEventService _eventService;
+		private float _viewHeight;
+
+		#endregion
+
+		#region Constructors
+
+		public BaseViewController(NativeHandle handle) : base(handle)
+		{
+		}
+
+		public BaseViewController(NSCoder coder) : base(coder)
+		{
+		}
+
+		public BaseViewController(string nibName, NSBundle bundle) : base(nibName, bundle)
+		{
+		}
+
+		#endregion
+
+		#region Properties
+
+		/// <summary>
+		/// The bindings of the controller; ClearBindings disposes them.
+		/// </summary>
+		protected ICollection<IDisposable> Bindings { get; } = new List<IDisposable>();
+
+		/// <summary>
+		/// True once ViewDidLoad has run, so the outlets exist.
+		/// </summary>
+		protected bool ViewLoaded { get; private set; }
+
+		/// <summary>
+		/// True once the view has appeared for the first time.
+		/// </summary>
+		protected bool IsAlreadyAppeared { get; private set; }
+
+		protected IDYMOEventService EventService => _eventService ?? (_eventService = ServiceLocator.Instance.CreateServiceFromInterface<IDYMOEventService>().Value);
+
+		/// <summary>
+		/// The height constraint of the scroll content that shows this controller, handed in by the
+		/// view swap that shows it.
+		/// </summary>
+		public NSLayoutConstraint ScrollHeightConst { get; set; }
+
+		/// <summary>
+		/// The height the content needs; a change is passed on to ScrollHeightConst, so the
+		/// scroll content follows expanding and collapsing sections.
+		/// </summary>
+		public float ViewHeight
+		{
+			get { return _viewHeight; }
+			set
+			{
+				_viewHeight = value;
+				if (ScrollHeightConst != null)
+				{
+					ScrollHeightConst.Constant = value;
+				}
+			}
+		}
+
+		#endregion
+
+		#region View life cycle
+
+		public override void ViewDidLoad()
+		{
+			base.ViewDidLoad();
+			ViewLoaded = true;
+			SetControlProperties();
+			InitializeBindings();
+		}
+
+		public override void ViewDidAppear()
+		{
+			base.ViewDidAppear();
+			IsAlreadyAppeared = true;
+		}
+
+		#endregion
+
+		#region Bindings
+
+		/// <summary>
+		/// Sets the control properties, as a XAML view would declare them. Runs before the bindings.
+		/// </summary>
+		protected virtual void SetControlProperties()
+		{
+		}
+
+		/// <summary>
+		/// Creates the bindings and adds each to Bindings.
+		/// </summary>
+		protected abstract void InitializeBindings();
+
+		/// <summary>
+		/// Disposes the bindings and empties Bindings, so InitializeBindings can run again.
+		/// </summary>
+		protected virtual void ClearBindings()
+		{
+			foreach (IDisposable binding in Bindings)
+			{
+				binding.Dispose();
+			}
+			Bindings.Clear();
+		}
+
+		#endregion
+
+		/// <summary>
+		/// A new controller of the storyboard, by its identifier.
+		/// </summary>
+		protected NSViewController GetVC(string storyboardName, string identifier)
+		{
+			return (NSViewController)NSStoryboard.FromName(storyboardName, null).InstantiateControllerWithIdentifier(identifier);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				ClearBindings();
+			}
+			base.Dispose(disposing);
+		}
+	}
+}
