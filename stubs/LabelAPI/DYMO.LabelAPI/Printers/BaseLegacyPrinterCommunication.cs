@@ -4,9 +4,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using DYMO.LabelAPI.Helpers;
 using DYMO.LabelAPI.Interfaces;
+using DYMO.LabelAPI.Printers;
 using DYMO.LabelAPI.Public.Interfaces;
 
-namespace DYMO.LabelAPI.Printers
+namespace DYMO.LabelAPI
 {
     public class BaseLegacyPrinterCommunication : IPrinterCommunication, IPrinterInfo, IPrinterConnected, IPrinterError, IPrint, INonActiveStatus, IPrinterConnectionType
     {
