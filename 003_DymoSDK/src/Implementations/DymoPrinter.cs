@@ -13,6 +13,8 @@ using DYMO.LabelAPI;
 using DYMO.LabelAPI.Helpers;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Public.Interfaces;
+// Unqualified IPrinter in this file is the printer library's; the SDK's is always written in full.
+using IPrinter = DYMO.LabelAPI.Interfaces.IPrinter;
 
 namespace DymoSDK.Implementations
 {

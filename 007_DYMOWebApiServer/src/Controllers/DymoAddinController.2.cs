@@ -354,7 +354,7 @@ namespace DYMO.WebApi.Server.Controllers
                     }
                     // The loop keeps trying numbered names until one does not exist, so an
                     // existing label file is never overwritten by this method.
-                    while (File.Exists(file))
+                    while (System.IO.File.Exists(file))
                     {
                         file = Path.Combine(appPath, $"{Path.GetFileNameWithoutExtension(name)}({suffix++}).dymo");
                     }

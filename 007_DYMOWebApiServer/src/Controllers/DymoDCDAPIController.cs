@@ -89,7 +89,7 @@ namespace DYMO.WebApi.Server.Controllers
             var response = DymoResponse.Create();
             try
             {
-                var printer = DymoPrinter.Instance.GetPrinterStatus(printerName);
+                var printer = DymoPrinter.Instance.GetPrinters().FirstOrDefault(p => p.Name == printerName);
                 // An unknown printer name is the only case that yields a 404.
                 if (printer == null)
                 {

@@ -163,7 +163,7 @@ namespace DYMO.WebApi.Server.Controllers
                     return BadRequest("Invalid form collection, verify the parameters.");
                 }
 
-                DymoPrinter.Instance.SetAnalyticsData(DymoSDK.Enums.AppTypeSDK.DWS);
+                DymoPrinter.Instance.SetAnalyticsData(DymoSDK.Enums.AppTypeSDK.JavaScript);
 
                 ProcessMismatchedElementTags(ref labelXml);
 
@@ -233,7 +233,7 @@ namespace DYMO.WebApi.Server.Controllers
                     return BadRequest("Invalid form collection, verify the parameters.");
                 }
 
-                DymoPrinter.Instance.SetAnalyticsData(DymoSDK.Enums.AppTypeSDK.DWS);
+                DymoPrinter.Instance.SetAnalyticsData(DymoSDK.Enums.AppTypeSDK.JavaScript);
 
                 ProcessMismatchedElementTags(ref labelXml);
 

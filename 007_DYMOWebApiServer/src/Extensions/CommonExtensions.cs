@@ -15,7 +15,7 @@ namespace DYMO.WebApi.Server.Extensions
 
         public static bool IsMacOS() => System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.OSX);
 
-        public static void SetAnalyticsData(IDymoPrinter instance, AppTypeSDK appType)
+        public static void SetAnalyticsData(this IDymoPrinter instance, AppTypeSDK appType)
         {
             string userID = string.Empty;
             string idFile = "WebServiceUserID.txt";

@@ -1,0 +1,10 @@
+namespace DymoSDK.Enums
+{
+    /// <summary>
+    /// Action reported in print analytics.
+    /// </summary>
+    public enum EPrintAction
+    {
+        PrintLabel
+    }
+}

@@ -1,0 +1,9 @@
+namespace DymoSDK.Interfaces
+{
+    /// <summary>
+    /// Finds printers of one kind; agents are exported to the service locator.
+    /// </summary>
+    public interface IDeviceDiscoveryAgent
+    {
+    }
+}
