@@ -178,16 +178,15 @@ namespace DymoSDK.Implementations
 
         /// <summary>
         /// Sets an object's content: the text of a text or address object, the data of a barcode,
-        /// the base64 image of an image object. For a counter the value is the number of labels
-        /// printed, and the counter moves past them.
+        /// the base64 image of an image object. Counters and dates make their own text (the printer
+        /// moves counters on as it prints), so a value given for them changes nothing.
         /// </summary>
         public void UpdateLabelObject(ILabelObject labelObject, string value)
         {
             var target = _instanceLabel.LayoutManager.LabelObjects.FirstOrDefault(o => o.Name == labelObject.Name);
             switch (target)
             {
-                case ICounterObject counter:
-                    counter.Current += counter.Increment * int.Parse(value);
+                case IPrePostTextObject _:
                     break;
                 case ITextObject text:
                     SetText(text, value);
