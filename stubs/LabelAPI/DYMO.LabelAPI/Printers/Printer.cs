@@ -62,11 +62,13 @@ namespace DYMO.LabelAPI.Printers
 
         /// <summary>
         /// Writes each printed label, copies included, as an .xml and a .png file into the output
-        /// folder the settings file names. A disconnected printer refuses the job.
+        /// folder the settings file names. A printer the file marks disconnected refuses the job.
         /// </summary>
-        public Task Print(IEnumerable<ILabel<ILayoutManager>> labels, PrintParameters printParameters)
+        public async Task Print(IEnumerable<ILabel<ILayoutManager>> labels, PrintParameters printParameters)
         {
-            if (!((IPrinterInfo)PrinterCommunication).IsConnected)
+            var communication = (BaseLegacyPrinterCommunication)PrinterCommunication;
+            await communication.RefreshPrinterConnection();
+            if (!communication.IsConnected)
                 throw new DYMOPrinterException($"The printer '{Name}' is not connected.");
 
             var list = labels.ToList();
@@ -77,18 +79,17 @@ namespace DYMO.LabelAPI.Printers
 
             string outputPath = PrintersFile.Load().OutputPath;
             Directory.CreateDirectory(outputPath);
-            var renderer = ServiceLocator.Instance.CreateMany<ILabelImageRenderer>().FirstOrDefault()?.Value;
-            string job = $"{Interlocked.Increment(ref _jobNumber):D4}";
+            ILabelImageRenderer renderer = FindRenderer();
+            string job = $"{string.Concat(Name.Split(Path.GetInvalidFileNameChars()))}-{DateTime.Now:yyyyMMddHHmmss}-{Interlocked.Increment(ref _jobNumber):D4}";
             int index = 0;
             foreach (var label in printed)
             {
-                string file = Path.Combine(outputPath, $"{string.Concat(Name.Split(Path.GetInvalidFileNameChars()))}-{DateTime.Now:yyyyMMddHHmmss}-{job}-{++index:D3}");
+                string file = Path.Combine(outputPath, $"{job}-{++index:D3}");
                 File.WriteAllText(file + ".xml", LabelFactory.ToXml(label));
                 if (renderer != null)
                     File.WriteAllBytes(file + ".png", renderer.RenderPng(label, Resolution));
                 UpdateAfterPrint(label, printParameters?.LabelForUpdate);
             }
-            return Task.CompletedTask;
         }
 
         /// <summary>
@@ -100,6 +101,17 @@ namespace DYMO.LabelAPI.Printers
             var labels = labelForUpdate == null || labelForUpdate == printed ? new[] { printed } : new[] { printed, labelForUpdate };
             foreach (var update in labels.SelectMany(l => l.LayoutManager.LabelObjects.OfType<IUpdateAfterPrint>()))
                 update.UpdateAfterPrint();
+        }
+
+        /// <summary>
+        /// The renderer assembly's label image renderer; the assembly is added to the service
+        /// locator when the application has not added it. Null when it is not there.
+        /// </summary>
+        private static ILabelImageRenderer FindRenderer()
+        {
+            if (!ServiceLocator.Instance.CreateMany<ILabelImageRenderer>().Any())
+                ServiceLocator.Instance.AddAssemblyToLocator("DYMO.LabelAPI.Skia");
+            return ServiceLocator.Instance.CreateMany<ILabelImageRenderer>().FirstOrDefault()?.Value;
         }
 
         private static BaseLegacyPrinterCommunication CreateCommunication(PrinterEntry entry)

@@ -64,7 +64,7 @@ namespace DYMO.LabelAPI.Printers
         {
             string path = Environment.GetEnvironmentVariable(PATH_VARIABLE);
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
-                return new PrintersFile { Path = System.IO.Path.GetFullPath(path ?? PATH_VARIABLE) };
+                return new PrintersFile { Path = path };
 
             lock (_lock)
             {
