@@ -96,8 +96,10 @@ namespace DYMO.LabelAPI.Printers
     }
 
     /// <summary>
-    /// One printer of the settings file. Model picks what the printer can do: LabelWriter,
-    /// LabelWriterTwinTurbo, LabelWriterWireless or LabelManager.
+    /// One printer of the settings file. Model picks what the printer can do: LabelWriter (roll,
+    /// firmware), LabelWriterTwinTurbo (two rolls: Roll is the left one, RightRoll the right one),
+    /// LabelWriterWireless (roll, firmware, network) or LabelManager (battery, cutter, Bluetooth).
+    /// DriverName is the Name when not given.
     /// </summary>
     public class PrinterEntry
     {

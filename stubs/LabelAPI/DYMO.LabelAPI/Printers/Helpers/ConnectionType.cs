@@ -1,4 +1,4 @@
-// Stand-in for the label engine's ConnectionType (printer library).
+// Stand-in for the label engine's ConnectionType: how a printer is connected.
 
 namespace DYMO.LabelAPI.Helpers
 {

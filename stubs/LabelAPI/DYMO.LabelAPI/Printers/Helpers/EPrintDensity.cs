@@ -1,4 +1,4 @@
-// Stand-in for the label engine's EPrintDensity (printer library).
+// Stand-in for the label engine's EPrintDensity: the print darkness of a job.
 
 namespace DYMO.LabelAPI.Helpers
 {

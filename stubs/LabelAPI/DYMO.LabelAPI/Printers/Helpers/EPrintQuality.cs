@@ -1,4 +1,4 @@
-// Stand-in for the label engine's EPrintQuality (printer library).
+// Stand-in for the label engine's EPrintQuality: the print quality of a job.
 
 namespace DYMO.LabelAPI.Helpers
 {

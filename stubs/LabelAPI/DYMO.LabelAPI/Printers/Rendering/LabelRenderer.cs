@@ -4,7 +4,8 @@ using DYMO.LabelAPI.Interfaces;
 namespace DYMO.LabelAPI
 {
     /// <summary>
-    /// Draws nothing: a label renders as a blank surface of its size.
+    /// Draws nothing: a label renders as a blank surface of its size. LabelFactory.CreateRenderer
+    /// gives one of these.
     /// </summary>
     public class LabelRenderer : ILabelRenderer
     {

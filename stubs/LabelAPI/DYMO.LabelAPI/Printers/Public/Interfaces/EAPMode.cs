@@ -1,4 +1,4 @@
-// Stand-in for the label engine's EAPMode (printer library).
+// Stand-in for the label engine's EAPMode: the access-point modes of a wireless printer.
 
 namespace DYMO.LabelAPI.Public.Interfaces
 {

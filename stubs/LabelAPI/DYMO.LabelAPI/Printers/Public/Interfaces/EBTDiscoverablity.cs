@@ -1,4 +1,4 @@
-// Stand-in for the label engine's EBTDiscoverablity (printer library).
+// Stand-in for the label engine's EBTDiscoverablity: how a Bluetooth printer can be found.
 
 namespace DYMO.LabelAPI.Public.Interfaces
 {

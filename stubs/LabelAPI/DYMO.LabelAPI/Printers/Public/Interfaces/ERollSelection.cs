@@ -1,4 +1,4 @@
-// Stand-in for the label engine's ERollSelection (printer library).
+// Stand-in for the label engine's ERollSelection: the roll a twin-roll printer prints from.
 
 namespace DYMO.LabelAPI.Public.Interfaces
 {
