@@ -1,0 +1,8 @@
+namespace DYMO.CrossPlatform.Services.ServiceImplementations
+{
+    public enum EZoomDirection
+    {
+        In,
+        Out
+    }
+}

@@ -1,0 +1,86 @@
+using System.Linq;
+using DYMO.Application.AllPlatforms.Enums;
+using DYMO.CrossPlatform.Common.ServiceLocator;
+using DYMO.CrossPlatform.Services.Interfaces;
+using DYMO.CrossPlatform.Services.Wrappers;
+using DYMO.LabelAPI.Interfaces;
+
+namespace DYMO.CrossPlatform.Services.ServiceImplementations
+{
+    /// <summary>
+    /// Keeps, in the preferences, the views whose tips and the hints the user turned off.
+    /// </summary>
+    [DYMOServiceExport(typeof(IHelpService))]
+    public class HelpService : IHelpService
+    {
+        #region constants
+
+        private const string HIDDEN_VIEWS_KEY = "HelpHiddenViews";
+        private const string HIDDEN_HINTS_KEY = "HelpHiddenHints";
+        private const string SHOP_LINK = "https://www.labelvendor.example/{0}/labels";
+
+        #endregion
+
+        #region fields
+
+        private ViewTokens _currentViewTokens;
+
+        #endregion
+
+        #region properties
+
+        public ViewTokens CurrentViewTokens
+        {
+            get => _currentViewTokens;
+            set
+            {
+                _currentViewTokens = value;
+                CurrentHelpTipToken = value == null || PreferenceList.Get(HIDDEN_VIEWS_KEY).Contains(value.ViewToken.Name)
+                    ? null
+                    : value.HelpTipTokens.FirstOrDefault();
+            }
+        }
+
+        public HelpTipToken CurrentHelpTipToken { get; set; }
+
+        public HelpTipToken NextHelpTipToken => TipAt(1);
+
+        public HelpTipToken PreviousHelpTipToken => TipAt(-1);
+
+        #endregion
+
+        #region methods
+
+        public void DoNotShowAgain(HelpTipToken helpTipToken)
+        {
+            if (_currentViewTokens != null && _currentViewTokens.HelpTipTokens.Any(t => t.Name == helpTipToken?.Name))
+                PreferenceList.AddFirst(HIDDEN_VIEWS_KEY, _currentViewTokens.ViewToken.Name, int.MaxValue);
+            CurrentHelpTipToken = null;
+        }
+
+        public void ResetHelpForView(BaseToken viewToken) => PreferenceList.Remove(HIDDEN_VIEWS_KEY, viewToken.Name);
+
+        public void DontShowHint(HintToken hintToken) => PreferenceList.AddFirst(HIDDEN_HINTS_KEY, hintToken.Name, int.MaxValue);
+
+        public bool ShouldShowHint(HintToken hintToken) => !PreferenceList.Get(HIDDEN_HINTS_KEY).Contains(hintToken.Name);
+
+        /// <summary>
+        /// The vendor's label shop of the country, searched for the label's SKU when there is one.
+        /// </summary>
+        public string GetMatchedLink(ILabelInfo<IPaperInfo> labelInfo, string geoName)
+        {
+            string link = string.Format(SHOP_LINK, (geoName ?? "US").ToLowerInvariant());
+            return string.IsNullOrEmpty(labelInfo?.SKU) ? link : $"{link}?sku={labelInfo.SKU}";
+        }
+
+        private HelpTipToken TipAt(int offset)
+        {
+            if (_currentViewTokens == null || CurrentHelpTipToken == null)
+                return null;
+            int index = _currentViewTokens.HelpTipTokens.FindIndex(t => t.Name == CurrentHelpTipToken.Name) + offset;
+            return index >= 0 && index < _currentViewTokens.HelpTipTokens.Count ? _currentViewTokens.HelpTipTokens[index] : null;
+        }
+
+        #endregion
+    }
+}

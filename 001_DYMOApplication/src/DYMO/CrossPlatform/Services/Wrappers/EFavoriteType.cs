@@ -1,0 +1,9 @@
+namespace DYMO.CrossPlatform.Services.Wrappers
+{
+    public enum EFavoriteType
+    {
+        Label,
+        ClipArt,
+        Image
+    }
+}
