@@ -7,11 +7,11 @@ using DYMO.LabelAPI.Public.Interfaces;
 
 namespace DYMO.LabelAPI.Interfaces
 {
-    /// <summary>A label: its paper (label info), orientation, border and the layout manager holding its objects.</summary>
-    public interface ILabel<out T> : ICloneable, ISupportsBorder, IDYMOXMLSerializable where T : ILayoutManager
+    /// <summary>A label: its paper (label info), orientation and border, whatever its layout manager.</summary>
+    public interface ILabel : ICloneable, ISupportsBorder, IDYMOXMLSerializable
     {
-        T LayoutManager { get; }
-        ILabelInfo<IPaperInfo> LabelInfo { get; }
+        /// <summary>Setting it moves the label onto another consumable.</summary>
+        ILabelInfo<IPaperInfo> LabelInfo { get; set; }
         IPaperInfo PaperInfo { get; }
         ELabelOrientation Orientation { get; set; }
         /// <summary>Orientation of the paper as it leaves the printer.</summary>
@@ -22,6 +22,12 @@ namespace DYMO.LabelAPI.Interfaces
         /// <summary>Where objects may be put (inches).</summary>
         DYMORect PrintableArea { get; }
         event EventHandler LabelChanged;
+    }
+
+    /// <summary>A label with the layout manager holding its objects.</summary>
+    public interface ILabel<out T> : ILabel where T : ILayoutManager
+    {
+        T LayoutManager { get; }
     }
 
     /// <summary>Places and holds a label's objects.</summary>
@@ -93,7 +99,8 @@ namespace DYMO.LabelAPI.Interfaces
         IReadOnlyList<string> PrinterFamilies { get; }
         /// <summary>Printable area inside the paper (inches).</summary>
         DYMORect PrintableArea { get; }
-        bool IsCompatibleWith(string printerFamily);
+        /// <summary>True when both papers have the same size and kind, so a label fits either.</summary>
+        bool IsCompatibleWith(IPaperInfo other);
     }
 
     /// <summary>A consumable (SKU) of a paper: name, colours, material and region.</summary>
@@ -110,6 +117,10 @@ namespace DYMO.LabelAPI.Interfaces
         EDYMO_Region Region { get; }
         /// <summary>Label applications this consumable is made for (empty: any).</summary>
         IReadOnlyList<string> LabelApplications { get; }
+        /// <summary>Words a paper search matches.</summary>
+        string SearchTerms { get; }
+        /// <summary>True when the other consumable's paper is compatible with this one's.</summary>
+        bool IsCompatibleWith(ILabelInfo<IPaperInfo> other);
     }
 
     /// <summary>A consumable of continuous paper (tape).</summary>

@@ -20,6 +20,7 @@ namespace DYMO.LabelAPI
 
         private ELabelOrientation _orientation;
         private LayoutManager _layoutManager;
+        private ILabelInfo<IPaperInfo> _labelInfo;
 
         public event EventHandler LabelChanged;
 
@@ -28,7 +29,7 @@ namespace DYMO.LabelAPI
 
         public Label(ILabelInfo<IPaperInfo> labelInfo, ILayoutManager layoutManager, float minimumLength = 0)
         {
-            LabelInfo = labelInfo;
+            _labelInfo = labelInfo;
             MinimumLength = minimumLength;
             _orientation = labelInfo.PaperInfo.DefaultOrientation;
             _layoutManager = (LayoutManager)layoutManager;
@@ -39,7 +40,16 @@ namespace DYMO.LabelAPI
         #region Properties
 
         public ILayoutManager LayoutManager => _layoutManager;
-        public ILabelInfo<IPaperInfo> LabelInfo { get; private set; }
+        public ILabelInfo<IPaperInfo> LabelInfo
+        {
+            get => _labelInfo;
+            set
+            {
+                _labelInfo = value;
+                UpdateBounds();
+                LabelChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
         public IPaperInfo PaperInfo => LabelInfo?.PaperInfo;
         public string Description { get; set; }
 
@@ -151,7 +161,7 @@ namespace DYMO.LabelAPI
                 }
             });
             _layoutManager ??= new DynamicLayoutManager();
-            LabelInfo = LabelData.FindByName(labelName) ?? CustomLabelInfo(labelName, rect);
+            _labelInfo = LabelData.FindByName(labelName) ?? CustomLabelInfo(labelName, rect);
             UpdateBounds();
         }
 

@@ -25,8 +25,7 @@ namespace DYMO.LabelAPI
         /// <summary>Puts the current text into the formatted text.</summary>
         protected void RefreshText()
         {
-            var font = FormattedText.FirstLineTextSpans?.FirstSpan?.FontInformation ?? new FontInfo();
-            FormattedText.SetText(Prefix + Value + Postfix, font);
+            FormattedText.SetString(Prefix + Value + Postfix, null);
         }
 
         protected override void WriteProperties(XmlWriter writer)

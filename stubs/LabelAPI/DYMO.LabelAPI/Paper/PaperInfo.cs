@@ -19,7 +19,7 @@ namespace DYMO.LabelAPI
         /// <summary>Printable area in the default orientation (inches).</summary>
         public DYMORect PrintableArea { get; set; }
 
-        public bool IsCompatibleWith(string printerFamily) => PrinterFamilies.Contains(printerFamily);
+        public bool IsCompatibleWith(IPaperInfo other) => other != null && other.Width == Width && other.Height == Height && (other as PaperInfo)?.IsContinuous == IsContinuous;
 
         public object Clone() => MemberwiseClone();
 
@@ -41,6 +41,10 @@ namespace DYMO.LabelAPI
         public DYMOColor BackgroundColor { get; set; } = DYMOColor.White;
         public EDYMO_Region Region { get; set; } = EDYMO_Region.eRegionNone;
         public IReadOnlyList<string> LabelApplications { get; set; } = Array.Empty<string>();
+        public string SearchTerms => string.Join(" ", SKU, Name, LongName);
+
+        public bool IsCompatibleWith(ILabelInfo<IPaperInfo> other) => other != null && PaperInfo.IsCompatibleWith(other.PaperInfo);
+
         /// <summary>True for Day-of-the-Week storage labels.</summary>
         public bool IsDayOfTheWeek { get; set; }
 

@@ -28,7 +28,7 @@ namespace DYMO.LabelAPI
         {
             _horizontalAlignment = horizontalAlignment;
             _verticalAlignment = verticalAlignment;
-            SetText(text, fontInfo);
+            SetString(text, fontInfo);
         }
 
         #region Lines and spans
@@ -42,14 +42,18 @@ namespace DYMO.LabelAPI
         /// <summary>All spans of all lines, in order.</summary>
         public List<TextSpan> AllTextSpans => LineTextSpans.SelectMany(l => l.TextSpans).ToList();
 
-        /// <summary>Replaces the text with one span per line in the given font.</summary>
-        public void SetText(string text, FontInfo fontInfo)
+        /// <summary>Replaces the text with one span per line in the given font (null: the first span's font).</summary>
+        public void SetString(string text, FontInfo fontInfo)
         {
+            fontInfo ??= FirstLineTextSpans?.FirstSpan?.FontInformation ?? new FontInfo();
             LineTextSpans.Clear();
             foreach (var line in (text ?? string.Empty).Replace("\r\n", "\n").Split('\n'))
                 LineTextSpans.Add(new LineTextSpan(new[] { Hook(new TextSpan(line, fontInfo.Clone() as FontInfo, _fitMode)) }));
             Raise(ETextSpanChange.ETextSpanChangeChangeText);
         }
+
+        /// <summary>The earlier name of SetString, kept for the SDK label (003) that calls it.</summary>
+        public void SetText(string text, FontInfo fontInfo) => SetString(text, fontInfo);
 
         public void AddLine(LineTextSpan line)
         {
