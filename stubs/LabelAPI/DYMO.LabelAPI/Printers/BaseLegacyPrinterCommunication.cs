@@ -22,7 +22,7 @@ namespace DYMO.LabelAPI
 
         #region properties
 
-        public PrinterEntry Entry { get; private set; }
+        internal PrinterEntry Entry { get; private set; }
 
         public string PrinterName => Entry.Name;
 
