@@ -1,0 +1,13 @@
+namespace DYMO.Application.AllPlatforms.Interfaces
+{
+    /// <summary>
+    /// Opens web pages and files with the program the system picks, or runs a program.
+    /// </summary>
+    public interface IProcessHelper
+    {
+        /// <param name="path">A URL, a document, or a program to run.</param>
+        /// <param name="isExecutable">True: the file is started as a program itself (an
+        /// installer); false: it is handed to the system's opener.</param>
+        void StartProcess(string path, bool isExecutable = false);
+    }
+}
