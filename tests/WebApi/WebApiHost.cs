@@ -19,6 +19,8 @@ namespace DYMO.Tests.WebApi
 
         public WebApiHost()
         {
+            // The labels are saved under the user's Documents folder, which a user has.
+            Directory.CreateDirectory(Path.Combine(Home, "Documents"));
             File.WriteAllText(Path.Combine(Home, "printers.json"), """
                 { "OutputFolder": "printed", "Printers": [
                   { "Name": "LW 550", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "30252", "LabelsRemaining": 120 } },
