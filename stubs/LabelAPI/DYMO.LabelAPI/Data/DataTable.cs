@@ -88,7 +88,7 @@ namespace DYMO.LabelAPI
 
         public void SetRowsCollection(EnumerableCollection<DataRow> rows) => Rows = rows;
 
-        public bool HasAddressBookColumn => Columns.Any(c => c.ColumnName.StartsWith(ADDRESS_BOOK_PREFIX));
+        public bool HasAddressBookColumn() => Columns.Any(c => c.ColumnName.StartsWith(ADDRESS_BOOK_PREFIX));
 
         public bool HasMyAddressBookColumn(string columnName) => Columns.Any(c => c.ColumnName == columnName);
 

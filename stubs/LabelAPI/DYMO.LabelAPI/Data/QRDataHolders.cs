@@ -27,6 +27,9 @@ namespace DYMO.LabelAPI
         public abstract bool IsValid { get; }
         public abstract string ToQRString();
 
+        /// <summary>Only vCard data takes a contact's details.</summary>
+        public virtual DYMOContact SelectedContact { get; set; }
+
         /// <summary>Makes the holder for a QR type.</summary>
         public static DataHolder Create(EQRCodeType type) => type switch
         {
@@ -185,6 +188,23 @@ namespace DYMO.LabelAPI
         public string Email { get => _email; set => Set(ref _email, value); }
         public string Address { get => _address; set => Set(ref _address, value); }
         public string Webpage { get => _webpage; set => Set(ref _webpage, value); }
+        public override DYMOContact SelectedContact
+        {
+            get => base.SelectedContact;
+            set
+            {
+                base.SelectedContact = value;
+                if (value == null)
+                    return;
+                FirstName = value.FirstName;
+                LastName = value.LastName;
+                Company = value.Company;
+                PhoneNumber = value.DefaultPhoneNumber.Value;
+                Email = value.DefaultEMail.Value;
+                Address = value.DefaultMailingAddress.Value;
+            }
+        }
+
         public bool IsVCardFirstNameValid => Has(_firstName) || Has(_lastName);
         public bool IsVCardLastNameValid => Has(_firstName) || Has(_lastName);
         public bool IsVCardPhoneNumberValid => !Has(_phoneNumber) || IsPhone(_phoneNumber);

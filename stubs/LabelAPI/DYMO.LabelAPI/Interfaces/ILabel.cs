@@ -126,6 +126,8 @@ namespace DYMO.LabelAPI.Interfaces
     /// <summary>A consumable of continuous paper (tape).</summary>
     public interface IContinuousLabelInfo : ILabelInfo<IPaperInfo>
     {
+        /// <summary>Width of the paper across the feed (inches).</summary>
+        float D1Width { get; }
     }
 
     /// <summary>A consumable of die-cut labels.</summary>

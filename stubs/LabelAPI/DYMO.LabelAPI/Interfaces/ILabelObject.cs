@@ -56,6 +56,8 @@ namespace DYMO.LabelAPI.Interfaces
     {
         /// <summary>Where the postal barcode of the address goes.</summary>
         EHRTPosition BarcodePosition { get; set; }
+        /// <summary>Set by the mapping list when a mapping is toggled by a click there.</summary>
+        bool FromClickingMappingItem { get; set; }
         /// <summary>True when the text looks like a US address (a line ending in a ZIP code).</summary>
         bool ValidateUSAddress();
     }
@@ -148,6 +150,8 @@ namespace DYMO.LabelAPI.Interfaces
     {
         EQRCodeType QRCodeType { get; }
         bool IsValid { get; }
+        /// <summary>A contact whose details fill the holder (vCard data only).</summary>
+        DYMOContact SelectedContact { get; set; }
         /// <summary>The text encoded in the code.</summary>
         string ToQRString();
     }

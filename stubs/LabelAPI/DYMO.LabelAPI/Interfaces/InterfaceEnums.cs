@@ -19,7 +19,7 @@ namespace DYMO.LabelAPI.Interfaces
         All = eRegionNone,
     }
 
-    public enum ELabelOrientation { Portrait, Landscape }
+    public enum ELabelOrientation { Portrait, Landscape, ePortrait = Portrait }
 
     /// <summary>The kind of printer a paper is for.</summary>
     public enum EPaperPlatform { LabelWriter, Tape, MailPersonalized, External }

@@ -17,6 +17,8 @@ namespace DYMO.LabelAPI
 
         public override string XmlName => "AddressObject";
 
+        public bool FromClickingMappingItem { get; set; }
+
         public EHRTPosition BarcodePosition { get => _barcodePosition; set => SetField(ref _barcodePosition, value); }
 
         public bool ValidateUSAddress()

@@ -1,4 +1,7 @@
 // Stand-in for the label engine's text object (see stubs/README.md).
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Xml;
@@ -32,7 +35,25 @@ namespace DYMO.LabelAPI
             }
         }
 
-        private void OnFormattedTextChanged(object sender, DYMOFormattedTextChangedEventArgs e) => RaiseChanged(nameof(FormattedText), e);
+        private void OnFormattedTextChanged(object sender, DYMOFormattedTextChangedEventArgs e)
+        {
+            RaiseChanged(nameof(FormattedText), e);
+            var columns = AddressBookMappedColumns;
+            if (!columns.SequenceEqual(_addressBookMappedColumns))
+            {
+                _addressBookMappedColumns = columns;
+                AddressBookMappedColumnsChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        private List<string> _addressBookMappedColumns = new List<string>();
+
+        /// <summary>Raised when the address-book columns the text maps change.</summary>
+        public event EventHandler AddressBookMappedColumnsChanged;
+
+        /// <summary>Mapped columns of the user's address book.</summary>
+        public List<string> AddressBookMappedColumns => _formattedText.AllTextSpans.OfType<DataMappingTextSpan>()
+            .Select(s => s.ColumnName).Where(c => c.StartsWith(DataTable.ADDRESS_BOOK_PREFIX)).ToList();
 
         public ETextFitMode FitMode
         {

@@ -59,5 +59,8 @@ namespace DYMO.LabelAPI
     public class DieCutLabelInfo : LabelInfo, IDieCutLabelInfo { }
 
     /// <summary>A consumable of continuous paper or tape.</summary>
-    public class ContinuousLabelInfo : LabelInfo, IContinuousLabelInfo { }
+    public class ContinuousLabelInfo : LabelInfo, IContinuousLabelInfo
+    {
+        public float D1Width => PaperInfo.Width;
+    }
 }

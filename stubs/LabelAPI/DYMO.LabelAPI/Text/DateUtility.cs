@@ -7,12 +7,16 @@ namespace DYMO.LabelAPI
     /// <summary>Formats dates and times as date/time objects print them.</summary>
     public static class DateUtility
     {
+        /// <summary>The time as hours and minutes, 24-hour or with AM/PM.</summary>
+        public static string GetTimeString(DateTime value, CultureInfo culture, bool use24HourTime, bool seconds = false)
+        {
+            string time = use24HourTime ? "H:mm" : "h:mm tt";
+            return value.ToString(seconds ? time.Replace("mm", "mm:ss") : time, culture);
+        }
+
         public static string GetDateString(DateTime value, EDateFormat dateFormat, CultureInfo culture, ETimeFormat timeFormat, bool use24HourTime)
         {
-            string time = use24HourTime ? "HH:mm" : "h:mm tt";
-            if (timeFormat == ETimeFormat.LongTimeFormat)
-                time = use24HourTime ? "HH:mm:ss" : "h:mm:ss tt";
-            string timeText = value.ToString(time, culture);
+            string timeText = GetTimeString(value, culture, use24HourTime, timeFormat == ETimeFormat.LongTimeFormat);
             if (timeFormat == ETimeFormat.Time)
                 return timeText;
             string date = dateFormat switch
