@@ -10,7 +10,7 @@ namespace DymoSDK
     {
         public string LabelXml { get; set; }
         public string PrinterName { get; set; }
-        public int NumCopies { get; set; } = 1;
+        public int NumCopies { get; set; }
         public ERollSelection RollSelection { get; set; }
         public EPrintQuality PrintQuality { get; set; }
         public bool Mirror { get; set; }

@@ -27,7 +27,7 @@ namespace DYMO.WebApi.Server
         /// <summary>
         /// The settings file.
         /// </summary>
-        public static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "DYMO", "WebService", "settings.json");
+        private static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "DYMO", "WebService", "settings.json");
 
         /// <summary>
         /// Port the service tries first.

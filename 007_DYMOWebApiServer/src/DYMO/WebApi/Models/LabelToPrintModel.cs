@@ -17,7 +17,7 @@ namespace DYMO.WebApi.Models
         /// </summary>
         public bool IsLayoutChanged { get; set; }
         public string PrinterName { get; set; }
-        public int Copies { get; set; } = 1;
+        public int Copies { get; set; }
         /// <summary>
         /// 0 automatic, 1 left roll, 2 right roll.
         /// </summary>
