@@ -75,8 +75,8 @@ namespace DYMO.LabelAPI.Interfaces
     /// <summary>A layout that can move objects back into the label.</summary>
     public interface ISupportsLayoutCorrection
     {
-        /// <summary>Moves objects that stick out back inside; true when one moved.</summary>
-        bool CorrectLayout();
+        /// <summary>Moves objects that stick out back inside the layout.</summary>
+        void CorrectLabelObjects();
     }
 
     /// <summary>A continuous label that may have a fixed length.</summary>
@@ -121,6 +121,12 @@ namespace DYMO.LabelAPI.Interfaces
         string SearchTerms { get; }
         /// <summary>True when the other consumable's paper is compatible with this one's.</summary>
         bool IsCompatibleWith(ILabelInfo<IPaperInfo> other);
+    }
+
+    /// <summary>A consumable whose paper can be replaced by the same paper of another printer.</summary>
+    public interface ILabelInfoUpdate
+    {
+        void SetPaperInfo(IPaperInfo paperInfo);
     }
 
     /// <summary>A consumable of continuous paper (tape).</summary>

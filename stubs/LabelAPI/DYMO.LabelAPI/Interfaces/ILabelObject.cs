@@ -56,6 +56,8 @@ namespace DYMO.LabelAPI.Interfaces
     {
         /// <summary>Where the postal barcode of the address goes.</summary>
         EHRTPosition BarcodePosition { get; set; }
+        /// <summary>True when the address gets a postal (Intelligent Mail) barcode.</summary>
+        bool NeedIntelligentMailBarcode { get; }
         /// <summary>Set by the mapping list when a mapping is toggled by a click there.</summary>
         bool FromClickingMappingItem { get; set; }
         /// <summary>True when the text looks like a US address (a line ending in a ZIP code).</summary>

@@ -173,9 +173,8 @@ namespace DYMO.LabelAPI
             }
         }
 
-        public bool CorrectLayout()
+        public void CorrectLabelObjects()
         {
-            bool moved = false;
             var b = LayoutBounds;
             foreach (var o in LabelObjects)
             {
@@ -183,12 +182,8 @@ namespace DYMO.LabelAPI
                 float x = Math.Clamp(r.X, b.Left, Math.Max(b.Left, b.Right - r.Width));
                 float y = Math.Clamp(r.Y, b.Top, Math.Max(b.Top, b.Bottom - r.Height));
                 if (x != r.X || y != r.Y)
-                {
                     o.Layout.Location = new DYMOPoint(x, y);
-                    moved = true;
-                }
             }
-            return moved;
         }
     }
 

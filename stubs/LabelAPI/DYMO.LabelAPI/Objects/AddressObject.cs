@@ -19,6 +19,8 @@ namespace DYMO.LabelAPI
 
         public bool FromClickingMappingItem { get; set; }
 
+        public bool NeedIntelligentMailBarcode => _barcodePosition != EHRTPosition.Hide;
+
         public EHRTPosition BarcodePosition { get => _barcodePosition; set => SetField(ref _barcodePosition, value); }
 
         public bool ValidateUSAddress()

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 using DYMO.LabelAPI.Barcode;
 using DYMO.LabelAPI.Interfaces;
-using DYMO.LabelAPI.Utilities;
 using DYMO.LabelAPI.Xml;
 
 namespace DYMO.LabelAPI
@@ -44,7 +43,7 @@ namespace DYMO.LabelAPI
         public DataString Data { get => _data; set => SetField(ref _data, value ?? new DataString()); }
         public EHRTPosition TextPosition { get => _textPosition; set => SetField(ref _textPosition, value); }
         public FontInfo FontInfo { get => _fontInfo; set => SetField(ref _fontInfo, value); }
-        public BarcodeError BarcodeError => BarcodeRules.Check(_barcodeType, _data.Value);
+        public BarcodeError BarcodeError => BarcodeFactory.GetBarcode(_barcodeType).Check(_data.Value);
         public override bool IsValidRender => BarcodeError == BarcodeError.None;
 
         #region IDataMappable

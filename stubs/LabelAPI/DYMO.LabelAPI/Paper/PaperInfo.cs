@@ -29,7 +29,7 @@ namespace DYMO.LabelAPI
     }
 
     /// <summary>A consumable (SKU) of a paper, from the label data file.</summary>
-    public class LabelInfo : ILabelInfo<IPaperInfo>
+    public class LabelInfo : ILabelInfo<IPaperInfo>, ILabelInfoUpdate
     {
         public IPaperInfo PaperInfo { get; set; }
         public string SKU { get; set; }
@@ -47,6 +47,9 @@ namespace DYMO.LabelAPI
 
         /// <summary>True for Day-of-the-Week storage labels.</summary>
         public bool IsDayOfTheWeek { get; set; }
+
+        /// <summary>A null paper is ignored.</summary>
+        public void SetPaperInfo(IPaperInfo paperInfo) => PaperInfo = paperInfo ?? PaperInfo;
 
         public object Clone() => MemberwiseClone();
 
