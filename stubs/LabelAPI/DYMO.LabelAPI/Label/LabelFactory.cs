@@ -64,6 +64,9 @@ namespace DYMO.LabelAPI.Interfaces
             return label;
         }
 
+        /// <summary>A renderer for drawing labels at the resolution (the stand-in renderer draws nothing).</summary>
+        public static ILabelRenderer CreateRenderer(IResolution resolution) => new LabelRenderer();
+
         private static void CopyBorder(ISupportsBorder from, ISupportsBorder to)
         {
             to.ShowBorder = from.ShowBorder;
