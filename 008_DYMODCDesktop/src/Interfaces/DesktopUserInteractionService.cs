@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 
 namespace DYMO.DCDesktop.Interfaces
 {
+    /* Built once, from IFileInfo.cs: this copy is left out.
     /// <summary>
     /// Lets a caller read a picked file through a stream instead of a path string.
     /// </summary>
@@ -18,6 +19,7 @@ namespace DYMO.DCDesktop.Interfaces
 
         Stream OpenRead();
     }
+    */
 
     /// <summary>
     /// The values are implicit in declared order, so Yes is 0 and a default value reads as Yes.

@@ -1,5 +1,5 @@
 using DYMO.AddressBook;
-using DYMO.AddressBook.AddressBookDB;
+using static DYMO.AddressBook.AddressBookDB;
 using DYMO.AddressBook.Models;
 using DYMO.Application.Interfaces;
 using DYMO.CrossPlatform.Common;

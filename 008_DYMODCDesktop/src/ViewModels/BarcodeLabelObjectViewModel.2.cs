@@ -17,8 +17,9 @@ namespace DYMO.DCDesktop.ViewModels
   /// View model for the barcode editing panel; also serves the barcode data dialog, whose edits are
   /// grouped into one undo transaction held in _transaction until ApplyChanges or CancelChanges.
   /// </summary>
-  public class BarcodeLabelObjectViewModel : BaseLabelObjectViewModel<IBarcodeObject>, IBarcodeDataDialogViewModel
+  public partial class BarcodeLabelObjectViewModel : BaseLabelObjectViewModel<IBarcodeObject>, IBarcodeDataDialogViewModel
   {
+    /* Built once, from BarcodeLabelObjectViewModel.cs: this file's copy of the members below is left out.
     private object _dataTableTicket;
     private object _currentRowTicket;
     private IReadOnlyCollection<EBarcodeType> _barcodeTypes;
@@ -383,5 +384,6 @@ namespace DYMO.DCDesktop.ViewModels
     {
       OnLabelObjectChanged();
     }
+    */
   }
 }

@@ -19,7 +19,7 @@ namespace DYMO.DCDesktop.ViewModels
   /// The dialog interface setters share one transaction across edits until ApplyChanges or
   /// CancelChanges ends it.
   /// </summary>
-  public class BarcodeLabelObjectViewModel : BaseLabelObjectViewModel<IBarcodeObject>, IBarcodeDataDialogViewModel
+  public partial class BarcodeLabelObjectViewModel : BaseLabelObjectViewModel<IBarcodeObject>, IBarcodeDataDialogViewModel
   {
     private object _dataTableTicket;
     private object _currentRowTicket;

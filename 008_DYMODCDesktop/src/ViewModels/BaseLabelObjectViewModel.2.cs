@@ -16,8 +16,9 @@ namespace DYMO.DCDesktop.ViewModels
   /// Base for label object panels; subscribes to unit, label and consumable events on construction
   /// and drops them on UnSubscribeToEvents.
   /// </summary>
-  public abstract class BaseLabelObjectViewModel<T> : BaseViewModelWithServices, IDisposable, ILabelObjectViewModel<T>, ISuspendable where T : ILabelObject
+  public abstract partial class BaseLabelObjectViewModel<T> : BaseViewModelWithServices, IDisposable, ILabelObjectViewModel<T>, ISuspendable where T : ILabelObject
   {
+    /* Built once, from BaseLabelObjectViewModel.cs: the members up to LabelObject are left out here.
     private T _labelObject;
     private LabelObjectProxyPropertyChanger<T> _labelObjectProxyPropertyChanger;
     private DefaultLabelObjectProxyPropertyChanger<T> _defaultlabelObjectProxyPropertyChanger;
@@ -35,6 +36,7 @@ namespace DYMO.DCDesktop.ViewModels
       this.SubscribeToEvents();
     }
 
+    */
     public virtual T LabelObject
     {
       get { return this._labelObject; }
@@ -46,6 +48,7 @@ namespace DYMO.DCDesktop.ViewModels
         this.OnLabelObjectChanged();
       }
     }
+    /* Built once, from BaseLabelObjectViewModel.cs: the members below are left out here.
 
     public ILabel<ILayoutManager> CurrentLabel
     {
@@ -256,5 +259,6 @@ namespace DYMO.DCDesktop.ViewModels
       // Suspend goes through Dispose; Resume subscribes again.
       this.Dispose();
     }
+    */
   }
 }

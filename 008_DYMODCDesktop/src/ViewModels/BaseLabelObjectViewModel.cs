@@ -32,6 +32,7 @@ namespace DYMO.DCDesktop.ViewModels
       this.SubscribeToEvents();
     }
 
+    /* Built once, from BaseLabelObjectViewModel.2.cs (its setter also notifies and calls OnLabelObjectChanged): this copy is left out.
     /// <summary>
     /// The LabelObject referenced by this viewmodel
     /// </summary>
@@ -40,6 +41,7 @@ namespace DYMO.DCDesktop.ViewModels
       get { return _labelObject; }
       set { _labelObject = value; }
     }
+    */
 
     public ILabel<ILayoutManager> CurrentLabel => LabelService.CurrentLabel;
 

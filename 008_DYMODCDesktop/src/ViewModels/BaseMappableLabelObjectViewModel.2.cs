@@ -8,8 +8,9 @@ namespace DYMO.DCDesktop.ViewModels
   /// <summary>
   /// Adds data column mapping; ColumnNames is null when no data table is loaded.
   /// </summary>
-  public class BaseMappableLabelObjectViewModel<T> : BaseLabelObjectViewModel<T> where T : ILabelObject
+  public partial class BaseMappableLabelObjectViewModel<T> : BaseLabelObjectViewModel<T> where T : ILabelObject
   {
+    /* Built once, from BaseMappableLabelObjectViewModel.cs: this file's copy of the members below is left out.
     public IEnumerable<string> ColumnNames
     {
       get
@@ -47,5 +48,6 @@ namespace DYMO.DCDesktop.ViewModels
     {
       this.OnPropertyChanged(nameof(this.ColumnNames));
     }
+    */
   }
 }

@@ -10,7 +10,7 @@ namespace DYMO.DCDesktop.ViewModels
   /// Base ViewModel for LabelObjects that can be mapped to data source
   /// </summary>
   /// <typeparam name="T">LabelObject to which this is V</typeparam>
-  public class BaseMappableLabelObjectViewModel<T> : BaseLabelObjectViewModel<T> where T : ILabelObject
+  public partial class BaseMappableLabelObjectViewModel<T> : BaseLabelObjectViewModel<T> where T : ILabelObject
   {
     /// <summary>
     /// List of columns in the current data table
