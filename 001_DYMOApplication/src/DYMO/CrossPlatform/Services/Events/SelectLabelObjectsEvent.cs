@@ -6,7 +6,7 @@ namespace DYMO.CrossPlatform.Services.Events
     /// <summary>
     /// The label objects with these names are to be selected.
     /// </summary>
-    public class SelectLabelObjectsEvent : DYMOEvent<HashSet<string>>
+    public class SelectLabelObjectsEvent : DYMOEvent<ISet<string>>
     {
     }
 }

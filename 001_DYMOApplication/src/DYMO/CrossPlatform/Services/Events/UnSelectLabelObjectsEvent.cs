@@ -6,7 +6,7 @@ namespace DYMO.CrossPlatform.Services.Events
     /// <summary>
     /// The label objects with these names are to be unselected.
     /// </summary>
-    public class UnSelectLabelObjectsEvent : DYMOEvent<HashSet<string>>
+    public class UnSelectLabelObjectsEvent : DYMOEvent<ISet<string>>
     {
     }
 }

@@ -13,13 +13,18 @@ namespace DYMO.CrossPlatform.Services.Interfaces
     {
         ILabelInfo<IPaperInfo> CurrentLabelInfo { get; }
 
-        /// <param name="markComplete">True: the change is recorded as a recent label info.</param>
+        /// <summary>
+        /// Every change publishes ConsumableChangedEvent, however the label info was chosen.
+        /// </summary>
+        /// <param name="selection">How the label info was chosen; it does not change what is done.</param>
+        /// <param name="markComplete">False while the caller goes on changing the label; it does not
+        /// change what is done.</param>
         void SetCurrentLabelInfo(ILabelInfo<IPaperInfo> labelInfo, ELabelInfoSelection selection = ELabelInfoSelection.FromOptions, bool markComplete = true);
 
         /// <summary>
         /// All label infos, custom ones included.
         /// </summary>
-        IEnumerable<ILabelInfo<IPaperInfo>> LabelInfos { get; }
+        EnumerableCollection<ILabelInfo<IPaperInfo>> LabelInfos { get; }
 
         /// <summary>
         /// The label infos the current printer can print.

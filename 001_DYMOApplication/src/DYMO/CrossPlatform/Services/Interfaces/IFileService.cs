@@ -39,7 +39,7 @@ namespace DYMO.CrossPlatform.Services.Interfaces
         /// Writes the object as XML into the file.
         /// </summary>
         /// <param name="extensionChanged">True when the caller changed the extension of the name
-        /// the user gave.</param>
+        /// the user gave; the file is written the same way.</param>
         /// <returns>False when the file could not be written.</returns>
         Task<bool> SaveFile(string path, IDYMOXMLSerializable content, bool extensionChanged);
 

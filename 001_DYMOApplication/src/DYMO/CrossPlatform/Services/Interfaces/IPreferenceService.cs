@@ -23,6 +23,8 @@ namespace DYMO.CrossPlatform.Services.Interfaces
         /// </summary>
         void SaveDefaultLabelObject<T>(T labelObject, ILabelInfo<IPaperInfo> labelInfo) where T : ILabelObject;
 
+        IEnumerable<FavoriteLabelWrapper> FavoriteFiles { get; }
+
         IEnumerable<FavoriteClipArtWrapper> FavoriteClipArt { get; }
 
         IEnumerable<FavoriteImageWrapper> FavoriteImages { get; }

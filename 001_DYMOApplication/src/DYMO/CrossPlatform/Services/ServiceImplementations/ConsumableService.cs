@@ -45,7 +45,8 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
 
         public ILabelInfo<IPaperInfo> CurrentLabelInfo => _currentLabelInfo;
 
-        public IEnumerable<ILabelInfo<IPaperInfo>> LabelInfos => LabelData.LabelInfos.Concat(CustomLabelInfoFactory.Instance.CustomLabelInfos);
+        public EnumerableCollection<ILabelInfo<IPaperInfo>> LabelInfos =>
+            new EnumerableCollection<ILabelInfo<IPaperInfo>>(LabelData.LabelInfos.Concat(CustomLabelInfoFactory.Instance.CustomLabelInfos));
 
         public IEnumerable<ILabelInfo<IPaperInfo>> CompatibleLabelInfos =>
             CurrentPrinter == null ? Enumerable.Empty<ILabelInfo<IPaperInfo>>() : ConsumablesForPrinter(CurrentPrinter.DriverName);
@@ -61,8 +62,6 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
         public void SetCurrentLabelInfo(ILabelInfo<IPaperInfo> labelInfo, ELabelInfoSelection selection = ELabelInfoSelection.FromOptions, bool markComplete = true)
         {
             SetCurrent(labelInfo);
-            if (markComplete && labelInfo != null)
-                ServiceLocator.Instance.CreateServiceFromInterface<IPreferenceService>().Value.AddLabelInfoToRecent(labelInfo, false);
         }
 
         public EnumerableCollection<ILabelInfo<IPaperInfo>> ConsumablesForPrinter(string driverName)

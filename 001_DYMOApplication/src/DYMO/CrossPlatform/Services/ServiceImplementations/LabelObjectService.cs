@@ -87,7 +87,7 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
                 .GetEvent<CurrentLabelObjectsChangedEvent>().Publish(CurrentLabelObjects);
         }
 
-        private void OnSelectLabelObjects(HashSet<string> names)
+        private void OnSelectLabelObjects(ISet<string> names)
         {
             ILabel<ILayoutManager> label = ServiceLocator.Instance.CreateServiceFromInterface<ILabelService>().Value.CurrentLabel;
             if (label == null)
@@ -96,7 +96,7 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
                 CurrentLabelObjects.Add(labelObject);
         }
 
-        private void OnUnSelectLabelObjects(HashSet<string> names)
+        private void OnUnSelectLabelObjects(ISet<string> names)
         {
             foreach (ILabelObject labelObject in CurrentLabelObjects.Where(o => names.Contains(o.Name)).ToList())
                 CurrentLabelObjects.Remove(labelObject);

@@ -61,7 +61,7 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
         [Preference(typeof(UnitOfMeasurementChangedEvent))]
         public EMeasurementType CurrentMeasurementType
         {
-            get => (EMeasurementType)Helper.GetValueOrDefault("MeasurementType", (int)EMeasurementType.English);
+            get => StoredMeasurementType(Helper);
             set
             {
                 Helper.AddOrUpdateValue("MeasurementType", (int)value);
@@ -97,6 +97,9 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
             get => Helper.GetValueOrDefault("DataCollectionAgreement", false);
             set => Helper.AddOrUpdateValue("DataCollectionAgreement", value);
         }
+
+        public IEnumerable<FavoriteLabelWrapper> FavoriteFiles =>
+            PreferenceList.Get(BaseFavoriteWrapper.FavoritesKey(EFavoriteType.Label)).Select(f => new FavoriteLabelWrapper(f)).ToList();
 
         public IEnumerable<FavoriteClipArtWrapper> FavoriteClipArt =>
             PreferenceList.Get(BaseFavoriteWrapper.FavoritesKey(EFavoriteType.ClipArt)).Select(f => new FavoriteClipArtWrapper(f)).ToList();
@@ -188,6 +191,12 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
         {
             Helper.ClearPreferences();
         }
+
+        /// <summary>
+        /// The unit of measurement kept in the preferences, for those who show sizes.
+        /// </summary>
+        internal static EMeasurementType StoredMeasurementType(IApplicationPreferenceHelper helper) =>
+            (EMeasurementType)helper.GetValueOrDefault("MeasurementType", (int)EMeasurementType.English);
 
         private static ILabelInfo<IPaperInfo> FindLabelInfo(string sku) =>
             string.IsNullOrEmpty(sku) ? null : ServiceLocator.Instance.CreateServiceFromInterface<IConsumableService>().Value.LabelInfos.FirstOrDefault(l => l.SKU == sku);

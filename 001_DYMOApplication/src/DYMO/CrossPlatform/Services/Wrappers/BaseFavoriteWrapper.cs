@@ -17,6 +17,7 @@ namespace DYMO.CrossPlatform.Services.Wrappers
         protected BaseFavoriteWrapper(string item)
         {
             Item = item;
+            CategoryName = Path.GetFileName(Path.GetDirectoryName(item));
         }
 
         #endregion
@@ -31,9 +32,9 @@ namespace DYMO.CrossPlatform.Services.Wrappers
         public abstract EFavoriteType FavoriteType { get; }
 
         /// <summary>
-        /// The name of the folder the file is in.
+        /// The group the file is listed in; at first the name of its folder.
         /// </summary>
-        public string CategoryName => Path.GetFileName(Path.GetDirectoryName(Item));
+        public string CategoryName { get; set; }
 
         /// <summary>
         /// Marking or unmarking publishes FavoriteChangedEvent.
@@ -64,6 +65,11 @@ namespace DYMO.CrossPlatform.Services.Wrappers
         /// changed it.
         /// </summary>
         public void RefreshFavorite() => OnPropertyChanged(nameof(IsFavorite));
+
+        /// <summary>
+        /// True while the file exists.
+        /// </summary>
+        public virtual bool IsValid() => File.Exists(Item);
 
         internal static string FavoritesKey(EFavoriteType type) => "Favorite" + type;
 

@@ -25,5 +25,10 @@ namespace DYMO.CrossPlatform.Services.Wrappers
         public string Data { get; }
 
         public bool HasBase64Data => !string.IsNullOrEmpty(Data);
+
+        /// <summary>
+        /// True when the image was given as data or its file exists.
+        /// </summary>
+        public override bool IsValid() => HasBase64Data || base.IsValid();
     }
 }
