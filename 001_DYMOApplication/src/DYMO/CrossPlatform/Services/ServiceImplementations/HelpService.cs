@@ -3,6 +3,7 @@ using DYMO.Application.AllPlatforms.Enums;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.CrossPlatform.Services.Wrappers;
+using DYMO.DCDesktop.Mac.DYMOEvents;
 using DYMO.LabelAPI.Interfaces;
 
 namespace DYMO.CrossPlatform.Services.ServiceImplementations
@@ -24,6 +25,7 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
         #region fields
 
         private ViewTokens _currentViewTokens;
+        private HelpTipToken _currentHelpTipToken;
 
         #endregion
 
@@ -41,7 +43,21 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
             }
         }
 
-        public HelpTipToken CurrentHelpTipToken { get; set; }
+        /// <summary>
+        /// Setting it publishes CurrentHelpTipChangedEvent with the tip's place among the tips of
+        /// the view.
+        /// </summary>
+        public HelpTipToken CurrentHelpTipToken
+        {
+            get => _currentHelpTipToken;
+            set
+            {
+                _currentHelpTipToken = value;
+                int index = _currentViewTokens?.HelpTipTokens.FindIndex(t => t.Name == value?.Name) ?? -1;
+                ServiceLocator.Instance.CreateServiceFromInterface<IDYMOEventService>().Value.GetEvent<CurrentHelpTipChangedEvent>()
+                    .Publish(value == null ? null : new HelpTipBundle(value, index, _currentViewTokens?.HelpTipTokens.Count ?? 0));
+            }
+        }
 
         public HelpTipToken NextHelpTipToken => TipAt(1);
 
