@@ -148,6 +148,24 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
             }
         }
 
+        /// <summary>
+        /// As GetDefaultLabelObject, placed at the start of the printable area of the label info
+        /// and no larger than it, or as large as it when fillLabel.
+        /// </summary>
+        public T GetDefaultLabelObject<T>(ILabelInfo<IPaperInfo> labelInfo, bool fillLabel) where T : ILabelObject
+        {
+            T labelObject = GetDefaultLabelObject<T>();
+            DYMORect area = labelInfo?.PaperInfo?.PrintableArea;
+            if (area != null)
+            {
+                DYMOSize size = labelObject.Layout.Size;
+                labelObject.Layout.Rect = new DYMORect(area.Location, fillLabel
+                    ? area.Size
+                    : new DYMOSize(Math.Min(size.Width, area.Width), Math.Min(size.Height, area.Height)));
+            }
+            return labelObject;
+        }
+
         /// <param name="labelInfo">Not used: the defaults are the same for every label.</param>
         public void SaveDefaultLabelObject<T>(T labelObject, ILabelInfo<IPaperInfo> labelInfo) where T : ILabelObject
         {
