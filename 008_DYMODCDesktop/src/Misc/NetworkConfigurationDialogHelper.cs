@@ -30,7 +30,7 @@ namespace DYMO.DCDesktop.Misc
 				DialogLocalization.Yes,
 				DialogLocalization.No,
 				null,
-				windowSize: new DYMOSize(420, 177)) == DYMOMessageBoxResult.OK;
+				suggestedSize: new DYMOSize(420, 177)) == DYMOMessageBoxResult.OK;
 		}
 	}
 }

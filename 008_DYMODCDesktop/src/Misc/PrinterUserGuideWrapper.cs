@@ -84,7 +84,7 @@ namespace DYMO.DCDesktop.Misc
 
         // respectENVariant should be true for products whose installers contain an English locale for en-UK and en-AU (LM420P, LM280, LMPnP)
         // but only one English product guide, which should be the en-UK version
-        public static string GetLangSpecificURL(string url, bool respectENVariant, string enVariant)
+        public static string GetLangSpecificURL(string url, bool respectENVariant = false, string enVariant = "")
         {
             string culture = "en";
             try

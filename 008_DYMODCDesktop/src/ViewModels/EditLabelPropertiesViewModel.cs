@@ -19,7 +19,7 @@ using DYMO.CrossPlatform.Common;
 using DYMO.DCDesktop.Wrappers;
 using DYMO.CrossPlatform.DYMOMessages.DYMOMessageContents;
 using DYMO.CrossPlatform.Services.Interfaces;
-using SelectObjectsViewModel = DYMO.DCDesktop.Dialogs.CustomLabelEditor.ViewModels.SelectObjectsViewModel;
+using SelectObjectsViewModel = DYMO.DCDesktop.ViewModels.SelectObjectsViewModel;
 using DYMO.Controls.AllPlatforms.LabelEditing;
 using DYMO.Controls.AllPlatforms.LabelEditing.ViewModels;
 
