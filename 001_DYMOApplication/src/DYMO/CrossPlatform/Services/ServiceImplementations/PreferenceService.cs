@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml;
 using DYMO.CrossPlatform.Common.Enums;
 using DYMO.CrossPlatform.Common.Interfaces;
+using DYMO.CrossPlatform.Common.Misc;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Events;
 using DYMO.CrossPlatform.Services.Interfaces;
@@ -136,7 +137,7 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
 
         public T GetDefaultLabelObject<T>() where T : ILabelObject
         {
-            string xml = Helper.GetValueOrDefault(DEFAULT_OBJECT_KEY + typeof(T).Name, string.Empty);
+            string xml = DefaultLabelObjectCache.GetOrAdd(typeof(T), kind => Helper.GetValueOrDefault(DEFAULT_OBJECT_KEY + kind.Name, string.Empty));
             if (string.IsNullOrEmpty(xml))
                 return LabelObjectFactory.Create<T>();
 
@@ -176,6 +177,7 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
                 labelObject.Serialize(writer);
             }
             Helper.AddOrUpdateValue(DEFAULT_OBJECT_KEY + typeof(T).Name, xml.ToString());
+            DefaultLabelObjectCache.Set(typeof(T), xml.ToString());
         }
 
         public void AddClipArtOrImageToRecent(RecentImageWrapper image, int maxCount)
