@@ -1,4 +1,5 @@
 // Stand-in for namespaces of the label engine that callers import but use no type from (see stubs/README.md).
+namespace DYMO.LabelAPI.Exceptions { internal static class NamespaceMarker { } }
 namespace DYMO.LabelAPI.Attributes { internal static class NamespaceMarker { } }
 namespace DYMO.LabelAPI.Colors { internal static class NamespaceMarker { } }
 namespace DYMO.LabelAPI.Constants { internal static class NamespaceMarker { } }

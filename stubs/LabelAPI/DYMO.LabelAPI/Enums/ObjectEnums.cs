@@ -24,6 +24,16 @@ namespace DYMO.LabelAPI
         HorAlignLeft = Left, HorAlignCenter = Center, HorAlignRight = Right,
     }
 
+    /// <summary>Vertical alignment of text or of objects.</summary>
+    public enum EVertAlignment
+    {
+        Top,
+        Middle,
+        Bottom,
+        Center = Middle, Left = Top,
+        VertAlignTop = Top, VertAlignMiddle = Middle, VertAlignBottom = Bottom,
+    }
+
     /// <summary>How text is fitted into its object.</summary>
     public enum ETextFitMode
     {

@@ -1,7 +1,7 @@
 // Stand-in for the label engine's exceptions (see stubs/README.md).
 using System;
 
-namespace DYMO.LabelAPI.Exceptions
+namespace DYMO.LabelAPI
 {
     /// <summary>Data for mapping could not be read.</summary>
     public class DataException : Exception
@@ -22,12 +22,6 @@ namespace DYMO.LabelAPI.Exceptions
         }
 
         public EDataErrorType ErrorType { get; }
-    }
-
-    /// <summary>A label file or label XML could not be read.</summary>
-    public class DYMOSerializationException : Exception
-    {
-        public DYMOSerializationException(string message, Exception inner = null) : base(message, inner) { }
     }
 }
 

@@ -1,15 +1,6 @@
 // Stand-in for the label engine's enums of its Interfaces namespace (see stubs/README.md).
 namespace DYMO.LabelAPI.Interfaces
 {
-    public enum EVertAlignment
-    {
-        Top,
-        Middle,
-        Bottom,
-        Center = Middle, Left = Top,
-        VertAlignTop = Top, VertAlignMiddle = Middle, VertAlignBottom = Bottom,
-    }
-
     /// <summary>Sales region of papers.</summary>
     public enum EDYMO_Region
     {
