@@ -77,7 +77,8 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is XmlException || e is InvalidOperationException)
             {
                 DYMOLog.Error(e);
-                File.Delete(temporary);
+                if (File.Exists(temporary))
+                    File.Delete(temporary);
                 return false;
             }
         }
