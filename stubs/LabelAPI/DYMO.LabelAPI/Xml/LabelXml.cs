@@ -123,6 +123,7 @@ namespace DYMO.LabelAPI.Xml
             if (r.IsEmptyElement)
             {
                 r.Read();
+                r.MoveToContent();
                 return;
             }
             r.ReadStartElement();
@@ -134,6 +135,8 @@ namespace DYMO.LabelAPI.Xml
                     r.Skip();
             }
             r.ReadEndElement();
+            // Whitespace after the element is passed, so a caller reading on finds the next element.
+            r.MoveToContent();
         }
 
         public static string Text(XmlReader r) => r.ReadElementContentAsString().Trim();
