@@ -175,7 +175,7 @@ namespace DYMO.DCDesktop.ViewModels
         private void OnPrinterStatus()
         {
             PrinterStatusViewModel pmVM = new PrinterStatusViewModel(PrintRegionVM.CurrentPrinter);
-            UserInteractionService.ShowDialogWindow(pmVM, showCloseButton:true, showMinimizeButton: true, null);
+            UserInteractionService.ShowDialogWindow(pmVM, allowTransparency: true, sizeToContent: true, null);
         }
 
         public PrinterRegionViewModel PrintRegionVM

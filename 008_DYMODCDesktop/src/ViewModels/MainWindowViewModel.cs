@@ -319,7 +319,7 @@ namespace DYMO.DCDesktop.ViewModels
             try
             {
                 // Open the native dialog
-                var initialFilename = await UserInteractionService.BrowseForSaveFile(DCDesktopLabel.LABEL_FILE_EXTENSION, DCDesktopLabel.LABEL_FILE_EXTENSIONS,
+                var initialFilename = await UserInteractionService.BrowseForSaveFile(DCDesktopLabel.FILE_EXTENSION, DCDesktopLabel.LABEL_FILE_EXTENSIONS,
                     DesktopLoc.OpenFileFilter + "(*.label, *.labelx, *.dlabel, *.dymo)");
                 
                 if (!string.IsNullOrEmpty(initialFilename))
@@ -1181,7 +1181,7 @@ namespace DYMO.DCDesktop.ViewModels
         {
             // The extension comparison is exact and case-sensitive. Only the native extension is
             // read with the desktop schema; every other file goes through the label helper.
-            if (Path.GetExtension(targetPath) == DCDesktopLabel.LABEL_FILE_EXTENSION)
+            if (Path.GetExtension(targetPath) == DCDesktopLabel.FILE_EXTENSION)
             {
                 return FileService.OpenFile<DCDesktopLabel>(targetPath, typeof (DCDesktopLabel).GetTypeInfo().Assembly,
                     "Resources.Schemas", new[] { "DesktopLabel.xsd" }).Label;
