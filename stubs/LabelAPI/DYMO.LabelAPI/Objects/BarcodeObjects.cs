@@ -9,7 +9,7 @@ using DYMO.LabelAPI.Xml;
 namespace DYMO.LabelAPI
 {
     /// <summary>Base of barcodes and QR codes: bar size and the resolution the bars are fitted to.</summary>
-    public abstract class BaseBarcodeObject : LabelObject, IBaseBarcodeObject
+    public abstract class BaseBarcodeObject : BaseLabelObject, IBaseBarcodeObject
     {
         private EBarcodeSize _barcodeSize;
 

@@ -6,7 +6,7 @@ using DYMO.LabelAPI.Xml;
 namespace DYMO.LabelAPI
 {
     /// <summary>Text along an arc.</summary>
-    public class CircularTextObject : LabelObject, ICircularTextObject
+    public class CircularTextObject : BaseLabelObject, ICircularTextObject
     {
         private DYMOFormattedText _formattedText;
         private float _arcAngle = 180;

@@ -7,7 +7,7 @@ using DYMO.LabelAPI.Xml;
 namespace DYMO.LabelAPI
 {
     /// <summary>An image held as base64 data.</summary>
-    public class ImageObject : LabelObject, IImageObject
+    public class ImageObject : BaseLabelObject, IImageObject
     {
         private string _data = string.Empty;
         private EScaleMode _scaleMode;

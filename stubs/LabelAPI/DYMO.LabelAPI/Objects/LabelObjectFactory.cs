@@ -9,7 +9,7 @@ namespace DYMO.LabelAPI
     /// <summary>Makes label objects by interface or from their XML element.</summary>
     public static class LabelObjectFactory
     {
-        private static readonly Dictionary<Type, Func<LabelObject>> ByInterface = new Dictionary<Type, Func<LabelObject>>
+        private static readonly Dictionary<Type, Func<BaseLabelObject>> ByInterface = new Dictionary<Type, Func<BaseLabelObject>>
         {
             [typeof(ITextObject)] = () => new TextObject(),
             [typeof(IAddressObject)] = () => new AddressObject(),
@@ -23,7 +23,7 @@ namespace DYMO.LabelAPI
             [typeof(ILineObject)] = () => new LineObject(),
         };
 
-        private static readonly Dictionary<string, Func<LabelObject>> ByElement = new Dictionary<string, Func<LabelObject>>();
+        private static readonly Dictionary<string, Func<BaseLabelObject>> ByElement = new Dictionary<string, Func<BaseLabelObject>>();
 
         static LabelObjectFactory()
         {

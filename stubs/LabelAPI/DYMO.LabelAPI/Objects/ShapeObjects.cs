@@ -6,7 +6,7 @@ using DYMO.LabelAPI.Xml;
 namespace DYMO.LabelAPI
 {
     /// <summary>Base of shapes and lines: stroke width and dash pattern.</summary>
-    public abstract class BaseShapeObject : LabelObject, IBaseShapeObject
+    public abstract class BaseShapeObject : BaseLabelObject, IBaseShapeObject
     {
         private float _strokeWidth = 1;
         private EDashPattern _dashPattern;

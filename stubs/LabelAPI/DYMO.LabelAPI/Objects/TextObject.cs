@@ -9,7 +9,7 @@ using DYMO.LabelAPI.Xml;
 namespace DYMO.LabelAPI
 {
     /// <summary>A text object: formatted text with fit mode and orientation.</summary>
-    public class TextObject : LabelObject, ITextObject
+    public class TextObject : BaseLabelObject, ITextObject
     {
         private DYMOFormattedText _formattedText;
 

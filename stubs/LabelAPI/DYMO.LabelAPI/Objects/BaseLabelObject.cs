@@ -15,7 +15,7 @@ namespace DYMO.LabelAPI
     /// In XML an object is one element named after its kind: name, brushes, rotation, border,
     /// alignment, then its own properties, then ObjectLayout.
     /// </summary>
-    public abstract class LabelObject : ILabelObject
+    public abstract class BaseLabelObject : ILabelObject
     {
         private string _name;
         private ERotation _rotation;
@@ -32,7 +32,7 @@ namespace DYMO.LabelAPI
         public event PropertyChangedEventHandler PropertyChanged;
         public event EventHandler<LabelObjectContentChangedEventArgs> ContentChanged;
 
-        protected LabelObject()
+        protected BaseLabelObject()
         {
             Layout.OnLocationChanged += (s, e) => RaiseChanged(nameof(Layout));
             Layout.OnSizeChanged += (s, e) => RaiseChanged(nameof(Layout));
