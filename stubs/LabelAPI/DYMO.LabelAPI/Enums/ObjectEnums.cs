@@ -6,12 +6,12 @@ namespace DYMO.LabelAPI
     /// <summary>Rotation of a label object. Callers name the same four angles three ways.</summary>
     public enum ERotation
     {
-        RotNone = 0,
-        Rot90CW = 90,
-        Rot180 = 180,
-        Rot270CW = 270,
-        Rotation0 = RotNone, Rotation90 = Rot90CW, Rotation180 = Rot180, Rotation270 = Rot270CW,
-        ROTATION_NONE = RotNone, ROTATION_90 = Rot90CW, ROTATION_180 = Rot180, ROTATION_270 = Rot270CW,
+        Rotation0 = 0,
+        Rotation90 = 90,
+        Rotation180 = 180,
+        Rotation270 = 270,
+        RotNone = Rotation0, Rot90CW = Rotation90, Rot180 = Rotation180, Rot270CW = Rotation270,
+        ROTATION_NONE = Rotation0, ROTATION_90 = Rotation90, ROTATION_180 = Rotation180, ROTATION_270 = Rotation270,
     }
 
     /// <summary>Horizontal alignment of text or of objects.</summary>

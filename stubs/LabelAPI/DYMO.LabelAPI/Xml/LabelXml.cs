@@ -2,6 +2,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using System.Xml;
 using DYMO.LabelAPI.Interfaces;
 
@@ -27,9 +29,14 @@ namespace DYMO.LabelAPI.Xml
             float f => f.ToString(Inv),
             double d => d.ToString(Inv),
             DateTime t => t.ToString("o", Inv),
+            Enum e => EnumName(e),
             IFormattable f => f.ToString(null, Inv),
             _ => value.ToString(),
         };
+
+        /// <summary>The first declared name of the value: enums give other names to the same values, and files use the first.</summary>
+        private static string EnumName(Enum value) =>
+            value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(f => Equals(f.GetValue(null), value))?.Name ?? value.ToString();
 
         public static void Brush(XmlWriter w, string name, IDYMOBrush brush)
         {
