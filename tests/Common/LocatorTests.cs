@@ -5,7 +5,8 @@ using Xunit;
 
 namespace DYMO.Tests.Common
 {
-    public interface ILocatorTestService { }
+    public interface ILocatorTestBaseService { }
+    public interface ILocatorTestService : ILocatorTestBaseService { }
     [DYMOServiceExport(typeof(ILocatorTestService))]
     public class LocatorTestService : ILocatorTestService { }
 
@@ -44,6 +45,8 @@ namespace DYMO.Tests.Common
             var first = Locator.CreateServiceFromInterface<ILocatorTestService>().Value;
             Assert.IsType<LocatorTestService>(first);
             Assert.Same(first, Locator.CreateServiceFromInterface<ILocatorTestService>().Value);
+            // Nothing is exported for the base contract: the export of the extending one serves it.
+            Assert.Same(first, Locator.CreateServiceFromInterface<ILocatorTestBaseService>().Value);
         }
 
         [Fact]

@@ -113,6 +113,10 @@ namespace DYMO.CrossPlatform.Common.ServiceLocator
             lock (_lock)
             {
                 exports = _exports.Where(e => e.Attribute.ContractType == contract).ToList();
+                // A contract that nothing exports under its own name is served by the exports of
+                // the contracts that extend it (IDesktopPreferenceService serves IPreferenceService).
+                if (exports.Count == 0)
+                    exports = _exports.Where(e => contract.IsAssignableFrom(e.Attribute.ContractType)).ToList();
             }
 
             if (exports.Any(e => e.Attribute.Override))
