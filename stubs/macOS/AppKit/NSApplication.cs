@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using Foundation;
 using ObjCRuntime;
 
@@ -17,6 +18,18 @@ namespace AppKit
 		readonly List<NSWindow> _windows = new List<NSWindow> ();
 
 		public static NSApplication SharedApplication => _sharedApplication ??= new NSApplication ();
+
+		nint? _modalResponse;
+
+		public NSApplication () { }
+
+		/// <summary>The wrapper of the shared application's handle: it becomes the shared application.</summary>
+		public NSApplication (NativeHandle handle) : base (handle)
+		{
+			_sharedApplication = this;
+		}
+
+		public NSApplicationActivationPolicy ActivationPolicy { get; set; }
 
 		public NSApplicationDelegate Delegate { get; set; }
 
@@ -41,6 +54,13 @@ namespace AppKit
 		{
 			NSBundle.SetMainAssembly (Assembly.GetCallingAssembly ());
 			var app = SharedApplication;
+			// Stopping the process (Ctrl+C, SIGTERM) quits the application, as quitting it does.
+			Action<PosixSignalContext> quit = context => {
+				context.Cancel = true;
+				MainQueue.Post (() => app.Terminate (app));
+			};
+			using var interrupt = PosixSignalRegistration.Create (PosixSignal.SIGINT, quit);
+			using var terminate = PosixSignalRegistration.Create (PosixSignal.SIGTERM, quit);
 			try {
 				MainQueue.Run (app.Launch);
 			} finally {
@@ -65,11 +85,38 @@ namespace AppKit
 			Delegate?.DidFinishLaunching (new NSNotification ("NSApplicationDidFinishLaunchingNotification", this));
 		}
 
+		bool _terminating;
+
+		/// <summary>Tells the delegate and ends the main queue; a terminate while terminating does nothing.</summary>
 		public void Terminate (NSObject sender)
 		{
+			if (_terminating)
+				return;
+			_terminating = true;
 			Delegate?.WillTerminate (new NSNotification ("NSApplicationWillTerminateNotification", this));
 			MainQueue.Stop ();
 		}
+
+		/// <summary>Shows the window and runs the main queue until StopModal; returns the code it was stopped with.</summary>
+		public nint RunModalForWindow (NSWindow theWindow)
+		{
+			_modalResponse = null;
+			theWindow.MakeKeyAndOrderFront (this);
+			MainQueue.RunUntil (() => _modalResponse.HasValue);
+			var response = _modalResponse ?? StopResponse;
+			_modalResponse = null;
+			return response;
+		}
+
+		const nint StopResponse = -1000;
+
+		public void StopModalWithCode (nint returnCode)
+		{
+			_modalResponse = returnCode;
+			MainQueue.Post (() => { });
+		}
+
+		public void StopModal () => StopModalWithCode (StopResponse);
 
 		/// <summary>Calls the method of <paramref name="target"/> exported under the action's selector.</summary>
 		public bool SendAction (Selector theAction, NSObject theTarget, NSObject sender)
@@ -106,6 +153,13 @@ namespace AppKit
 		{
 			return type.GetCustomAttribute<RegisterAttribute> (false)?.Name ?? type.Name;
 		}
+	}
+
+	public enum NSApplicationActivationPolicy : long
+	{
+		Regular,
+		Accessory,
+		Prohibited
 	}
 
 	public class NSApplicationDelegate : NSObject

@@ -15,6 +15,10 @@ namespace AppKit
 
 		public bool UsesDataSource { get; set; }
 
+		public nint VisibleItems { get; set; }
+
+		public bool Completes { get; set; }
+
 		public NSComboBoxDataSource DataSource { get; set; }
 
 		public nint SelectedIndex { get; private set; } = -1;
@@ -37,5 +41,7 @@ namespace AppKit
 		public abstract nint ItemCount (NSComboBox comboBox);
 
 		public abstract NSObject ObjectValueForItem (NSComboBox comboBox, nint index);
+
+		public virtual string CompletedString (NSComboBox comboBox, string uncompletedString) => null;
 	}
 }

@@ -80,6 +80,11 @@ namespace AppKit
 
 	public class NSTextField : NSControl
 	{
+		public void SelectText (NSObject sender)
+		{
+			Window?.MakeFirstResponder (this);
+		}
+
 	}
 
 	public class NSProgressIndicator : NSView

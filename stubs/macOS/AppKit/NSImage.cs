@@ -13,5 +13,8 @@ namespace AppKit
 		}
 
 		public CGSize Size { get; set; }
+
+		/// <summary>No image resources ship with the stand-in: a named image is a blank placeholder.</summary>
+		public static NSImage ImageNamed (string name) => new NSImage (new CGSize (0, 0));
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Apple platform's NSStoryboard (see stubs/README.md). No storyboard is
-// written: a controller is the class registered under its identifier, and its outlets are
-// filled with plain controls of their declared types.
+// written: a controller is the class registered under its identifier (or that identifier with
+// "Controller" added), and its outlets are filled with plain controls of their declared types.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -29,15 +29,26 @@ namespace AppKit
 			return new NSStoryboard (name, (storyboardBundleOrNil ?? NSBundle.MainBundle).Assembly);
 		}
 
+		/// <summary>
+		/// The controller registered under the identifier, else under the identifier with
+		/// "Controller" added; a "…Window" identifier with neither is a window controller whose
+		/// content is the "…ViewController".
+		/// </summary>
 		public NSObject InstantiateControllerWithIdentifier (string identifier)
 		{
-			var type = _assembly?.GetTypes ().FirstOrDefault (t => Registered (t, identifier))
-				?? AppDomain.CurrentDomain.GetAssemblies ().SelectMany (LoadableTypes).FirstOrDefault (t => Registered (t, identifier));
+			var type = FindRegistered (identifier) ?? FindRegistered (identifier + "Controller");
+			if (type == null && identifier.EndsWith (WindowSuffix, StringComparison.Ordinal)) {
+				var content = InstantiateControllerWithIdentifier (identifier.Substring (0, identifier.Length - WindowSuffix.Length) + "ViewController");
+				return new NSWindowController (new NSWindow { ContentViewController = (NSViewController) content });
+			}
 			if (type == null)
 				throw new ArgumentException ($"Storyboard {Name} has no controller with identifier {identifier}");
-			var handleConstructor = type.GetConstructor (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, new [] { typeof (NativeHandle) });
-			var controller = (NSObject) (handleConstructor != null
-				? handleConstructor.Invoke (new object [] { NativeHandle.Zero })
+			// The storyboard creates a controller through its handle constructor (IntPtr in older code).
+			const BindingFlags Constructors = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			var handleConstructor = type.GetConstructor (Constructors, new [] { typeof (NativeHandle) });
+			var intPtrConstructor = type.GetConstructor (Constructors, new [] { typeof (IntPtr) });
+			var controller = (NSObject) (handleConstructor != null ? handleConstructor.Invoke (new object [] { NativeHandle.Zero })
+				: intPtrConstructor != null ? intPtrConstructor.Invoke (new object [] { IntPtr.Zero })
 				: Activator.CreateInstance (type, true));
 			if (!(controller is NSViewController))
 				Outlets.Fill (controller, null);
@@ -48,6 +59,14 @@ namespace AppKit
 		{
 			var controller = InstantiateControllerWithIdentifier (InitialControllerIdentifier);
 			return controller is NSViewController content ? new NSWindowController (new NSWindow { ContentViewController = content }) : controller;
+		}
+
+		const string WindowSuffix = "Window";
+
+		Type FindRegistered (string identifier)
+		{
+			return _assembly?.GetTypes ().FirstOrDefault (t => Registered (t, identifier))
+				?? AppDomain.CurrentDomain.GetAssemblies ().SelectMany (LoadableTypes).FirstOrDefault (t => Registered (t, identifier));
 		}
 
 		static bool Registered (Type type, string identifier)

@@ -59,6 +59,14 @@ namespace AppKit
 
 		public void Center () { }
 
+		public NSResponder FirstResponder { get; private set; }
+
+		public bool MakeFirstResponder (NSResponder aResponder)
+		{
+			FirstResponder = aResponder;
+			return true;
+		}
+
 		public void MakeKeyAndOrderFront (NSObject sender)
 		{
 			if (IsVisible)

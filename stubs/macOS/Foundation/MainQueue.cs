@@ -14,8 +14,8 @@ namespace Foundation
 		/// <summary>True on the thread that runs the queue, or anywhere while no queue runs.</summary>
 		public static bool IsMainThread => _thread == null || _thread == Thread.CurrentThread;
 
-		/// <summary>Runs <paramref name="first"/>, then all queued work, until <see cref="Stop"/>.</summary>
-		public static void Run (Action first)
+		/// <summary>Runs <paramref name="first"/>, then all queued work, until <see cref="Stop"/> or <paramref name="until"/>.</summary>
+		public static void Run (Action first, Func<bool> until = null)
 		{
 			var queue = new BlockingCollection<Action> ();
 			var previous = SynchronizationContext.Current;
@@ -24,13 +24,28 @@ namespace Foundation
 			SynchronizationContext.SetSynchronizationContext (new MainContext ());
 			try {
 				queue.Add (first);
-				foreach (var work in queue.GetConsumingEnumerable ())
+				foreach (var work in queue.GetConsumingEnumerable ()) {
 					work ();
+					if (until != null && until ())
+						break;
+				}
 			} finally {
 				SynchronizationContext.SetSynchronizationContext (previous);
 				_thread = null;
 				_queue = null;
 			}
+		}
+
+		/// <summary>Runs the queued work inside the work that runs now, until <paramref name="done"/>, as a modal session does.</summary>
+		public static void RunUntil (Func<bool> done)
+		{
+			var queue = _queue;
+			if (queue == null) {
+				Run (() => { }, done);
+				return;
+			}
+			while (!done () && queue.TryTake (out var work, Timeout.Infinite))
+				work ();
 		}
 
 		public static void Stop ()

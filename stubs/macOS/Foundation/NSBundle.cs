@@ -1,16 +1,14 @@
 // Stand-in for the Apple platform's NSBundle (see stubs/README.md): the main bundle is the
 // application's assembly, and its Info.plist is the resource of that name embedded in it.
-using System.Collections.Generic;
-using System.Linq;
+using System.IO;
 using System.Reflection;
-using System.Xml.Linq;
 
 namespace Foundation
 {
 	public class NSBundle : NSObject
 	{
 		static NSBundle _mainBundle;
-		Dictionary<string, string> _info;
+		NSMutableDictionary _info;
 
 		NSBundle (Assembly assembly)
 		{
@@ -32,16 +30,13 @@ namespace Foundation
 		internal string InfoValue (string key)
 		{
 			if (_info == null) {
-				_info = new Dictionary<string, string> ();
-				using var stream = Assembly?.GetManifestResourceStream ("Info.plist");
-				if (stream != null) {
-					var entries = XDocument.Load (stream).Root.Element ("dict").Elements ().ToList ();
-					for (int i = 0; i + 1 < entries.Count; i += 2)
-						if (entries [i].Name == "key")
-							_info [entries [i].Value] = entries [i + 1].Value;
-				}
+				var plist = Assembly?.GetManifestResourceStream ("Info.plist");
+				_info = plist != null ? new NSMutableDictionary (plist) : new NSMutableDictionary ();
 			}
-			return _info.TryGetValue (key, out var value) ? value : null;
+			return _info [key]?.ToString ();
 		}
+
+		/// <summary>The folder of the application's assembly, where its resources are copied.</summary>
+		public string ResourcePath => Path.GetDirectoryName (Assembly.Location);
 	}
 }

@@ -15,6 +15,8 @@ namespace Foundation
 
 		public static explicit operator string (NSString str) => str?._value;
 
+		public static explicit operator NSString (string str) => new NSString (str);
+
 		public override string ToString () => _value;
 
 		public override bool Equals (object obj) => obj is NSString other && other._value == _value;

@@ -34,5 +34,7 @@ namespace ObjCRuntime
 		}
 
 		public string Name { get; }
+
+		public NativeHandle Handle => new NativeHandle ((IntPtr) Name.GetHashCode ());
 	}
 }
