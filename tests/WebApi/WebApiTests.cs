@@ -43,6 +43,14 @@ namespace DYMO.Tests.WebApi
         }
 
         [Fact]
+        public void RollStatusIsReadFromThePrinter()
+        {
+            var roll = Get("api/addin/get-roll-status-in-printer/LW 550").GetProperty("responseValue");
+            Assert.Equal("30252", roll.GetProperty("sku").GetString());
+            Assert.Equal(120, roll.GetProperty("labelsRemaining").GetInt32());
+        }
+
+        [Fact]
         public void PreviewPutsTheNewTextOnTheLabelAndRendersIt()
         {
             var preview = Post("api/addin/preview-label", new { label = new { xml = DefaultLabelXml() }, newData = new { textSpans = new[] { "Jane Doe", "1 Main St" } } });

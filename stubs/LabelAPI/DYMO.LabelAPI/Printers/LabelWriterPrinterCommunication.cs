@@ -1,13 +1,15 @@
 // Stand-in for the label engine's LabelWriter communication: the roll and firmware of a LabelWriter, read from the printers settings file.
 using System;
 using System.Linq;
+using System.Threading.Tasks;
+using DymoSDK.Interfaces;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Printers.Firmware;
 using DYMO.LabelAPI.Public.Interfaces;
 
 namespace DYMO.LabelAPI.Printers
 {
-    public class LabelWriterPrinterCommunication : BaseLegacyPrinterCommunication, IRollStatus, ISupportFirmwareManagement
+    public class LabelWriterPrinterCommunication : BaseLegacyPrinterCommunication, IRollStatus, ISupportFirmwareManagement, ISDKHelperMethods
     {
         #region fields
 
@@ -56,6 +58,13 @@ namespace DYMO.LabelAPI.Printers
         protected virtual RollEntry ActiveRoll(PrinterEntry entry) => entry.Roll;
 
         public IFirmwarePrinterManager GetFirmwarePrinterManager() => _firmwarePrinterManager ??= new FirmwarePrinterManager(this);
+
+        public Task<ILabelInfo<IPaperInfo>> GetCurrentConsumable() => Task.FromResult(CurrentConsumable);
+
+        /// <summary>
+        /// Reads the printer's state from the settings file again.
+        /// </summary>
+        public void RefreshPrinterStatus() => RefreshPrinterConnection();
 
         /// <summary>
         /// The consumable of a SKU in the label data; null for no SKU or an unknown one.

@@ -1,3 +1,4 @@
+// Stand-in for the printer library's SDK helper contract, which its LabelWriter communication implements for the SDK (003).
 using System.Threading.Tasks;
 using DYMO.LabelAPI.Interfaces;
 
