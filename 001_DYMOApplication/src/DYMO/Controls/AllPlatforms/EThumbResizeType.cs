@@ -1,0 +1,12 @@
+namespace DYMO.Controls.AllPlatforms
+{
+    /// <summary>
+    /// The axes a resize thumb works on.
+    /// </summary>
+    public enum EThumbResizeType
+    {
+        Both,
+        Horizontal,
+        Vertical
+    }
+}
