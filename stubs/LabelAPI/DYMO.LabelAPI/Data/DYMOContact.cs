@@ -29,6 +29,7 @@ namespace DYMO.LabelAPI
         public string FirstName { get; set; }
         public string LastName { get; set; }
         public string Company { get; set; }
+        public string Occupation { get; set; }
 
         public List<DYMOContactEntry<EAddressType>> EMails { get; } = new List<DYMOContactEntry<EAddressType>>();
         public List<DYMOContactEntry<EPhoneType>> PhoneNumbers { get; } = new List<DYMOContactEntry<EPhoneType>>();
