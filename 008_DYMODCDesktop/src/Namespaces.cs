@@ -1,8 +1,6 @@
 // Namespaces that files of this project import but take nothing from: a namespace must be declared
 // for a using directive to compile.
 namespace DYMO.Application.AllPlatforms { }
-namespace DYMO.Controls.AllPlatforms.LabelEditing { }
-namespace DYMO.Controls.AllPlatforms.LabelEditing.ViewModels { }
 namespace DYMO.CrossPlatform.Common.Entities { }
 namespace DYMO.CrossPlatform.Common.Enums.Messages { }
 namespace DYMO.CrossPlatform.Common.EventManager { }

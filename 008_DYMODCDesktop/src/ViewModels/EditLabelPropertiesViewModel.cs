@@ -16,6 +16,7 @@ using DYMO.PrinterCommands.Printers;
 using DYMO.CrossPlatform.Common.Enums.Messages;
 using DYMO.LabelAPI.Helpers;
 using DYMO.CrossPlatform.Common;
+using DYMO.CrossPlatform.Common.Interfaces;
 using DYMO.DCDesktop.Wrappers;
 using DYMO.CrossPlatform.DYMOMessages.DYMOMessageContents;
 using DYMO.CrossPlatform.Services.Interfaces;
