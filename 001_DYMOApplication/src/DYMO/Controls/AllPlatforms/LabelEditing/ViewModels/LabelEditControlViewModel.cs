@@ -45,6 +45,7 @@ namespace DYMO.Controls.AllPlatforms.LabelEditing.ViewModels
         private readonly object _frameStateTicket;
         private readonly object _selectionTicket;
         private readonly object _zoomToFitTicket;
+        private readonly object _lockedLayoutTicket;
 
         #endregion
 
@@ -55,6 +56,7 @@ namespace DYMO.Controls.AllPlatforms.LabelEditing.ViewModels
             _frameStateTicket = EventService.GetEvent<FrameStateChangedEvent>().Subscribe(OnFrameStateChanged);
             _selectionTicket = EventService.GetEvent<CurrentLabelObjectsChangedEvent>().Subscribe(OnCurrentLabelObjectsChanged);
             _zoomToFitTicket = EventService.GetEvent<ZoomToFitEvent>().Subscribe(OnZoomToFit);
+            _lockedLayoutTicket = EventService.GetEvent<CurrentLabelLockedLayoutChanged>().Subscribe(OnLockedLayoutChanged);
             LabelObjectFramesListUpdatedCommand = new DelegateCommand(OnLabelObjectFramesListUpdated);
         }
 
@@ -230,6 +232,14 @@ namespace DYMO.Controls.AllPlatforms.LabelEditing.ViewModels
                 }
             }
             ApplySelection();
+        }
+
+        private void OnLockedLayoutChanged(bool locked)
+        {
+            foreach (var frame in LabelObjectFrameVMs)
+            {
+                frame.SetLockedLayout(locked);
+            }
         }
 
         private void OnLabelChanged(object sender, EventArgs e)
@@ -492,6 +502,7 @@ namespace DYMO.Controls.AllPlatforms.LabelEditing.ViewModels
             EventService.GetEvent<FrameStateChangedEvent>().Unsubscribe(_frameStateTicket);
             EventService.GetEvent<CurrentLabelObjectsChangedEvent>().Unsubscribe(_selectionTicket);
             EventService.GetEvent<ZoomToFitEvent>().Unsubscribe(_zoomToFitTicket);
+            EventService.GetEvent<CurrentLabelLockedLayoutChanged>().Unsubscribe(_lockedLayoutTicket);
             if (_currentLabel != null)
             {
                 _currentLabel.LabelChanged -= OnLabelChanged;

@@ -47,12 +47,7 @@ namespace DYMO.Controls.AllPlatforms.LabelEditing.ViewModels
             set
             {
                 _renderer = value;
-                if (value != null)
-                {
-                    bool locked = ServiceLocator.Instance.CreateServiceFromInterface<ILabelService>().Value.LockedLayout;
-                    value.SupportsMove = !locked;
-                    value.SupportsResize = !locked;
-                }
+                SetLockedLayout(ServiceLocator.Instance.CreateServiceFromInterface<ILabelService>().Value.LockedLayout);
             }
         }
 
@@ -81,6 +76,18 @@ namespace DYMO.Controls.AllPlatforms.LabelEditing.ViewModels
         #endregion
 
         #region methods
+
+        /// <summary>
+        /// A locked layout: the view can neither move nor resize the frame.
+        /// </summary>
+        internal void SetLockedLayout(bool locked)
+        {
+            if (_renderer != null)
+            {
+                _renderer.SupportsMove = !locked;
+                _renderer.SupportsResize = !locked;
+            }
+        }
 
         /// <summary>
         /// Sets the state and publishes the change; setting the state it has does nothing.
