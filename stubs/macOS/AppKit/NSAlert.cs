@@ -13,6 +13,13 @@ namespace AppKit
 		Critical
 	}
 
+	public enum NSAlertButtonReturn : long
+	{
+		First = 1000,
+		Second = 1001,
+		Third = 1002,
+	}
+
 	public class NSAlert : NSObject
 	{
 		/// <summary>The answer of the first button; the next ones count up from it.</summary>

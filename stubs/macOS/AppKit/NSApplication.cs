@@ -44,6 +44,22 @@ namespace AppKit
 
 		public NSWindow KeyWindow => Windows.LastOrDefault ();
 
+		public NSWindow MainWindow => Windows.LastOrDefault (w => w.CanBecomeMainWindow);
+
+		/// <summary>The window that RunModalForWindow is running, else null.</summary>
+		public NSWindow ModalWindow { get; private set; }
+
+		public NSMenu MainMenu { get; set; }
+
+		public NSMenu HelpMenu { get; set; }
+
+		public void ActivateIgnoringOtherApps (bool flag) { }
+
+		public virtual void SendEvent (NSEvent theEvent)
+		{
+			theEvent.Window?.SendEvent (theEvent);
+		}
+
 		public static void Init ()
 		{
 			_sharedApplication = null;
@@ -101,8 +117,11 @@ namespace AppKit
 		public nint RunModalForWindow (NSWindow theWindow)
 		{
 			_modalResponse = null;
+			var outer = ModalWindow;
+			ModalWindow = theWindow;
 			theWindow.MakeKeyAndOrderFront (this);
 			MainQueue.RunUntil (() => _modalResponse.HasValue);
+			ModalWindow = outer;
 			var response = _modalResponse ?? StopResponse;
 			_modalResponse = null;
 			return response;
@@ -121,26 +140,36 @@ namespace AppKit
 		/// <summary>Calls the method of <paramref name="target"/> exported under the action's selector.</summary>
 		public bool SendAction (Selector theAction, NSObject theTarget, NSObject sender)
 		{
-			var method = theTarget?.GetType ().GetMethods (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-				.FirstOrDefault (m => m.GetCustomAttribute<ExportAttribute> ()?.Selector == theAction.Name);
+			var method = ExportedMethod (theTarget, theAction.Name);
 			if (method == null)
 				return false;
 			method.Invoke (theTarget, method.GetParameters ().Length == 0 ? null : new object [] { sender });
 			return true;
 		}
 
+		/// <summary>The method of <paramref name="target"/> exported under <paramref name="selector"/>, or null.</summary>
+		internal static MethodInfo ExportedMethod (NSObject target, string selector)
+		{
+			return target?.GetType ().GetMethods (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				.FirstOrDefault (m => m.GetCustomAttribute<ExportAttribute> ()?.Selector == selector);
+		}
+
 		internal void WindowShown (NSWindow window)
 		{
+			var previousKey = KeyWindow;
 			lock (_windows) {
 				if (_windows.Contains (window))
 					return;
 				_windows.Add (window);
 			}
+			previousKey?.ResignKey ();
 			Console.WriteLine ($"window: {window.Title}");
 		}
 
 		internal void WindowClosed (NSWindow window)
 		{
+			if (window == KeyWindow)
+				window.ResignKey ();
 			bool last;
 			lock (_windows)
 				last = _windows.Remove (window) && _windows.Count == 0;
@@ -168,6 +197,7 @@ namespace AppKit
 		public virtual void DidFinishLaunching (NSNotification notification) { }
 		public virtual void WillTerminate (NSNotification notification) { }
 		public virtual bool ApplicationShouldTerminateAfterLastWindowClosed (NSApplication sender) => false;
+		public virtual bool OpenFile (NSApplication sender, string filename) => false;
 	}
 
 	public class NSAppearance : NSObject

@@ -13,6 +13,8 @@ namespace AppKit
 		}
 
 		internal Action Action { get; }
+
+		public bool Enabled { get; set; } = true;
 	}
 
 	public class NSClickGestureRecognizer : NSGestureRecognizer

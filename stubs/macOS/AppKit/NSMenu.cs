@@ -2,6 +2,7 @@
 // set; a menu that opens asks its delegate to update it, and performing an item raises Activated.
 using System;
 using System.Collections.Generic;
+using CoreGraphics;
 using Foundation;
 using ObjCRuntime;
 
@@ -15,11 +16,66 @@ namespace AppKit
 	{
 		readonly List<NSMenuItem> _items = new List<NSMenuItem> ();
 
+		public NSMenu () { }
+
+		public NSMenu (NativeHandle handle) : base (handle) { }
+
+		public NSMenu (NSCoder coder) { }
+
+		public NSMenu (string aTitle)
+		{
+			Title = aTitle;
+		}
+
+		public string Title { get; set; } = string.Empty;
+
+		public NSMenuItem [] Items {
+			get => _items.ToArray ();
+			set {
+				RemoveAllItems ();
+				foreach (var item in value)
+					AddItem (item);
+			}
+		}
+
+		public void RemoveAllItems ()
+		{
+			foreach (var item in _items)
+				item.Menu = null;
+			_items.Clear ();
+		}
+
+		public void RemoveItem (NSMenuItem item)
+		{
+			if (_items.Remove (item))
+				item.Menu = null;
+		}
+
+		public bool AutoEnablesItems { get; set; } = true;
+
+		public nfloat MinimumWidth { get; set; }
+
+		/// <summary>Nothing is laid out here: a menu has no size.</summary>
+		public CGSize Size => CGSize.Empty;
+
+		/// <summary>Opens the menu, which asks its delegate to update it; with no one to choose an item it closes at once.</summary>
+		public bool PopUpMenu (NSMenuItem item, CGPoint location, NSView view)
+		{
+			Open ();
+			return false;
+		}
+
+		public void CancelTracking () { }
+
 		public INSMenuDelegate Delegate { get; set; }
 
 		public nint Count => _items.Count;
 
-		public void AddItem (NSMenuItem newItem) => _items.Add (newItem);
+		public void AddItem (NSMenuItem newItem)
+		{
+			_items.Add (newItem);
+			newItem.Menu = this;
+		}
 
 		public NSMenuItem ItemAt (nint index) => _items [(int) index];
 
@@ -39,6 +95,33 @@ namespace AppKit
 	public class NSMenuItem : NSObject
 	{
 		public NSMenuItem () { }
+
+		public NSMenuItem (NativeHandle handle) : base (handle) { }
+
+		public NSMenuItem (NSCoder coder) { }
+
+		public NSMenuItem (string title, string charCode) : this (title)
+		{
+			KeyEquivalent = charCode;
+		}
+
+		public string KeyEquivalent { get; set; } = string.Empty;
+
+		public NSMenu Menu { get; internal set; }
+
+		public NSView View { get; set; }
+
+		public NSImage Image { get; set; }
+
+		public NSObject Target { get; set; }
+
+		public Selector Action { get; set; }
+
+		public string ToolTip { get; set; }
+
+		public bool Hidden { get; set; }
+
+		public Func<NSMenuItem, bool> ValidateMenuItem { get; set; }
 
 		public NSMenuItem (string title)
 		{

@@ -63,6 +63,9 @@ namespace AppKit
 
 		const string WindowSuffix = "Window";
 
+		/// <summary>The class registered under <paramref name="identifier"/>, looked up as a storyboard does.</summary>
+		internal static Type FindRegisteredType (string identifier, Assembly assembly) => new NSStoryboard (null, assembly).FindRegistered (identifier);
+
 		Type FindRegistered (string identifier)
 		{
 			return _assembly?.GetTypes ().FirstOrDefault (t => Registered (t, identifier))

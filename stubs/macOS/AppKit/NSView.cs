@@ -13,6 +13,30 @@ namespace AppKit
 		public NSResponder () { }
 
 		public NSResponder (NativeHandle handle) : base (handle) { }
+
+		/// <summary>Sends the action to this responder, else up its views, as the responder chain does.</summary>
+		public bool TryToPerformwith (Selector anAction, NSObject anObject)
+		{
+			for (NSResponder responder = this; responder != null; responder = (responder as NSView)?.Superview)
+				if (NSApplication.SharedApplication.SendAction (anAction, responder, anObject))
+					return true;
+			return false;
+		}
+
+		public virtual bool AcceptsFirstResponder () => false;
+		public virtual bool BecomeFirstResponder () => true;
+		public virtual bool ResignFirstResponder () => true;
+
+		public virtual void MouseDown (NSEvent theEvent) { }
+		public virtual void MouseUp (NSEvent theEvent) { }
+		public virtual void MouseDragged (NSEvent theEvent) { }
+		public virtual void MouseMoved (NSEvent theEvent) { }
+		public virtual void MouseEntered (NSEvent theEvent) { }
+		public virtual void MouseExited (NSEvent theEvent) { }
+		public virtual void RightMouseDown (NSEvent theEvent) { }
+		public virtual void KeyDown (NSEvent theEvent) { }
+		public virtual void KeyUp (NSEvent theEvent) { }
+		public virtual void CursorUpdate (NSEvent theEvent) { }
 	}
 
 	public class NSView : NSResponder
@@ -27,6 +51,8 @@ namespace AppKit
 
 		public NSView (NativeHandle handle) : base (handle) { }
 
+		public NSView (NSCoder coder) { }
+
 		public virtual bool Hidden { get; set; }
 
 		/// <summary>Setting the frame sizes the bounds to it, as in AppKit.</summary>
@@ -35,6 +61,8 @@ namespace AppKit
 			set {
 				_frame = value;
 				Bounds = new CGRect (Bounds.X, Bounds.Y, value.Width, value.Height);
+				if (PostsFrameChangedNotifications)
+					NSNotificationCenter.DefaultCenter.PostNotificationName (FrameChangedNotification.ToString (), this);
 			}
 		}
 
@@ -42,7 +70,37 @@ namespace AppKit
 
 		public NSView Superview { get; private set; }
 
-		public NSView [] Subviews => _subviews.ToArray ();
+		public NSView [] Subviews {
+			get => _subviews.ToArray ();
+			set {
+				foreach (var view in Subviews)
+					view.RemoveFromSuperview ();
+				foreach (var view in value)
+					AddSubview (view);
+			}
+		}
+
+		/// <summary>Adds the view just above or below <paramref name="otherView"/> (or at the top or bottom without one).</summary>
+		public void AddSubview (NSView aView, NSWindowOrderingMode place, NSView otherView)
+		{
+			aView.RemoveFromSuperview ();
+			int at = otherView == null || !_subviews.Contains (otherView) ? (place == NSWindowOrderingMode.Below ? 0 : _subviews.Count)
+				: _subviews.IndexOf (otherView) + (place == NSWindowOrderingMode.Below ? 0 : 1);
+			_subviews.Insert (at, aView);
+			aView.Superview = this;
+		}
+
+		public bool AutoresizesSubviews { get; set; } = true;
+
+		public bool PostsBoundsChangedNotifications { get; set; }
+
+		public bool ClipsToBounds { get; set; }
+
+		public bool NeedsUpdateConstraints { get; set; }
+
+		public NSMenu Menu { get; set; }
+
+		public void InvalidateIntrinsicContentSize () { }
 
 		public NSWindow Window {
 			get => _window ?? Superview?.Window;
@@ -82,6 +140,162 @@ namespace AppKit
 			Superview?._subviews.Remove (this);
 			Superview = null;
 		}
+
+		readonly List<NSTrackingArea> _trackingAreas = new List<NSTrackingArea> ();
+		readonly List<NSLayoutConstraint> _constraints = new List<NSLayoutConstraint> ();
+
+		public NSView (CGRect frameRect)
+		{
+			Frame = frameRect;
+		}
+
+		public NSTrackingArea [] TrackingAreas () => _trackingAreas.ToArray ();
+
+		public void AddTrackingArea (NSTrackingArea trackingArea) => _trackingAreas.Add (trackingArea);
+
+		public void RemoveTrackingArea (NSTrackingArea trackingArea) => _trackingAreas.Remove (trackingArea);
+
+		public virtual void UpdateTrackingAreas () { }
+
+		public NSLayoutConstraint [] Constraints => _constraints.ToArray ();
+
+		public void AddConstraint (NSLayoutConstraint constraint) => _constraints.Add (constraint);
+
+		public void AddConstraints (NSLayoutConstraint [] constraints) => _constraints.AddRange (constraints);
+
+		public void RemoveConstraint (NSLayoutConstraint constraint) => _constraints.Remove (constraint);
+
+		public void RemoveConstraints (NSLayoutConstraint [] constraints) => _constraints.RemoveAll (c => System.Array.IndexOf (constraints, c) >= 0);
+
+		public bool TranslatesAutoresizingMaskIntoConstraints { get; set; } = true;
+
+		public NSViewResizingMask AutoresizingMask { get; set; }
+
+		public bool PostsFrameChangedNotifications { get; set; }
+
+		public NSViewLayerContentsRedrawPolicy LayerContentsRedrawPolicy { get; set; }
+
+		public virtual NSShadow Shadow { get; set; }
+
+		public string ToolTip { get; set; }
+
+		public string Identifier { get; set; }
+
+		public NSObject AccessibilityValue { get; set; }
+
+		public static NSString BoundsChangedNotification { get; } = new NSString ("NSViewBoundsDidChangeNotification");
+
+		public static NSString FrameChangedNotification { get; } = new NSString ("NSViewFrameDidChangeNotification");
+
+		public virtual NSDraggingSession BeginDraggingSession (NSDraggingItem [] items, NSEvent evnt, INSDraggingSource source) => new NSDraggingSession ();
+
+		public void SetNeedsDisplay () => NeedsDisplay = true;
+
+		public NSLayoutAnchor LeadingAnchor => new NSLayoutAnchor (this, NSLayoutAttribute.Leading);
+		public NSLayoutAnchor TrailingAnchor => new NSLayoutAnchor (this, NSLayoutAttribute.Trailing);
+		public NSLayoutAnchor TopAnchor => new NSLayoutAnchor (this, NSLayoutAttribute.Top);
+		public NSLayoutAnchor BottomAnchor => new NSLayoutAnchor (this, NSLayoutAttribute.Bottom);
+		public NSLayoutAnchor WidthAnchor => new NSLayoutAnchor (this, NSLayoutAttribute.Width);
+		public NSLayoutAnchor HeightAnchor => new NSLayoutAnchor (this, NSLayoutAttribute.Height);
+
+		public nfloat AlphaValue { get; set; } = 1;
+
+		public bool NeedsDisplay { get; set; }
+
+		public bool NeedsLayout { get; set; }
+
+		public NSAppearance Appearance { get; set; }
+
+		public NSFocusRingType FocusRingType { get; set; }
+
+		public NSUserInterfaceLayoutOrientation UserInterfaceLayoutDirection { get; set; }
+
+		public virtual bool IsFlipped => false;
+
+		public virtual bool MouseDownCanMoveWindow => false;
+
+		public virtual CGSize IntrinsicContentSize => new CGSize (-1, -1);
+
+		public virtual void SetFrameSize (CGSize newSize)
+		{
+			Frame = new CGRect (Frame.X, Frame.Y, newSize.Width, newSize.Height);
+		}
+
+		public virtual void SetFrameOrigin (CGPoint newOrigin)
+		{
+			Frame = new CGRect (newOrigin.X, newOrigin.Y, Frame.Width, Frame.Height);
+		}
+
+		/// <summary>Nothing draws here.</summary>
+		public virtual void DrawRect (CGRect dirtyRect) { }
+
+		public void Display () { }
+
+		public void Layout () { }
+
+		public virtual void UpdateConstraints () { }
+
+		public virtual void ResetCursorRects () { }
+
+		public void AddCursorRect (CGRect aRect, NSCursor cursor) { }
+
+		public virtual void ViewDidMoveToWindow () { }
+
+		public virtual void ViewDidMoveToSuperview () { }
+
+		public virtual bool AcceptsFirstMouse (NSEvent theEvent) => false;
+
+		/// <summary>The deepest subview under the point (in the superview's coordinates), else this view if the point is inside it.</summary>
+		public virtual NSView HitTest (CGPoint aPoint)
+		{
+			if (Hidden || !Frame.Contains (aPoint))
+				return null;
+			var local = new CGPoint (aPoint.X - Frame.X, aPoint.Y - Frame.Y);
+			for (int i = _subviews.Count - 1; i >= 0; i--) {
+				var hit = _subviews [i].HitTest (local);
+				if (hit != null)
+					return hit;
+			}
+			return this;
+		}
+
+		/// <summary>Converts between views by their frames' origins; no view is flipped or scaled here.</summary>
+		public CGPoint ConvertPointFromView (CGPoint aPoint, NSView aView)
+		{
+			var from = aView?.OriginInWindow () ?? new CGPoint (0, 0);
+			var to = OriginInWindow ();
+			return new CGPoint (aPoint.X + from.X - to.X, aPoint.Y + from.Y - to.Y);
+		}
+
+		public CGPoint ConvertPointToView (CGPoint aPoint, NSView aView)
+		{
+			if (aView != null)
+				return aView.ConvertPointFromView (aPoint, this);
+			var origin = OriginInWindow ();
+			return new CGPoint (aPoint.X + origin.X, aPoint.Y + origin.Y);
+		}
+
+		public CGRect ConvertRectFromView (CGRect aRect, NSView aView)
+		{
+			var origin = ConvertPointFromView (aRect.Location, aView);
+			return new CGRect (origin.X, origin.Y, aRect.Width, aRect.Height);
+		}
+
+		public CGRect ConvertRectToView (CGRect aRect, NSView aView)
+		{
+			var origin = ConvertPointToView (aRect.Location, aView);
+			return new CGRect (origin.X, origin.Y, aRect.Width, aRect.Height);
+		}
+
+		CGPoint OriginInWindow ()
+		{
+			nfloat x = 0, y = 0;
+			for (var v = this; v != null; v = v.Superview) {
+				x += v.Frame.X;
+				y += v.Frame.Y;
+			}
+			return new CGPoint (x, y);
+		}
 	}
 
 	public class NSViewController : NSResponder
@@ -105,6 +319,7 @@ namespace AppKit
 				if (_view == null) {
 					_view = new NSView ();
 					Outlets.Fill (this, _view);
+					AwakeFromNib ();
 					ViewDidLoad ();
 				}
 				return _view;
@@ -117,5 +332,35 @@ namespace AppKit
 		public virtual void ViewDidAppear () { }
 		public virtual void ViewWillDisappear () { }
 		public virtual void ViewDidDisappear () { }
+
+		readonly List<NSViewController> _childViewControllers = new List<NSViewController> ();
+
+		public NSViewController [] ChildViewControllers => _childViewControllers.ToArray ();
+
+		public NSViewController ParentViewController { get; private set; }
+
+		public virtual void AddChildViewController (NSViewController childViewController)
+		{
+			childViewController.ParentViewController = this;
+			_childViewControllers.Add (childViewController);
+		}
+
+		public void RemoveFromParentViewController ()
+		{
+			ParentViewController?._childViewControllers.Remove (this);
+			ParentViewController = null;
+		}
+
+		public NSObject RepresentedObject { get; set; }
+
+		public string Identifier { get; set; }
+
+		public CGSize PreferredContentSize { get; set; }
+
+		public virtual void PrepareForSegue (NSStoryboardSegue segue, NSObject sender) { }
+
+		public virtual bool ShouldPerformSegue (string identifier, NSObject sender) => true;
+
+		public void DismissController (NSObject sender) => View.Window?.Close ();
 	}
 }

@@ -1,6 +1,8 @@
 // Stand-in for the Apple platform's windows (see stubs/README.md): a window that is shown writes
 // one line with its title to standard output; nothing draws.
+using System;
 using System.Collections.Generic;
+using CoreGraphics;
 using Foundation;
 using ObjCRuntime;
 
@@ -15,6 +17,70 @@ namespace AppKit
 		public NSWindow () { }
 
 		public NSWindow (NativeHandle handle) : base (handle) { }
+
+		public NSWindow (NSCoder coder) { }
+
+		public NSWindow (CGRect contentRect, NSWindowStyle aStyle, NSBackingStore bufferingType, bool deferCreation)
+		{
+			Frame = contentRect;
+			StyleMask = aStyle;
+		}
+
+		public CGRect Frame { get; private set; }
+
+		public virtual void SetFrame (CGRect frameRect, bool display)
+		{
+			Frame = frameRect;
+		}
+
+		public void SetFrameOrigin (CGPoint aPoint) => SetFrame (new CGRect (aPoint, Frame.Size), true);
+
+		public void SetContentSize (CGSize aSize) => SetFrame (new CGRect (Frame.Location, aSize), true);
+
+		public virtual bool CanBecomeKeyWindow => true;
+
+		public virtual bool CanBecomeMainWindow => StyleMask != NSWindowStyle.Borderless;
+
+		public event EventHandler DidResignKey;
+
+		/// <summary>Another window became key, or this one closed.</summary>
+		internal void ResignKey () => DidResignKey?.Invoke (this, EventArgs.Empty);
+
+		/// <summary>No pointer here: it stays at the origin.</summary>
+		public CGPoint MouseLocationOutsideOfEventStream => new CGPoint (0, 0);
+
+		/// <summary>Screen and window coordinates are the same here: windows sit at the origin.</summary>
+		public CGPoint ConvertPointFromScreen (CGPoint point) => point;
+
+		public void SelectNextKeyView (NSObject sender) { }
+
+		public void EnableCursorRects () { }
+
+		public void DisableCursorRects () { }
+
+		public void ResetCursorRects () { }
+
+		public bool IsKeyWindow => NSApplication.SharedApplication.KeyWindow == this;
+
+		public void MakeKeyWindow () { }
+
+		public virtual void ToggleFullScreen (NSObject sender) { }
+
+		public virtual void SendEvent (NSEvent theEvent) { }
+
+		public INSWindowDelegate Delegate { get; set; }
+
+		public NSWindowController WindowController { get; internal set; }
+
+		public NSWindowLevel Level { get; set; }
+
+		public bool IsMiniaturized { get; private set; }
+
+		public void Deminiaturize (NSObject sender) => IsMiniaturized = false;
+
+		public NSWindowTitleVisibility TitleVisibility { get; set; }
+
+		public bool HasShadow { get; set; } = true;
 
 		public virtual string Title { get; set; }
 
@@ -61,11 +127,34 @@ namespace AppKit
 
 		public NSResponder FirstResponder { get; private set; }
 
+		/// <summary>
+		/// As in AppKit, the old responder is asked to resign and the new one to become first
+		/// responder; a text field that accepts edits through the window's field editor, which
+		/// then is the first responder.
+		/// </summary>
 		public bool MakeFirstResponder (NSResponder aResponder)
 		{
-			FirstResponder = aResponder;
+			if (aResponder == FirstResponder)
+				return true;
+			if (FirstResponder != null && !FirstResponder.ResignFirstResponder ())
+				return false;
+			if (aResponder != null && !aResponder.BecomeFirstResponder ()) {
+				FirstResponder = null;
+				return false;
+			}
+			EditedField = aResponder as NSTextField;
+			if (EditedField != null) {
+				FieldEditor.Value = EditedField.StringValue;
+				FirstResponder = FieldEditor;
+			} else
+				FirstResponder = aResponder;
 			return true;
 		}
+
+		/// <summary>The text view that edits whichever text field is being edited.</summary>
+		internal NSTextView FieldEditor { get; } = new NSTextView ();
+
+		internal NSTextField EditedField { get; private set; }
 
 		public void MakeKeyAndOrderFront (NSObject sender)
 		{
@@ -96,9 +185,22 @@ namespace AppKit
 
 		public NSWindowController (NativeHandle handle) : base (handle) { }
 
+		public NSWindowController (NSCoder coder) { }
+
+		/// <summary>No nib is shipped: the window is a plain window, its content the view controller registered under the nib's name if there is one.</summary>
+		public NSWindowController (string windowNibName, NSObject owner) : this (new NSWindow ())
+		{
+			var type = NSStoryboard.FindRegisteredType (windowNibName + "Controller", owner?.GetType ().Assembly) ?? NSStoryboard.FindRegisteredType (windowNibName, owner?.GetType ().Assembly);
+			if (type != null && typeof (NSViewController).IsAssignableFrom (type))
+				Window.ContentViewController = (NSViewController) Activator.CreateInstance (type, true);
+			Outlets.Fill (this, null);
+		}
+
 		public NSWindowController (NSWindow window)
 		{
 			Window = window;
+			if (window != null)
+				window.WindowController = this;
 		}
 
 		public NSWindow Window { get; set; }

@@ -10,6 +10,38 @@ namespace AppKit
 		Resizable = 8,
 	}
 
+	public enum NSBackingStore : ulong
+	{
+		Retained = 0,
+		Nonretained = 1,
+		Buffered = 2,
+	}
+
+	public enum NSWindowLevel : long
+	{
+		Normal = 0,
+		Floating = 3,
+		ModalPanel = 8,
+		Popup = 101,
+	}
+
+	public enum NSWindowTitleVisibility : long
+	{
+		Visible = 0,
+		Hidden = 1,
+	}
+
+	public enum NSWindowOrderingMode : long
+	{
+		Below = -1,
+		Out = 0,
+		Above = 1,
+	}
+
+	public interface INSWindowDelegate
+	{
+	}
+
 	public enum NSWindowButton : ulong
 	{
 		CloseButton = 0,

@@ -36,6 +36,19 @@ namespace Foundation
 			return _info [key]?.ToString ();
 		}
 
+		/// <summary>
+		/// No nib is shipped: loading one fills the owner's outlets with plain controls, as its
+		/// scene would, and the top-level object is a view holding them.
+		/// </summary>
+		public bool LoadNibNamed (string nibName, NSObject owner, out NSArray topLevelObjects)
+		{
+			var view = new AppKit.NSView ();
+			AppKit.Outlets.Fill (owner, view);
+			owner?.AwakeFromNib ();
+			topLevelObjects = new NSArray (view);
+			return true;
+		}
+
 		/// <summary>The folder of the application's assembly, where its resources are copied.</summary>
 		public string ResourcePath => Path.GetDirectoryName (Assembly.Location);
 	}

@@ -26,6 +26,41 @@ namespace Foundation
 		}
 
 		protected virtual void Dispose (bool disposing) { }
+
+		/// <summary>Called once an object's outlets are filled, as after its nib or storyboard scene loads.</summary>
+		public virtual void AwakeFromNib () { }
+
+		public virtual string Description => ToString ();
+
+		System.Collections.Generic.Dictionary<string, NSObject> _values;
+
+		/// <summary>Keeps the value under the key, as key-value coding of a property the stand-in does not model.</summary>
+		public virtual void SetValueForKey (NSObject value, NSString key) => (_values ??= new System.Collections.Generic.Dictionary<string, NSObject> ()) [key.ToString ()] = value;
+
+		public virtual NSObject ValueForKey (NSString key) => _values != null && _values.TryGetValue (key.ToString (), out var value) ? value : null;
+
+		/// <summary>The object as a Foundation object: strings become strings, numbers and booleans numbers.</summary>
+		public static NSObject FromObject (object obj)
+		{
+			switch (obj) {
+			case null:
+				return null;
+			case NSObject nsObject:
+				return nsObject;
+			case string str:
+				return new NSString (str);
+			case bool b:
+				return NSNumber.FromInt32 (b ? 1 : 0);
+			case IConvertible number:
+				return NSNumber.FromDouble (number.ToDouble (System.Globalization.CultureInfo.InvariantCulture));
+			default:
+				throw new ArgumentException ($"No Foundation object for {obj.GetType ()}");
+			}
+		}
+	}
+
+	public interface INSSecureCoding
+	{
 	}
 
 	public class NSNotification : NSObject

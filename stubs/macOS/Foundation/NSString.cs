@@ -19,6 +19,8 @@ namespace Foundation
 
 		public override string ToString () => _value;
 
+		public nint Length => _value.Length;
+
 		public override bool Equals (object obj) => obj is NSString other && other._value == _value;
 
 		public override int GetHashCode () => _value.GetHashCode ();
@@ -30,5 +32,10 @@ namespace Foundation
 
 	public class NSCoder : NSObject
 	{
+		internal readonly System.Collections.Generic.Dictionary<string, NSObject> Values = new System.Collections.Generic.Dictionary<string, NSObject> ();
+
+		public void Encode (NSObject val, string key) => Values [key] = val;
+
+		public NSObject DecodeObject (string key) => Values.TryGetValue (key, out var value) ? value : null;
 	}
 }

@@ -37,4 +37,12 @@ namespace ObjCRuntime
 
 		public NativeHandle Handle => new NativeHandle ((IntPtr) Name.GetHashCode ());
 	}
+
+	/// <summary>Math on the platform's native floats.</summary>
+	public static class NMath
+	{
+		public static nfloat Max (nfloat x, nfloat y) => x > y ? x : y;
+
+		public static nfloat Min (nfloat x, nfloat y) => x < y ? x : y;
+	}
 }

@@ -14,6 +14,19 @@ namespace ObjCRuntime
 	{
 		static readonly List<Type> Types = new List<Type> ();
 
+		public Class (Type type)
+		{
+			Type = type;
+		}
+
+		/// <summary>The class registered under the name, in any loaded assembly.</summary>
+		public Class (string name)
+		{
+			Type = AppKit.NSStoryboard.FindRegisteredType (name, null);
+		}
+
+		internal Type Type { get; }
+
 		public static NativeHandle GetHandle (Type type)
 		{
 			lock (Types) {
