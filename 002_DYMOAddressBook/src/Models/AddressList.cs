@@ -1,6 +1,6 @@
 using SQLite;
 
-namespace DYMO.AddressBook.Models
+namespace DYMO.AddressBook
 {
     /// <summary>
     /// One named address list; its entries refer to it by ListID.

@@ -36,9 +36,15 @@ namespace DYMO.LabelAPI
             set => _values[columnName] = value;
         }
 
+        /// <summary>The value of a column, null when the row has none.</summary>
+        public string this[DataColumn column] => this[column?.ColumnName];
+
+        /// <summary>The value of the column at an index, in the order the row's columns were set (the table's order).</summary>
+        public string this[int columnIndex] => _values.Values.ElementAt(columnIndex);
+
         public IEnumerable<string> ColumnNames => _values.Keys;
 
-        public bool IsEmpty => _values.Values.All(string.IsNullOrEmpty);
+        public bool IsEmpty() => _values.Values.All(string.IsNullOrEmpty);
 
         public DataRow Clone()
         {

@@ -24,6 +24,9 @@ namespace DYMO.LabelAPI
 
     /// <summary>What a QR code holds.</summary>
     public enum EQRCodeType { Text, WebPage, Telephone, SMS, Email, vCard, Wifi, Voice }
+
+    /// <summary>Where the postal (Intelligent Mail) barcode of an address goes.</summary>
+    public enum EIMBBarcodePosition { None, BelowAddress, AboveAddress }
 }
 
 namespace DYMO.LabelAPI.Barcode

@@ -1,8 +1,10 @@
 // Stand-in for the label engine's label, layout-manager and paper interfaces (see stubs/README.md).
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using System.Xml;
 using DYMO.CrossPlatform.Common.Interfaces;
+using DYMO.LabelAPI.Helpers;
 using DYMO.LabelAPI.Public.Interfaces;
 
 namespace DYMO.LabelAPI.Interfaces
@@ -28,6 +30,8 @@ namespace DYMO.LabelAPI.Interfaces
     public interface ILabel<out T> : ILabel where T : ILayoutManager
     {
         T LayoutManager { get; }
+        /// <summary>Readies the label for a print job and tells the print quality it needs.</summary>
+        Task<EPrintQuality> PrepareForPrintingAsync();
     }
 
     /// <summary>Places and holds a label's objects.</summary>

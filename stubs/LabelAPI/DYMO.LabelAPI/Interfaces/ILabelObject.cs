@@ -43,6 +43,10 @@ namespace DYMO.LabelAPI.Interfaces
         DYMOFormattedText FormattedText { get; set; }
         ETextFitMode FitMode { get; set; }
         bool IsVertical { get; set; }
+        /// <summary>Where the postal (Intelligent Mail) barcode of an address goes.</summary>
+        EIMBBarcodePosition BarcodePosition { get; set; }
+        /// <summary>Whether the text is a US address; null when there is nothing to check.</summary>
+        bool? ValidateUSAddress { get; }
     }
 
     /// <summary>A text object whose text is made (counter, date/time), with text before and after it.</summary>
@@ -54,14 +58,10 @@ namespace DYMO.LabelAPI.Interfaces
 
     public interface IAddressObject : ITextObject, IDataMappable
     {
-        /// <summary>Where the postal barcode of the address goes.</summary>
-        EHRTPosition BarcodePosition { get; set; }
         /// <summary>True when the address gets a postal (Intelligent Mail) barcode.</summary>
         bool NeedIntelligentMailBarcode { get; }
         /// <summary>Set by the mapping list when a mapping is toggled by a click there.</summary>
         bool FromClickingMappingItem { get; set; }
-        /// <summary>True when the text looks like a US address (a line ending in a ZIP code).</summary>
-        bool ValidateUSAddress();
     }
 
     public interface ICounterObject : IPrePostTextObject

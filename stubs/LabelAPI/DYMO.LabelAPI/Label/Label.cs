@@ -1,8 +1,11 @@
 // Stand-in for the label engine's label (see stubs/README.md).
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Xml;
 using DYMO.CrossPlatform.Common.Interfaces;
+using DYMO.LabelAPI.Helpers;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Xml;
 
@@ -188,6 +191,11 @@ namespace DYMO.LabelAPI
         #endregion
 
         /// <summary>A copy made through the label's XML.</summary>
+        /// <summary>A label with a barcode or an image needs barcode-and-graphics quality, any other text quality.</summary>
+        public Task<EPrintQuality> PrepareForPrintingAsync() =>
+            Task.FromResult(LayoutManager.LabelObjects.Any(o => o is IBaseBarcodeObject || o is IImageObject)
+                ? EPrintQuality.PrintQualityBarcodeAndGraphics : EPrintQuality.Text);
+
         public object Clone()
         {
             var text = new StringWriter();

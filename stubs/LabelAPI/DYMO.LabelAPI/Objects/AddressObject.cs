@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;
+using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.LabelAPI.Barcode;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Xml;
@@ -10,23 +11,25 @@ using DYMO.LabelAPI.Xml;
 namespace DYMO.LabelAPI
 {
     /// <summary>An address: a text object whose lines may map data columns, with a postal barcode position.</summary>
+    [DYMOLabelObjectExport("AddressObject")]
     public class AddressObject : TextObject, IAddressObject
     {
         private static readonly Regex UsLastLine = new Regex(@"\b[A-Z]{2}\s+\d{5}(-\d{4})?\s*$");
-        private EHRTPosition _barcodePosition = EHRTPosition.Hide;
 
         public override string XmlName => "AddressObject";
 
         public bool FromClickingMappingItem { get; set; }
 
-        public bool NeedIntelligentMailBarcode => _barcodePosition != EHRTPosition.Hide;
+        public bool NeedIntelligentMailBarcode => BarcodePosition != EIMBBarcodePosition.None;
 
-        public EHRTPosition BarcodePosition { get => _barcodePosition; set => SetField(ref _barcodePosition, value); }
-
-        public bool ValidateUSAddress()
+        /// <summary>True when the text looks like a US address (a line ending in a ZIP code); null when it is empty.</summary>
+        public override bool? ValidateUSAddress
         {
-            var lines = FormattedText.LineTextSpans.Select(l => l.ToString().Trim()).Where(l => l.Length > 0).ToList();
-            return lines.Count >= 2 && UsLastLine.IsMatch(lines.Last());
+            get
+            {
+                var lines = FormattedText.LineTextSpans.Select(l => l.ToString().Trim()).Where(l => l.Length > 0).ToList();
+                return lines.Count == 0 ? null : lines.Count >= 2 && UsLastLine.IsMatch(lines.Last());
+            }
         }
 
         #region IDataMappable
@@ -60,7 +63,7 @@ namespace DYMO.LabelAPI
         {
             if (reader.Name != "BarcodePosition")
                 return base.ReadProperty(reader);
-            BarcodePosition = LabelXml.Enum<EHRTPosition>(reader);
+            BarcodePosition = LabelXml.Enum<EIMBBarcodePosition>(reader);
             return true;
         }
     }

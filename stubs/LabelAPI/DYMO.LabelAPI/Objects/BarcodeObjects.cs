@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
+using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.LabelAPI.Barcode;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Xml;
@@ -30,6 +31,7 @@ namespace DYMO.LabelAPI
     }
 
     /// <summary>A linear or 2D barcode of a DataString.</summary>
+    [DYMOLabelObjectExport("BarcodeObject")]
     public class BarcodeObject : BaseBarcodeObject, IBarcodeObject
     {
         private EBarcodeType _barcodeType = EBarcodeType.Code128Auto;
@@ -97,6 +99,7 @@ namespace DYMO.LabelAPI
     }
 
     /// <summary>A QR code of one of the QR data kinds.</summary>
+    [DYMOLabelObjectExport("QRCodeObject")]
     public class QRCodeObject : BaseBarcodeObject, IQRCodeObject
     {
         private DataHolder _dataHolder = LabelAPI.DataHolder.Create(EQRCodeType.Text);

@@ -1,11 +1,13 @@
 // Stand-in for the label engine's circular text object (see stubs/README.md).
 using System.Xml;
+using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Xml;
 
 namespace DYMO.LabelAPI
 {
     /// <summary>Text along an arc.</summary>
+    [DYMOLabelObjectExport("CircularTextObject")]
     public class CircularTextObject : BaseLabelObject, ICircularTextObject
     {
         private DYMOFormattedText _formattedText;

@@ -1,6 +1,7 @@
 // Stand-in for the label engine's counter object (see stubs/README.md).
 using System.Globalization;
 using System.Xml;
+using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Public.Interfaces;
 using DYMO.LabelAPI.Xml;
@@ -8,6 +9,7 @@ using DYMO.LabelAPI.Xml;
 namespace DYMO.LabelAPI
 {
     /// <summary>A number that starts at StartAt and moves by Increment after each printed label.</summary>
+    [DYMOLabelObjectExport("CounterObject")]
     public class CounterObject : PrePostTextObject, ICounterObject, IUpdateAfterPrint
     {
         private int _startAt = 1;

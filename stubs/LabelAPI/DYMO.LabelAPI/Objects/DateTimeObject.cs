@@ -2,12 +2,14 @@
 using System;
 using System.Globalization;
 using System.Xml;
+using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Xml;
 
 namespace DYMO.LabelAPI
 {
     /// <summary>The date and/or time, fixed (IsStatic) or of the moment the text is made.</summary>
+    [DYMOLabelObjectExport("DateTimeObject")]
     public class DateTimeObject : PrePostTextObject, IDateTimeObject
     {
         private EDateFormat _dateFormat;

@@ -1,12 +1,14 @@
 // Stand-in for the label engine's image object (see stubs/README.md).
 using System;
 using System.Xml;
+using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Xml;
 
 namespace DYMO.LabelAPI
 {
     /// <summary>An image held as base64 data.</summary>
+    [DYMOLabelObjectExport("ImageObject")]
     public class ImageObject : BaseLabelObject, IImageObject
     {
         private string _data = string.Empty;

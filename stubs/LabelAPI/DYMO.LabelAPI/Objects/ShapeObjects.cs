@@ -1,5 +1,6 @@
 // Stand-in for the label engine's shape and line objects (see stubs/README.md).
 using System.Xml;
+using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Xml;
 
@@ -31,6 +32,7 @@ namespace DYMO.LabelAPI
         }
     }
 
+    [DYMOLabelObjectExport("ShapeObject")]
     public class ShapeObject : BaseShapeObject, IShapeObject
     {
         private EShapeType _shapeType;
@@ -57,6 +59,7 @@ namespace DYMO.LabelAPI
         }
     }
 
+    [DYMOLabelObjectExport("LineObject")]
     public class LineObject : BaseShapeObject, ILineObject
     {
         private ELineType _lineType;

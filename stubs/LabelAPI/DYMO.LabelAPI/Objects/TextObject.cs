@@ -3,12 +3,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
+using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Xml;
 
 namespace DYMO.LabelAPI
 {
     /// <summary>A text object: formatted text with fit mode and orientation.</summary>
+    [DYMOLabelObjectExport("TextObject")]
     public class TextObject : BaseLabelObject, ITextObject
     {
         private DYMOFormattedText _formattedText;
@@ -54,6 +56,13 @@ namespace DYMO.LabelAPI
         /// <summary>Mapped columns of the user's address book.</summary>
         public List<string> AddressBookMappedColumns => _formattedText.AllTextSpans.OfType<DataMappingTextSpan>()
             .Select(s => s.ColumnName).Where(c => c.StartsWith(DataTable.ADDRESS_BOOK_PREFIX)).ToList();
+
+        private EIMBBarcodePosition _barcodePosition;
+
+        public EIMBBarcodePosition BarcodePosition { get => _barcodePosition; set => SetField(ref _barcodePosition, value); }
+
+        /// <summary>Only an address is checked as a US address.</summary>
+        public virtual bool? ValidateUSAddress => null;
 
         public ETextFitMode FitMode
         {

@@ -1,11 +1,13 @@
 // Stand-in for the label engine's font description (see stubs/README.md).
 using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using DYMO.LabelAPI.Interfaces;
 
 namespace DYMO.LabelAPI
 {
-    /// <summary>A font: family, size in points, style and brush. Each change raises FontInfoChanged.</summary>
-    public class FontInfo : ICloneable
+    /// <summary>A font: family, size in points, style and brush. Each change raises FontInfoChanged and PropertyChanged.</summary>
+    public class FontInfo : ICloneable, INotifyPropertyChanged
     {
         public const string DEFAULT_FONT = "Arial";
 
@@ -15,6 +17,8 @@ namespace DYMO.LabelAPI
         private IDYMOBrush _fontBrush = new DYMOSolidColorBrush(DYMOColor.Black);
 
         public event EventHandler<TextSpanChangedEventArgs> FontInfoChanged;
+
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public FontInfo() { }
 
@@ -59,12 +63,13 @@ namespace DYMO.LabelAPI
 
         private void SetStyle(EFontStyle style, bool on) => FontStyle = on ? _fontStyle | style : _fontStyle & ~style;
 
-        private void Set<T>(ref T field, T value, ETextSpanChange change)
+        private void Set<T>(ref T field, T value, ETextSpanChange change, [CallerMemberName] string propertyName = null)
         {
             if (Equals(field, value))
                 return;
             field = value;
             FontInfoChanged?.Invoke(this, new TextSpanChangedEventArgs(change));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         public object Clone() => new FontInfo(_fontName, _fontSize, _fontBrush?.Clone(), _fontStyle);

@@ -43,7 +43,7 @@ namespace DYMO.LabelAPI
         public List<TextSpan> AllTextSpans => LineTextSpans.SelectMany(l => l.TextSpans).ToList();
 
         /// <summary>Replaces the text with one span per line in the given font (null: the first span's font).</summary>
-        public void SetString(string text, FontInfo fontInfo)
+        public void SetString(string text, FontInfo fontInfo = null)
         {
             fontInfo ??= FirstLineTextSpans?.FirstSpan?.FontInformation ?? new FontInfo();
             LineTextSpans.Clear();

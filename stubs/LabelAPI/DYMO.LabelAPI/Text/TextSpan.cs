@@ -77,6 +77,10 @@ namespace DYMO.LabelAPI
             set => base.Text = value;
         }
 
+        /// <summary>Shows the column's value in the table's row at <paramref name="rowIndex"/>; null when the row is out of range.</summary>
+        public void UpdateText(DataTable table, int rowIndex) =>
+            MappedValue = table != null && rowIndex >= 0 && rowIndex < table.Rows.Count ? table.Rows[rowIndex][ColumnName] : null;
+
         public override object Clone() => new DataMappingTextSpan(ColumnName, FontInformation?.Clone() as FontInfo, FitMode) { MappedValue = MappedValue };
 
         public override bool Equals(object obj) => base.Equals(obj) && ((DataMappingTextSpan)obj).ColumnName == ColumnName;

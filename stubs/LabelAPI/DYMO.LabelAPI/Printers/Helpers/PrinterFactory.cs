@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Printers;
+using DYMO.LabelAPI.Resources.Localization;
 
 namespace DYMO.LabelAPI.Helpers
 {
@@ -49,7 +50,11 @@ namespace DYMO.LabelAPI.Helpers
             lock (_lock)
             {
                 var printers = new List<IPrinter>();
-                foreach (PrinterEntry entry in PrintersFile.Load().Printers)
+                var entries = PrintersFile.Load().Printers;
+                // With no printer listed, a virtual LabelWriter Wireless (never connected) stands in.
+                if (entries.Count == 0)
+                    entries.Add(new PrinterEntry { Name = PrinterStatusLoc.LWWVirtualName, Model = "LabelWriterWireless", Family = EPrinterFamily.LabelWriter, Connection = ConnectionType.WiFi, Connected = false });
+                foreach (PrinterEntry entry in entries)
                 {
                     IPrinter printer = _printers.FirstOrDefault(p => p.Name == entry.Name);
                     if (printer == null)

@@ -18,7 +18,13 @@ namespace DYMO.CrossPlatform.Common.Misc
         }
 
         /// <param name="culture">The culture shown; null means the current culture.</param>
-        public static string ToNativeNumber(string number, CultureInfo culture = null)
+        public static string ToNativeNumber(uint number, CultureInfo culture = null)
+        {
+            return ToNativeNumber(number.ToString(CultureInfo.InvariantCulture), culture);
+        }
+
+        /// <param name="culture">The culture shown; null means the current culture.</param>
+        public static string ToNativeNumber(this string number, CultureInfo culture = null)
         {
             if ((culture ?? CultureInfo.CurrentCulture).TwoLetterISOLanguageName != "fa")
                 return number;
@@ -28,7 +34,7 @@ namespace DYMO.CrossPlatform.Common.Misc
         /// <summary>
         /// Persian digits back to 0-9, so that the text parses as a number.
         /// </summary>
-        public static string ToNormalNumber(string number)
+        public static string ToNormalNumber(this string number)
         {
             return new string(number.Select(c => c >= PersianZero && c <= PersianZero + 9 ? (char)('0' + c - PersianZero) : c).ToArray());
         }

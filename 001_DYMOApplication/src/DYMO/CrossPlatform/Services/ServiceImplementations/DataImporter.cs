@@ -112,7 +112,7 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
                 DataRow row = table.NewRow();
                 for (int i = 0; i < line.Length; i++)
                     row[names[i]] = line[i];
-                if (!row.IsEmpty)
+                if (!row.IsEmpty())
                     table.Rows.Add(row);
             }
             return table;

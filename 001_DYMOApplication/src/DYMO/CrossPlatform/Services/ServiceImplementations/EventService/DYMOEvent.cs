@@ -90,12 +90,14 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations.EventService
             return subscription;
         }
 
-        public void Unsubscribe(object ticket)
+        /// <returns>Null, the ticket's value once it is spent: callers clear their ticket with it.</returns>
+        public object Unsubscribe(object ticket)
         {
             lock (_subscriptions)
             {
                 _subscriptions.Remove(ticket as Subscription);
             }
+            return null;
         }
 
         /// <summary>
