@@ -95,9 +95,14 @@ namespace AppKit
 
 		public void RegisterNib (NSNib nib, string identifier) => _registered [identifier] = nib.ControllerType;
 
-		public void RegisterClassForItem (Type itemClass, string identifier) => _registered [identifier] = itemClass;
+		/// <summary>A class registered for supplementary views is made as initWithFrame: makes it, not decoded.</summary>
+		public void RegisterClassForSupplementaryView (Type viewClass, NSString kind, string identifier)
+		{
+			_registered [identifier] = viewClass;
+			_byFrame.Add (identifier);
+		}
 
-		public void RegisterClassForSupplementaryView (Type viewClass, NSString kind, string identifier) => _registered [identifier] = viewClass;
+		readonly HashSet<string> _byFrame = new HashSet<string> ();
 
 		public NSCollectionViewItem MakeItem (string identifier, NSIndexPath indexPath)
 		{
@@ -108,11 +113,14 @@ namespace AppKit
 
 		public NSView MakeSupplementaryView (NSString elementKind, string identifier, NSIndexPath indexPath) => (NSView) Make (identifier);
 
-		object Make (string identifier)
+		/// <summary>A registered class is made by its frame constructor; an item of a nib is decoded, its view loaded.</summary>
+		NSObject Make (string identifier)
 		{
 			if (!_registered.TryGetValue (identifier, out var type) || type == null)
 				throw new ArgumentException ($"No item is registered as {identifier}");
-			var made = Activator.CreateInstance (type, true);
+			if (_byFrame.Contains (identifier))
+				return (NSObject) Activator.CreateInstance (type, CGRect.Empty);
+			var made = NSStoryboard.Create (type);
 			if (made is NSViewController controller)
 				_ = controller.View;
 			return made;

@@ -71,6 +71,11 @@ namespace AppKit
 
 		public NSControlSize ControlSize { get; set; }
 
+		public nint Tag { get; set; }
+
+		/// <summary>No content is measured here: the control keeps its frame.</summary>
+		public void SizeToFit () { }
+
 		public NSEventType ActionMask { get; private set; } = NSEventType.LeftMouseUp;
 
 		/// <summary>Which mouse events send the action; the old mask is returned.</summary>

@@ -43,13 +43,7 @@ namespace AppKit
 			}
 			if (type == null)
 				throw new ArgumentException ($"Storyboard {Name} has no controller with identifier {identifier}");
-			// The storyboard creates a controller through its handle constructor (IntPtr in older code).
-			const BindingFlags Constructors = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-			var handleConstructor = type.GetConstructor (Constructors, new [] { typeof (NativeHandle) });
-			var intPtrConstructor = type.GetConstructor (Constructors, new [] { typeof (IntPtr) });
-			var controller = (NSObject) (handleConstructor != null ? handleConstructor.Invoke (new object [] { NativeHandle.Zero })
-				: intPtrConstructor != null ? intPtrConstructor.Invoke (new object [] { IntPtr.Zero })
-				: Activator.CreateInstance (type, true));
+			var controller = Create (type);
 			if (!(controller is NSViewController))
 				Outlets.Fill (controller, null);
 			return controller;
@@ -62,6 +56,24 @@ namespace AppKit
 		}
 
 		const string WindowSuffix = "Window";
+
+		/// <summary>
+		/// Creates an object of a storyboard or nib as decoding it does: through its constructor
+		/// exported as initWithCoder:, else its handle constructor (IntPtr in older code), else its
+		/// parameterless one.
+		/// </summary>
+		internal static NSObject Create (Type type)
+		{
+			const BindingFlags Constructors = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			var coderConstructor = type.GetConstructor (Constructors, new [] { typeof (NSCoder) });
+			if (coderConstructor?.GetCustomAttribute<ExportAttribute> ()?.Selector == "initWithCoder:")
+				return (NSObject) coderConstructor.Invoke (new object [] { new NSCoder () });
+			var handleConstructor = type.GetConstructor (Constructors, new [] { typeof (NativeHandle) });
+			var intPtrConstructor = type.GetConstructor (Constructors, new [] { typeof (IntPtr) });
+			return (NSObject) (handleConstructor != null ? handleConstructor.Invoke (new object [] { NativeHandle.Zero })
+				: intPtrConstructor != null ? intPtrConstructor.Invoke (new object [] { IntPtr.Zero })
+				: Activator.CreateInstance (type, true));
+		}
 
 		/// <summary>The class registered under <paramref name="identifier"/>, looked up as a storyboard does.</summary>
 		internal static Type FindRegisteredType (string identifier, Assembly assembly) => new NSStoryboard (null, assembly).FindRegistered (identifier);

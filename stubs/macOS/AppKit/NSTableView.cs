@@ -124,7 +124,7 @@ namespace AppKit
 		public NSView MakeView (string identifier, NSObject owner)
 		{
 			var type = NSStoryboard.FindRegisteredType (identifier, owner?.GetType ().Assembly);
-			var view = type != null && typeof (NSView).IsAssignableFrom (type) ? (NSView) System.Activator.CreateInstance (type, true) : new NSTableCellView { TextField = new NSTextField () };
+			var view = type != null && typeof (NSView).IsAssignableFrom (type) ? (NSView) NSStoryboard.Create (type) : new NSTableCellView { TextField = new NSTextField () };
 			view.Identifier = identifier;
 			return view;
 		}

@@ -45,6 +45,10 @@ namespace AppKit
 
 		public virtual NSRange SelectedRange { get; set; }
 
+		public event EventHandler TextDidChange;
+
+		protected void OnTextDidChange () => TextDidChange?.Invoke (this, EventArgs.Empty);
+
 		public bool Editable { get; set; } = true;
 
 		public bool Selectable { get; set; } = true;
@@ -84,6 +88,21 @@ namespace AppKit
 
 		public NSDictionary TypingAttributes { get; set; }
 
+		public event EventHandler DidChangeSelection;
+
+		NSRange _selectedRange;
+
+		/// <summary>A changed selection raises DidChangeSelection, as AppKit posts its notification.</summary>
+		public override NSRange SelectedRange {
+			get => _selectedRange;
+			set {
+				var changed = value.Location != _selectedRange.Location || value.Length != _selectedRange.Length;
+				_selectedRange = value;
+				if (changed)
+					DidChangeSelection?.Invoke (this, EventArgs.Empty);
+			}
+		}
+
 		public void SetSelectedRange (NSRange charRange) => SelectedRange = charRange;
 
 		/// <summary>Replaces the selection with the text, as typing does, and moves the caret after it.</summary>
@@ -110,7 +129,8 @@ namespace AppKit
 
 		public virtual bool ShouldChangeText (NSRange affectedCharRange, string replacementString) => Editable;
 
-		public virtual void DidChangeText () { }
+		/// <summary>Raises TextDidChange, as AppKit posts its notification.</summary>
+		public virtual void DidChangeText () => OnTextDidChange ();
 
 		public virtual string [] AcceptableDragTypes () => new string [0];
 

@@ -245,6 +245,8 @@ namespace AppKit
 
 		public virtual bool AcceptsFirstMouse (NSEvent theEvent) => false;
 
+		public bool IsMouseInRect (CGPoint aPoint, CGRect aRect) => aRect.Contains (aPoint);
+
 		/// <summary>The deepest subview under the point (in the superview's coordinates), else this view if the point is inside it.</summary>
 		public virtual NSView HitTest (CGPoint aPoint)
 		{

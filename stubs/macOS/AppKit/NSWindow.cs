@@ -192,7 +192,7 @@ namespace AppKit
 		{
 			var type = NSStoryboard.FindRegisteredType (windowNibName + "Controller", owner?.GetType ().Assembly) ?? NSStoryboard.FindRegisteredType (windowNibName, owner?.GetType ().Assembly);
 			if (type != null && typeof (NSViewController).IsAssignableFrom (type))
-				Window.ContentViewController = (NSViewController) Activator.CreateInstance (type, true);
+				Window.ContentViewController = (NSViewController) NSStoryboard.Create (type);
 			Outlets.Fill (this, null);
 		}
 
@@ -204,6 +204,8 @@ namespace AppKit
 		}
 
 		public NSWindow Window { get; set; }
+
+		public string WindowFrameAutosaveName { get; set; }
 
 		public NSViewController ContentViewController {
 			get => Window?.ContentViewController;
