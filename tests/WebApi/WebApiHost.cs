@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
+using DYMO.LabelAPI.Helpers;
 using DYMO.WebApi.Server.Services;
 
 namespace DYMO.Tests.WebApi
@@ -27,6 +28,9 @@ namespace DYMO.Tests.WebApi
                   { "Name": "LM 280", "DriverName": "DYMO LabelManager 280", "Model": "LabelManager", "Family": "LabelManager", "AutoCutter": true } ] }
                 """);
             Environment.SetEnvironmentVariable("DYMO_PRINTERS_FILE", Path.Combine(Home, "printers.json"));
+            // The printers are plugged in: the printer library finds them, whatever an earlier
+            // test's service found before.
+            PrinterFactory.Instance.RefreshPrinters(false);
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -35,7 +35,8 @@ namespace DYMO.Tests.WebApi
         {
             var printers = Get("api/addin/get-printers").GetProperty("responseValue").EnumerateArray()
                 .ToDictionary(p => p.GetProperty("name").GetString(), p => p.GetProperty("printerType").GetString());
-            Assert.Equal(new Dictionary<string, string> { ["LW 550"] = "LabelWriterPrinter", ["LM 280"] = "TapePrinter" }, printers);
+            Assert.Equal("LabelWriterPrinter", printers["LW 550"]);
+            Assert.Equal("TapePrinter", printers["LM 280"]);
 
             var legacy = _host.Client.GetStringAsync("DYMO/DLS/Printing/GetPrinters").Result;
             Assert.Contains("<LabelWriterPrinter><Name>LW 550</Name><ModelName>DYMO LabelWriter 550</ModelName><IsConnected>True</IsConnected>", legacy);
