@@ -102,15 +102,24 @@ namespace AppKit
 	/// <summary>Fills a controller's [Outlet] properties, as loading its storyboard scene would.</summary>
 	internal static class Outlets
 	{
+		/// <summary>Whether <see cref="NSStoryboard.Create"/> finds a constructor for the type.</summary>
+		static bool Decodable (Type type)
+		{
+			const BindingFlags Constructors = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			return type.GetConstructor (Constructors, new [] { typeof (NSCoder) })?.GetCustomAttribute<ExportAttribute> ()?.Selector == "initWithCoder:"
+				|| new [] { Type.EmptyTypes, new [] { typeof (NativeHandle) }, new [] { typeof (IntPtr) } }.Any (parameters => type.GetConstructor (Constructors, parameters) != null);
+		}
+
 		public static void Fill (object owner, NSView container)
 		{
 			foreach (var property in owner.GetType ().GetProperties (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
 				if (property.GetCustomAttribute<OutletAttribute> () == null || !property.CanWrite || property.GetValue (owner) != null)
 					continue;
 				var type = property.PropertyType;
-				if (type.IsAbstract || type.GetConstructor (Type.EmptyTypes) == null)
+				if (type.IsAbstract || !typeof (NSObject).IsAssignableFrom (type) || !Decodable (type))
 					continue;
-				var control = Activator.CreateInstance (type);
+				// Outlets are decoded as the scene's objects are.
+				var control = NSStoryboard.Create (type);
 				property.SetValue (owner, control);
 				if (container != null && control is NSView view)
 					container.AddSubview (view);
