@@ -90,8 +90,12 @@ namespace AppKit
 			if (Delegate == null) {
 				var type = NSBundle.MainBundle.Assembly.GetTypes ()
 					.FirstOrDefault (t => typeof (NSApplicationDelegate).IsAssignableFrom (t) && RegisteredName (t) == "AppDelegate");
-				if (type != null)
+				if (type != null) {
+					// The delegate is an object of the main storyboard's application scene: its outlets are filled.
 					Delegate = (NSApplicationDelegate) Activator.CreateInstance (type);
+					Outlets.Fill (Delegate, null);
+					Delegate.AwakeFromNib ();
+				}
 			}
 			var notification = new NSNotification ("NSApplicationWillFinishLaunchingNotification", this);
 			Delegate?.WillFinishLaunching (notification);
