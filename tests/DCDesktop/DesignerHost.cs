@@ -2,9 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
+using System.Linq;
+using DYMO.CrossPlatform.Common;
 using DYMO.CrossPlatform.Common.Interfaces;
+using DYMO.CrossPlatform.Common.MVVM;
 using DYMO.CrossPlatform.Common.ServiceLocator;
+using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.DCDesktop;
+using DYMO.DCDesktop.Interfaces;
+using DYMO.DCDesktop.Services;
+using DYMO.LabelAPI;
+using DYMO.LabelAPI.Interfaces;
 
 namespace DYMO.Tests.DCDesktop
 {
@@ -31,6 +39,56 @@ namespace DYMO.Tests.DCDesktop
         public void ClearPreferences() => _values.Clear();
 
         public Task SaveLocal() => Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// The platform's dialogs, answered by the test: a browse returns <see cref="NextPath"/>, a
+    /// dialog window is accepted, a question gets <see cref="Answer"/>; every message is kept.
+    /// </summary>
+    [DYMOServiceExport(typeof(IDesktopUserInteractionService))]
+    [DYMOExport(typeof(IUserInteractionHelper), true)]
+    public class TestDialogs : BaseDesktopUserInteractionService, IDesktopUserInteractionService, IUserInteractionHelper
+    {
+        public static string NextPath { get; set; }
+        public static DYMOMessageBoxResult Answer { get; set; } = DYMOMessageBoxResult.Cancel;
+        public static List<string> Messages { get; } = new List<string>();
+
+        private static Task<DYMOMessageBoxResult> Ask(string message, DYMOMessageBoxResult result)
+        {
+            Messages.Add(message);
+            return Task.FromResult(result);
+        }
+
+        public Task<string> BrowseForOpenFile(string defaultExt, string filter) => Task.FromResult(NextPath);
+        public Task<string> BrowseForSaveFile(string defaultExt, string filter) => Task.FromResult(NextPath);
+        public Task ShowMessage(string title, string message, string okText) => Ask(message, DYMOMessageBoxResult.OK);
+        public Task<DYMOMessageBoxResult> ShowOKBox(string title, string message, string okText = null, object content = null, DYMOSize suggestedSize = null) => Ask(message, DYMOMessageBoxResult.OK);
+        public Task<DYMOMessageBoxResult> ShowOKCancelBox(string title, string message, string okText = null, string cancelText = null, object content = null, DYMOSize suggestedSize = null) => Ask(message, Answer);
+        public Task<DYMOMessageBoxResult> ShowYesNoCancelBox(string title, string message, string yesText = null, string noText = null, string cancelText = null, object content = null) => Ask(message, Answer);
+        public Task<bool> ShowDialogWindow(BaseViewModel viewmodel, DYMOSize suggestedSize = null) => Task.FromResult(true);
+        public Task<bool> ShowDialogWindow(BaseViewModel viewmodel, bool allowTransparency, DYMOSize suggestedSize = null) => Task.FromResult(true);
+        public Task<bool> ShowDialogWindow(BaseViewModel viewmodel, bool allowTransparency, bool sizeToContent, DYMOSize suggestedSize = null) => Task.FromResult(true);
+        public Task<bool> ShowDialogWindow(BaseViewModel viewModel, DYMOPoint startLocation, DYMOSize suggestedSize = null) => Task.FromResult(true);
+        public void ShowWindow(BaseViewModel viewmodel, DYMOSize suggestedSize = null, string title = null) { }
+        public void ShowManageContactDialog(BaseViewModel viewModel, string title) { }
+        public void ShowNotification(string message, TimeSpan duration) => Messages.Add(message);
+        public void CloseActiveWindow(bool dialogResult = false) { }
+        public void CloseWindowWithDataContext(BaseViewModel vm, bool dialogResult = false) { }
+    }
+
+    /// <summary>
+    /// The platform's clipboard, in memory: copies of the label objects put on it.
+    /// </summary>
+    [DYMOServiceExport(typeof(IDesktopClipboardService))]
+    public class MemoryClipboard : IDesktopClipboardService
+    {
+        private List<ILabelObject> _objects;
+
+        public EClipboardContentType GetClipboardContentType() => _objects == null ? EClipboardContentType.Other : EClipboardContentType.LabelObjects;
+        public string GetClipboardContentAsBase64Image(string filePath = "") => null;
+        public IEnumerable<ILabelObject> GetClipboardContentAsLabelObjects() => _objects.Select(o => (ILabelObject)o.Clone()).ToList();
+        public object GetClipboardContent() => _objects;
+        public void SetClipboardLabelObjects(IEnumerable<ILabelObject> labelObjects) => _objects = labelObjects.Select(o => (ILabelObject)o.Clone()).ToList();
     }
 
     /// <summary>

@@ -71,6 +71,9 @@ namespace DYMO.LabelAPI
             return true;
         }
 
+        /// <summary>Raises the change of a property; the designer's view models call it by reflection.</summary>
+        protected void OnPropertyChanged(string propertyName) => RaiseChanged(propertyName);
+
         protected void RaiseChanged(string propertyName, EventArgs inner = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));

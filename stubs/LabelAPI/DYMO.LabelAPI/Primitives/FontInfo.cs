@@ -69,8 +69,11 @@ namespace DYMO.LabelAPI
                 return;
             field = value;
             FontInfoChanged?.Invoke(this, new TextSpanChangedEventArgs(change));
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            OnPropertyChanged(propertyName);
         }
+
+        /// <summary>Raises PropertyChanged; the designer's view models call it by reflection.</summary>
+        protected void OnPropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 
         public object Clone() => new FontInfo(_fontName, _fontSize, _fontBrush?.Clone(), _fontStyle);
 

@@ -1,0 +1,225 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using DYMO.CrossPlatform.Common.Enums;
+using DYMO.CrossPlatform.Common.Interfaces;
+using DYMO.CrossPlatform.Services.Interfaces;
+using DYMO.CrossPlatform.Services.Wrappers;
+using DYMO.DCDesktop.Commands;
+using DYMO.DCDesktop.Factories;
+using DYMO.DCDesktop.Interfaces;
+using DYMO.DCDesktop.Resources.Localization;
+using DYMO.DCDesktop.ViewModels;
+using DYMO.LabelAPI;
+using DYMO.LabelAPI.Interfaces;
+using Xunit;
+
+namespace DYMO.Tests.DCDesktop
+{
+    /// <summary>
+    /// The designer's jobs through its view models and commands, as the main window joins them.
+    /// </summary>
+    public class DesignerJobsTests
+    {
+        private readonly DesignerHost _host = DesignerHost.Instance;
+        private static ApplicationCommands Commands => ApplicationCommands.Instance;
+        private static ILabelService Labels => DesignerHost.Service<ILabelService>();
+        private static IUndoService Undo => DesignerHost.Service<IUndoService>();
+        private static ILabelObjectService Selection => DesignerHost.Service<ILabelObjectService>();
+
+        private static ILabel<ILayoutManager> NewLabel()
+        {
+            Labels.LockedLayout = false;
+            Labels.CurrentLabel = LabelFactory.Create(DesignerHost.Service<IConsumableService>().CurrentLabelInfo, LayoutManagerFactory.Create("DynamicLayoutManager"));
+            Undo.InitializeStack();
+            Selection.CurrentLabelObjects.Clear();
+            return Labels.CurrentLabel;
+        }
+
+        /// <summary>Adds an object of the kind as the menu does, and returns its panel.</summary>
+        private static T Add<T>(Type kind) where T : class
+        {
+            Commands.AddLabelObjectCommand.Execute(kind);
+            return (T)LabelObjectViewModelFactory.Create(Selection.CurrentLabelObjects.Single());
+        }
+
+        private static void Until(Func<bool> done)
+        {
+            for (int i = 0; i < 200 && !done(); i++)
+                Thread.Sleep(10);
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void EachObjectKindIsAddedAndEditedFromItsPanel()
+        {
+            var label = NewLabel();
+
+            Add<TextLabelObjectViewModel>(typeof(ITextObject)).SelectedFontSize = "20";
+            Add<AddressLabelObjectViewModel>(typeof(IAddressObject)).ShowIMBBarcode = true;
+            Add<BarcodeLabelObjectViewModel>(typeof(IBarcodeObject)).BarcodeType = EBarcodeType.Code39;
+            Add<QRCodeLabelObjectViewModel>(typeof(IQRCodeObject)).QrCodeType = EQRCodeType.WebPage;
+            Add<LineLabelObjectViewModel>(typeof(ILineObject)).LineType = ELineType.VerticalLine;
+            Add<CounterLabelObjectViewModel>(typeof(ICounterObject)).SelectedFontSize = "8";
+            Add<DateTimeLabelObjectViewModel>(typeof(IDateTimeObject)).ShowTime = false;
+            string png = Path.Combine(_host.Home, "dot.png");
+            File.WriteAllBytes(png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
+            TestDialogs.NextPath = png;
+            Add<ImageLabelObjectViewModel>(typeof(IImageObject)).BrowseForImageCommand.Execute(null);
+
+            var objects = label.LayoutManager.LabelObjects;
+            Assert.Equal(20, objects.OfType<ITextObject>().First().FormattedText.FirstLineTextSpans.FirstSpan.FontInformation.FontSize);
+            Assert.Equal(EIMBBarcodePosition.BelowAddress, objects.OfType<IAddressObject>().Single().BarcodePosition);
+            Assert.Equal(EBarcodeType.Code39, objects.OfType<IBarcodeObject>().Single().BarcodeType);
+            Assert.Equal(EQRCodeType.WebPage, objects.OfType<IQRCodeObject>().Single().QRDataType);
+            Assert.Equal(ELineType.VerticalLine, objects.OfType<ILineObject>().Single().LineType);
+            Assert.Equal(8, objects.OfType<ICounterObject>().Single().FormattedText.FirstLineTextSpans.FirstSpan.FontInformation.FontSize);
+            Assert.Equal(ETimeFormat.None, objects.OfType<IDateTimeObject>().Single().TimeFormat);
+            Until(() => !string.IsNullOrEmpty(objects.OfType<IImageObject>().Single().Data));
+        }
+    
+        [Fact]
+        public void LabelPropertiesNameObjectsFixTheLengthAndClearAll()
+        {
+            var label = NewLabel();
+            Add<TextLabelObjectViewModel>(typeof(ITextObject));
+            Add<TextLabelObjectViewModel>(typeof(ITextObject));
+            var properties = new EditLabelPropertiesViewModel();
+            var first = properties.SelectObjectsVM.ObjectsOnLabel.First();
+
+            first.EditCommand.Execute(null);
+            first.LabelObject.Name = " ";
+            first.DoneEditingCommand.Execute(null);
+            Assert.NotEqual(" ", first.LabelObject.Name);
+            first.LabelObject.Name = properties.SelectObjectsVM.ObjectsOnLabel.Last().LabelObject.Name + " ";
+            properties.SelectObjectsVM.ObjectNameValidation();
+            Assert.True(properties.SelectObjectsVM.HaveAnyObjectNameHasError);
+
+            properties.HasFixedLength = true;
+            properties.UpdateFixedValueCommand.Execute("0.5");
+            Assert.True(((ISupportsFixedLength)label).HasFixedLength);
+            Assert.Equal(DesignerHost.Service<IDesktopPreferenceService>().CurrentMeasurementType == EMeasurementType.Metric ? "40" : "1.6", properties.FixedLengthDisplay);
+
+            properties.ClearAllCommand.Execute(null);
+            Assert.Empty(label.LayoutManager.LabelObjects);
+            Undo.Undo();
+            Assert.Equal(2, Labels.CurrentLabel.LayoutManager.LabelObjects.Count);
+        }
+
+        [Fact]
+        public void ObjectsAreSelectedAlignedAndArranged()
+        {
+            var label = NewLabel();
+            Add<TextLabelObjectViewModel>(typeof(ITextObject));
+            Add<ShapeLabelObjectViewModel>(typeof(IShapeObject)).LabelObject.Layout.Location = new DYMOPoint(0.8f, 0.3f);
+            var first = label.LayoutManager.LabelObjects.First();
+            Assert.False(Commands.AlignObjectsLeftCommand.CanExecute(null));
+
+            new MainWindowViewModel().SelectAllCommand.Execute(null);
+            Commands.AlignObjectsLeftCommand.Execute(null);
+            Assert.Single(label.LayoutManager.LabelObjects.Select(o => o.Layout.Location.X).Distinct());
+
+            Selection.CurrentLabelObjects.Clear();
+            Selection.CurrentLabelObjects.Add(first);
+            Commands.BringToFrontCommand.Execute(null);
+            Assert.Same(first, label.LayoutManager.LabelObjects.Last());
+        }
+
+        [Fact]
+        public void CutCopyPasteAndDeleteUndoAsOneStepEach()
+        {
+            NewLabel();
+            Add<TextLabelObjectViewModel>(typeof(ITextObject));
+            int Count() => Labels.CurrentLabel.LayoutManager.LabelObjects.Count;
+
+            Commands.CopyCommand.Execute(null);
+            Commands.PasteCommand.Execute(null);
+            Assert.Equal(2, Count());
+            Commands.CutCommand.Execute(null);
+            Assert.Equal(1, Count());
+            Selection.CurrentLabelObjects.Add(Labels.CurrentLabel.LayoutManager.LabelObjects.Single());
+            Commands.DeleteCommand.Execute(null);
+            Assert.Equal(0, Count());
+
+            Commands.UndoCommand.Execute(null);
+            Assert.Equal(1, Count());
+            Commands.UndoCommand.Execute(null);
+            Assert.Equal(2, Count());
+            Commands.RedoCommand.Execute(null);
+            Assert.Equal(1, Count());
+        }
+
+        [Fact]
+        public void ALockedLayoutRefusesPasteAndDelete()
+        {
+            NewLabel();
+            Add<TextLabelObjectViewModel>(typeof(ITextObject));
+            Commands.CopyCommand.Execute(null);
+
+            new MainWindowViewModel().LockLayout = true;
+
+            Assert.True(Labels.LockedLayout);
+            Assert.False(Commands.PasteCommand.CanExecute(null));
+            Assert.False(Commands.DeleteCommand.CanExecute(null));
+        }
+
+        [Fact]
+        public async Task ALabelSavedAsDymoOpensBackWithItsDataAndIsRecentAndFavourite()
+        {
+            NewLabel();
+            Add<TextLabelObjectViewModel>(typeof(ITextObject));
+            var data = new DataTable();
+            data.Columns.Add(new DataColumn("Name"));
+            var row = data.NewRow();
+            row["Name"] = "Ann";
+            data.Rows.Add(row);
+            DesignerHost.Service<IDataService>().CurrentDataTable = data;
+            string path = Path.Combine(_host.Home, "jobs.dymo");
+            TestDialogs.NextPath = path;
+            var main = new MainWindowViewModel();
+
+            main.SaveAsCommand.Execute(null);
+            Until(() => File.Exists(path));
+            string saved = Labels.CurrentLabel.ToString();
+            Labels.CurrentLabel = null;
+            DesignerHost.Service<IDataService>().CurrentDataTable = null;
+            await main.OpenLabelFile(path);
+
+            Assert.Single(Labels.CurrentLabel.LayoutManager.LabelObjects.OfType<ITextObject>());
+            Assert.Equal(data, DesignerHost.Service<IDataService>().CurrentDataTable);
+            var open = new OpenFileViewModel();
+            var recent = open.Categories[0].Items.Cast<FavoriteLabelWrapper>().First();
+            Assert.Equal(path, recent.Item);
+            open.MarkAsFavoriteCommand.Execute(recent);
+            Assert.Contains(open.Categories[1].Items.Cast<FavoriteLabelWrapper>(), f => f.Item == path);
+        }
+
+        [Fact]
+        public async Task OpeningAnInvalidFileShowsItsMessage()
+        {
+            string path = Path.Combine(_host.Home, "invalid.dymo");
+            File.WriteAllText(path, "not a label");
+
+            await new MainWindowViewModel().OpenLabelFile(path);
+
+            Assert.Contains(DesktopLoc.InvalidFile + Environment.NewLine + path, TestDialogs.Messages);
+        }
+
+        [Fact]
+        public async Task QuittingWithAChangedLabelAsksToSave()
+        {
+            NewLabel();
+            var main = new MainWindowViewModel();
+            Assert.True(await main.SaveBeforeHelper());
+            Add<TextLabelObjectViewModel>(typeof(ITextObject));
+
+            TestDialogs.Answer = DYMOMessageBoxResult.Cancel;
+            Assert.False(await main.SaveBeforeHelper());
+            Assert.Equal(DialogLoc.SaveConfirmText, TestDialogs.Messages.Last());
+            TestDialogs.Answer = DYMOMessageBoxResult.No;
+            Assert.True(await main.SaveBeforeHelper());
+        }
+    }
+}
