@@ -7,7 +7,6 @@ using DYMO.CrossPlatform.Common;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.Application.Mac.Styles;
 using DYMO.Application.Mac.MVVM.Binding.Converters;
-using DYMO.CrossPlatform.Common.EventAggregator;
 using DYMO.DCDesktop.Mac.ViewModels;
 using DYMO.DCDesktop.Mac.DYMOEvents;
 using DYMO.Application.Mac.ViewControllers;

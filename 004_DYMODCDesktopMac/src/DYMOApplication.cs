@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using AppKit;
 using DYMO.CrossPlatform.Common;
 using DYMO.CrossPlatform.Services.Events;
-using DYMO.CrossPlatform.Services.Logging;
 using DYMO.CrossPlatform.Services.ServiceImplementations.EventService;
 using DYMO.DCDesktop.Interfaces;
 using DYMO.DCDesktop.Mac.DYMOEvents;

@@ -4,7 +4,6 @@ using DYMO.DCDesktop.Interfaces;
 using DYMO.DCDesktop.Mac.DataSources;
 using DYMO.CrossPlatform.Common.MVVM.Binding;
 using DYMO.LabelAPI;
-using DYMO.DCDesktop.ViewModels.Labels;
 using Foundation;
 
 namespace DYMO.DCDesktop.Mac.Converters

@@ -3,7 +3,6 @@ using AppKit;
 using CoreGraphics;
 using DYMO.Application.AllPlatforms.Interfaces;
 using DYMO.CrossPlatform.Common.MVVM.Binding;
-using DYMO.DCDesktop.Resources.UserControls;
 using DYMO.LabelAPI;
 
 namespace DYMO.DCDesktop.Mac.Converters

@@ -66,7 +66,7 @@ namespace DYMO.DCDesktop.Mac.Converters
                 {
                     // A non-null value that is not an AddressList casts to null, and reading Name
                     // then throws.
-                    return String.Format(_format, p != null ? (p as DYMO.AddressBook.AddressList).Name : string.Empty);
+                    return String.Format(_format, p != null ? (p as DYMO.AddressBook.Models.AddressList).Name : string.Empty);
                 });
             }
         }

@@ -2,7 +2,6 @@ using System;
 using AppKit;
 using Foundation;
 using ObjCRuntime;
-using DYMO.Application.Mac.Interfaces;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.CrossPlatform.Common.MVVM;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using CoreGraphics;
-using DYMO.Application.AllPlatforms.BarcodeModifiers;
 using DYMO.Application.AllPlatforms.Helpers;
-using DYMO.DCDesktop.Mac.InterfacesImpl;
 using DYMO.LabelAPI;
 using AppKit;
 using Foundation;

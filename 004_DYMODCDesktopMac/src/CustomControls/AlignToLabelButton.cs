@@ -3,7 +3,6 @@ using System.Linq;
 using AppKit;
 using CoreGraphics;
 using DYMO.CrossPlatform.Common;
-using DYMO.DCDesktop.Mac.Library;
 using DYMO.DCDesktop.Mac.Styles;
 using DYMO.DCDesktop.Mac.ViewModels;
 using DYMO.DCDesktop.Resources.Localization;

@@ -392,7 +392,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
                 case EDYMOButtonStyle.LinkButton:
                     Layer.BorderColor = UIColors.UIMain.CGColor;
                     Cell.BackgroundColor = UIColors.UIMain;
-                    _textField.Font = UIFonts.UIFont(EFontStyle.SMALL_BODY);
+                    _textField.Font = UIFonts.UIFont(EFontStyle.SmallBodyStyle);
                     _textField.TextColor = Enabled ? UIColors.DYMOColor : UIColors.Disabled;
                     break;
                 case EDYMOButtonStyle.ImageButton:

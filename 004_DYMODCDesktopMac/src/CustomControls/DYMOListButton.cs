@@ -51,7 +51,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             get
             {
                 var attributiedString = new NSMutableAttributedString(Title);
-                var font = UIFonts.UIFont(EFontStyle.NORMAL_BODY);
+                var font = UIFonts.UIFont(EFontStyle.BodyNormalStyle);
                 attributiedString.AddAttribute(NSStringAttributeKey.Font, font, new NSRange(0,Title.Length));
                 
                 var rect = attributiedString.BoundingRectWithSize(new CGSize(10000, 10000), NSStringDrawingOptions.UsesLineFragmentOrigin | NSStringDrawingOptions.UsesFontLeading);
@@ -76,7 +76,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
                 var attributiedString = new NSMutableAttributedString(Title);
 
                 var textColor = (State == NSCellStateValue.On) ? UIColors.DYMOColor : UIColors.TextColor;
-                var font = UIFonts.UIFont(EFontStyle.NORMAL_BODY);
+                var font = UIFonts.UIFont(EFontStyle.BodyNormalStyle);
                 
                 attributiedString.AddAttribute(NSStringAttributeKey.ForegroundColor , textColor, new NSRange(0,Title.Length));
                 attributiedString.AddAttribute(NSStringAttributeKey.Font, font, new NSRange(0,Title.Length));

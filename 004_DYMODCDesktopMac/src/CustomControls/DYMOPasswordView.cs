@@ -4,7 +4,6 @@ using AppKit;
 using CoreGraphics;
 using DYMO.Application.Mac.Styles;
 using DYMO.CrossPlatform.Common.MVVM.Binding;
-using DYMO.CrossPlatform.Common.Utils;
 using DYMO.DCDesktop.Mac.Styles;
 using Foundation;
 using ObjCRuntime;

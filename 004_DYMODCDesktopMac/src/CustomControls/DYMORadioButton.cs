@@ -67,7 +67,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             Cell = cell;
             
             SetButtonType(NSButtonType.Radio);
-            Font = UIFonts.UIFont(EFontStyle.StyleBodyLarge);
+            Font = UIFonts.UIFont(EFontStyle.BodyStyle);
 
             // Tracks enter and exit with the bounds at creation time; the area is not resized if
             // the button later changes size.

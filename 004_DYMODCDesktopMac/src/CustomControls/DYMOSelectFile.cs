@@ -137,7 +137,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
         {
 	        button.Bordered = false;
 	        button.Cell.BackgroundColor = UIColors.UIMain;
-	        button.Font = UIFonts.UIFont(EFontStyle.StyleBodyRegular);
+	        button.Font = UIFonts.UIFont(EFontStyle.BodyNormalStyle);
 	        var textStyle = new NSMutableParagraphStyle();
 	        textStyle.Alignment = NSTextAlignment.Center;
 	        var foregroundAttributes = new NSStringAttributes

@@ -43,7 +43,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
         {
 	        get
 	        {
-		        return UIFonts.UIFont(EFontStyle.StyleBodyBold);
+		        return UIFonts.UIFont(EFontStyle.HeadlineStyle);
 	        }
         }
 

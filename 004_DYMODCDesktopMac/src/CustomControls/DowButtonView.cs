@@ -1,7 +1,6 @@
 using System;
 using AppKit;
 using CoreGraphics;
-using DYMO.Application.Mac.Models.DialogControllers;
 using DYMO.CrossPlatform.Common;
 using DYMO.LabelAPI;
 using DYMO.LabelAPI.Skia;

@@ -2,7 +2,6 @@ using AppKit;
 using CoreGraphics;
 using DYMO.Application.Mac.Styles;
 using DYMO.DCDesktop.Mac.Styles;
-using DYMO.DCDesktop.ViewModels.Utilities;
 using DYMO.LabelAPI;
 using System;
 using System.Collections.Generic;

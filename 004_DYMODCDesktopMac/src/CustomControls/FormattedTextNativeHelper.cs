@@ -239,7 +239,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             // From here on, non-empty text needs a non-null oldFormattedText.
             var oldFitMode = oldFormattedText.FitMode;
             //new line
-            var currentLineSpan = new LineTextSpan(oldFitMode);
+            var currentLineSpan = new LineTextSpan();
             var currentTextBufferIndex = 0;
             foreach (var ch in spanText)
             {
@@ -267,7 +267,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
                         // least one span.
                         currentLineSpan.AppendTextSpan(textBuffer, spanFont, oldFitMode);
                         formattedText.LineTextSpans.Add(currentLineSpan);
-                        currentLineSpan = new LineTextSpan(oldFitMode);
+                        currentLineSpan = new LineTextSpan();
                         break;
                     case char c when c == '\uFFFC':
                         var attachment = currentAttributes.Attachment;

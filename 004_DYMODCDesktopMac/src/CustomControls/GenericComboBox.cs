@@ -3,6 +3,7 @@ using CoreGraphics;
 using DYMO.Application.Mac.Styles;
 using DYMO.LabelAPI;
 using DYMO.AddressBook;
+using DYMO.AddressBook.Models;
 using System;
 using DYMO.DCDesktop.ViewModels;
 using DYMO.DCDesktop.Models;

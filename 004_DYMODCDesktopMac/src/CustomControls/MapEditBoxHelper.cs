@@ -6,7 +6,6 @@ using CoreText;
 using DYMO.Application.Mac.Helpers;
 using DYMO.CrossPlatform.Common;
 using DYMO.CrossPlatform.Common.ServiceLocator;
-using DYMO.CrossPlatform.Utils;
 using DYMO.LabelAPI;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Skia;

@@ -5,7 +5,6 @@ using AppKit;
 using CoreGraphics;
 using DYMO.Application.AllPlatforms.Helpers;
 using DYMO.CrossPlatform.Common;
-using DYMO.CrossPlatform.Common.PlatformSpecific;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services;
 using DYMO.CrossPlatform.Services.Events;
@@ -376,7 +375,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
                 if (_labelObject != null)
                 {
                     FormattedText = formattedText;
-                    BasePrePostTextObject labelObject = _labelObject as BasePrePostTextObject;
+                    IPrePostTextObject labelObject = _labelObject as IPrePostTextObject;
                     if (labelObject != null)
                     {
                         labelObject.Prefix = lineSpan.TextSpans[0].Text;

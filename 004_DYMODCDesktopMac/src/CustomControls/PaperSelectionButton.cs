@@ -133,7 +133,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             if (_chevronImageView == null) return;
             // The chevron points toward the open menu: up when it opens below the button, down
             // when it opens above it.
-            if (PopUpLocation == EUIPopUpLocation.BelowButton)
+            if (PopUpLocation == Helpers.EPopUpLocation.Bottom)
                 _chevronImageView.Image = NSImage.ImageNamed(isOpen ? "chevron-up" : "chevron-down");
             else
                 _chevronImageView.Image = NSImage.ImageNamed(isOpen ? "chevron-down" : "chevron-up");

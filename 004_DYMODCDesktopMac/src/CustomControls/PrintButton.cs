@@ -6,7 +6,6 @@ using DYMO.Application.Mac.Styles;
 using DYMO.DCDesktop.Mac.CustomControls.LabelEditControl;
 using DYMO.DCDesktop.Mac.Styles;
 using DYMO.DCDesktop.Misc;
-using DYMO.DCDesktop.ViewModels.Misc;
 using Foundation;
 using ObjCRuntime;
 
@@ -211,13 +210,13 @@ namespace DYMO.DCDesktop.Mac.CustomControls
 
             NSMutableAttributedString mas = new NSMutableAttributedString(combinedText);
             mas.AddAttribute(NSStringAttributeKey.ForegroundColor, UIColors.Dark, new NSRange(0, DCDesktop.Resources.Localization.EditPropertiesLoc.Print.Length));
-            mas.AddAttribute(NSStringAttributeKey.Font, UIFonts.UIFont(EFontStyle.HeadLine), new NSRange(0, DCDesktop.Resources.Localization.EditPropertiesLoc.Print.Length));
+            mas.AddAttribute(NSStringAttributeKey.Font, UIFonts.UIFont(EFontStyle.HeadlineStyle), new NSRange(0, DCDesktop.Resources.Localization.EditPropertiesLoc.Print.Length));
 
             // The count starts after the caption and the newline; for example, a 5-character
             // caption with a 1-character newline gives index 6.
             int startIndexOfSmallFont = DCDesktop.Resources.Localization.EditPropertiesLoc.Print.Length + Environment.NewLine.Length;
             mas.AddAttribute(NSStringAttributeKey.ForegroundColor, UIColors.Dark, new NSRange(startIndexOfSmallFont, combinedText.Length - startIndexOfSmallFont));
-            mas.AddAttribute(NSStringAttributeKey.Font, UIFonts.UIFont(EFontStyle.SmallBody), new NSRange(startIndexOfSmallFont, combinedText.Length - startIndexOfSmallFont));
+            mas.AddAttribute(NSStringAttributeKey.Font, UIFonts.UIFont(EFontStyle.SmallBodyStyle), new NSRange(startIndexOfSmallFont, combinedText.Length - startIndexOfSmallFont));
 
             this.AttributedTitle = mas;
         }

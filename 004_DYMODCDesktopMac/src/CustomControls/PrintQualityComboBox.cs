@@ -45,8 +45,8 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             List<EDesktopPrintQuality> printQualityOptions = new List<EDesktopPrintQuality>
             {
                 EDesktopPrintQuality.Text,
-                EDesktopPrintQuality.DraftMode,
-                EDesktopPrintQuality.Graphics
+                EDesktopPrintQuality.Auto,
+                EDesktopPrintQuality.Barcode
             };
 
             // False during construction, so the first build of the list never includes High Speed.

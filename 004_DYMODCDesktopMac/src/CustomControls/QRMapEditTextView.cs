@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using DYMO.Application.AllPlatforms.Helpers;
-using DYMO.DCDesktop.Mac.Dialogs;
 using DYMO.DCDesktop.Mac.ViewModels;
 using DYMO.LabelAPI;
 using DYMO.LabelAPI.Interfaces;

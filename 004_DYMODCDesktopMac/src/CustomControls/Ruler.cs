@@ -5,6 +5,7 @@ using DYMO.CrossPlatform.Common.Enums;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.LabelAPI;
+using EFontStyle = DYMO.Application.Mac.Styles.EFontStyle;
 using Foundation;
 using CoreGraphics;
 using System;
@@ -293,7 +294,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
         {
             var stringAttributes = new NSStringAttributes ();
             stringAttributes.ForegroundColor = MarkingColor;
-            stringAttributes.Font = UIFonts.UIFont (EFontStyle.SmallBody);;
+            stringAttributes.Font = UIFonts.UIFont (EFontStyle.SmallBodyStyle);;
 
             new NSAttributedString (number.ToString (),
 				stringAttributes).DrawAtPoint (PointConverter.CGPoint (pt1));

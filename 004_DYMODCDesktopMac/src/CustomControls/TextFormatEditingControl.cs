@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using AppKit;
 using DYMO.CrossPlatform.Common;
-using DYMO.CrossPlatform.Common.Utils.Reflection;
 using DYMO.DCDesktop.Mac.Styles;
 using DYMO.DCDesktop.Mac.ViewModels;
 using DYMO.DCDesktop.Resources.Localization;

@@ -1,5 +1,4 @@
 using DYMO.AddressBook.Models;
-using DYMO.Application.Mac.Styles.UIColors;
 using DYMO.DCDesktop.Mac.Views;
 using Foundation;
 using System;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using DYMO.DCDesktop.Helpers;
 using Foundation;
 
 namespace DYMO.DCDesktop.Mac.Helpers

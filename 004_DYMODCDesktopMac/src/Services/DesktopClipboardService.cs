@@ -110,11 +110,11 @@ namespace DYMO.DCDesktop.Mac.Services
             var imageClasses = new Class[] { new Class("NSImage") };
 
             if (NSPasteboard.GeneralPasteboard.CanReadObjectForClasses(labelObjectsClasses, null))
-                return EClipboardContentType.DYMOObject;
+                return EClipboardContentType.LabelObjects;
             else if (NSPasteboard.GeneralPasteboard.CanReadObjectForClasses(imageClasses, null))
                 return EClipboardContentType.Image;
             else
-                return EClipboardContentType.Text;
+                return EClipboardContentType.Other;
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using DYMO.CrossPlatform.Common.MVVM;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.CrossPlatform.Services.ServiceImplementations.EventService;
-using DYMO.DCDesktop.Dialogs;
 using DYMO.DCDesktop.Events;
 using DYMO.DCDesktop.Interfaces;
 using DYMO.DCDesktop.Mac.DYMOEvents;
@@ -195,7 +194,7 @@ public class DesktopInteractionService : BaseDesktopUserInteractionService, IDes
         EventService.GetEvent<ShowDialogWindowEvent>().Publish(new ShowDialogWindowPacket(vm)
         {
             SuggestedSize = suggestedSize,
-            OnAbortShowDialog = () => source.SetResult(DYMOMessageBoxResult.NONE)
+            OnAbortShowDialog = () => source.SetResult(DYMOMessageBoxResult.Cancel)
         });
 
         return source.Task;

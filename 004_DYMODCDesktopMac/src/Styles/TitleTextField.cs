@@ -77,61 +77,61 @@ namespace DYMO.DCDesktop.Mac.Styles
             switch (style)
             {
                 case EStyles.LargeTitle:
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.LargeTitle);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.LargeTitleStyle);
                     break;
                 case EStyles.Title:
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.Title);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.TitleStyle);
                     break;
                 case EStyles.HeadLine:
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.HeadLine);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.HeadlineStyle);
                     break;
                 case EStyles.SmallHeadLine:
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SmallHeadLine);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SmallHeadlineStyle);
                     break;
                 case EStyles.SemiBoldSmallHeadline:
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SemiBoldSmallHeadline);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SemiBoldSmallHeadlineStyle);
                     break;
                 case EStyles.SmallErrorHeadLine:
                     // Same font as SmallHeadLine; only the error color differs.
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SmallHeadLine);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SmallHeadlineStyle);
                     nsTF.TextColor          = UIColors.Negative;
                     break;
                 case EStyles.Body:
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.Body);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.BodyStyle);
                     break;
                 case EStyles.BodyDisable:
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.BodyDisable);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.BodyDisabledStyle);
                     nsTF.TextColor          = UIColors.Disabled;
                     break;
                 case EStyles.BodyTextBox:
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.BodyTextBox);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.BodyStyleTextBox);
                     break;
                 case EStyles.SmallBody:
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SmallBody);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SmallBodyStyle);
                     nsTF.TextColor          = UIColors.TextColor;
                     break;
                 case EStyles.SmallBodyDisable:
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SmallBodyDisable);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SmallBodyDisabledStyle);
                     nsTF.TextColor          = UIColors.Disabled;
                     break;
                 case EStyles.SmallBodyError:
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SmallBody);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SmallBodyStyle);
                     nsTF.TextColor          = UIColors.Negative;
                     break;
                 case EStyles.SmallBodyErrorNormal:
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SmallBodyDymoBlue);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SmallBodyStyle);
                     nsTF.TextColor          = UIColors.Negative;
                     break;
                 case EStyles.SmallBodyDymoColorNormal:
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SmallBodyDymoBlue);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.SmallBodyStyle);
                     nsTF.TextColor          = UIColors.DYMOColor;
                     break;
 				case EStyles.SmallLabel:
-					nsTF.Font				= UIFonts.UIFont (EFontStyle.SmallBodyDymoBlue);
+					nsTF.Font				= UIFonts.UIFont (EFontStyle.SmallBodyStyle);
 					nsTF.TextColor			= UIColors.TextColor;
 					break;
                 case EStyles.HeadLine2:
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.HeadLineDymoBlue);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.HeadlineStyle);
                     break;
                 case EStyles.ListItemStyle:
                     nsTF.Font               = UIFonts.UIFont (EFontStyle.ListItemStyle);
@@ -140,7 +140,7 @@ namespace DYMO.DCDesktop.Mac.Styles
                 case EStyles.DYMOTextBox:
                     // A layer is needed before the border and background colors can be set on it.
                     nsTF.WantsLayer         = true;
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.Body);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.BodyStyle);
                     nsTF.Bordered           = true;
                     nsTF.Editable           = true;
                     nsTF.Layer.BorderColor  = UIColors.BorderBrush.CGColor;
@@ -151,14 +151,14 @@ namespace DYMO.DCDesktop.Mac.Styles
                 // the parent view.
                 case EStyles.DYMOPasswordTextBox:
                     nsTF.WantsLayer         = true;
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.Body);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.BodyStyle);
                     nsTF.Bezeled            = false;
                     nsTF.Bordered           = false;
                     nsTF.Editable           = true;
                     break;
                 case EStyles.TextButtonStyle:
                     nsTF.WantsLayer         = true;
-                    nsTF.Font               = UIFonts.UIFont (EFontStyle.BodyDynamicSize);
+                    nsTF.Font               = UIFonts.UIFont (EFontStyle.BodyStyle);
                     nsTF.Bezeled            = false;
                     nsTF.Bordered           = false;
                     // Editable despite being a button style; the text can still be changed.

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using AppKit;
 using DYMO.Application.AllPlatforms.Enums;
-using DYMO.Application.Mac.Styles.ThemedControls;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.CrossPlatform.Common.Interfaces;
 using DYMO.CrossPlatform.Common.MVVM;
@@ -19,12 +18,10 @@ using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObjectCo
 using DYMO.DCDesktop.ViewModels;
 using DYMO.LabelAPI.Interfaces.Enums;
 using DYMO.Application.Mac.Styles;
-using DYMO.DCDesktop.Mac.ObjCHelper;
 using Foundation;
 using ObjCRuntime;
 using CoreAnimation;
 using DYMO.DCDesktop.Mac.ViewModels;
-using DYMO.DCDesktop.Mac.ViewModels.PopUps;
 using DYMO.LabelAPI.Framework;
 
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using AppKit;
 using DYMO.Application.AllPlatforms.Enums;
-using DYMO.Application.Mac.Enums;
 using DYMO.Application.Mac.Helpers;
 using DYMO.Application.Mac.Styles;
 using DYMO.Application.Mac.ViewControllers;
@@ -14,21 +13,17 @@ using DYMO.CrossPlatform.Common.MVVM;
 using DYMO.CrossPlatform.Common.MVVM.Binding;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Converters;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
-using DYMO.CrossPlatform.Common.MVVM.Binding.Interfaces;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services;
 using DYMO.CrossPlatform.Services.Events;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.CrossPlatform.Services.ServiceImplementations;
-using DYMO.DCDesktop.Constants;
 using DYMO.DCDesktop.Events;
-using DYMO.DCDesktop.Helpers;
 using DYMO.DCDesktop.Interfaces;
 using DYMO.DCDesktop.Mac.Converters;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.DYMOEvents;
-using DYMO.DCDesktop.Mac.EventArgs;
 using DYMO.DCDesktop.Mac.Helpers;
 using DYMO.DCDesktop.Mac.Styles;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
@@ -37,6 +32,7 @@ using DYMO.DCDesktop.Mac.ViewModels;
 using DYMO.DCDesktop.Resources.Localization;
 using DYMO.DCDesktop.ViewModels;
 using DYMO.LabelAPI;
+using EFontStyle = DYMO.Application.Mac.Styles.EFontStyle;
 using DYMO.LabelAPI.Utils;
 using Foundation;
 using ObjCRuntime;
@@ -333,19 +329,19 @@ namespace DYMO.DCDesktop.Mac.ViewControllers
 			// New label button
 			_newButton.StringValue = MainWindowLoc.New;
 			_newButton.ToolTip = MainWindowLoc.New;
-			_newButton.Font = UIFonts.UIFont(EFontStyle.font_regular);
+			_newButton.Font = UIFonts.UIFont(EFontStyle.TextButtonStyle);
 			_newButton.ButtonImageName = "new-20";
 
 			// Open label button
 			_openButton.StringValue = MainWindowLoc.Open;
 			_openButton.ToolTip = MainWindowLoc.Open;
-			_openButton.Font = UIFonts.UIFont(EFontStyle.font_regular);
+			_openButton.Font = UIFonts.UIFont(EFontStyle.TextButtonStyle);
 			_openButton.ButtonImageName = "folder-20";
 
 			// Save label button
 			_saveButton.StringValue = MainWindowLoc.Save;
 			_saveButton.ToolTip = MainWindowLoc.Save;
-			_saveButton.Font = UIFonts.UIFont(EFontStyle.font_regular);
+			_saveButton.Font = UIFonts.UIFont(EFontStyle.TextButtonStyle);
 			_saveButton.ButtonImageName = "save";
 			_saveButton.HideHighlite = true;
 
@@ -354,35 +350,35 @@ namespace DYMO.DCDesktop.Mac.ViewControllers
 			_undoButton.ToolTip = MainWindowLoc.Undo;
 			_undoButton.ButtonImageName = "undo-20";
 			_undoButton.HideHighlite = true;
-			_undoButton.Font = UIFonts.UIFont(EFontStyle.font_regular);
+			_undoButton.Font = UIFonts.UIFont(EFontStyle.TextButtonStyle);
 
 			// Redo label button
 			_redoButton.StringValue = MainWindowLoc.Redo;
 			_redoButton.ToolTip = MainWindowLoc.Redo;
 			_redoButton.ButtonImageName = "redo-20";
 			_redoButton.HideHighlite = true;
-			_redoButton.Font = UIFonts.UIFont(EFontStyle.font_regular);
+			_redoButton.Font = UIFonts.UIFont(EFontStyle.TextButtonStyle);
 
 			// Buy Labels button
 			_shopButton.StringValue = MainWindowLoc.BuyLabels;
 			_shopButton.ToolTip = MainWindowLoc.BuyLabels;
 			_shopButton.ButtonImageName = "labels-20";
 			_shopButton.HideHighlite = true;
-			_shopButton.Font = UIFonts.UIFont(EFontStyle.font_regular);
+			_shopButton.Font = UIFonts.UIFont(EFontStyle.TextButtonStyle);
 
 			// Import Data button
 			_importDataButton.StringValue = MainWindowLoc.ImportData;
 			_importDataButton.ToolTip = MainWindowLoc.ImportData;
 			_importDataButton.ButtonImageName = "import-20";
 			_importDataButton.HideHighlite = true;
-			_importDataButton.Font = UIFonts.UIFont(EFontStyle.font_regular);
+			_importDataButton.Font = UIFonts.UIFont(EFontStyle.TextButtonStyle);
 
 			// View Data Button
 			_viewDataButton.StringValue = MainWindowLoc.ViewData;
 			_viewDataButton.ToolTip = MainWindowLoc.ViewData;
 			_viewDataButton.ButtonImageName = "view-data-20";
 			_viewDataButton.HideHighlite = true;
-			_viewDataButton.Font = UIFonts.UIFont(EFontStyle.font_regular);
+			_viewDataButton.Font = UIFonts.UIFont(EFontStyle.TextButtonStyle);
 			// The View Data button starts hidden. It is shown only by OnDataMappingAddded when a
 			// suitable table exists.
 			_viewDataButton.Hidden = true;

@@ -12,7 +12,6 @@ using DYMO.CrossPlatform.Common.MVVM.Binding;
 using DYMO.Application.Mac.Styles;
 using DYMO.DCDesktop.Mac.Styles;
 using DYMO.LabelAPI.Public.Interfaces;
-using DYMO.DCDesktop.ViewModels.Interfaces;
 using DYMO.CrossPlatform.Services.Events;
 using DYMO.CrossPlatform.Services.ServiceImplementations;
 using DYMO.Application.AllPlatforms.Enums;
@@ -26,7 +25,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers
 	[Register("NewLabelViewController")]
 	public class NewLabelViewController : BaseVMNoNewViewController<CreateNewLabelViewModel>
 	{
-        private DYMO.DCDesktop.Mac.ViewControllers.Shared.PrinterRegionController _printerVC;
+        private DYMO.DCDesktop.Mac.ViewControllers.PrinterRegionController _printerVC;
         private PaperRegionViewController _paperVC;
         private TemplateSelectionViewController _templateVC;
 

@@ -8,7 +8,6 @@ using DYMO.CrossPlatform.Common.MVVM.Binding.Converters;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.CrossPlatform.Common.ServiceLocator;
-using DYMO.CrossPlatform.Common.Command;
 using DYMO.CrossPlatform.Services.Printers;
 using DYMO.DCDesktop.Mac.Views;
 

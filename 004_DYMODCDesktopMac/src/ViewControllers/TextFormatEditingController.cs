@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using AppKit;
 using Foundation;
 using ObjCRuntime;
-using DYMO.CrossPlatform.Common.Command;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Converters;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
@@ -10,7 +9,6 @@ using DYMO.DCDesktop.ViewModels;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Converters;
-using DYMO.CrossPlatform.Common.Enums.Fonts;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI;
 

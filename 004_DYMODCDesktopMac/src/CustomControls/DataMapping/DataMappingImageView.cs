@@ -1,8 +1,5 @@
 using CoreGraphics;
-using DYMO.Application.AllPlatforms.CommandService;
-using DYMO.Application.Services;
 using DYMO.DCDesktop.Mac.Helpers;
-using DYMO.DCDesktop.Mac.Resources;
 using AppKit;
 using DYMO.Application.Mac.Styles;
 using ObjCRuntime;

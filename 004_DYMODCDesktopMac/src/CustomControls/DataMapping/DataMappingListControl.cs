@@ -232,12 +232,12 @@ namespace DYMO.DCDesktop.Mac.CustomControls.DataMapping
                 if (mappedColumns.Contains(dmLI.ID))
                 {
                     LabelObject.RemoveMapping(dmLI.ID);
-                    LabelObject.MapData(DataService.CurrentDataTable, DataService.CurrentRow);
+                    LabelObject.MapData(DataService.CurrentDataTable, DataService.CurrentDataTable.Rows[DataService.CurrentRow]);
                 }
                 else
                 {
                     LabelObject.AddMapping(dmLI.ID);
-                    LabelObject.MapData(DataService.CurrentDataTable, DataService.CurrentRow);
+                    LabelObject.MapData(DataService.CurrentDataTable, DataService.CurrentDataTable.Rows[DataService.CurrentRow]);
                 }
             }
         }

@@ -453,7 +453,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls.LabelEditControl
 				var popover = new NSPopover {
 					Behavior = NSPopoverBehavior.Transient
 				};
-				var labelMenu = (ViewControllers.Dialogs.LabelMenuController)NSStoryboard.FromName("LabelMenu", null)
+				var labelMenu = (ViewControllers.LabelMenuController)NSStoryboard.FromName("LabelMenu", null)
 					.InstantiateControllerWithIdentifier("LabelMenu");
 				labelMenu.Popover = popover;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using AppKit;
 using Foundation;
 using CoreGraphics;
-using IronXL.Formatting;
 using DYMO.Controls.AllPlatforms.LabelEditing;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI;
@@ -21,7 +20,6 @@ using DYMO.DCDesktop.Mac.CustomControls.DataMapping;
 using DYMO.DCDesktop.Mac.DYMOEvents;
 using DYMO.DCDesktop.Mac.Services;
 using DYMO.DCDesktop.Resources.Localization;
-using DYMO.ViewModels;
 
 namespace DYMO.DCDesktop.Mac.CustomControls.LabelEditControl
 {

@@ -14,6 +14,7 @@ using DYMO.DCDesktop.Mac.Styles;
 using DYMO.DCDesktop.Resources;
 using DYMO.DCDesktop.ViewModels.PrinterInfo;
 using DYMO.LabelAPI;
+using Localization = DYMO.DCDesktop.Resources.Localization;
 using Foundation;
 using ObjCRuntime;
 
@@ -227,7 +228,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls.MenuItems
 			// SyncMaterials has run.
 			SyncUIMaterials();
 
-			var orientation = ServiceLocator.Instance.CreateServiceFromInterface<ILabelService>().Value.CurrentLabel.RollOrientation();
+			var orientation = ServiceLocator.Instance.CreateServiceFromInterface<ILabelService>().Value.CurrentLabel.RollOrientation;
 			_horizontalRadioButton.State = SelectedWrapper.IsLandscape ? NSCellStateValue.On : NSCellStateValue.Off;
 			_verticalRadioButton.State = SelectedWrapper.IsPortrait ? NSCellStateValue.On : NSCellStateValue.Off;
 

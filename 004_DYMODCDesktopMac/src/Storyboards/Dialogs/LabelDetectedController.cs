@@ -4,7 +4,6 @@ using DYMO.Application.Mac.ViewControllers;
 using DYMO.CrossPlatform.Common;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
 using DYMO.DCDesktop.Mac.CustomControls;
-using DYMO.DCDesktop.Mac.DataBinding;
 using DYMO.DCDesktop.Mac.Styles;
 using DYMO.DCDesktop.ViewModels;
 using DYMO.LabelAPI;

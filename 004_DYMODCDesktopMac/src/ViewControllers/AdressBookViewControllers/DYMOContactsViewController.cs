@@ -17,10 +17,10 @@ using DYMO.DCDesktop.Mac.DataSources;
 using DYMO.DCDesktop.Mac.Converters;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Converters;
 using DYMO.AddressBook;
+using DYMO.AddressBook.Models;
 using DYMO.AddressBook.Resources;
 using DYMO.DCDesktop.Resources.Localization;
 using DYMO.DCDesktop.Models;
-using DYMO.Application.Mac.Views;
 using DYMO.Application.Mac.Styles;
 
 namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers

@@ -13,7 +13,6 @@ using DYMO.DCDesktop.Mac.Styles;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.DCDesktop.ViewModels.AddressBookVMs;
-using DYMO.DCDesktop.Mac.Properties;
 using System;
 using System.Collections.ObjectModel;
 using DYMO.DCDesktop.Mac.Delegates;

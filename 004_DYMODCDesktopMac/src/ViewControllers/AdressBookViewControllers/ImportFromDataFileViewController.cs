@@ -7,17 +7,13 @@ using System.Windows.Input;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
 using DYMO.DCDesktop.ViewModels;
-using DYMO.DCDesktop.Mac.ViewControllers.Common;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Converters;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.Delegates;
 using DYMO.DCDesktop.Mac.DataSources;
-using DYMO.DCDesktop.Mac.DataSources.Common;
 using DYMO.CrossPlatform.Common.MVVM.Binding;
-using DYMO.CrossPlatform.Common.Services;
 using DYMO.DCDesktop.Resources.Localization;
 using DYMO.AddressBook.Models;
-using DYMO.CrossPlatform.Common.Files;
 using DYMO.DCDesktop.Mac.Styles;
 using DYMO.AddressBook.Resources;
 

@@ -1,7 +1,6 @@
 using DYMO.Application.Mac.ViewControllers;
 using AppKit;
 using CoreGraphics;
-using DYMO.DCDesktop.Logic.NetworkUtil;
 using DYMO.DCDesktop.ViewModels;
 using DYMO.LabelAPI;
 using Foundation;
@@ -9,19 +8,9 @@ using ObjCRuntime;
 using System;
 using Plugin.Settings;
 using DYMO.DCDesktop.Mac.CustomControls;
-using DYMO.DCDesktop.Mac.Logic.Settings;
-using DYMO.Application.AllPlatforms.Utility;
 using DYMO.DCDesktop.Resources.Localization;
-using DYMO.DCDesktop.ViewModels.Events;
-using DYMO.Application.Mac.Util;
 using DYMO.Application.Mac.Styles;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
-using DYMO.Application.Mac.Localization;
-using DYMO.Common.Exceptions;
-using DYMO.CrossPlatform.Common.Common.Diagnostics.MessageBoxLogger;
-using DYMO.Common.StringExtensions;
-using DYMO.CrossPlatform.Common.Common.Utils;
-using DYMO.CrossPlatform.Common.Utils;
 
 namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
 {

@@ -6,7 +6,6 @@ using DYMO.DCDesktop.Commands;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.CustomControls.LabelEditControl;
 using DYMO.DCDesktop.ViewModels;
-using DYMO.DCDesktop.Views.EventArgs;
 using DYMO.LabelAPI;
 using DYMO.LabelAPI.Interfaces;
 using Foundation;

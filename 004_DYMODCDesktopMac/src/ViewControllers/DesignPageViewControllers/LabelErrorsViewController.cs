@@ -9,7 +9,6 @@ using DYMO.DCDesktop.Mac.Converters;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.ViewControllers.Dialogs;
 using DYMO.DCDesktop.Resources.Localization;
-using DYMO.DCDesktop.Views.EventArgs;
 using Foundation;
 using ObjCRuntime;
 
@@ -20,7 +19,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers
     /// listing the label errors; choosing an error there is passed to the view model.
     /// </summary>
     [Register("LabelErrorsViewController")]
-    public class LabelErrorsViewController : BaseVMViewController<ViewModels.LabelErrorViewModel>
+    public class LabelErrorsViewController : BaseVMViewController<DCDesktop.ViewModels.LabelErrorViewModel>
     {
         #region declarations
 

@@ -182,7 +182,7 @@ public class AvailableUpdatesViewController : BaseVMNoNewViewController<Availabl
 
 		menuItemTitleMA.BeginEditing();
 		menuItemTitleMA.AddAttribute(NSStringAttributeKey.ForegroundColor, UIColors.DYMOColor, menuItemTitleRange);
-		menuItemTitleMA.AddAttribute(NSStringAttributeKey.Font, UIFonts.UIFont(EFontStyle.Link), menuItemTitleRange);
+		menuItemTitleMA.AddAttribute(NSStringAttributeKey.Font, UIFonts.UIFont(EFontStyle.SmallBodyNormalStyle), menuItemTitleRange);
 		menuItemTitleMA.EndEditing();
 
 		_learnmoreButton.AttributedTitle = menuItemTitleMA;

@@ -3,7 +3,6 @@ using DYMO.Application.Mac.Helpers;
 using DYMO.Application.Mac.Styles;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
-using DYMO.CrossPlatform.Common.Resources.Localization;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.Helpers;
 using DYMO.DCDesktop.Mac.Styles;

@@ -8,9 +8,7 @@ using DYMO.CrossPlatform.Common.Interfaces;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
-using DYMO.CrossPlatform.Services.PlatformSpecific;
 using DYMO.CrossPlatform.Services.ServiceImplementations;
-using DYMO.CrossPlatform.Utils;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.DataSources;
 using DYMO.DCDesktop.Mac.Delegates;
@@ -278,6 +276,6 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.NewLabelViewControllers
 	/// <summary>
 	/// Event carrying the label to preview, published through EventService.
 	/// </summary>
-	public class PreviewLabelEvent : EventService.DYMOEvent<ILabel<ILayoutManager>>
+	public class PreviewLabelEvent : DYMO.CrossPlatform.Services.ServiceImplementations.EventService.DYMOEvent<ILabel<ILayoutManager>>
 	{ }
 }

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using AppKit;
 using CoreAnimation;
-using DYMO.Application.Enums;
 using DYMO.Application.Mac;
 using DYMO.Application.Mac.Styles;
 using DYMO.Application.Mac.ViewControllers;
-using DYMO.Common;
 using DYMO.CrossPlatform.Common.MVVM.Binding;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Converters;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
@@ -17,6 +15,7 @@ using DYMO.DCDesktop.Mac.Styles;
 using DYMO.DCDesktop.Resources.Localization;
 using DYMO.DCDesktop.ViewModels;
 using DYMO.LabelAPI;
+using EFontStyle = DYMO.Application.Mac.Styles.EFontStyle;
 using DYMO.LabelAPI.Interfaces;
 using Foundation;
 using ObjCRuntime;
@@ -131,7 +130,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Shared
 
             _lblStaticTime.StringValue = EditPropertiesLoc.Time;
             _lblStaticTime.SetLabelStyle(NSTextFieldExtension.EStyles.SmallBody);
-            _staticTimePicker.Cell.Font = UIFonts.UIFont(EFontStyle.Small);
+            _staticTimePicker.Cell.Font = UIFonts.UIFont(EFontStyle.SmallBodyNormalStyle);
             _staticTimePicker.Cell.Bordered = true;
             _staticTimePicker.Cell.Editable = true;
             _staticTimePicker.Cell.BackgroundColor = NSColor.White;
@@ -139,7 +138,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Shared
 
             _lblStaticDate.StringValue = EditPropertiesLoc.Date;
             _lblStaticDate.SetLabelStyle(NSTextFieldExtension.EStyles.SmallBody);
-            _staticDatePicker.Cell.Font = UIFonts.UIFont(EFontStyle.Small);
+            _staticDatePicker.Cell.Font = UIFonts.UIFont(EFontStyle.SmallBodyNormalStyle);
             _staticDatePicker.Cell.Bordered = true;
             _staticDatePicker.Cell.Editable = true;
             _staticDatePicker.Cell.BackgroundColor = NSColor.White;

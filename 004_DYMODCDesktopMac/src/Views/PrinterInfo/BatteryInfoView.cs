@@ -4,7 +4,6 @@ using AppKit;
 using CoreAnimation;
 using CoreGraphics;
 using DYMO.DCDesktop.Mac.CustomControls;
-using DYMO.DCDesktop.Mac.Monitors;
 using DYMO.DCDesktop.Mac.Styles;
 using DYMO.DCDesktop.ViewModels.PrinterInfo;
 using DYMO.CrossPlatform.Common.MVVM.Binding;

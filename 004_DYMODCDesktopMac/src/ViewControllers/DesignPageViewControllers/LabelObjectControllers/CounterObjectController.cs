@@ -1,7 +1,6 @@
 using AppKit;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.CrossPlatform.Common.Interfaces;
-using DYMO.CrossPlatform.Common.PlatformSpecific.PlatformExtensions;
 using DYMO.CrossPlatform.Common.MVVM.Binding;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Converters;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
@@ -14,7 +13,6 @@ using DYMO.LabelAPI;
 using DYMO.LabelAPI.Interfaces;
 using Foundation;
 using System;
-using DYMO.Application.Mac.Extensions;
 
 namespace DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObjectControllers
 {

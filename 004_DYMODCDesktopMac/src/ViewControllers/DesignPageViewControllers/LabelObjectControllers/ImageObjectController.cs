@@ -18,7 +18,6 @@ using System.Collections.Generic;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.LabelAPI;
 using CoreFoundation;
-using DYMO.DCDesktop.Mac.Traits;
 using DYMO.DCDesktop.Resources.Localization;
 using DYMO.CrossPlatform.Common.Interfaces;
 

@@ -2,11 +2,9 @@ using System;
 using System.Linq;
 using AppKit;
 using DYMO.Application.Mac.ViewControllers;
-using DYMO.CrossPlatform.Common.Application.Interfaces.MVVM;
 using DYMO.CrossPlatform.Common.MVVM.Binding;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Converters;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
-using DYMO.CrossPlatform.Common.Utils.EventMagic;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.DataSources;
 using DYMO.DCDesktop.Mac.Styles;
@@ -135,7 +133,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObje
             layout.ItemSize = new CoreGraphics.CGSize(250, 70);
             layout.MinimumInteritemSpacing = 2;
 
-            _labelPropTitle.Font = UIFont(EFontStyle.FontStyleBold);
+            _labelPropTitle.Font = UIFont(EFontStyle.HeadlineStyle);
             _labelPropTitle.StringValue = EditPropertiesLoc.LabelProperties;
 
             _optionsExpander.HeaderText = EditPropertiesLoc.Options;

@@ -4,8 +4,6 @@ using DYMO.Application.Mac.ViewControllers;
 using DYMO.CrossPlatform.Common.Interfaces;
 using DYMO.CrossPlatform.Common.MVVM.Binding;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
-using DYMO.CrossPlatform.Common.MVVM.ViewModels.Commands;
-using DYMO.DCDesktop.Mac.Controllers;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.ViewControllers.Shared;

@@ -6,7 +6,6 @@ using DYMO.CrossPlatform.Common.Interfaces;
 using DYMO.CrossPlatform.Common.MVVM;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
 using DYMO.DCDesktop.Mac.ViewModels;
-using DYMO.DCDesktop.Mac.Controllers;
 using System.Collections.Generic;
 using DYMO.DCDesktop.ViewModels;
 using DYMO.DCDesktop.Mac.Converters;

@@ -1,7 +1,6 @@
 using AppKit;
 using Foundation;
 using ObjCRuntime;
-using DYMO.Application.Mac.Extensions;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.CrossPlatform.Common.Helpers;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;

@@ -1,5 +1,4 @@
 using AppKit;
-using DYMO.Application.Mac.Extensions;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.CrossPlatform.Common.Helpers;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;

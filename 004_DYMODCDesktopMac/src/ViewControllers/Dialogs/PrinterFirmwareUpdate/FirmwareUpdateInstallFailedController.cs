@@ -3,7 +3,6 @@ using AppKit;
 using DYMO.DCDesktop.Mac.Helpers;
 using Foundation;
 using ObjCRuntime;
-using DYMO.Application.Mac.Resources;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.Styles;

@@ -1,7 +1,6 @@
 using AppKit;
 using Foundation;
 using ObjCRuntime;
-using DYMO.Application.Mac.Resources;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.Styles;

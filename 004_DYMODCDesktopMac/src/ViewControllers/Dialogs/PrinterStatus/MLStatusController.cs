@@ -2,7 +2,6 @@ using AppKit;
 using DYMO.CrossPlatform.Common.MVVM.Binding;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Converters;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
-using DYMO.Application.Mac.Interface;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.Application.Mac.MVVM.Binding;
 using DYMO.Application.Mac.MVVM.Binding.Converters;
@@ -13,7 +12,6 @@ using Foundation;
 using ObjCRuntime;
 using System;
 using System.Runtime.InteropServices;
-using DYMO.DCDesktop.Mac.UI;
 using static DYMO.DCDesktop.Mac.Styles.NSTextFieldExtension;
 using DYMO.Application.Mac.Styles;
 

@@ -1,5 +1,4 @@
 using Foundation;
-using DYMO.Mac.Common;
 using AppKit;
 
 using DYMO.Application.Mac.ViewControllers;
@@ -8,8 +7,6 @@ using DYMO.DCDesktop.Resources.Localization;
 using DYMO.DCDesktop.Mac.Styles;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Converters;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
-using DYMO.CrossPlatform.Messaging.MessengerFramework;
-using DYMO.DCDesktop.Messages.PopupPage;
 using DYMO.DCDesktop.ViewModels;
 
 namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterStatus

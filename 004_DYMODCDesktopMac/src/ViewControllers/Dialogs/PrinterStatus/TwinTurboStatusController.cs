@@ -1,15 +1,12 @@
 using Foundation;
 
 using AppKit;
-using DYMO.Mac.Common;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.Application.Mac.Styles;
 using DYMO.DCDesktop.Resources.Localization;
 using DYMO.DCDesktop.Mac.Styles;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Converters;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
-using DYMO.CrossPlatform.Messaging.MessengerFramework;
-using DYMO.DCDesktop.Messages.PopupPage;
 using DYMO.DCDesktop.ViewModels;
 
 namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterStatus

@@ -3,7 +3,6 @@ using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
 using Foundation;
 using DYMO.DCDesktop.ViewModels.NetworkConfigureVMs;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Converters;
-using DYMO.Mac.Common;
 using DYMO.Application.Mac.Styles;
 using AppKit;
 using DYMO.DCDesktop.Mac.CustomControllers;

@@ -1,6 +1,5 @@
 using AppKit;
 using CoreGraphics;
-using DYMO.Application.Mac.Extensions;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.CrossPlatform.Common.Helpers;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;

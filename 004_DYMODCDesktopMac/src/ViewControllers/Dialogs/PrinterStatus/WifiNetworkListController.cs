@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using AppKit;
 using CoreGraphics;
-using DYMO.Application.Mac.Extensions;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.CrossPlatform.Common.Helpers;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;

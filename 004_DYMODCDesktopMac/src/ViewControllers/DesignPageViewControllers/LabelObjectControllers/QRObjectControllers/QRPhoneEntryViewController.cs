@@ -3,7 +3,6 @@
 using System;
 using Foundation;
 using ObjCRuntime;
-using DYMO.Application.Mac.CollaborationAccess;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.CrossPlatform.Common.Helpers;
 using DYMO.CrossPlatform.Common.MVVM;
@@ -12,7 +11,6 @@ using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.MultiBinding;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.DCDesktop.Interfaces;
-using DYMO.DCDesktop.Mac.CollaborationAccess;
 using DYMO.DCDesktop.Mac.Helpers;
 using DYMO.DCDesktop.Mac.ViewModels;
 using DYMO.DCDesktop.Resources.Localization;

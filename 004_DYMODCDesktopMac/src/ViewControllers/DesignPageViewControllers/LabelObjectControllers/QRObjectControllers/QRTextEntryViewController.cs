@@ -2,15 +2,12 @@
 
 using Foundation;
 using ObjCRuntime;
-using DYMO.Application.Mac.CollaborationAccess;
 using DYMO.Application.Mac.Styles;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.CrossPlatform.Common.Helpers;
-using DYMO.DCDesktop.Mac.CollaborationAccess;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.Helpers;
 using DYMO.DCDesktop.Mac.Styles;
-using DYMO.DCDesktop.Mac.ViewControllers.CommonViewControllers;
 using DYMO.DCDesktop.Mac.ViewModels;
 using DYMO.DCDesktop.Resources.Localization;
 using DYMO.LabelAPI.Constants;

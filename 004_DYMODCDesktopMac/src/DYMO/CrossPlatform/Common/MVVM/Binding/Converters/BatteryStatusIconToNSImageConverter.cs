@@ -34,27 +34,27 @@ namespace DYMO.CrossPlatform.Common.MVVM.Binding.Converters
                     // icon rather than a level.
                     switch (icon)
                     {
-                        case BatteryStatusIcon.BatteryStatusIcon0:
+                        case BatteryStatusIcon.Battery0:
                             return NSImage.ImageNamed("battery-0-14");
-                        case BatteryStatusIcon.BatteryStatusIcon1:
+                        case BatteryStatusIcon.Battery1:
                             return NSImage.ImageNamed("battery-1-14");
-                        case BatteryStatusIcon.BatteryStatusIcon2:
+                        case BatteryStatusIcon.Battery2:
                             return NSImage.ImageNamed("battery-2-14");
-                        case BatteryStatusIcon.BatteryStatusIcon3:
+                        case BatteryStatusIcon.Battery3:
                             return NSImage.ImageNamed("battery-3-14");
-                        case BatteryStatusIcon.BatteryStatusIcon4:
+                        case BatteryStatusIcon.Battery4:
                             return NSImage.ImageNamed("battery-4-14");
-                        case BatteryStatusIcon.BatteryStatusIcon5:
+                        case BatteryStatusIcon.Battery5:
                             return NSImage.ImageNamed("battery-5-14");
-                        case BatteryStatusIcon.BatteryStatusIcon6:
+                        case BatteryStatusIcon.Battery6:
                             return NSImage.ImageNamed("battery-6-14");
-                        case BatteryStatusIcon.BatteryStatusIcon7:
+                        case BatteryStatusIcon.Battery7:
                             return NSImage.ImageNamed("battery-7-14");
-                        case BatteryStatusIcon.BatteryStatusIcon8:
+                        case BatteryStatusIcon.Battery8:
                             return NSImage.ImageNamed("battery-8-14");
-                        case BatteryStatusIcon.BatteryStatusIcon9:
+                        case BatteryStatusIcon.Battery9:
                             return NSImage.ImageNamed("battery-9-14");
-                        case BatteryStatusIcon.BatteryStatusIcon10:
+                        case BatteryStatusIcon.Charging:
                             return NSImage.ImageNamed("battery-charging-14");
                         // An enum value added later without a case here throws rather than showing
                         // a wrong icon.

@@ -31,18 +31,18 @@ namespace DYMO.CrossPlatform.Common.MVVM.Binding.Converters
 
                     switch (icon)
                     {
-                        case PrinterStatusIcon.Disconnected:
+                        case PrinterStatusIcon.Offline:
                             return NSImage.ImageNamed("disconnected-14");
                         // Usb shows the printer image while Usb2 shows the usb image; the two
                         // values are kept apart on purpose by the mapping, so keep the pairs in
                         // step with the asset names.
-                        case PrinterStatusIcon.Usb:
+                        case PrinterStatusIcon.Virtual:
                             return NSImage.ImageNamed("printer-14");
                         case PrinterStatusIcon.Lan:
                             return NSImage.ImageNamed("lan-14");
                         case PrinterStatusIcon.Wifi:
                             return NSImage.ImageNamed("wifi-14");
-                        case PrinterStatusIcon.Usb2:
+                        case PrinterStatusIcon.Usb:
                             return NSImage.ImageNamed("usb-14");
                         case PrinterStatusIcon.Bluetooth:
                             return NSImage.ImageNamed("bluetooth-14");
