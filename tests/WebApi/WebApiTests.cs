@@ -33,8 +33,10 @@ namespace DYMO.Tests.WebApi
         [Fact]
         public void PrintersAreListedFromThePrinterFile()
         {
-            var printers = Get("api/addin/get-printers").GetProperty("responseValue").EnumerateArray()
-                .ToDictionary(p => p.GetProperty("name").GetString(), p => p.GetProperty("printerType").GetString());
+            // The SDK fills its list in the background, so a first answer may lack a printer.
+            Dictionary<string, string> printers = null;
+            System.Threading.SpinWait.SpinUntil(() => (printers = Get("api/addin/get-printers").GetProperty("responseValue").EnumerateArray()
+                .ToDictionary(p => p.GetProperty("name").GetString(), p => p.GetProperty("printerType").GetString())).ContainsKey("LM 280"), 5000);
             Assert.Equal("LabelWriterPrinter", printers["LW 550"]);
             Assert.Equal("TapePrinter", printers["LM 280"]);
 
