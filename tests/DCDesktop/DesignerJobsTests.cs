@@ -81,6 +81,34 @@ namespace DYMO.Tests.DCDesktop
         }
     
         [Fact]
+        public void ANewLabelTakesThePrinterSizeAndTemplatePicked()
+        {
+            NewLabel();
+            var main = new MainWindowViewModel();
+            Assert.NotNull(main.LabelDesignVM);
+            ILabelInfo<IPaperInfo> size = null;
+            ILabel<ILayoutManager> template = null;
+            main.DialogRequested += (sender, done) =>
+            {
+                var create = (CreateNewLabelViewModel)main.DialogContent;
+                create.PrintRegionVM.CurrentPrinterViewModel = create.PrintRegionVM.PrinterInfos.First();
+                create.PaperRegionVM.PaperItemPressedCommand.Execute(create.PaperRegionVM.Papers.Last(p => !p.ContainsMoreThanOneLabelInfo));
+                size = create.PaperRegionVM.CurrentLabelInfo;
+                var templates = create.TemplateSelectionVM;
+                templates.SelectedLabelApplication = templates.LabelApplications.First();
+                template = templates.CurrentTemplate = templates.SelectedLabelApplication.Items.Cast<ILabel<ILayoutManager>>().Last();
+                create.EditLabelCommand.Execute(null);
+            };
+
+            main.NewCommand.Execute(null);
+
+            Until(() => !main.IsDropDownOpen);
+            Assert.Equal(size, DesignerHost.Service<IConsumableService>().CurrentLabelInfo);
+            Assert.Equal(size, Labels.CurrentLabel.LabelInfo);
+            Assert.Equal(template.LayoutManager.LabelObjects.Count, Labels.CurrentLabel.LayoutManager.LabelObjects.Count);
+        }
+
+        [Fact]
         public void LabelPropertiesNameObjectsFixTheLengthAndClearAll()
         {
             var label = NewLabel();
