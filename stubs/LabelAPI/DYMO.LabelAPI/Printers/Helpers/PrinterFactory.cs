@@ -53,7 +53,7 @@ namespace DYMO.LabelAPI.Helpers
                 var entries = PrintersFile.Load().Printers;
                 // With no printer listed, a virtual LabelWriter Wireless (never connected) stands in.
                 if (entries.Count == 0)
-                    entries.Add(new PrinterEntry { Name = PrinterStatusLoc.LWWVirtualName, Model = "LabelWriterWireless", Family = EPrinterFamily.LabelWriter, Connection = ConnectionType.WiFi, Connected = false });
+                    entries.Add(new PrinterEntry { Name = PrinterStatusLoc.LWWVirtualName, DriverName = "DYMO LabelWriter Wireless", Model = "LabelWriterWireless", Family = EPrinterFamily.LabelWriter, Connection = ConnectionType.WiFi, Connected = false });
                 foreach (PrinterEntry entry in entries)
                 {
                     IPrinter printer = _printers.FirstOrDefault(p => p.Name == entry.Name);
