@@ -44,7 +44,17 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
 
         public string GetExtension(string path) => Path.GetExtension(path);
 
-        public string ChangeExtension(string path, string extension) => Path.ChangeExtension(path, extension);
+        /// <summary>
+        /// The file itself is renamed when it exists (a download kept under a temp name gets its
+        /// source's extension).
+        /// </summary>
+        public string ChangeExtension(string path, string extension)
+        {
+            string newPath = Path.ChangeExtension(path, extension);
+            if (File.Exists(path) && newPath != path)
+                File.Move(path, newPath, true);
+            return newPath;
+        }
 
         public string GetTempPath() => Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 

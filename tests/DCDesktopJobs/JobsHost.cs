@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using DYMO.Application.AllPlatforms.Interfaces;
+using DYMO.CrossPlatform.Common.Interfaces;
+using DYMO.CrossPlatform.Common.ServiceLocator;
+using DYMO.CrossPlatform.Services.Interfaces;
+using Xunit;
+
+namespace DYMO.Tests.DCDesktopJobs
+{
+    /// <summary>
+    /// The platform's shared settings (kept by the Mac program in its shared defaults), in memory.
+    /// </summary>
+    [DYMOExport(typeof(ISharedSettingHelper))]
+    public class MemorySharedSettings : ISharedSettingHelper
+    {
+        private static readonly Dictionary<string, string> Values = new Dictionary<string, string>();
+
+        public string GetSharedString(string name, string defaultValue) => Values.TryGetValue(name, out string value) ? value : defaultValue;
+
+        public void SetSharedString(string name, string value) => Values[name] = value;
+    }
+
+    /// <summary>
+    /// The platform's offered languages (the Mac program lists its translations).
+    /// </summary>
+    [DYMOExport(typeof(ILanguageHelper))]
+    public class TestLanguages : ILanguageHelper
+    {
+        public List<CultureInfo> GetLanguages() => new[] { "en", "de", "fr" }.Select(CultureInfo.GetCultureInfo).ToList();
+
+        public string GetDefaultLanguage() => "en";
+    }
+
+    /// <summary>
+    /// The platform's process starts, recorded instead of run.
+    /// </summary>
+    [DYMOExport(typeof(IProcessHelper), Override = true)]
+    public class RecordedProcesses : IProcessHelper
+    {
+        public static List<string> Started { get; } = new List<string>();
+
+        public void StartProcess(string path, bool isExecutable = false)
+        {
+            lock (Started)
+                Started.Add(path);
+        }
+
+        public static string Last()
+        {
+            lock (Started)
+                return Started.LastOrDefault();
+        }
+    }
+
+    public static class Wait
+    {
+        public static void Until(Func<bool> done, int milliseconds = 8000)
+        {
+            for (int i = 0; i < milliseconds / 20 && !done(); i++)
+                Thread.Sleep(20);
+            Assert.True(done());
+        }
+    }
+}
