@@ -249,5 +249,15 @@ namespace DYMO.Tests.DCDesktop
             TestDialogs.Answer = DYMOMessageBoxResult.No;
             Assert.True(await main.SaveBeforeHelper());
         }
+    
+        [Fact]
+        public void AnImportedAddressBlockGivesTheNameBeforeTheAddress()
+        {
+            var entry = AddressListEntryFactory.Create("Ann Lee\n12 Main St\nSpringfield, IL 62704", 1);
+            var note = AddressListEntryFactory.Create("call back", 1);
+
+            Assert.Equal(("Ann", "Lee", "\n12 Main St\nSpringfield, IL 62704"), (entry.ABEntry.FirstName, entry.ABEntry.LastName, entry.ABEntry.Address));
+            Assert.Null(note.ABEntry.Address);
+        }
     }
 }
