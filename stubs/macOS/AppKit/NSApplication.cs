@@ -49,8 +49,6 @@ namespace AppKit
 		/// <summary>The window that RunModalForWindow is running, else null.</summary>
 		public NSWindow ModalWindow { get; private set; }
 
-		public NSMenu MainMenu { get; set; }
-
 		public NSMenu HelpMenu { get; set; }
 
 		public void ActivateIgnoringOtherApps (bool flag) { }

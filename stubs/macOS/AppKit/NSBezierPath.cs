@@ -105,11 +105,6 @@ namespace AppKit
 
 	public class NSShadow : NSObject
 	{
-		public NSColor ShadowColor { get; set; }
-
-		public CGSize ShadowOffset { get; set; }
-
-		public nfloat ShadowBlurRadius { get; set; }
 	}
 
 	public class NSColorSpace : NSObject
@@ -119,15 +114,7 @@ namespace AppKit
 
 	public class NSGradient : NSObject
 	{
-		public NSGradient (NSColor [] colorArray, double [] locations, NSColorSpace colorSpace)
-		{
-			Colors = colorArray;
-			Locations = locations;
-		}
-
-		public NSColor [] Colors { get; }
-
-		public double [] Locations { get; }
+		public NSGradient (NSColor [] colorArray, double [] locations, NSColorSpace colorSpace) { }
 
 		public void DrawInRect (CGRect rect, nfloat angle) { }
 	}

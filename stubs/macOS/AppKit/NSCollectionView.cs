@@ -75,12 +75,6 @@ namespace AppKit
 
 		public CGSize MaxItemSize { get; set; }
 
-		public bool Selectable { get; set; }
-
-		public bool AllowsMultipleSelection { get; set; }
-
-		public NSColor [] BackgroundColors { get; set; }
-
 		public NSSet SelectionIndexPaths { get; set; } = new NSSet ();
 
 		/// <summary>The selected items of the first section.</summary>
@@ -225,35 +219,17 @@ namespace AppKit
 
 		public CGSize ItemSize { get; set; }
 
-		public CGSize EstimatedItemSize { get; set; }
-
 		public nfloat MinimumInteritemSpacing { get; set; }
 
 		public nfloat MinimumLineSpacing { get; set; }
 
 		public NSEdgeInsets SectionInset { get; set; }
-
-		public CGSize HeaderReferenceSize { get; set; }
-
-		public NSCollectionViewScrollDirection ScrollDirection { get; set; }
 	}
 
 	/// <summary>Items keep the sizes and counts set; nothing is placed.</summary>
 	public class NSCollectionViewGridLayout : NSCollectionViewLayout
 	{
 		public CGSize MinimumItemSize { get; set; }
-
-		public CGSize MaximumItemSize { get; set; }
-
-		public nuint MaximumNumberOfColumns { get; set; }
-
-		public nuint MaximumNumberOfRows { get; set; }
-	}
-
-	public enum NSCollectionViewScrollDirection : long
-	{
-		Vertical,
-		Horizontal,
 	}
 
 	/// <summary>A nib is not shipped: it names the controller class registered under that name.</summary>

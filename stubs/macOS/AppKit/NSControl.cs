@@ -135,8 +135,6 @@ namespace AppKit
 
 		public NSColor ContentTintColor { get; set; }
 
-		public string KeyEquivalent { get; set; } = string.Empty;
-
 		NSAttributedString _attributedTitle;
 
 		/// <summary>Setting it sets the title to its text.</summary>
@@ -320,11 +318,10 @@ namespace AppKit
 
 		public bool UsesThreadedAnimation { get; set; }
 
-		public bool IsAnimating { get; private set; }
+		/// <summary>Nothing moves here.</summary>
+		public void StartAnimation (NSObject sender) { }
 
-		public void StartAnimation (NSObject sender) => IsAnimating = true;
-
-		public void StopAnimation (NSObject sender) => IsAnimating = false;
+		public void StopAnimation (NSObject sender) { }
 
 		public double MinValue { get; set; }
 		public double MaxValue { get; set; } = 100;
@@ -376,8 +373,6 @@ namespace AppKit
 		public NSImage PatternImage { get; private set; }
 
 		public bool IsEqual (NSObject anObject) => anObject is NSColor other && other.PatternImage == PatternImage && other.CGColor.Components.AsSpan ().SequenceEqual (CGColor.Components);
-
-		public nfloat AlphaComponent => CGColor.Alpha;
 
 		public void Set () { }
 		public void SetFill () { }

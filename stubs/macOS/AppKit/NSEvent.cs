@@ -16,8 +16,6 @@ namespace AppKit
 
 		public ushort KeyCode { get; set; }
 
-		public string Characters { get; set; } = string.Empty;
-
 		public string CharactersIgnoringModifiers { get; set; } = string.Empty;
 
 		public NSEventModifierMask ModifierFlags { get; set; }

@@ -78,7 +78,7 @@ namespace AppKit
 				throw new NotSupportedException ($"The stand-in encodes PNG only, not {storageType}");
 			using var bitmap = new SKBitmap (Math.Max (1, (int) Size.Width), Math.Max (1, (int) Size.Height));
 			using var data = bitmap.Encode (SKEncodedImageFormat.Png, 100);
-			return NSData.FromArray (data.ToArray ());
+			return new NSData { Bytes = data.ToArray () };
 		}
 	}
 

@@ -19,20 +19,10 @@ namespace AppKit
 		public virtual NSImage Image { get; set; }
 
 		public NSImageAlignment ImageAlignment { get; set; }
-
-		public NSImageScaling ImageScaling { get; set; }
 	}
 
 	public enum NSImageAlignment : ulong
 	{
 		Center = 0,
-	}
-
-	public enum NSImageScaling : ulong
-	{
-		ProportionallyDown = 0,
-		AxesIndependently = 1,
-		None = 2,
-		ProportionallyUpOrDown = 3,
 	}
 }

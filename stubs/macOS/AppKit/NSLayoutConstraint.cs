@@ -1,5 +1,5 @@
 // Stand-in for the Apple platform's layout constraints (see stubs/README.md): a constraint keeps
-// its items, attributes and constant; nothing lays out.
+// its first attribute and its constant; nothing lays out.
 using Foundation;
 
 namespace AppKit
@@ -10,24 +10,12 @@ namespace AppKit
 
 		public bool Active { get; set; }
 
-		public NSObject FirstItem { get; private set; }
-
 		public NSLayoutAttribute FirstAttribute { get; private set; }
 
-		public NSLayoutRelation Relation { get; private set; }
-
-		public NSObject SecondItem { get; private set; }
-
-		public NSLayoutAttribute SecondAttribute { get; private set; }
-
-		public nfloat Multiplier { get; private set; } = 1;
-
+		/// <summary>Nothing lays out here: of what relates the two items, the first attribute and the constant are kept.</summary>
 		public static NSLayoutConstraint Create (NSObject view1, NSLayoutAttribute attribute1, NSLayoutRelation relation, NSObject view2, NSLayoutAttribute attribute2, nfloat multiplier, nfloat constant)
 		{
-			return new NSLayoutConstraint {
-				FirstItem = view1, FirstAttribute = attribute1, Relation = relation,
-				SecondItem = view2, SecondAttribute = attribute2, Multiplier = multiplier, Constant = constant,
-			};
+			return new NSLayoutConstraint { FirstAttribute = attribute1, Constant = constant };
 		}
 
 		public static void ActivateConstraints (NSLayoutConstraint [] constraints)

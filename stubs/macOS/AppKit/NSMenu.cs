@@ -45,12 +45,6 @@ namespace AppKit
 			_items.Clear ();
 		}
 
-		public void RemoveItem (NSMenuItem item)
-		{
-			if (_items.Remove (item))
-				item.Menu = null;
-		}
-
 		public bool AutoEnablesItems { get; set; } = true;
 
 		public nfloat MinimumWidth { get; set; }
@@ -100,12 +94,8 @@ namespace AppKit
 
 		public NSMenuItem (NSCoder coder) { }
 
-		public NSMenuItem (string title, string charCode) : this (title)
-		{
-			KeyEquivalent = charCode;
-		}
-
-		public string KeyEquivalent { get; set; } = string.Empty;
+		/// <summary>No keys reach menus here: the key equivalent is not kept.</summary>
+		public NSMenuItem (string title, string charCode) : this (title) { }
 
 		public NSMenu Menu { get; internal set; }
 

@@ -45,7 +45,6 @@ namespace AppKit
 		public bool UsesPredominantAxisScrolling { get; set; } = true;
 		public bool DrawsBackground { get; set; } = true;
 		public NSBorderType BorderType { get; set; }
-		public NSEdgeInsets ContentInsets { get; set; }
 	}
 
 	public class NSClipView : NSView
@@ -73,12 +72,6 @@ namespace AppKit
 		public bool DrawsBackground { get; set; } = true;
 
 		public virtual CGRect ConstrainBoundsRect (CGRect proposedBounds) => proposedBounds;
-
-		/// <summary>Scrolls by moving the bounds' origin.</summary>
-		public void ScrollToPoint (CGPoint newOrigin)
-		{
-			Bounds = new CGRect (newOrigin.X, newOrigin.Y, Bounds.Width, Bounds.Height);
-		}
 	}
 
 	public struct NSEdgeInsets

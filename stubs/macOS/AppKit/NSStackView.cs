@@ -21,8 +21,6 @@ namespace AppKit
 
 		public NSView [] Views => _views.ToArray ();
 
-		public NSView [] ArrangedSubviews => _views.ToArray ();
-
 		public nfloat Spacing { get; set; }
 
 		public NSUserInterfaceLayoutOrientation Orientation { get; set; }

@@ -34,8 +34,6 @@ namespace AppKit
 
 		public CGSize ContentSize { get; set; }
 
-		public bool Animates { get; set; } = true;
-
 		public bool Shown { get; private set; }
 
 		public void Show (CGRect relativeToRect, NSView positioningView, NSRectEdge preferredEdge)

@@ -57,10 +57,6 @@ namespace AppKit
 
 		public NSTableViewRowSizeStyle RowSizeStyle { get; set; }
 
-		public nfloat RowHeight { get; set; } = 17;
-
-		public bool AllowsMultipleSelection { get; set; }
-
 		public NSTableColumn [] TableColumns () => _columns.ToArray ();
 
 		public nint ColumnCount => _columns.Count;
@@ -86,8 +82,6 @@ namespace AppKit
 		public NSIndexSet SelectedRows { get; private set; } = new NSIndexSet ();
 
 		public nint SelectedRowCount => (nint) SelectedRows.Count;
-
-		public nint SelectedRow => SelectedRows.Count > 0 ? (nint) SelectedRows.First () : -1;
 
 		public void SelectRow (nint row, bool byExtendingSelection) => SelectRows (new NSIndexSet (row), byExtendingSelection);
 
@@ -160,8 +154,6 @@ namespace AppKit
 		}
 
 		public nfloat Width { get; set; } = 100;
-
-		public nfloat MinWidth { get; set; }
 
 		public NSSortDescriptor SortDescriptorPrototype { get; set; }
 	}

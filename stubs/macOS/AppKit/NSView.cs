@@ -337,8 +337,6 @@ namespace AppKit
 
 		readonly List<NSViewController> _childViewControllers = new List<NSViewController> ();
 
-		public NSViewController [] ChildViewControllers => _childViewControllers.ToArray ();
-
 		public NSViewController ParentViewController { get; private set; }
 
 		public virtual void AddChildViewController (NSViewController childViewController)

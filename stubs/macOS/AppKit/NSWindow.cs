@@ -60,8 +60,6 @@ namespace AppKit
 
 		public void ResetCursorRects () { }
 
-		public bool IsKeyWindow => NSApplication.SharedApplication.KeyWindow == this;
-
 		public void MakeKeyWindow () { }
 
 		public virtual void ToggleFullScreen (NSObject sender) { }
@@ -79,8 +77,6 @@ namespace AppKit
 		public void Deminiaturize (NSObject sender) => IsMiniaturized = false;
 
 		public NSWindowTitleVisibility TitleVisibility { get; set; }
-
-		public bool HasShadow { get; set; } = true;
 
 		public virtual string Title { get; set; }
 

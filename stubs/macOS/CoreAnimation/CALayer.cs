@@ -21,8 +21,6 @@ namespace CoreAnimation
 
 		public nfloat CornerRadius { get; set; }
 
-		public bool MasksToBounds { get; set; }
-
 		public CGColor ShadowColor { get; set; }
 
 		public CGSize ShadowOffset { get; set; }
@@ -31,14 +29,10 @@ namespace CoreAnimation
 
 		public nfloat ShadowRadius { get; set; }
 
-		readonly System.Collections.Generic.Dictionary<string, CAAnimation> _animations = new System.Collections.Generic.Dictionary<string, CAAnimation> ();
+		/// <summary>Nothing moves here.</summary>
+		public void AddAnimation (CAAnimation animation, string key) { }
 
-		/// <summary>The animation is kept under its key; nothing moves here.</summary>
-		public void AddAnimation (CAAnimation animation, string key) => _animations [key ?? string.Empty] = animation;
-
-		public void RemoveAnimation (string key) => _animations.Remove (key);
-
-		public CAAnimation AnimationForKey (string key) => _animations.TryGetValue (key, out var animation) ? animation : null;
+		public void RemoveAnimation (string key) { }
 	}
 
 	public class CAAnimation : NSObject

@@ -15,12 +15,6 @@ namespace Foundation
 
 		public static NSData FromFile (string path) => File.Exists (path) ? new NSData { Bytes = File.ReadAllBytes (path) } : null;
 
-		public static NSData FromArray (byte [] buffer) => new NSData { Bytes = (byte []) buffer.Clone () };
-
-		public nuint Length => (nuint) Bytes.Length;
-
-		public byte [] ToArray () => (byte []) Bytes.Clone ();
-
 		public string GetBase64EncodedString (NSDataBase64EncodingOptions options) => Convert.ToBase64String (Bytes);
 	}
 

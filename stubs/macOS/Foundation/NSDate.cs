@@ -15,8 +15,6 @@ namespace Foundation
 
 		public static NSDate FromTimeIntervalSinceReferenceDate (double secs) => new NSDate (secs);
 
-		public static NSDate Now => new NSDate ((System.DateTime.UtcNow - new System.DateTime (2001, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds);
-
 		public override bool Equals (object obj) => obj is NSDate other && other.SecondsSinceReferenceDate == SecondsSinceReferenceDate;
 
 		public override int GetHashCode () => SecondsSinceReferenceDate.GetHashCode ();

@@ -1,5 +1,5 @@
 // Stand-in for SkiaSharp.Views.Mac's canvas view (see stubs/README.md): the view keeps its size;
-// nothing draws here, so the paint surface is raised only by whoever paints it.
+// nothing draws here, so the surface is never painted.
 using System;
 using AppKit;
 using CoreGraphics;
@@ -31,16 +31,12 @@ namespace SkiaSharp.Views.Mac
 
 		public SKCanvasView (CGRect frame) : base (frame) { }
 
-		public event EventHandler<SKPaintSurfaceEventArgs> PaintSurface;
-
 		public bool IgnorePixelScaling { get; set; }
 
 		/// <summary>The view's size in pixels: its bounds here, as no display scales them.</summary>
 		public SKSize CanvasSize => new SKSize ((float) Bounds.Width, (float) Bounds.Height);
 
-		protected virtual void OnPaintSurface (SKPaintSurfaceEventArgs e)
-		{
-			PaintSurface?.Invoke (this, e);
-		}
+		/// <summary>Called when the view paints its surface, which it never does here.</summary>
+		protected virtual void OnPaintSurface (SKPaintSurfaceEventArgs e) { }
 	}
 }
