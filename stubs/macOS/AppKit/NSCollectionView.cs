@@ -107,10 +107,15 @@ namespace AppKit
 
 		public NSView MakeSupplementaryView (NSString elementKind, string identifier, NSIndexPath indexPath) => (NSView) Make (identifier);
 
-		/// <summary>A registered class is made by its frame constructor; an item of a nib is decoded, its view loaded.</summary>
+		/// <summary>
+		/// A registered class is made by its frame constructor; an item of a nib is decoded, its view
+		/// loaded. As in AppKit, an identifier with nothing registered names the nib.
+		/// </summary>
 		NSObject Make (string identifier)
 		{
-			if (!_registered.TryGetValue (identifier, out var type) || type == null)
+			if (!_registered.TryGetValue (identifier, out var type))
+				type = new NSNib (identifier, null).ControllerType;
+			if (type == null)
 				throw new ArgumentException ($"No item is registered as {identifier}");
 			if (_byFrame.Contains (identifier))
 				return (NSObject) Activator.CreateInstance (type, CGRect.Empty);
