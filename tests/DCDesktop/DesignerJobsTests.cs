@@ -210,7 +210,6 @@ namespace DYMO.Tests.DCDesktop
 
             main.SaveAsCommand.Execute(null);
             Until(() => File.Exists(path));
-            string saved = Labels.CurrentLabel.ToString();
             Labels.CurrentLabel = null;
             DesignerHost.Service<IDataService>().CurrentDataTable = null;
             await main.OpenLabelFile(path);
