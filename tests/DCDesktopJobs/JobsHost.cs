@@ -36,6 +36,17 @@ namespace DYMO.Tests.DCDesktopJobs
     }
 
     /// <summary>
+    /// The platform's wait cursor, not shown.
+    /// </summary>
+    [DYMOExport(typeof(IWaitCursor))]
+    public class NoWaitCursor : IWaitCursor
+    {
+        public void ShowWaitCursor() { }
+
+        public void HiedeWaitCursor() { }
+    }
+
+    /// <summary>
     /// The platform's process starts, recorded instead of run.
     /// </summary>
     [DYMOExport(typeof(IProcessHelper), Override = true)]

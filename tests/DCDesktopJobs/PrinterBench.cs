@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using DYMO.CrossPlatform.Services.Interfaces;
+using DYMO.LabelAPI.Interfaces;
+using DYMO.Tests.DCDesktop;
+
+namespace DYMO.Tests.DCDesktopJobs
+{
+    /// <summary>
+    /// Adds a printer of each family to the designer's printers file (after its LabelWriter, which
+    /// stays current) and waits until the printer service lists them.
+    /// </summary>
+    public static class PrinterBench
+    {
+        private static readonly Lazy<bool> Added = new Lazy<bool>(Add);
+
+        private const string Printers = """
+            [
+              { "Name": "Twin", "DriverName": "DYMO LabelWriter 550 Twin Turbo", "Model": "LabelWriterTwinTurbo",
+                "Roll": { "Sku": "30252", "LabelsRemaining": 120 }, "RightRoll": { "Sku": "30256", "LabelsRemaining": 300 }, "ActiveBay": "Left" },
+              { "Name": "Wireless", "DriverName": "DYMO LabelWriter Wireless", "Model": "LabelWriterWireless",
+                "Roll": { "Sku": "30252", "LabelsRemaining": 80, "Validity": "OK" }, "APMode": "ClientMode",
+                "Network": { "Dhcp": true, "Address": "192.168.1.50", "SubnetMask": "255.255.255.0", "Gateway": "192.168.1.1" },
+                "WiFi": { "SSID": "Office", "BSSID": "00-11-22-33-44-55", "Security": "WPA2_PSK", "Encryption": "AES", "SignalStrength": 70 },
+                "AvailableNetworks": [ { "SSID": "Office", "BSSID": "00-11-22-33-44-55", "Security": "WPA2_PSK", "Encryption": "AES", "SignalStrength": 70 },
+                                       { "SSID": "Guest", "BSSID": "00-11-22-33-44-66", "Security": "Open", "Encryption": "Open", "SignalStrength": 40 } ],
+                "Firmware": { "Version": "1.2.3", "AvailableVersion": "1.2.4" } },
+              { "Name": "Mobile", "DriverName": "DYMO MobileLabeler", "Model": "LabelManager", "Family": "LabelManager", "Dpi": 180,
+                "AutoCutter": true, "Battery": { "Level": 80 }, "Discoverability": "General", "Errors": [ "Cover open" ] }
+            ]
+            """;
+
+        public static IPrinter Printer(string name)
+        {
+            _ = Added.Value;
+            return DesignerHost.Service<IPrinterService>().Printers.Single(p => p.Name == name);
+        }
+
+        private static bool Add()
+        {
+            _ = DesignerHost.Instance;
+            string path = Environment.GetEnvironmentVariable("DYMO_PRINTERS_FILE");
+            var file = JsonNode.Parse(File.ReadAllText(path));
+            foreach (var printer in JsonNode.Parse(Printers).AsArray().ToList())
+                file["Printers"].AsArray().Add(printer.DeepClone());
+            File.WriteAllText(path, file.ToJsonString());
+            var service = DesignerHost.Service<IPrinterService>();
+            Wait.Until(() => service.Printers.Count(p => p.Name == "Mobile") == 1, 10000);
+            return true;
+        }
+    }
+}

@@ -1,0 +1,123 @@
+using System.Linq;
+using DYMO.CrossPlatform.Services.Interfaces;
+using DYMO.DCDesktop.Interfaces;
+using DYMO.DCDesktop.ViewModels;
+using DYMO.LabelAPI.Interfaces;
+using DYMO.LabelAPI.Printers;
+using DYMO.LabelAPI.Public.Interfaces;
+using DYMO.Tests.DCDesktop;
+using Xunit;
+
+namespace DYMO.Tests.DCDesktopJobs
+{
+    /// <summary>
+    /// The printer jobs: choosing the current printer, each family's status and settings.
+    /// </summary>
+    public class PrinterJobsTests
+    {
+        private static IPrinterService Printers => DesignerHost.Service<IPrinterService>();
+        private static IDesktopPreferenceService Preferences => DesignerHost.Service<IDesktopPreferenceService>();
+
+        private static PrinterEntry Saved(string name) => PrintersFile.Load().Printers.Single(p => p.Name == name);
+
+        [Fact]
+        public void ChoosingAPrinterInTheListMakesItCurrentAndRemembersIt()
+        {
+            var twin = PrinterBench.Printer("Twin");
+            var first = Printers.CurrentPrinter;
+            var region = new PrinterRegionViewModel();
+            try
+            {
+                region.PrinterInfos.Single(i => i.Printer == twin).PrinterInfoSelectionCommand.Execute(null);
+
+                Wait.Until(() => Printers.CurrentPrinter == twin);
+                Assert.Same(twin, ((IPrinterServicePreferences)Preferences).LastUsedPrinter);
+                Assert.Same(twin, region.CurrentPrinterViewModel.Printer);
+            }
+            finally
+            {
+                region.PrinterInfos.Single(i => i.Printer == first).PrinterInfoSelectionCommand.Execute(null);
+                Wait.Until(() => Printers.CurrentPrinter == first);
+                region.Dispose();
+            }
+        }
+
+        [Fact]
+        public void TheStatusWindowShowsThePanelOfThePrintersFamily()
+        {
+            Assert.IsType<TwinTurboStatusViewModel>(new PrinterStatusViewModel(PrinterBench.Printer("Twin")).PrinterVM);
+            Assert.IsType<RollDetectionStatusViewModel>(new PrinterStatusViewModel(PrinterBench.Printer("LW 550")).PrinterVM);
+            var mobile = new PrinterStatusViewModel(PrinterBench.Printer("Mobile"));
+            Assert.IsType<MLStatusViewModel>(mobile.PrinterVM);
+            Assert.Equal(new[] { "Cover open" }, mobile.PrinterErrors);
+        }
+
+        [Fact]
+        public void ThePrinterListShowsRollBatteryAndErrors()
+        {
+            var labelWriter = new DYMO.DCDesktop.ViewModels.PrinterInfo.PrinterInfoViewModel(PrinterBench.Printer("Wireless"));
+            var mobile = new DYMO.DCDesktop.ViewModels.PrinterInfo.PrinterInfoViewModel(PrinterBench.Printer("Mobile"));
+
+            Assert.True(labelWriter.RollInfoVM.IsRollValid);
+            Assert.Contains("30252", labelWriter.RollInfoVM.SkuDetected);
+            Assert.False(labelWriter.ErrorInfo.HasErrors);
+            Assert.True(mobile.BatteryInfo.IsAvailable);
+            Assert.Equal(80, mobile.BatteryInfo.Level);
+            Assert.False(mobile.BatteryInfo.IsCritical);
+            Assert.True(mobile.ErrorInfo.HasErrors);
+            Assert.Equal("Cover open", mobile.ErrorInfo.ErrorSummary);
+        }
+
+        [Fact]
+        public void UsingBothRollsOfATwinTurboIsSavedAndFlagsRollsThatDoNotMatch()
+        {
+            var status = new TwinTurboStatusViewModel(PrinterBench.Printer("Twin"));
+            try
+            {
+                status.UseBothRolls = true;
+
+                Assert.Contains("Twin", Preferences.BothRollPrinters);
+                Assert.True(Saved("Twin").AutoSelection);
+                Assert.True(status.BothRollHasDifferentSku);
+            }
+            finally
+            {
+                status.UseBothRolls = false;
+                status.Dispose();
+            }
+            Assert.DoesNotContain("Twin", Preferences.BothRollPrinters);
+        }
+
+        [Fact]
+        public void TheWirelessPrintersAccessPointModeIsSetOnThePrinter()
+        {
+            var status = new LWWStatusViewModel(PrinterBench.Printer("Wireless"));
+            Wait.Until(() => status.CanSetAPMode && status.IsClientModeOn && !status.IsAPModeOn);
+
+            status.IsAPModeOn = true;
+
+            Wait.Until(() => Saved("Wireless").APMode == EAPMode.ClientAndAccessPointMode);
+            status.IsClientModeOn = false;
+            Wait.Until(() => Saved("Wireless").APMode == EAPMode.None);
+            status.IsClientModeOn = true;
+            status.IsAPModeOn = false;
+            Wait.Until(() => Saved("Wireless").APMode == EAPMode.ClientMode && status.CanChangeAPMode);
+        }
+
+        [Fact]
+        public void TheMobileLabelersCutterAndBluetoothAreSetOnThePrinter()
+        {
+            var status = new MLStatusViewModel(PrinterBench.Printer("Mobile"));
+            Wait.Until(() => status.CanConnectToPrinter && status.IsBTGeneral);
+
+            status.ExposeCutterCommand.Execute(null);
+            Wait.Until(() => Saved("Mobile").CutterExposed);
+            status.HideCutterCommand.Execute(null);
+            Wait.Until(() => !Saved("Mobile").CutterExposed);
+            status.IsBTLimited = true;
+            Wait.Until(() => Saved("Mobile").Discoverability == EBTDiscoverablity.Limited);
+            status.IsBTGeneral = true;
+            Wait.Until(() => Saved("Mobile").Discoverability == EBTDiscoverablity.General);
+        }
+    }
+}
