@@ -115,9 +115,13 @@ namespace DYMO.Tests.DCDesktop
             AppInitialization.RegisterAssemblies();
             ServiceLocator.Instance.AddAssemblyToLocator("DYMO.Tests");
             AppInitialization.InitializeApp();
+            StartPrinter = (Service<IPrinterService>().CurrentPrinter, ((IPrinterServicePreferences)Service<IDesktopPreferenceService>()).LastUsedPrinter);
         }
 
         public string Home { get; }
+
+        /// <summary>The printer the start chose and the last used printer then, before any test changes them.</summary>
+        public (IPrinter Current, IPrinter LastUsed) StartPrinter { get; }
 
         public static T Service<T>() => ServiceLocator.Instance.CreateServiceFromInterface<T>().Value;
     }

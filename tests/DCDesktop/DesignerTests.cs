@@ -21,10 +21,8 @@ namespace DYMO.Tests.DCDesktop
         [Fact]
         public void AFirstStartChoosesTheConnectedPrinterAndRemembersIt()
         {
-            var printer = DesignerHost.Service<IPrinterService>().CurrentPrinter;
-
-            Assert.Equal("LW 550", printer.Name);
-            Assert.Same(printer, ((IPrinterServicePreferences)DesignerHost.Service<IDesktopPreferenceService>()).LastUsedPrinter);
+            Assert.Equal("LW 550", _host.StartPrinter.Current.Name);
+            Assert.Same(_host.StartPrinter.Current, _host.StartPrinter.LastUsed);
         }
 
         [Fact]
