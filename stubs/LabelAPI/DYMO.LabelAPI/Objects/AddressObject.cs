@@ -16,6 +16,16 @@ namespace DYMO.LabelAPI
     {
         private static readonly Regex UsLastLine = new Regex(@"\b[A-Z]{2}\s+\d{5}(-\d{4})?\s*$");
 
+        public AddressObject()
+        {
+            // The US-address check follows the text.
+            PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(FormattedText))
+                    RaiseChanged(nameof(ValidateUSAddress));
+            };
+        }
+
         public override string XmlName => "AddressObject";
 
         public bool FromClickingMappingItem { get; set; }
