@@ -3,6 +3,7 @@ using DYMO.DCDesktop.Mac.Views;
 using Foundation;
 using System;
 using System.Linq;
+using static DYMO.Application.Mac.Styles.UIColors;
 
 namespace DYMO.DCDesktop.Mac.DataSources
 {

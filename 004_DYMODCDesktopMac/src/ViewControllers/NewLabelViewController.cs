@@ -107,7 +107,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers
                     _paperVC.ViewModel = ViewModel.PaperRegionVM;
                     break;
                 case "printerRegionSegue":
-                    _printerVC = (segue.DestinationController as DYMO.DCDesktop.Mac.ViewControllers.Shared.PrinterRegionController);
+                    _printerVC = (segue.DestinationController as DYMO.DCDesktop.Mac.ViewControllers.PrinterRegionController);
                     _printerVC.ViewModel = ViewModel.PrintRegionVM;
                     break;
             }

@@ -15,6 +15,7 @@ using DYMO.DCDesktop.ViewModels;
 using DYMO.Application.Mac.Styles;
 using DYMO.Application.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.Delegates;
+using DYMO.DCDesktop.Mac.Styles;
 
 namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
 {

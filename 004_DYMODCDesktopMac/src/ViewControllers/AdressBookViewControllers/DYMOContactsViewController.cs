@@ -11,6 +11,7 @@ using DYMO.Application.Mac.ViewControllers;
 using System;
 using DYMO.DCDesktop.Mac.Views;
 using DYMO.CrossPlatform.Common.MVVM.Binding;
+using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings;
 using System.Collections.Specialized;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.DataSources;
@@ -20,6 +21,7 @@ using DYMO.AddressBook;
 using DYMO.AddressBook.Models;
 using DYMO.AddressBook.Resources;
 using DYMO.DCDesktop.Resources.Localization;
+using AddressBookLoc = DYMO.AddressBook.Resources.AddressBookLoc;
 using DYMO.DCDesktop.Models;
 using DYMO.Application.Mac.Styles;
 

@@ -16,6 +16,7 @@ using DYMO.DCDesktop.Resources.Localization;
 using DYMO.AddressBook.Models;
 using DYMO.DCDesktop.Mac.Styles;
 using DYMO.AddressBook.Resources;
+using AddressBookLoc = DYMO.AddressBook.Resources.AddressBookLoc;
 
 namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
 {

@@ -13,6 +13,7 @@ using DYMO.DCDesktop.Mac.Views;
 using DYMO.DCDesktop.Resources.Localization;
 using DYMO.DCDesktop.ViewModels;
 using DYMO.LabelAPI;
+using EFontStyle = DYMO.Application.Mac.Styles.EFontStyle;
 using Foundation;
 using ObjCRuntime;
 using static DYMO.DCDesktop.Mac.Styles.NSTextFieldExtension;
