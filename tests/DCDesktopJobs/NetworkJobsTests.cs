@@ -1,0 +1,73 @@
+using System.Linq;
+using System.Net;
+using DYMO.DCDesktop.ViewModels;
+using DYMO.DCDesktop.ViewModels.NetworkConfigureVMs;
+using DYMO.LabelAPI.Printers;
+using Xunit;
+
+namespace DYMO.Tests.DCDesktopJobs
+{
+    /// <summary>
+    /// A LabelWriter Wireless on USB configured from its status window: wired network, Wi-Fi
+    /// network joined, and left.
+    /// </summary>
+    public class NetworkJobsTests
+    {
+        private static PrinterEntry Saved() => PrintersFile.Load().Printers.Single(p => p.Name == "Wireless");
+
+        private static NetworkConfigurationViewModel Configure(PrinterStatusViewModel status)
+        {
+            Assert.True(status.IsNetworkConfigureEnabled);
+            status.ConfigureNetworkCommand.Execute(null);
+            return (NetworkConfigurationViewModel)status.SecondaryContent;
+        }
+
+        [Fact]
+        public void AFixedAddressIsSavedOnlyWithAGatewayInItsSubnet()
+        {
+            var status = new PrinterStatusViewModel(PrinterBench.Printer("Wireless"));
+            var network = Configure(status);
+            network.IsLan = true;
+            var lan = (LANConfigurationViewModel)network.ActiveViewModel;
+            Wait.Until(() => lan.LANConfiguration != null && !lan.IsLoading);
+
+            lan.LANConfiguration.IPv4DHCPEnabled = false;
+            lan.LANConfiguration.IPv4Address = IPAddress.Parse("10.0.0.60");
+            lan.LANConfiguration.IPv4SubnetMask = IPAddress.Parse("255.255.255.0");
+            lan.LANConfiguration.IPv4DefaultGateway = IPAddress.Parse("10.0.1.1");
+            Assert.False(lan.SaveCommand.CanExecute(null));
+            lan.LANConfiguration.IPv4DefaultGateway = IPAddress.Parse("10.0.0.1");
+            lan.SaveCommand.Execute(null);
+
+            Wait.Until(() => status.SecondaryContent == null);
+            Assert.False(Saved().Network.Dhcp);
+            Assert.Equal("10.0.0.60", Saved().Network.Address);
+        }
+
+        [Fact]
+        public void AWiFiNetworkIsJoinedAndLeft()
+        {
+            var status = new PrinterStatusViewModel(PrinterBench.Printer("Wireless"));
+            var wifi = (WiFiConfigurationViewModel)Configure(status).ActiveViewModel;
+            Wait.Until(() => !wifi.IsInitializing && wifi.WiFiNetworks != null);
+
+            wifi.NetworkClickedCommand.Execute(wifi.WiFiNetworks.Single(n => n.Ssid == "Guest"));
+            Assert.True(wifi.ConnectCommand.CanExecute(null));
+            wifi.ConnectCommand.Execute(null);
+            Wait.Until(() => Saved().WiFi?.SSID == "Guest" && !wifi.IsConnecting);
+            Assert.False(wifi.HasConnectionError);
+            wifi.CancelCommand.Execute(null);
+            Wait.Until(() => status.SecondaryContent == null && status.ConnectedToNetwork);
+
+            status.DisconnectFromNetworkCommand.Execute(null);
+            Wait.Until(() => status.SecondaryContent is DisconnectNetworkViewModel);
+            var disconnect = (DisconnectNetworkViewModel)status.SecondaryContent;
+            Assert.Equal("Guest", disconnect.Title);
+            Assert.True(disconnect.NoCommand.CanExecute(null)); // the pane shows both buttons
+            disconnect.YesCommand.Execute(null);
+
+            Wait.Until(() => Saved().WiFi == null);
+            Wait.Until(() => status.SecondaryContent == null && !status.ConnectedToNetwork);
+        }
+    }
+}
