@@ -3,10 +3,13 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using DYMO.Application.AllPlatforms.Interfaces;
 using DYMO.CrossPlatform.Common.Interfaces;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
+using DYMO.DCDesktop.Interfaces;
+using DYMO.LabelAPI.Helpers;
 using Xunit;
 
 namespace DYMO.Tests.DCDesktopJobs
@@ -33,6 +36,23 @@ namespace DYMO.Tests.DCDesktopJobs
         public List<CultureInfo> GetLanguages() => new[] { "en", "de", "fr" }.Select(CultureInfo.GetCultureInfo).ToList();
 
         public string GetDefaultLanguage() => "en";
+    }
+
+    /// <summary>
+    /// The platform's print queues (the Mac program makes them with its queue tool), recorded.
+    /// </summary>
+    [DYMOExport(typeof(INetworkPrinterHelper))]
+    public class RecordedPrintQueues : INetworkPrinterHelper
+    {
+        public static List<(DiscoveredNetworkPrinter Printer, string Name)> Added { get; } = new List<(DiscoveredNetworkPrinter, string)>();
+
+        public IEnumerable<string> GetInstalledPrinterNames() => new[] { "LW 550" };
+
+        public Task<bool> AddPrinterFromHost(DiscoveredNetworkPrinter printer, string optionalName = null)
+        {
+            Added.Add((printer, optionalName));
+            return Task.FromResult(true);
+        }
     }
 
     /// <summary>
