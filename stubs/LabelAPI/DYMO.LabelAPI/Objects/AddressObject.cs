@@ -42,27 +42,6 @@ namespace DYMO.LabelAPI
             }
         }
 
-        #region IDataMappable
-
-        public IEnumerable<string> GetMappedColumns() => FormattedText.AllTextSpans.OfType<DataMappingTextSpan>().Select(s => s.ColumnName).ToList();
-
-        public void AddMapping(string columnName) => FormattedText.AddAutoAddressColumnMapping(columnName);
-
-        public void RemoveMapping(string columnName)
-        {
-            foreach (var span in FormattedText.AllTextSpans.OfType<DataMappingTextSpan>().Where(s => s.ColumnName == columnName).ToList())
-                FormattedText.RemoveSpan(span);
-        }
-
-        public void MapData(DataTable table, DataRow row)
-        {
-            foreach (var span in FormattedText.AllTextSpans.OfType<DataMappingTextSpan>())
-                span.MappedValue = row?[span.ColumnName];
-            RaiseChanged(nameof(FormattedText));
-        }
-
-        #endregion
-
         protected override void WriteProperties(XmlWriter writer)
         {
             base.WriteProperties(writer);

@@ -9,9 +9,9 @@ using DYMO.LabelAPI.Xml;
 
 namespace DYMO.LabelAPI
 {
-    /// <summary>A text object: formatted text with fit mode and orientation.</summary>
+    /// <summary>A text object: formatted text with fit mode and orientation, whose lines may map data columns.</summary>
     [DYMOLabelObjectExport("TextObject")]
-    public class TextObject : BaseLabelObject, ITextObject
+    public class TextObject : BaseLabelObject, ITextObject, IDataMappable
     {
         private DYMOFormattedText _formattedText;
 
@@ -51,6 +51,27 @@ namespace DYMO.LabelAPI
         private List<string> _addressBookMappedColumns = new List<string>();
 
         /// <summary>Raised when the address-book columns the text maps change.</summary>
+        #region IDataMappable
+
+        public IEnumerable<string> GetMappedColumns() => FormattedText.AllTextSpans.OfType<DataMappingTextSpan>().Select(s => s.ColumnName).ToList();
+
+        public void AddMapping(string columnName) => FormattedText.AddAutoAddressColumnMapping(columnName);
+
+        public void RemoveMapping(string columnName)
+        {
+            foreach (var span in FormattedText.AllTextSpans.OfType<DataMappingTextSpan>().Where(s => s.ColumnName == columnName).ToList())
+                FormattedText.RemoveSpan(span);
+        }
+
+        public void MapData(DataTable table, DataRow row)
+        {
+            foreach (var span in FormattedText.AllTextSpans.OfType<DataMappingTextSpan>())
+                span.MappedValue = row?[span.ColumnName];
+            RaiseChanged(nameof(FormattedText));
+        }
+
+        #endregion
+
         public event EventHandler AddressBookMappedColumnsChanged;
 
         /// <summary>Mapped columns of the user's address book.</summary>
