@@ -137,7 +137,7 @@ namespace DYMO.DCDesktop.Mac.Views
 
             // The chevron points toward the pop-up while it is open: up for a menu below the
             // button, down for one above it.
-            if (this.PopUpLocation == EPopUpLocation.Bottom)
+            if (this.PopUpLocation == Helpers.EPopUpLocation.Bottom)
             {
                 this._chevronImageView.Image = NSImage.ImageNamed(isOpen ? "chevron-up" : "chevron-down");
             }
