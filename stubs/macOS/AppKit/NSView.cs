@@ -329,6 +329,8 @@ namespace AppKit
 			set => _view = value;
 		}
 
+		public bool ViewLoaded => _view != null;
+
 		public virtual void ViewDidLoad () { }
 		public virtual void ViewWillAppear () { }
 		public virtual void ViewDidAppear () { }
