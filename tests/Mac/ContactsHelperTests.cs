@@ -10,7 +10,7 @@ namespace DYMO.Tests.Mac
         [Fact]
         public async Task WithoutSignInNoTokenIsGiven()
         {
-            ServiceLocator.Instance.AddAssemblyToLocator("DYMO.Application.Shared");
+            ServiceLocator.Instance.AddAssemblyToLocator("DYMO.Application.Mac");
 
             Assert.Null(await new GoogleContactsHelper().GetAccessToken(default));
         }
