@@ -14,7 +14,7 @@ namespace DYMO.Tests.DCDesktopJobs
     /// </summary>
     public static class PrinterBench
     {
-        private static readonly Lazy<bool> Added = new Lazy<bool>(Add);
+        private static readonly object Writing = new object();
 
         private const string Printers = """
             [
@@ -37,23 +37,27 @@ namespace DYMO.Tests.DCDesktopJobs
             ]
             """;
 
+        /// <summary>
+        /// The printer listed under the name; the printers are added again when the file was
+        /// written over, and waited for while another test's printers file was in use.
+        /// </summary>
         public static IPrinter Printer(string name)
         {
-            _ = Added.Value;
-            return DesignerHost.Service<IPrinterService>().Printers.Single(p => p.Name == name);
-        }
-
-        private static bool Add()
-        {
-            _ = DesignerHost.Instance;
-            string path = Environment.GetEnvironmentVariable("DYMO_PRINTERS_FILE");
-            var file = JsonNode.Parse(File.ReadAllText(path));
-            foreach (var printer in JsonNode.Parse(Printers).AsArray().ToList())
-                file["Printers"].AsArray().Add(printer.DeepClone());
-            File.WriteAllText(path, file.ToJsonString());
+            string path = Path.Combine(DesignerHost.Instance.Home, "printers.json");
+            lock (Writing)
+            {
+                var file = JsonNode.Parse(File.ReadAllText(path));
+                var listed = file["Printers"].AsArray();
+                if (!listed.Any(p => (string)p["Name"] == "Mobile"))
+                {
+                    foreach (var printer in JsonNode.Parse(Printers).AsArray().ToList())
+                        listed.Add(printer.DeepClone());
+                    File.WriteAllText(path, file.ToJsonString());
+                }
+            }
             var service = DesignerHost.Service<IPrinterService>();
-            Wait.Until(() => service.Printers.Count(p => p.Name == "Mobile") == 1, 10000);
-            return true;
+            Wait.Until(() => service.Printers.Any(p => p.Name == name), 10000);
+            return service.Printers.Single(p => p.Name == name);
         }
     }
 }

@@ -36,8 +36,8 @@ namespace DYMO.Tests.DCDesktopJobs
             }
             finally
             {
-                region.PrinterInfos.Single(i => i.Printer == first).PrinterInfoSelectionCommand.Execute(null);
-                Wait.Until(() => Printers.CurrentPrinter == first);
+                region.PrinterInfos.Single(i => i.Printer.Name == first.Name).PrinterInfoSelectionCommand.Execute(null);
+                Wait.Until(() => Printers.CurrentPrinter.Name == first.Name);
                 region.Dispose();
             }
         }
@@ -50,6 +50,8 @@ namespace DYMO.Tests.DCDesktopJobs
             var mobile = new PrinterStatusViewModel(PrinterBench.Printer("Mobile"));
             Assert.IsType<MLStatusViewModel>(mobile.PrinterVM);
             Assert.Equal(new[] { "Cover open" }, mobile.PrinterErrors);
+            mobile.OpenUserGuideCommand.Execute(null);
+            Assert.Contains("MobileLabeler_UserGuide", RecordedProcesses.Last());
         }
 
         [Fact]
