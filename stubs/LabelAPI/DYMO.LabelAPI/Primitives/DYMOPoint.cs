@@ -18,7 +18,7 @@ namespace DYMO.LabelAPI
         public static DYMOPoint operator +(DYMOPoint a, DYMOPoint b) => new DYMOPoint(a.X + b.X, a.Y + b.Y);
         public static DYMOPoint operator -(DYMOPoint a, DYMOPoint b) => new DYMOPoint(a.X - b.X, a.Y - b.Y);
 
-        public static DYMOPoint operator *(DYMOPoint a, float f) => new DYMOPoint(a.X * f, a.Y * f);
+        public static DYMOPoint operator *(DYMOPoint a, double f) => new DYMOPoint((float)(a.X * f), (float)(a.Y * f));
 
         public override bool Equals(object obj) => obj is DYMOPoint p && p.X == X && p.Y == Y;
         public override int GetHashCode() => (X, Y).GetHashCode();

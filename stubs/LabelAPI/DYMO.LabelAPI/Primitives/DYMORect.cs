@@ -15,6 +15,8 @@ namespace DYMO.LabelAPI
             Size = size;
         }
 
+        public DYMORect(DYMOSize size) : this(new DYMOPoint(), size) { }
+
         public DYMORect(float x, float y, float width, float height) : this(new DYMOPoint(x, y), new DYMOSize(width, height)) { }
 
         public float X => Location.X;
