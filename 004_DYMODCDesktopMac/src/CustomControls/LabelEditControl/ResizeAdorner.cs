@@ -9,6 +9,7 @@ using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.CrossPlatform.Common;
+using ServiceLocator = DYMO.CrossPlatform.Common.ServiceLocator;
 using Newtonsoft.Json;
 using System.Dynamic;
 using ObjCRuntime;

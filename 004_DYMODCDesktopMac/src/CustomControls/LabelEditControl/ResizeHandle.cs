@@ -5,6 +5,7 @@ using DYMO.Controls.AllPlatforms.LabelEditing;
 using Foundation;
 using ObjCRuntime;
 using DYMO.CrossPlatform.Common;
+using ServiceLocator = DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.DCDesktop.Mac.DYMOEvents;
 using DYMO.Controls.AllPlatforms;

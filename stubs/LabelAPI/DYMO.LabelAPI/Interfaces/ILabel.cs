@@ -30,6 +30,8 @@ namespace DYMO.LabelAPI.Interfaces
     public interface ILabel<out T> : ILabel where T : ILayoutManager
     {
         T LayoutManager { get; }
+        /// <summary>The area the label's objects are laid in (inches).</summary>
+        DYMORect LayoutBounds { get; }
         /// <summary>Readies the label for a print job and tells the print quality it needs.</summary>
         Task<EPrintQuality> PrepareForPrintingAsync();
     }

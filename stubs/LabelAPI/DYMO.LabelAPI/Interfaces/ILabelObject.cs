@@ -97,6 +97,7 @@ namespace DYMO.LabelAPI.Interfaces
         EBarcodeSize BarcodeSize { get; set; }
         /// <summary>Resolution the bars are fitted to.</summary>
         IResolution ResolutionHint { get; set; }
+        BarcodeError BarcodeError { get; }
     }
 
     public interface IBarcodeObject : IBaseBarcodeObject, IDataMappable
@@ -105,7 +106,8 @@ namespace DYMO.LabelAPI.Interfaces
         DataString Data { get; set; }
         EHRTPosition TextPosition { get; set; }
         FontInfo FontInfo { get; set; }
-        BarcodeError BarcodeError { get; }
+        /// <summary>The bars are too thin to scan at the resolution hint.</summary>
+        bool BarcodeIsTooSmall { get; }
     }
 
     public interface IQRCodeObject : IBaseBarcodeObject, IDataMappable

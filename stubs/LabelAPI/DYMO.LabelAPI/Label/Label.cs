@@ -43,6 +43,7 @@ namespace DYMO.LabelAPI
         #region Properties
 
         public ILayoutManager LayoutManager => _layoutManager;
+        public DYMORect LayoutBounds => _layoutManager.LayoutBounds;
         public ILabelInfo<IPaperInfo> LabelInfo
         {
             get => _labelInfo;

@@ -19,6 +19,8 @@ namespace DYMO.LabelAPI
         /// <summary>Not saved: set before drawing or printing.</summary>
         public IResolution ResolutionHint { get; set; } = new Resolution(300);
 
+        public abstract BarcodeError BarcodeError { get; }
+
         protected override void WriteProperties(XmlWriter writer) => LabelXml.Element(writer, "Size", BarcodeSize);
 
         protected override bool ReadProperty(XmlReader reader)
@@ -45,8 +47,10 @@ namespace DYMO.LabelAPI
         public DataString Data { get => _data; set => SetField(ref _data, value ?? new DataString()); }
         public EHRTPosition TextPosition { get => _textPosition; set => SetField(ref _textPosition, value); }
         public FontInfo FontInfo { get => _fontInfo; set => SetField(ref _fontInfo, value); }
-        public BarcodeError BarcodeError => BarcodeFactory.GetBarcode(_barcodeType).Check(_data.Value);
+        public override BarcodeError BarcodeError => BarcodeFactory.GetBarcode(_barcodeType).Check(_data.Value);
         public override bool IsValidRender => BarcodeError == BarcodeError.None;
+        /// <summary>Bars are not measured: rendering is a plain stand-in.</summary>
+        public bool BarcodeIsTooSmall => false;
 
         #region IDataMappable
 
@@ -134,6 +138,7 @@ namespace DYMO.LabelAPI
         private void OnHolderChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) => RaiseChanged(nameof(DataHolder));
 
         public override bool IsValidRender => _dataHolder.IsValid;
+        public override BarcodeError BarcodeError => IsValidRender ? BarcodeError.None : BarcodeError.InvalidData;
 
         #region IDataMappable
 
