@@ -12,6 +12,14 @@ namespace DYMO.LabelAPI
 
         public LineTextSpan() { }
 
+        public LineTextSpan(ETextFitMode fitMode)
+        {
+            FitMode = fitMode;
+        }
+
+        /// <summary>The fit mode of the formatted text the line belongs to.</summary>
+        public ETextFitMode FitMode { get; }
+
         public LineTextSpan(IEnumerable<TextSpan> spans)
         {
             TextSpans.AddRange(spans);

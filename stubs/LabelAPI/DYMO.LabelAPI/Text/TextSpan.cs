@@ -1,5 +1,6 @@
 // Stand-in for the label engine's text span (see stubs/README.md).
 using System;
+using DYMO.Application.AllPlatforms.Helpers;
 
 namespace DYMO.LabelAPI
 {
@@ -58,7 +59,7 @@ namespace DYMO.LabelAPI
     }
 
     /// <summary>A span that stands for a data column: it shows the column's value once data is mapped.</summary>
-    public class DataMappingTextSpan : TextSpan
+    public class DataMappingTextSpan : FixedTextSpan
     {
         /// <summary>The column this span stands for.</summary>
         public string ColumnName { get; set; }
