@@ -1,7 +1,6 @@
 using System;
 using DYMO.CrossPlatform.Common.MVVM.Binding;
 using DYMO.CrossPlatform.Common.Misc;
-using DYMO.AddressBook.Models;
 
 namespace DYMO.DCDesktop.Mac.Converters
 {
@@ -67,7 +66,7 @@ namespace DYMO.DCDesktop.Mac.Converters
                 {
                     // A non-null value that is not an AddressList casts to null, and reading Name
                     // then throws.
-                    return String.Format(_format, p != null ? (p as AddressList).Name : string.Empty);
+                    return String.Format(_format, p != null ? (p as DYMO.AddressBook.AddressList).Name : string.Empty);
                 });
             }
         }

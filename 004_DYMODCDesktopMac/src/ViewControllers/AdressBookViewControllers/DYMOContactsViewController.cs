@@ -331,7 +331,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
 			// List combo box
 			Bindings.Add(Binding<AddressList>.Create().FromSource(ViewModel, x => x.SelectedAddressList)
 				.ToDestination(_listComboBox, x => x.SelectedItem)
-				.OnDestinationEvent(_listComboBox, x => x.OnValueChanged)
+				.OnDestinationEvent(_listComboBox, nameof(_listComboBox.OnValueChanged))
 				.Bind());
 			
 			// The sort picker is bound only in the new design, the only case where
@@ -341,14 +341,14 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
 				//// Order by combo box
 				Bindings.Add(Binding<OrderByAddressModel>.Create().FromSource(ViewModel, x => x.SelectedOrder)
 					.ToDestination(_orderByComboBox, x => x.SelectedItem)
-					.OnDestinationEvent(_orderByComboBox, x => x.OnValueChanged)
+					.OnDestinationEvent(_orderByComboBox, nameof(_orderByComboBox.OnValueChanged))
 					.Bind());
 			}
 			
 			Bindings.Add(Binding<string>.Create().FromSource(ViewModel, x => x.EditableListName)
 				.ToDestination(_editTextField, x => x.StringValue)
 				.WithConverter(new NullToEmptyStringConverter())
-				.OnDestinationEvent(_editTextField, x => x.OnValueChanged)
+				.OnDestinationEvent(_editTextField, nameof(_editTextField.OnValueChanged))
 				.Bind());
 			// Hiding/Showing text field as combo box
 			Bindings.Add(Binding<bool>.Create().FromSource(ViewModel, x => x.IsEditingListName)
@@ -380,7 +380,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
 			// Select all check
 			Bindings.Add(Binding<bool>.Create().FromSource(ViewModel, x => x.SelectAll)
 				.ToDestination(_selectAllCheckBox, x => x.IsChecked)
-				.OnDestinationEvent(_selectAllCheckBox, x => x.IsCheckedChanged)
+				.OnDestinationEvent(_selectAllCheckBox, nameof(_selectAllCheckBox.IsCheckedChanged))
 				.Bind());
 
 			// Contacts counter

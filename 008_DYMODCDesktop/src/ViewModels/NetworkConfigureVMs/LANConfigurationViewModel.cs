@@ -16,7 +16,7 @@ namespace DYMO.DCDesktop.ViewModels.NetworkConfigureVMs
     /// only after a successful save; Cancel completes it with false.
     /// </summary>
     [Storyboard("LANConfiguration", "LANConfiguration")]
-    public class LANConfigurationViewModel : BaseViewModelWithServices
+    public class LANConfigurationViewModel : BaseViewModelWithServices, INetworkConfigurationPage
     {
         private TaskCompletionSource<bool> _tcs;
         private ILANConfiguration _lanConfigPrinterComm;

@@ -40,7 +40,7 @@ namespace DYMO.DCDesktop.ViewModels.NetworkConfigureVMs
             }
         }
 
-        public BaseViewModelWithServices ActiveViewModel => IsLan ? _lanConfigurationViewModel.Value : _wifiConfigurationViewModel.Value;
+        public INetworkConfigurationPage ActiveViewModel => IsLan ? _lanConfigurationViewModel.Value : _wifiConfigurationViewModel.Value;
 
         public NetworkConfigurationViewModel(TaskCompletionSource<bool> tcs, ILANConfiguration lanConfig)
         {

@@ -21,7 +21,7 @@ namespace DYMO.DCDesktop.ViewModels.NetworkConfigureVMs
     /// closing.
     /// </summary>
     [Storyboard("WifiConfiguration", "WifiConfiguration")]
-    public class WiFiConfigurationViewModel : BaseViewModelWithServices
+    public class WiFiConfigurationViewModel : BaseViewModelWithServices, INetworkConfigurationPage
     {
         public const int UserNameMaxLength = 64;
         public const int PasswordMaxLength = 64;

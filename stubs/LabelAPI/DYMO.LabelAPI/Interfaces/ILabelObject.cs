@@ -76,7 +76,7 @@ namespace DYMO.LabelAPI.Interfaces
 
     public interface IDateTimeObject : IPrePostTextObject
     {
-        EDateFormat DateFormat { get; set; }
+        EDateFormat Format { get; set; }
         ETimeFormat TimeFormat { get; set; }
         bool Use24HourTime { get; set; }
         /// <summary>True to print StaticDateTime, false to print the time of printing.</summary>

@@ -19,7 +19,9 @@ namespace DYMO.LabelAPI.Interfaces
     /// <summary>The font families the platform has; the platform registers it.</summary>
     public interface IFontFamilyProvider
     {
-        IEnumerable<string> FontFamilies { get; }
-        string GetDefaultFontFamily();
+        /// <summary>The families, keyed by family name.</summary>
+        IReadOnlyDictionary<string, string> FontFamilies { get; }
+        /// <summary>The family text of the language (such as "ja" or "zh-Hans") is written in by default.</summary>
+        string GetDefaultFontFamily(string language);
     }
 }

@@ -20,7 +20,7 @@ namespace DYMO.LabelAPI
 
         public override string XmlName => "DateTimeObject";
 
-        public EDateFormat DateFormat { get => _dateFormat; set { if (SetField(ref _dateFormat, value)) RefreshText(); } }
+        public EDateFormat Format { get => _dateFormat; set { if (SetField(ref _dateFormat, value)) RefreshText(); } }
         public ETimeFormat TimeFormat { get => _timeFormat; set { if (SetField(ref _timeFormat, value)) RefreshText(); } }
         public bool Use24HourTime { get => _use24HourTime; set { if (SetField(ref _use24HourTime, value)) RefreshText(); } }
         public bool IsStatic { get => _isStatic; set { if (SetField(ref _isStatic, value)) RefreshText(); } }
@@ -30,7 +30,7 @@ namespace DYMO.LabelAPI
 
         protected override void WriteProperties(XmlWriter writer)
         {
-            LabelXml.Element(writer, "DateTimeFormat", DateFormat);
+            LabelXml.Element(writer, "DateTimeFormat", Format);
             LabelXml.Element(writer, "TimeFormat", TimeFormat);
             LabelXml.Element(writer, "Use24HourTime", Use24HourTime);
             LabelXml.Element(writer, "IsStatic", IsStatic);
@@ -42,7 +42,7 @@ namespace DYMO.LabelAPI
         {
             switch (reader.Name)
             {
-                case "DateTimeFormat": DateFormat = LabelXml.Enum<EDateFormat>(reader); return true;
+                case "DateTimeFormat": Format = LabelXml.Enum<EDateFormat>(reader); return true;
                 case "TimeFormat": TimeFormat = LabelXml.Enum<ETimeFormat>(reader); return true;
                 case "Use24HourTime": Use24HourTime = LabelXml.Bool(reader); return true;
                 case "IsStatic": IsStatic = LabelXml.Bool(reader); return true;

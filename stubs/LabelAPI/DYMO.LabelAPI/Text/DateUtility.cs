@@ -14,6 +14,9 @@ namespace DYMO.LabelAPI
             return value.ToString(seconds ? time.Replace("mm", "mm:ss") : time, culture);
         }
 
+        /// <summary>The date alone, without the time.</summary>
+        public static string GetDateString(EDateFormat dateFormat, DateTime value, CultureInfo culture) => GetDateString(value, dateFormat, culture, ETimeFormat.None, false);
+
         public static string GetDateString(DateTime value, EDateFormat dateFormat, CultureInfo culture, ETimeFormat timeFormat, bool use24HourTime)
         {
             string timeText = GetTimeString(value, culture, use24HourTime, timeFormat == ETimeFormat.LongTimeFormat);

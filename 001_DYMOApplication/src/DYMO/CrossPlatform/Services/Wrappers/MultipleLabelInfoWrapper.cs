@@ -119,18 +119,22 @@ namespace DYMO.CrossPlatform.Services.Wrappers
         public ColorSchemeWrapper Design
         {
             get => _displayedLabelInfo == null ? null : DesignOf(_displayedLabelInfo);
-            set => DisplayedLabelInfo = Find(value, Material) ?? Find(value, null) ?? _displayedLabelInfo;
+            set => DisplayedLabelInfo = Find(value, _displayedLabelInfo?.Material) ?? Find(value, null) ?? _displayedLabelInfo;
         }
 
         /// <summary>
-        /// The materials of the paper in the design shown.
+        /// The materials of the paper, flagged by SyncMaterials.
         /// </summary>
-        public List<string> Materials { get; private set; } = new List<string>();
+        public List<MaterialWrapper> Materials { get; } = new List<MaterialWrapper>();
 
-        public string Material
+        /// <summary>
+        /// The material shown; setting it displays the label info of the design shown in that
+        /// material.
+        /// </summary>
+        public MaterialWrapper Material
         {
-            get => _displayedLabelInfo?.Material;
-            set => DisplayedLabelInfo = Find(Design, value) ?? _displayedLabelInfo;
+            get => Materials.FirstOrDefault(m => m.Name == _displayedLabelInfo?.Material);
+            set => DisplayedLabelInfo = Find(Design, value?.Name) ?? _displayedLabelInfo;
         }
 
         /// <summary>
@@ -175,10 +179,20 @@ namespace DYMO.CrossPlatform.Services.Wrappers
         /// </summary>
         public bool WouldCreateDuplicate(ILabelInfo<IPaperInfo> labelInfo) => _labelInfos.Any(l => l.Name == labelInfo.Name);
 
+        /// <summary>
+        /// Lists each material of the paper once, in the order first met, and flags the one shown
+        /// and those the design shown comes in. Items listed already are kept.
+        /// </summary>
         public void SyncMaterials()
         {
             ColorSchemeWrapper design = Design;
-            Materials = _labelInfos.Where(l => DesignOf(l).Equals(design)).Select(l => l.Material).Distinct().ToList();
+            foreach (string name in _labelInfos.Select(l => l.Material).Distinct().Where(n => Materials.All(m => m.Name != n)))
+                Materials.Add(new MaterialWrapper { Name = name });
+            foreach (MaterialWrapper material in Materials)
+            {
+                material.Selected = material.Name == _displayedLabelInfo?.Material;
+                material.Valid = _labelInfos.Any(l => l.Material == material.Name && DesignOf(l).Equals(design));
+            }
             OnPropertyChanged(nameof(Materials));
         }
 

@@ -25,6 +25,15 @@ namespace DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings
         }
 
         /// <summary>
+        /// OnDestinationEvent with the binding's value type written out, for example
+        /// OnDestinationEvent&lt;bool&gt;(control, "StyleChanged").
+        /// </summary>
+        public static Binding<T> OnDestinationEvent<T>(this Binding<T> binding, object obj, string eventName)
+        {
+            return binding.OnDestinationEvent(obj, eventName);
+        }
+
+        /// <summary>
         /// Source given as an expression, for example FromSource(vm, x => x.Printer.Name).
         /// </summary>
         public static Binding<T> FromSource<T, TSource, TProp>(this Binding<T> binding, TSource obj, Expression<Func<TSource, TProp>> property)
