@@ -20,7 +20,7 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
 
         public IEnumerable<ILabel<ILayoutManager>> GetMappedLabels(ILabel<ILayoutManager> label, DataTable dataTable)
         {
-            if (dataTable == null || dataTable.Rows.Count == 0 || !label.LayoutManager.LabelObjects.OfType<IDataMappable>().Any(m => m.GetMappedColumns().Any()))
+            if (dataTable == null || dataTable.Rows.Count == 0 || !label.LayoutManager.LabelObjects.Any(o => o is IDataMappable m && m.GetMappedColumns().Any() || AddressBookColumn(o, dataTable) != null))
                 return new List<ILabel<ILayoutManager>> { label };
 
             var labels = new List<ILabel<ILayoutManager>>();
@@ -47,6 +47,22 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
         {
             foreach (IDataMappable mappable in label.LayoutManager.LabelObjects.OfType<IDataMappable>())
                 mappable.MapData(dataTable, row);
+            foreach (IAddressObject address in label.LayoutManager.LabelObjects.OfType<IAddressObject>())
+            {
+                string column = AddressBookColumn(address, dataTable);
+                if (column != null && row != null)
+                    address.FormattedText.SetString(row[column]);
+            }
+        }
+
+        /// <summary>
+        /// The column that holds the text of an address object filled from the address book:
+        /// "AddressBook_" plus the object's name; null when the table has none.
+        /// </summary>
+        private static string AddressBookColumn(ILabelObject labelObject, DataTable dataTable)
+        {
+            string column = DataTable.ADDRESS_BOOK_PREFIX + labelObject.Name;
+            return labelObject is IAddressObject && dataTable != null && dataTable.HasMyAddressBookColumn(column) ? column : null;
         }
     }
 }

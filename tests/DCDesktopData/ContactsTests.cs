@@ -1,0 +1,173 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using DYMO.AddressBook;
+using DYMO.Application.Mac.Helpers.Apple;
+using DYMO.CrossPlatform.Services.Interfaces;
+using DYMO.DCDesktop.Commands;
+using DYMO.DCDesktop.Factories;
+using DYMO.DCDesktop.Resources.Localization;
+using DYMO.DCDesktop.ViewModels;
+using DYMO.LabelAPI;
+using DYMO.LabelAPI.Interfaces;
+using DYMO.Tests.DCDesktop;
+using Xunit;
+
+namespace DYMO.Tests.DCDesktopData
+{
+    /// <summary>
+    /// The address book: lists and contacts added, renamed, imported from a data file and
+    /// deleted; contacts chosen for an address object; the cloud contact views; fixing an address.
+    /// </summary>
+    [Collection("Test collection for DYMO.Tests.DCDesktop.DesignerTests")]
+    public class ContactsTests
+    {
+        private readonly DesignerHost _host = DesignerHost.Instance;
+        private static AddressBookDB Book => AddressBookDB.Instance;
+
+        private static DymoContactViewModel _book;
+
+        /// <summary>
+        /// Adds a list in the address book, as its "create new list" row does. The address book
+        /// is opened once, as the program shares one: opening it while lists exist loads the
+        /// first list's entries before the sort order is set, and fails when they come at once.
+        /// </summary>
+        private static (DymoContactViewModel Book, AddressList List) NewList(MainThread main)
+        {
+            var book = _book ??= new DymoContactViewModel();
+            main.Until(() => book.SelectedOrder != null);
+            book.SelectedAddressList = book.Lists.Single(l => l.Name == ManageContactsLoc.CreateNewList);
+            main.Until(() => book.SelectedAddressList.ID > 0 && book.IsEditingListName);
+            return (book, book.SelectedAddressList);
+        }
+
+        /// <summary>A new label with no data, and an address object added from the menu; returns its panel.</summary>
+        private static AddressLabelObjectViewModel NewAddressObject()
+        {
+            var labels = DesignerHost.Service<ILabelService>();
+            labels.LockedLayout = false;
+            labels.CurrentLabel = LabelFactory.Create(DesignerHost.Service<IConsumableService>().CurrentLabelInfo, LayoutManagerFactory.Create("DynamicLayoutManager"));
+            DesignerHost.Service<IDataService>().CurrentDataTable = null;
+            var objects = DesignerHost.Service<ILabelObjectService>();
+            objects.CurrentLabelObjects.Clear();
+            ApplicationCommands.Instance.AddLabelObjectCommand.Execute(typeof(IAddressObject));
+            return (AddressLabelObjectViewModel)LabelObjectViewModelFactory.Create(objects.CurrentLabelObjects.Single());
+        }
+
+        /// <summary>What the address book holds, read off the main thread.</summary>
+        private static T Read<T>(Func<Task<T>> read) => Task.Run(read).Result;
+
+        private static int Stored(AddressList list) => Read(() => Book.GetEntriesForList(list)).Count;
+
+        [Fact]
+        public void AListAndAContactAreAddedRenamedAndDeleted()
+        {
+            MainThread.Run(main =>
+            {
+                var (book, list) = NewList(main);
+                string name = "Friends " + list.ID;
+                book.EditableListName = name;
+                book.ConfirmEditListCommand.Execute(null);
+                main.Until(() => Read(Book.GetLists).Any(l => l.ID == list.ID && l.Name == name));
+
+                var submit = book.SubmitNewEntryCommand;
+                book.NewEntryAddress = "Ann Lee\n12 Main St\nSpringfield, IL 62704";
+                submit.Execute(null);
+                main.Until(() => book.Entries?.Count == 1 && Stored(list) == 1);
+                var entry = book.Entries.Single();
+                Assert.Equal(("Ann", "Lee"), (entry.FirstNameData, entry.LastNameData));
+
+                entry.IsChecked = true;
+                entry.CheckCommand.Execute(entry);
+                book.ConfirmDeleteEntryCommand.Execute(null);
+                main.Until(() => book.Entries.Count == 0 && Stored(list) == 0);
+
+                book.ConfirmDeleteListCommand.Execute(null);
+                main.Until(() => Read(Book.GetLists).All(l => l.ID != list.ID));
+            });
+        }
+
+        [Fact]
+        public void ContactsAreImportedFromADataFileIntoTheSelectedList()
+        {
+            MainThread.Run(main =>
+            {
+                var (book, list) = NewList(main);
+                TestDialogs.NextPath = Path.Combine(_host.Home, "contacts.csv");
+                File.WriteAllText(TestDialogs.NextPath, "Name,Street,Town\nAnn Lee,12 Main St,\"Springfield, IL 62704\"\nBo Ray,3 Elm Rd,\"Austin, TX 73301\"\n");
+
+                book.SelectedAddressList = book.Lists.Single(l => l.Name == "\t" + ManageContactsLoc.ImportToSelectedList);
+                main.Until(() => book.IsImportingExcel);
+                book.FirstRowAsHeaders = true;
+                var text = new DYMOFormattedText();
+                foreach (string column in new[] { "Name", "Street", "Town" })
+                    text.AddAutoAddressColumnMapping(column);
+                book.FormattedText = text;
+                book.ImportCommand.Execute(null);
+
+                main.Until(() => Stored(list) == 2);
+                var entries = Read(() => Book.GetEntriesForList(list)).OrderBy(e => e.FirstName).ToList();
+                Assert.Equal(new[] { "Ann", "Bo" }, entries.Select(e => e.FirstName));
+                Assert.Contains("Austin, TX 73301", entries[1].Address);
+            });
+        }
+
+        [Fact]
+        public void ContactsChosenForAnAddressObjectPrintALabelEach()
+        {
+            MainThread.Run(main =>
+            {
+                var (_, list) = NewList(main);
+                foreach (string text in new[] { "Ann Lee\n12 Main St\nSpringfield, IL 62704", "Bo Ray\n3 Elm Rd\nAustin, TX 73301" })
+                    Task.Run(() => Book.InsertEntry(AddressListEntryFactory.Create(text, list.ID).ABEntry)).Wait();
+                var address = NewAddressObject();
+                main.Until(() => address.AddressLists != null);
+                address.SelectedAddressList = address.AddressLists.Single(l => l.ID == list.ID);
+                main.Until(() => address.AddressEntries?.Count == 2);
+                foreach (var entry in address.AddressEntries)
+                {
+                    entry.IsChecked = true;
+                    entry.CheckCommand.Execute(entry);
+                }
+
+                var table = DesignerHost.Service<IDataService>().CurrentDataTable;
+                Assert.True(table.HasAddressBookColumn());
+                Assert.Equal(2, table.Rows.Count);
+                string printed = Path.Combine(_host.Home, "printed");
+                int before = Directory.Exists(printed) ? Directory.GetFiles(printed, "*.xml").Length : 0;
+                var printing = new PrintRegionViewModel { NumCopies = 1 }.PrintAsync();
+                main.Until(() => printing.IsCompleted, 8000);
+                Assert.Equal(before + 2, Directory.GetFiles(printed, "*.xml").Length);
+            });
+        }
+
+        [Fact]
+        public async Task AppleContactsWithoutAccessShowNone()
+        {
+            var cloud = new CloudContactsViewModel(new AppleHelper());
+            await cloud.LoadContacts(CancellationToken.None);
+
+            Assert.False(cloud.IsLoading);
+            Assert.Equal(0, cloud.ContactsCount);
+        }
+
+        [Fact]
+        public void FixingAnAddressWhileTheServiceIsUnreachableLeavesItAsItIs()
+        {
+            MainThread.Run(main =>
+            {
+                var address = NewAddressObject();
+                var text = ((IAddressObject)DesignerHost.Service<ILabelObjectService>().CurrentLabelObjects.Single()).FormattedText;
+                text.SetString("12 main st springfield il", null);
+
+                address.FixAddressCommand.Execute(null);
+                Assert.True(address.IsFixing);
+                main.Until(() => !address.IsFixing);
+                Assert.NotEqual(true, address.HasFixError);
+                Assert.Equal("12 main st springfield il", text.ToString());
+            });
+        }
+    }
+}
