@@ -26,6 +26,9 @@ namespace DYMO.LabelAPI
         public bool IsStatic { get => _isStatic; set { if (SetField(ref _isStatic, value)) RefreshText(); } }
         public DateTime StaticDateTime { get => _staticDateTime; set { if (SetField(ref _staticDateTime, value)) RefreshText(); } }
 
+        /// <summary>Makes the text again, so an object that is not static shows the time of now.</summary>
+        public void UpdateTime() => RefreshText();
+
         protected override string Value => DateUtility.GetDateString(_isStatic ? _staticDateTime : DateTime.Now, _dateFormat, CultureInfo.CurrentCulture, _timeFormat, _use24HourTime);
 
         protected override void WriteProperties(XmlWriter writer)
