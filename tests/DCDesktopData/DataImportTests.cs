@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -102,6 +103,32 @@ namespace DYMO.Tests.DCDesktopData
             Assert.Equal(new[] { "Name", "City" }, Data.CurrentDataTable.Columns.Select(c => c.ColumnName));
             Assert.Equal(new[] { "Ann", "Cy" }, new ViewDataViewModel().DataTable.Rows.Select(r => r["Name"]));
             Assert.Equal(path, DesignerHost.Service<IDesktopPreferenceService>().RecentlyOpenedDataFiles.First().Filepath);
+        }
+
+        [Fact]
+        public void AnExcelWorkbookIsImportedFromItsFirstSheet()
+        {
+            string path = Path.Combine(_host.Home, "people.xlsx");
+            using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
+            {
+                void Part(string name, string xml)
+                {
+                    using var writer = new StreamWriter(zip.CreateEntry(name).Open());
+                    writer.Write(xml);
+                }
+                const string rels = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+                Part("[Content_Types].xml", "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/><Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>");
+                Part("_rels/.rels", $"<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"r1\" Type=\"{rels}/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>");
+                Part("xl/workbook.xml", $"<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"{rels}\"><sheets><sheet name=\"Guests\" sheetId=\"1\" r:id=\"r1\"/></sheets></workbook>");
+                Part("xl/_rels/workbook.xml.rels", $"<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"r1\" Type=\"{rels}/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>");
+                Part("xl/worksheets/sheet1.xml", "<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>"
+                    + string.Concat(new[] { "Name", "Ann", "Bob" }.Select((v, i) => $"<row r=\"{i + 1}\"><c r=\"A{i + 1}\" t=\"inlineStr\"><is><t>{v}</t></is></c></row>"))
+                    + "</sheetData></worksheet>");
+            }
+
+            Assert.True(Import(path, 1));
+
+            Assert.Equal(new[] { "Bob" }, Data.CurrentDataTable.Rows.Select(r => r["Name"]));
         }
 
         [Fact]
