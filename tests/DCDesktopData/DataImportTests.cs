@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using DYMO.CrossPlatform.Common.MVVM;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.DCDesktop.Commands;
+using DYMO.DCDesktop.Events;
 using DYMO.DCDesktop.Factories;
 using DYMO.DCDesktop.Interfaces;
 using DYMO.DCDesktop.Misc;
@@ -186,6 +187,29 @@ namespace DYMO.Tests.DCDesktopData
             Assert.Equal(EPrintQuality.PrintQualityBarcodeAndGraphics, print.GetPrintQuality());
             print.PrintQuality = EDesktopPrintQuality.Auto;
             Assert.Equal(EPrintQuality.PrintQualityGraphics, print.GetPrintQuality());
+        }
+
+        [Fact]
+        public void ATemplateIsPreviewedInTheLightboxAndClosed()
+        {
+            var templates = new CreateNewLabelViewModel().TemplateSelectionVM;
+            var template = templates.LabelApplications.First().Items.Cast<ILabel<ILayoutManager>>().First();
+            var events = DesignerHost.Service<IDYMOEventService>();
+            object shown = null, closed = null;
+            bool? blurred = null;
+            var tickets = (events.GetEvent<LightboxRequestedEvent>().Subscribe(r => shown = r.Content), events.GetEvent<LightboxCloseEvent>().Subscribe(c => closed = c), events.GetEvent<BlurRequestEvent>().Subscribe(b => blurred = b.IsBlurred));
+
+            templates.PreviewLabelCommand.Execute(template);
+            var preview = Assert.IsType<LabelPreviewViewModel>(shown);
+            Assert.Same(template, preview.Label);
+            Assert.True(blurred);
+            preview.CloseCommand.Execute(null);
+
+            Assert.Same(preview, closed);
+            Assert.False(blurred);
+            events.GetEvent<LightboxRequestedEvent>().Unsubscribe(tickets.Item1);
+            events.GetEvent<LightboxCloseEvent>().Unsubscribe(tickets.Item2);
+            events.GetEvent<BlurRequestEvent>().Unsubscribe(tickets.Item3);
         }
     }
 }
