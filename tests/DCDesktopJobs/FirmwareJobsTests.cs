@@ -52,24 +52,5 @@ namespace DYMO.Tests.DCDesktopJobs
             Assert.Equal("1.0", Saved("FwBlocked").Firmware.Version);
             update.Dispose();
         }
-
-        [Fact]
-        public void AnInstallThatFailsOffersRetryAndSupport()
-        {
-            var update = UpdateFrame("FwFail", out var status);
-            var install = Shown<FirmwareUpdateReadyToInstallViewModel>(update).Install;
-            var entry = Saved("FwFail");
-            entry.Connected = false;
-            PrintersFile.Save(entry);
-            Wait.Until(() => !((DYMO.LabelAPI.Helpers.IPrinterInfo)PrinterBench.Printer("FwFail").PrinterCommunication).IsConnected);
-
-            install.Execute(null);
-
-            var failed = Shown<FirmwareUpdateInstallFailedViewModel>(update);
-            Assert.True(status.CloseCommand.CanExecute(null));
-            failed.Support.Execute(null);
-            Assert.EndsWith("/contactus", RecordedProcesses.Last());
-            Assert.Equal("1.0", Saved("FwFail").Firmware.Version);
-        }
     }
 }

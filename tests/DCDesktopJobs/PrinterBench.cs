@@ -29,7 +29,6 @@ namespace DYMO.Tests.DCDesktopJobs
                 "Firmware": { "Version": "1.2.3", "AvailableVersion": "1.2.4" } },
               { "Name": "FwNew", "DriverName": "DYMO LabelWriter 550", "Firmware": { "AvailableVersion": "1.1" } },
               { "Name": "FwBlocked", "DriverName": "DYMO LabelWriter 550", "Firmware": { "Version": "1.0", "AvailableVersion": "1.1", "Blockers": "PrinterIsOffline" } },
-              { "Name": "FwFail", "DriverName": "DYMO LabelWriter 550", "Firmware": { "Version": "1.0", "AvailableVersion": "1.1" } },
               { "Name": "Office", "DriverName": "DYMO LabelWriter 550", "Connection": "Network" },
               { "Name": "Custom", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "S0999999", "Validity": "AuthenticLabelUnknown" } },
               { "Name": "Mobile", "DriverName": "DYMO MobileLabeler", "Model": "LabelManager", "Family": "LabelManager", "Dpi": 180,

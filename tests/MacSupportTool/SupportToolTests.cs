@@ -19,7 +19,7 @@ namespace DYMO.Tests.MacSupportTool
             var app = new Thread(() => typeof(ViewController).Assembly.EntryPoint.Invoke(null, new object[] { Array.Empty<string>() }));
             app.Start();
             NSWindow window = null;
-            Assert.True(SpinWait.SpinUntil(() => (window = NSApplication.SharedApplication.Windows.FirstOrDefault()) != null, 10000));
+            Assert.True(SpinWait.SpinUntil(() => (window = NSApplication.SharedApplication.Windows.FirstOrDefault(w => w.ContentViewController is ViewController)) != null, 10000));
             var controller = (ViewController)window.ContentViewController;
             return (app, controller);
         }

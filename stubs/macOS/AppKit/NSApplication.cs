@@ -95,11 +95,12 @@ namespace AppKit
 					Delegate.AwakeFromNib ();
 				}
 			}
+			// The main storyboard's initial controller exists before the launch, and shows after its first part.
+			var storyboard = NSBundle.MainBundle.InfoValue ("NSMainStoryboardFile");
+			var controller = storyboard != null ? NSStoryboard.FromName (storyboard, null).InstantiateInitialController () as NSWindowController : null;
 			var notification = new NSNotification ("NSApplicationWillFinishLaunchingNotification", this);
 			Delegate?.WillFinishLaunching (notification);
-			var storyboard = NSBundle.MainBundle.InfoValue ("NSMainStoryboardFile");
-			if (storyboard != null && NSStoryboard.FromName (storyboard, null).InstantiateInitialController () is NSWindowController controller)
-				controller.ShowWindow (this);
+			controller?.ShowWindow (this);
 			Delegate?.DidFinishLaunching (new NSNotification ("NSApplicationDidFinishLaunchingNotification", this));
 		}
 
@@ -165,7 +166,7 @@ namespace AppKit
 				_windows.Add (window);
 			}
 			previousKey?.ResignKey ();
-			Console.WriteLine ($"window: {window.Title}");
+			window.WriteLine ();
 		}
 
 		internal void WindowClosed (NSWindow window)

@@ -11,7 +11,7 @@ namespace AppKit
 {
 	public class NSStoryboard : NSObject
 	{
-		/// <summary>As in the app template, a storyboard's initial controller shows this one.</summary>
+		/// <summary>As in the app template, a storyboard's initial controller shows this one, unless the storyboard has its own window controller.</summary>
 		const string InitialControllerIdentifier = "ViewController";
 
 		readonly Assembly _assembly;
@@ -46,11 +46,14 @@ namespace AppKit
 			var controller = Create (type);
 			if (!(controller is NSViewController))
 				Outlets.Fill (controller, null);
-			return controller;
+			return controller is NSWindowController windowController ? windowController.WithWindow () : controller;
 		}
 
+		/// <summary>The storyboard's window controller (registered as its name with "WindowController" added), else a window around the template's view controller.</summary>
 		public NSObject InstantiateInitialController ()
 		{
+			if (_assembly?.GetTypes ().Any (t => Registered (t, Name + "WindowController")) == true)
+				return InstantiateControllerWithIdentifier (Name + "WindowController");
 			var controller = InstantiateControllerWithIdentifier (InitialControllerIdentifier);
 			return controller is NSViewController content ? new NSWindowController (new NSWindow { ContentViewController = content }) : controller;
 		}

@@ -78,7 +78,20 @@ namespace AppKit
 
 		public NSWindowTitleVisibility TitleVisibility { get; set; }
 
-		public virtual string Title { get; set; }
+		string _title;
+
+		/// <summary>A shown window whose title changes writes its line again, as its title bar shows it.</summary>
+		public virtual string Title {
+			get => _title;
+			set {
+				var changed = value != _title;
+				_title = value;
+				if (IsVisible && changed)
+					WriteLine ();
+			}
+		}
+
+		internal void WriteLine () => Console.WriteLine ($"window: {Title}");
 
 		public bool IsVisible { get; private set; }
 
@@ -107,6 +120,11 @@ namespace AppKit
 			set {
 				_contentViewController = value;
 				ContentView = value?.View;
+				// Content set on a shown window appears at once.
+				if (IsVisible) {
+					value?.ViewWillAppear ();
+					value?.ViewDidAppear ();
+				}
 			}
 		}
 
@@ -160,8 +178,8 @@ namespace AppKit
 			Title ??= content?.Title ?? NSBundle.MainBundle.InfoValue ("CFBundleName");
 			content?.ViewWillAppear ();
 			IsVisible = true;
-			NSApplication.SharedApplication.WindowShown (this);
 			content?.ViewDidAppear ();
+			NSApplication.SharedApplication.WindowShown (this);
 		}
 
 		public virtual void Close ()
@@ -200,6 +218,14 @@ namespace AppKit
 		}
 
 		public NSWindow Window { get; set; }
+
+		/// <summary>A window controller of a storyboard comes with its window.</summary>
+		internal NSWindowController WithWindow ()
+		{
+			if (Window == null)
+				Window = new NSWindow { WindowController = this };
+			return this;
+		}
 
 		public string WindowFrameAutosaveName { get; set; }
 
