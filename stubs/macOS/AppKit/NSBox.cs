@@ -38,8 +38,13 @@ namespace AppKit
 
 		public CGSize ContentViewMargins { get; set; }
 
+		/// <summary>A box comes with a content view, as one made in code or decoded does.</summary>
 		public NSView ContentView {
-			get => _contentView;
+			get {
+				if (_contentView == null)
+					ContentView = new NSView ();
+				return _contentView;
+			}
 			set {
 				_contentView?.RemoveFromSuperview ();
 				_contentView = value;

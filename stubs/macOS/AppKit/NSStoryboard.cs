@@ -1,9 +1,11 @@
-// Stand-in for the Apple platform's NSStoryboard (see stubs/README.md). No storyboard is
-// written: a controller is the class registered under its identifier (or that identifier with
-// "Controller" added), and its outlets are filled with plain controls of their declared types.
+// Stand-in for the Apple platform's NSStoryboard (see stubs/README.md). A storyboard that the
+// app embeds as "<name>.storyboard" gives its scenes (customClass, title) and their embed segues;
+// no views or layout are read. A controller it lacks is the class registered under its
+// identifier (or that identifier with "Controller" added). Outlets are filled with plain controls.
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using Foundation;
 using ObjCRuntime;
 
@@ -24,6 +26,53 @@ namespace AppKit
 
 		public string Name { get; }
 
+		XDocument _document;
+
+		/// <summary>The embedded storyboard document, or null when the app ships none under this name.</summary>
+		XDocument Document {
+			get {
+				if (_document == null && _assembly != null) {
+					var resource = _assembly.GetManifestResourceNames ().FirstOrDefault (n => n == Name + ".storyboard");
+					using var stream = resource != null ? _assembly.GetManifestResourceStream (resource) : null;
+					_document = stream != null ? XDocument.Load (stream) : new XDocument ();
+				}
+				return _document;
+			}
+		}
+
+		XElement Scene (string attribute, string value) => Document?.Descendants ().FirstOrDefault (e => (string) e.Attribute (attribute) == value);
+
+		/// <summary>Creates the scene's controller: its customClass, with its title; a view controller remembers its scene for its embed segues.</summary>
+		NSObject Instantiate (XElement scene)
+		{
+			var type = FindRegistered ((string) scene.Attribute ("customClass") ?? scene.Name.LocalName)
+				?? throw new ArgumentException ($"Storyboard {Name} names class {scene.Attribute ("customClass")}, which is not registered");
+			var controller = Create (type);
+			if (controller is NSViewController viewController) {
+				viewController.Storyboard = this;
+				viewController.Scene = scene;
+				if (scene.Attribute ("title") != null)
+					viewController.Title = (string) scene.Attribute ("title");
+				return controller;
+			}
+			Outlets.Fill (controller, null);
+			return controller is NSWindowController windowController ? windowController.WithWindow () : controller;
+		}
+
+		/// <summary>
+		/// Runs the embed segues of the controller's scene while its view loads: each destination is
+		/// created, handed to PrepareForSegue, added as a child and its view as a subview.
+		/// </summary>
+		internal void PerformEmbedSegues (NSViewController source)
+		{
+			foreach (var segue in source.Scene.Descendants ("segue").Where (s => (string) s.Attribute ("kind") == "embed")) {
+				var destination = (NSViewController) Instantiate (Scene ("id", (string) segue.Attribute ("destination")));
+				source.PrepareForSegue (new NSStoryboardSegue ((string) segue.Attribute ("identifier"), source, destination), source);
+				source.AddChildViewController (destination);
+				source.View.AddSubview (destination.View);
+			}
+		}
+
 		public static NSStoryboard FromName (string name, NSBundle storyboardBundleOrNil)
 		{
 			return new NSStoryboard (name, (storyboardBundleOrNil ?? NSBundle.MainBundle).Assembly);
@@ -36,6 +85,9 @@ namespace AppKit
 		/// </summary>
 		public NSObject InstantiateControllerWithIdentifier (string identifier)
 		{
+			var scene = Scene ("storyboardIdentifier", identifier);
+			if (scene != null)
+				return Instantiate (scene);
 			var type = FindRegistered (identifier) ?? FindRegistered (identifier + "Controller");
 			if (type == null && identifier.EndsWith (WindowSuffix, StringComparison.Ordinal)) {
 				var content = InstantiateControllerWithIdentifier (identifier.Substring (0, identifier.Length - WindowSuffix.Length) + "ViewController");

@@ -321,6 +321,8 @@ namespace AppKit
 				if (_view == null) {
 					_view = new NSView ();
 					Outlets.Fill (this, _view);
+					if (Scene != null)
+						Storyboard.PerformEmbedSegues (this);
 					AwakeFromNib ();
 					ViewDidLoad ();
 				}
@@ -330,6 +332,11 @@ namespace AppKit
 		}
 
 		public bool ViewLoaded => _view != null;
+
+		public NSStoryboard Storyboard { get; internal set; }
+
+		/// <summary>The storyboard scene the controller was made from, if its storyboard ships.</summary>
+		internal System.Xml.Linq.XElement Scene { get; set; }
 
 		public virtual void ViewDidLoad () { }
 		public virtual void ViewWillAppear () { }

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using AppKit;
+using DYMO.DCDesktop.Mac;
+using DYMO.DCDesktop.Mac.ViewControllers;
+using Xunit;
+
+// The designer keeps process-wide state (the shared application, the service locator), so its
+// screens are tested one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DYMO.Screens.Tests
+{
+    /// <summary>
+    /// Starts the designer once, as its Main does, with HOME in a temp folder, the printer
+    /// stand-in listing one LabelWriter and the update check turned off; tests act on its main
+    /// queue.
+    /// </summary>
+    public sealed class DesignerApp
+    {
+        private static readonly Lazy<DesignerApp> Started = new Lazy<DesignerApp>(() => new DesignerApp());
+
+        public static DesignerApp Instance => Started.Value;
+
+        private DesignerApp()
+        {
+            Home = Path.Combine(Path.GetTempPath(), "dymo-screens-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Home);
+            Environment.SetEnvironmentVariable("HOME", Home);
+            File.WriteAllText(Path.Combine(Home, "printers.json"), """
+                { "OutputFolder": "printed", "Printers": [
+                  { "Name": "LW 550", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "30252", "LabelsRemaining": 120 } } ] }
+                """);
+            Environment.SetEnvironmentVariable("DYMO_PRINTERS_FILE", Path.Combine(Home, "printers.json"));
+            File.WriteAllText(Path.Combine(Home, "settings.json"), """{ "CheckForUpdates": "False" }""");
+            Environment.SetEnvironmentVariable("PLUGIN_SETTINGS_FILE", Path.Combine(Home, "settings.json"));
+
+            var main = typeof(AppDelegate).Assembly.EntryPoint;
+            new Thread(() => main.Invoke(null, new object[] { Array.Empty<string>() })) { IsBackground = true }.Start();
+            Assert.True(SpinWait.SpinUntil(() => NSApplication.SharedApplication.Windows.Any(w => w.ContentViewController is MainViewController), 60000));
+            // The rest of the launch is queued behind the window.
+            OnMain(() => { });
+        }
+
+        public string Home { get; }
+
+        public MainViewController Main => AppDelegate.MainViewController;
+
+        /// <summary>Runs <paramref name="action"/> on the designer's main queue, as its controls' events run.</summary>
+        public static void OnMain(Action action) => NSApplication.SharedApplication.InvokeOnMainThread(action);
+
+        public static T OnMain<T>(Func<T> func)
+        {
+            T result = default;
+            OnMain(() => { result = func(); });
+            return result;
+        }
+    }
+}
