@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using AppKit;
 using DYMO.DCDesktop.Mac;
@@ -50,6 +51,10 @@ namespace DYMO.Screens.Tests
 
         /// <summary>Runs <paramref name="action"/> on the designer's main queue, as its controls' events run.</summary>
         public static void OnMain(Action action) => NSApplication.SharedApplication.InvokeOnMainThread(action);
+
+        /// <summary>The control that a controller's [Outlet] property holds, as the user meets it.</summary>
+        public static T Outlet<T>(object controller, string name) =>
+            (T)controller.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(controller);
 
         public static T OnMain<T>(Func<T> func)
         {
