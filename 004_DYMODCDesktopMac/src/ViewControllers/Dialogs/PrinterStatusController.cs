@@ -387,7 +387,6 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs
 				if (ViewModel.PrinterVM != null)
 				{
 					var viewController = ((object)ViewModel.PrinterVM).GetViewController();
-					StatusViewSwap.CurrentViewController = viewController;
 
 					//set height as per ViewModel
 					SetStatusVCHeight();
@@ -399,6 +398,9 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs
 						mLStatusController.HeightContainerConstraint = _statusVCHeightConstraint;
 						mLStatusController.Originalsize = (float)_statusVCHeightConstraint.Constant;
 					}
+					// Shown last: showing loads the view, and MLStatusController sizes itself
+					// with the constraint while it loads.
+					StatusViewSwap.CurrentViewController = viewController;
 				}
 			}
 		}
