@@ -51,7 +51,8 @@ namespace AppKit
 
 		public INSTableViewDataSource DataSource { get; set; }
 
-		public NSTableHeaderView HeaderView { get; set; }
+		/// <summary>A table has a header view unless one sets none.</summary>
+		public NSTableHeaderView HeaderView { get; set; } = new NSTableHeaderView ();
 
 		public NSColor BackgroundColor { get; set; }
 
@@ -114,10 +115,15 @@ namespace AppKit
 
 		public void ReloadData (NSIndexSet rowIndexes, NSIndexSet columnIndexes) { }
 
-		/// <summary>No interface file holds cell prototypes: a cell view is the class registered under the identifier, else a plain cell view with a text field.</summary>
+		/// <summary>
+		/// A cell view is made from the prototype that the owner's storyboard scene gives under the
+		/// identifier (its customClass), else it is the class registered under the identifier, else
+		/// a plain cell view with a text field.
+		/// </summary>
 		public NSView MakeView (string identifier, NSObject owner)
 		{
-			var type = NSStoryboard.FindRegisteredType (identifier, owner?.GetType ().Assembly);
+			var prototype = (owner as NSViewController)?.Scene?.Descendants ("tableCellView").FirstOrDefault (p => (string) p.Attribute ("identifier") == identifier);
+			var type = NSStoryboard.FindRegisteredType ((string) prototype?.Attribute ("customClass") ?? identifier, owner?.GetType ().Assembly);
 			var view = type != null && typeof (NSView).IsAssignableFrom (type) ? (NSView) NSStoryboard.Create (type) : new NSTableCellView { TextField = new NSTextField () };
 			view.Identifier = identifier;
 			return view;

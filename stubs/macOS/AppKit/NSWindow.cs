@@ -182,12 +182,17 @@ namespace AppKit
 			NSApplication.SharedApplication.WindowShown (this);
 		}
 
+		bool _closing;
+
+		/// <summary>A window that is closing ignores another close (one its content asks for while it disappears).</summary>
 		public virtual void Close ()
 		{
-			if (!IsVisible)
+			if (!IsVisible || _closing)
 				return;
+			_closing = true;
 			ContentViewController?.ViewWillDisappear ();
 			IsVisible = false;
+			_closing = false;
 			ContentViewController?.ViewDidDisappear ();
 			NSApplication.SharedApplication.WindowClosed (this);
 		}

@@ -10,7 +10,8 @@ namespace DYMO.Application.Mac.ViewControllers
 {
 	/// <summary>
 	/// Base of the view controllers. When the view has loaded it sets the control properties, then
-	/// creates the bindings, which it keeps in Bindings and disposes together.
+	/// creates the bindings (an embedded controller after its parent), which it keeps in Bindings
+	/// and disposes together.
 	/// </summary>
 	public abstract class BaseViewController : NSViewController
 	{
@@ -18,6 +19,8 @@ namespace DYMO.Application.Mac.ViewControllers
 
 		private IDYMOEventService _eventService;
 		private float _viewHeight;
+		private bool _isSetUp;
+		private readonly List<BaseViewController> _childrenToSetUp = new List<BaseViewController>();
 
 		#endregion
 
@@ -83,12 +86,34 @@ namespace DYMO.Application.Mac.ViewControllers
 
 		#region View life cycle
 
+		/// <summary>
+		/// Sets the view up, unless it is embedded in a parent not set up yet: a parent hands its
+		/// embedded controllers their view models while it sets up, then sets them up.
+		/// </summary>
 		public override void ViewDidLoad()
 		{
 			base.ViewDidLoad();
 			ViewLoaded = true;
+			if (ParentViewController is BaseViewController parent && !parent._isSetUp)
+			{
+				parent._childrenToSetUp.Add(this);
+			}
+			else
+			{
+				SetUp();
+			}
+		}
+
+		private void SetUp()
+		{
 			SetControlProperties();
 			InitializeBindings();
+			_isSetUp = true;
+			foreach (BaseViewController child in _childrenToSetUp)
+			{
+				child.SetUp();
+			}
+			_childrenToSetUp.Clear();
 		}
 
 		public override void ViewDidAppear()

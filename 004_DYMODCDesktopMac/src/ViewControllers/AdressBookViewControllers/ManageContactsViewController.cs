@@ -145,6 +145,13 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
         {
             base.ViewWillAppear();
 
+            // The view is in its window only from here on.
+            View.Window.Title = ManageContactsLoc.ManageContacts;
+            View.Window.TitleVisibility = NSWindowTitleVisibility.Visible;
+            // OR-ing in Closable keeps the window's existing style bits and only adds the close
+            // button.
+            View.Window.StyleMask = View.Window.StyleMask | NSWindowStyle.Closable;
+
             // The import state is reset on both appear and disappear, so the window always opens
             // on the DYMO panel rather than a leftover import.
             ResetImportFromDataFileProperties();
@@ -182,11 +189,6 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
         {
             View.WantsLayer = true;
             View.Layer.BackgroundColor = UIColors.UIMain.CGColor;
-            View.Window.Title = ManageContactsLoc.ManageContacts;
-            View.Window.TitleVisibility = NSWindowTitleVisibility.Visible;
-            // OR-ing in Closable keeps the window's existing style bits and only adds the close
-            // button.
-            View.Window.StyleMask = View.Window.StyleMask | NSWindowStyle.Closable;
 
             // Panel switching is driven by this event, so no mode change takes effect until
             // SetControlProperties has run.

@@ -67,9 +67,11 @@ namespace DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Sources
                     owner.PropertyChanged += handler;
                     _watched.Add((owner, handler));
                 }
-                else if (i == _names.Length - 1 && _notificationResolver != null)
+                else if (i == _names.Length - 1)
                 {
-                    _resolved = _notificationResolver(obj);
+                    // A control that is its own notification needs no resolver (a binding made
+                    // from property expressions has none).
+                    _resolved = _notificationResolver != null ? _notificationResolver(obj) : obj as IPropertyChangedNotification;
                     _resolvedFor = obj;
                     if (_resolved != null)
                         _resolved.OnValueChanged += NotificationValueChanged;

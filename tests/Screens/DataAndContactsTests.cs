@@ -1,0 +1,135 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using AppKit;
+using DYMO.AddressBook;
+using DYMO.CrossPlatform.Common.ServiceLocator;
+using DYMO.CrossPlatform.Services.Interfaces;
+using DYMO.DCDesktop.Mac.CustomControllers;
+using DYMO.DCDesktop.Mac.CustomControls;
+using DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers;
+using DYMO.DCDesktop.Mac.ViewControllers.ImportDataViewControllers;
+using DYMO.DCDesktop.ViewModels;
+using ObjCRuntime;
+using Xunit;
+
+namespace DYMO.Screens.Tests
+{
+    /// <summary>
+    /// The platform's file dialog, answered by the test: a browse chooses <see cref="Path"/>.
+    /// </summary>
+    [DYMOExport(typeof(IUserInteractionHelper), true)]
+    public class ChosenFile : IUserInteractionHelper
+    {
+        public static string Path { get; set; }
+
+        public Task<string> BrowseForOpenFile(string defaultExt, string filter) => Task.FromResult(Path);
+        public Task<string> BrowseForSaveFile(string defaultExt, string filter) => Task.FromResult(Path);
+        public Task ShowMessage(string title, string message, string okText) => Task.CompletedTask;
+    }
+
+    public class DataAndContactsTests
+    {
+        private readonly DesignerApp _app = DesignerApp.Instance;
+
+        /// <summary>The shown window whose content is a <typeparamref name="T"/>, once it is up.</summary>
+        private static T Dialog<T>() where T : NSViewController
+        {
+            T dialog = null;
+            Assert.True(SpinWait.SpinUntil(() => (dialog = NSApplication.SharedApplication.Windows.Select(w => w.ContentViewController).OfType<T>().FirstOrDefault()) != null, 10000));
+            return dialog;
+        }
+
+        private static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+
+        private static void Type(NSTextField field, string text)
+        {
+            field.StringValue = text;
+            field.DidChange(null);
+        }
+
+        [Fact]
+        public void ACsvFileImportedThroughTheImportPageFillsTheDataTableWithTheChosenRowsAndViewDataShowsThem()
+        {
+            ServiceLocator.Instance.AddAssemblyToLocator(typeof(ChosenFile).Assembly.GetName().Name);
+            ChosenFile.Path = Path.Combine(_app.Home, "people.csv");
+            File.WriteAllText(ChosenFile.Path, "Name,City\nAnn,Oslo\nBob,Rome\n");
+            var main = _app.Main.ViewModel;
+            var data = ServiceLocator.Instance.CreateServiceFromInterface<IDataService>().Value;
+
+            var page = DesignerApp.OnMain(() =>
+            {
+                main.ImportDataCommand.Execute(null);
+                return (ImportDataViewController)DesignerApp.Outlet<ViewSwapController>(_app.Main, "MainViewSwap").CurrentViewController;
+            });
+            Assert.Same(main.ImportDataViewModel, page.ViewModel);
+            // The Browse button sends the page its action; the file is chosen through the platform's dialog.
+            DesignerApp.OnMain(() => NSApplication.SharedApplication.SendAction(new Selector("ListButtonClicked:"), page, DesignerApp.Outlet<DYMOListButton>(page, "_browseFileButton")));
+
+            var selection = Dialog<DataSelectionViewController>();
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => selection.ViewModel.DataTable?.Rows.Count == 2), 10000));
+            DesignerApp.OnMain(() =>
+            {
+                var table = DesignerApp.Outlet<NSTableView>(selection, "_tableView");
+                Assert.Equal(2, table.RowCount);
+                // The radio cell of the second row, as the table makes it, is clicked.
+                var radio = (RadioButtonTableCellView)selection.GetViewForItem(table, new NSTableColumn("Radio"), 1);
+                radio.Subviews.OfType<NSButton>().Single().PerformClick(null);
+                Assert.Equal(new[] { 1 }, selection.ViewModel.SelectedIndices);
+                DesignerApp.Outlet<DYMOButton>(selection, "_importButton").PerformClick(null);
+            });
+
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => main.ActiveViewModel == main.LabelDesignVM), 10000));
+            Assert.Equal("Bob", data.CurrentDataTable.Rows.Single()["Name"]);
+
+            DesignerApp.OnMain(() => main.ViewDataCommand.Execute(null));
+            var view = Dialog<ViewDataViewController>();
+            DesignerApp.OnMain(() =>
+            {
+                Assert.Equal(1, DesignerApp.Outlet<NSTableView>(view, "_tableView").RowCount);
+                DesignerApp.Outlet<NSButton>(view, "_closeButton").PerformClick(null);
+            });
+            Assert.True(SpinWait.SpinUntil(() => !NSApplication.SharedApplication.Windows.Any(w => w.ContentViewController is ViewDataViewController), 10000));
+            DesignerApp.OnMain(() => data.CurrentDataTable = null);
+        }
+
+        [Fact]
+        public void AnAddressTypedInTheAddressBookIsStoredInTheSelectedListAndTheViewModelsTextReachesTheField()
+        {
+            DesignerApp.OnMain(() => _app.Main.ViewModel.ManageContactsCommand.Execute(null));
+            var dialog = Dialog<ManageContactsViewController>();
+            var book = Field<DYMOContactsViewController>(dialog, "_dymoContactsVC");
+            var vm = dialog.ViewModel.DymoVM;
+            Assert.Same(vm, book.ViewModel);
+
+            // The page adds a list when it appears with none.
+            DesignerApp.OnMain(() => { if (vm.SelectedAddressList == null) vm.AddListCommand.Execute(null); });
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => vm.SelectedAddressList != null), 10000));
+            var count = DesignerApp.OnMain(() => vm.Entries?.Count ?? 0);
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(book, "_newEntryButton").PerformClick(null));
+            DesignerApp.OnMain(() =>
+            {
+                // The address is typed as one text, as the page takes it.
+                Type(DesignerApp.Outlet<DYMOTextField>(book, "_addressPreviewTextField"), "Ann Berg\n1 Main St\nOslo");
+                Assert.Equal("Ann Berg\n1 Main St\nOslo", vm.NewEntryAddress);
+                DesignerApp.Outlet<DYMOButton>(book, "_addToListButton").PerformClick(null);
+            });
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => vm.Entries.Count > count), 10000));
+            Assert.Contains(AddressBookDB.Instance.GetEntriesForList(vm.SelectedAddressList).Result, e => e.RawData == "Ann Berg\n1 Main St\nOslo");
+
+            DesignerApp.OnMain(() =>
+            {
+                vm.NewEntryAddress = "Bob";
+                Assert.Equal("Bob", DesignerApp.Outlet<DYMOTextField>(book, "_addressPreviewTextField").StringValue);
+                vm.CancelCommand.Execute(null);
+                dialog.View.Window.Close();
+            });
+            Assert.True(SpinWait.SpinUntil(() => !NSApplication.SharedApplication.Windows.Any(w => w.ContentViewController is ManageContactsViewController), 10000));
+            Assert.Same(_app.Main.ViewModel.LabelDesignVM, _app.Main.ViewModel.ActiveViewModel);
+        }
+    }
+}
