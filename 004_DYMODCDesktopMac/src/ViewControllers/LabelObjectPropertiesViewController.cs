@@ -437,12 +437,12 @@ namespace DYMO.DCDesktop.Mac.ViewControllers
 						selected.IsSelected = true;
 				}
 
-				// Selecting an address object publishes a help bubble below this view. It has no
-				// HelpTipBundle.
+				// Selecting an address object publishes the USPS service notice beside this view. It
+				// has no HelpTipBundle.
 				if (((ViewModel.SelectedLabelObject as LabelObjectEditHolder)?.LabelObjectVM) is AddressLabelObjectViewModel) {
 
 					//show help tip
-					EventService.GetEvent<MacHelpBubbleEvent>().Publish(new MacHelpBubbleInfo(null, View, EBubblePlacement.Bottom));
+					EventService.GetEvent<MacHelpBubbleEvent>().Publish(new MacHelpBubbleInfo(null, View, EBubblePlacement.USPSService));
 				}
 			}
 

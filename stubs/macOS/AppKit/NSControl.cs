@@ -115,7 +115,9 @@ namespace AppKit
 
 		public NSButton (CGRect frameRect) : base (frameRect) { }
 
-		public virtual string Title { get; set; } = string.Empty;
+		string _title = string.Empty;
+
+		public virtual string Title { get => _title; set => _title = value; }
 
 		public NSCellStateValue State { get; set; }
 
@@ -137,12 +139,12 @@ namespace AppKit
 
 		NSAttributedString _attributedTitle;
 
-		/// <summary>Setting it sets the title to its text.</summary>
+		/// <summary>Setting it sets the button's title to its text (not through an overriding Title, as the cell keeps both).</summary>
 		public NSAttributedString AttributedTitle {
-			get => _attributedTitle != null && _attributedTitle.Value == Title ? _attributedTitle : new NSAttributedString (Title);
+			get => _attributedTitle != null && _attributedTitle.Value == _title ? _attributedTitle : new NSAttributedString (_title);
 			set {
 				_attributedTitle = value;
-				Title = value?.Value ?? string.Empty;
+				_title = value?.Value ?? string.Empty;
 			}
 		}
 

@@ -154,7 +154,11 @@ namespace AppKit
 		}
 	}
 
-	/// <summary>Fills a controller's [Outlet] properties, as loading its storyboard scene would.</summary>
+	/// <summary>
+	/// Fills a controller's [Outlet] properties, as loading its storyboard scene would. Of the
+	/// objects its description (the scene, or a nib's plain document) gives, only a collection
+	/// view's layout is read: an outlet connected to a collection view gets that layout.
+	/// </summary>
 	internal static class Outlets
 	{
 		/// <summary>Whether <see cref="NSStoryboard.Create"/> finds a constructor for the type.</summary>
@@ -165,7 +169,7 @@ namespace AppKit
 				|| new [] { Type.EmptyTypes, new [] { typeof (NativeHandle) }, new [] { typeof (IntPtr) } }.Any (parameters => type.GetConstructor (Constructors, parameters) != null);
 		}
 
-		public static void Fill (object owner, NSView container)
+		public static void Fill (object owner, NSView container, XElement description = null)
 		{
 			foreach (var property in owner.GetType ().GetProperties (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
 				if (property.GetCustomAttribute<OutletAttribute> () == null || !property.CanWrite || property.GetValue (owner) != null)
@@ -175,10 +179,29 @@ namespace AppKit
 					continue;
 				// Outlets are decoded as the scene's objects are.
 				var control = NSStoryboard.Create (type);
+				if (control is NSCollectionView collectionView && description != null)
+					collectionView.CollectionViewLayout = Layout (description, property.Name);
 				property.SetValue (owner, control);
 				if (container != null && control is NSView view)
 					container.AddSubview (view);
 			}
+		}
+
+		/// <summary>
+		/// The layout (key "collectionViewLayout") of the object the outlet connects to: its
+		/// customClass, else a grid or flow layout by its element; null when none is given.
+		/// </summary>
+		static NSCollectionViewLayout Layout (XElement description, string outlet)
+		{
+			var id = (string) description.Descendants ("outlet").FirstOrDefault (o => (string) o.Attribute ("property") == outlet)?.Attribute ("destination");
+			var layout = description.Descendants ().FirstOrDefault (e => id != null && (string) e.Attribute ("id") == id)?
+				.Elements ().FirstOrDefault (e => (string) e.Attribute ("key") == "collectionViewLayout");
+			if (layout == null)
+				return null;
+			var customClass = (string) layout.Attribute ("customClass");
+			var type = customClass != null ? NSStoryboard.FindRegisteredType (customClass, NSBundle.MainBundle.Assembly)
+				: layout.Name.LocalName == "collectionViewGridLayout" ? typeof (NSCollectionViewGridLayout) : typeof (NSCollectionViewFlowLayout);
+			return (NSCollectionViewLayout) NSStoryboard.Create (type);
 		}
 	}
 }

@@ -320,7 +320,7 @@ namespace AppKit
 			get {
 				if (_view == null) {
 					_view = new NSView ();
-					Outlets.Fill (this, _view);
+					Outlets.Fill (this, _view, Scene);
 					if (Scene != null)
 						Storyboard.PerformEmbedSegues (this);
 					AwakeFromNib ();
@@ -347,6 +347,8 @@ namespace AppKit
 		readonly List<NSViewController> _childViewControllers = new List<NSViewController> ();
 
 		public NSViewController ParentViewController { get; private set; }
+
+		public NSViewController [] ChildViewControllers => _childViewControllers.ToArray ();
 
 		public virtual void AddChildViewController (NSViewController childViewController)
 		{

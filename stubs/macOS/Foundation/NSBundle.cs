@@ -2,6 +2,7 @@
 // application's assembly, and its Info.plist is the resource of that name embedded in it.
 using System.IO;
 using System.Reflection;
+using System.Xml.Linq;
 
 namespace Foundation
 {
@@ -37,13 +38,15 @@ namespace Foundation
 		}
 
 		/// <summary>
-		/// No nib is shipped: loading one fills the owner's outlets with plain controls, as its
-		/// scene would, and the top-level object is a view holding them.
+		/// Loading a nib fills the owner's outlets with plain controls, as its scene would, and the
+		/// top-level object is a view holding them; a nib that the app embeds in plain form (its
+		/// name with ".xib" added) gives its collection views' layouts.
 		/// </summary>
 		public bool LoadNibNamed (string nibName, NSObject owner, out NSArray topLevelObjects)
 		{
 			var view = new AppKit.NSView ();
-			AppKit.Outlets.Fill (owner, view);
+			using var nib = Assembly?.GetManifestResourceStream (nibName + ".xib");
+			AppKit.Outlets.Fill (owner, view, nib != null ? XDocument.Load (nib).Root : null);
 			owner?.AwakeFromNib ();
 			topLevelObjects = new NSArray (view);
 			return true;

@@ -211,8 +211,9 @@ namespace DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings
 
         private void UpdateDestination()
         {
-            // The binding may have been disposed before a queued update runs.
-            if (_destination == null)
+            // The binding may have been disposed before a queued update runs. Without a source
+            // object (one not handed in yet) there is no value, and the destination is left as it is.
+            if (_destination == null || Source == null)
                 return;
 
             T value = SourceValue;
