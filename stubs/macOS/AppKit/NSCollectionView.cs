@@ -1,5 +1,6 @@
-// Stand-in for the Apple platform's collection views (see stubs/README.md): reloading asks the
-// data source for every item, which the view keeps; an item made from a registered nib is the class
+// Stand-in for the Apple platform's collection views (see stubs/README.md): once its data source is
+// set or reloaded, the view asks it for every item when an item is next looked up (AppKit makes them
+// when it next lays out) and keeps them; an item made from a registered nib is the class
 // registered under that nib's name, with its outlets filled. Nothing lays out or draws.
 using System;
 using System.Collections.Generic;
@@ -47,7 +48,8 @@ namespace AppKit
 	public class NSCollectionView : NSView
 	{
 		readonly Dictionary<string, Type> _registered = new Dictionary<string, Type> ();
-		readonly Dictionary<(nint, nint), NSCollectionViewItem> _items = new Dictionary<(nint, nint), NSCollectionViewItem> ();
+		Dictionary<(nint, nint), NSCollectionViewItem> _items;
+		INSCollectionViewDataSource _dataSource;
 		NSCollectionViewLayout _layout;
 
 		public NSCollectionView () { }
@@ -58,7 +60,13 @@ namespace AppKit
 
 		public NSCollectionView (CGRect frameRect) : base (frameRect) { }
 
-		public INSCollectionViewDataSource DataSource { get; set; }
+		public INSCollectionViewDataSource DataSource {
+			get => _dataSource;
+			set {
+				_dataSource = value;
+				_items = null;
+			}
+		}
 
 		public NSCollectionViewDelegate Delegate { get; set; }
 
@@ -85,7 +93,7 @@ namespace AppKit
 
 		public void DeselectAll (NSObject sender) => SelectionIndexPaths = new NSSet ();
 
-		public NSCollectionViewItem [] VisibleItems => _items.OrderBy (i => i.Key).Select (i => i.Value).ToArray ();
+		public NSCollectionViewItem [] VisibleItems => Items.OrderBy (i => i.Key).Select (i => i.Value).ToArray ();
 
 		public void RegisterNib (NSNib nib, string identifier) => _registered [identifier] = nib.ControllerType;
 
@@ -129,20 +137,30 @@ namespace AppKit
 
 		public nint GetNumberOfItems (nint section) => DataSource?.GetNumberofItems (this, section) ?? 0;
 
-		/// <summary>Asks the data source for every item again.</summary>
+		/// <summary>The items are asked of the data source again when next looked up.</summary>
 		public void ReloadData ()
 		{
-			_items.Clear ();
-			for (nint section = 0; section < NumberOfSections; section++)
-				for (nint item = 0; item < GetNumberOfItems (section); item++) {
-					var made = DataSource.GetItem (this, NSIndexPath.Create (section, item));
-					if (made != null)
-						_items [(section, item)] = made;
-				}
+			_items = null;
 			_layout?.InvalidateLayout ();
 		}
 
-		public NSCollectionViewItem GetItem (NSIndexPath indexPath) => _items.TryGetValue ((indexPath.Section, indexPath.Item), out var item) ? item : null;
+		/// <summary>Every item of the data source, asked for once after each reload.</summary>
+		Dictionary<(nint, nint), NSCollectionViewItem> Items {
+			get {
+				if (_items != null)
+					return _items;
+				_items = new Dictionary<(nint, nint), NSCollectionViewItem> ();
+				for (nint section = 0; section < NumberOfSections; section++)
+					for (nint item = 0; item < GetNumberOfItems (section); item++) {
+						var made = DataSource.GetItem (this, NSIndexPath.Create (section, item));
+						if (made != null)
+							_items [(section, item)] = made;
+					}
+				return _items;
+			}
+		}
+
+		public NSCollectionViewItem GetItem (NSIndexPath indexPath) => Items.TryGetValue ((indexPath.Section, indexPath.Item), out var item) ? item : null;
 
 		public NSCollectionViewItem GetItem (nint index) => GetItem (NSIndexPath.Create (0, index));
 

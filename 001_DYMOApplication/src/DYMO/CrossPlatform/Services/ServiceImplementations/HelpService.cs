@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using DYMO.Application.AllPlatforms.Enums;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
@@ -37,9 +38,7 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
             set
             {
                 _currentViewTokens = value;
-                CurrentHelpTipToken = value == null || PreferenceList.Get(HIDDEN_VIEWS_KEY).Contains(value.ViewToken.Name)
-                    ? null
-                    : value.HelpTipTokens.FirstOrDefault();
+                StartTips(value);
             }
         }
 
@@ -87,6 +86,21 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
         {
             string link = string.Format(SHOP_LINK, (geoName ?? "US").ToLowerInvariant());
             return string.IsNullOrEmpty(labelInfo?.SKU) ? link : $"{link}?sku={labelInfo.SKU}";
+        }
+
+        /// <summary>
+        /// Starts at the view's first tip, unless the user turned its tips off. A tip points at a
+        /// control of the view, which the change that set the view goes on to show, so the tip
+        /// starts after that change, if the view is still the current one.
+        /// </summary>
+        private async void StartTips(ViewTokens viewTokens)
+        {
+            await Task.Yield();
+            if (viewTokens != _currentViewTokens)
+                return;
+            CurrentHelpTipToken = viewTokens == null || PreferenceList.Get(HIDDEN_VIEWS_KEY).Contains(viewTokens.ViewToken.Name)
+                ? null
+                : viewTokens.HelpTipTokens.FirstOrDefault();
         }
 
         private HelpTipToken TipAt(int offset)
