@@ -155,9 +155,10 @@ namespace AppKit
 	}
 
 	/// <summary>
-	/// Fills a controller's [Outlet] properties, as loading its storyboard scene would. Of the
-	/// objects its description (the scene, or a nib's plain document) gives, only a collection
-	/// view's layout is read: an outlet connected to a collection view gets that layout.
+	/// Fills a controller's [Outlet] properties, as loading its storyboard scene would; a collection
+	/// view comes in its scroll view. Of the objects its description (the scene, or a nib's plain
+	/// document) gives, only a collection view's layout and a menu item's view (key "view") are read:
+	/// an outlet connected to such an object gets them.
 	/// </summary>
 	internal static class Outlets
 	{
@@ -181,10 +182,21 @@ namespace AppKit
 				var control = NSStoryboard.Create (type);
 				if (control is NSCollectionView collectionView && description != null)
 					collectionView.CollectionViewLayout = Layout (description, property.Name);
+				if (control is NSMenuItem menuItem && Connected (description, property.Name)?.Elements ().Any (e => (string) e.Attribute ("key") == "view") == true)
+					menuItem.View = new NSView ();
 				property.SetValue (owner, control);
-				if (container != null && control is NSView view)
-					container.AddSubview (view);
+				// Interface Builder places a collection view in a scroll view.
+				var shown = control is NSCollectionView ? new NSScrollView { DocumentView = (NSView) control } : control as NSView;
+				if (container != null && shown != null)
+					container.AddSubview (shown);
 			}
+		}
+
+		/// <summary>The description of the object the outlet connects to, or null.</summary>
+		static XElement Connected (XElement description, string outlet)
+		{
+			var id = (string) description?.Descendants ("outlet").FirstOrDefault (o => (string) o.Attribute ("property") == outlet)?.Attribute ("destination");
+			return id == null ? null : description.Descendants ().FirstOrDefault (e => (string) e.Attribute ("id") == id);
 		}
 
 		/// <summary>
@@ -193,9 +205,7 @@ namespace AppKit
 		/// </summary>
 		static NSCollectionViewLayout Layout (XElement description, string outlet)
 		{
-			var id = (string) description.Descendants ("outlet").FirstOrDefault (o => (string) o.Attribute ("property") == outlet)?.Attribute ("destination");
-			var layout = description.Descendants ().FirstOrDefault (e => id != null && (string) e.Attribute ("id") == id)?
-				.Elements ().FirstOrDefault (e => (string) e.Attribute ("key") == "collectionViewLayout");
+			var layout = Connected (description, outlet)?.Elements ().FirstOrDefault (e => (string) e.Attribute ("key") == "collectionViewLayout");
 			if (layout == null)
 				return null;
 			var customClass = (string) layout.Attribute ("customClass");
