@@ -88,6 +88,40 @@ namespace AppKit
 				: _subviews.IndexOf (otherView) + (place == NSWindowOrderingMode.Below ? 0 : 1);
 			_subviews.Insert (at, aView);
 			aView.Superview = this;
+			if (Window?.IsVisible == true)
+				aView.TellControllers (true);
+		}
+
+		/// <summary>The controller whose view this is.</summary>
+		internal NSViewController ViewController { get; set; }
+
+		/// <summary>
+		/// Tells the controllers of this view's tree, outer ones first, that their views appear in a
+		/// shown window or disappear from it, as AppKit tells child controllers too.
+		/// </summary>
+		internal void TellControllers (bool appear)
+		{
+			var controllers = new List<NSViewController> ();
+			void Collect (NSView view)
+			{
+				if (view.ViewController != null)
+					controllers.Add (view.ViewController);
+				foreach (var subview in view._subviews.ToArray ())
+					Collect (subview);
+			}
+			Collect (this);
+			foreach (var controller in controllers) {
+				if (appear)
+					controller.ViewWillAppear ();
+				else
+					controller.ViewWillDisappear ();
+			}
+			foreach (var controller in controllers) {
+				if (appear)
+					controller.ViewDidAppear ();
+				else
+					controller.ViewDidDisappear ();
+			}
 		}
 
 		public bool AutoresizesSubviews { get; set; } = true;
@@ -123,6 +157,8 @@ namespace AppKit
 			aView.RemoveFromSuperview ();
 			_subviews.Add (aView);
 			aView.Superview = this;
+			if (Window?.IsVisible == true)
+				aView.TellControllers (true);
 		}
 
 		public void AddGestureRecognizer (NSGestureRecognizer gestureRecognizer)
@@ -137,8 +173,11 @@ namespace AppKit
 
 		public void RemoveFromSuperview ()
 		{
+			var shown = Superview?.Window?.IsVisible == true;
 			Superview?._subviews.Remove (this);
 			Superview = null;
+			if (shown)
+				TellControllers (false);
 		}
 
 		readonly List<NSTrackingArea> _trackingAreas = new List<NSTrackingArea> ();
@@ -319,7 +358,7 @@ namespace AppKit
 		public virtual NSView View {
 			get {
 				if (_view == null) {
-					_view = new NSView ();
+					_view = new NSView { ViewController = this };
 					Outlets.Fill (this, _view, Scene);
 					if (Scene != null)
 						Storyboard.PerformEmbedSegues (this);
@@ -328,7 +367,11 @@ namespace AppKit
 				}
 				return _view;
 			}
-			set => _view = value;
+			set {
+				_view = value;
+				if (value != null)
+					value.ViewController = this;
+			}
 		}
 
 		public bool ViewLoaded => _view != null;

@@ -121,10 +121,8 @@ namespace AppKit
 				_contentViewController = value;
 				ContentView = value?.View;
 				// Content set on a shown window appears at once.
-				if (IsVisible) {
-					value?.ViewWillAppear ();
-					value?.ViewDidAppear ();
-				}
+				if (IsVisible)
+					value?.View.TellControllers (true);
 			}
 		}
 
@@ -176,9 +174,8 @@ namespace AppKit
 				return;
 			var content = ContentViewController;
 			Title ??= content?.Title ?? NSBundle.MainBundle.InfoValue ("CFBundleName");
-			content?.ViewWillAppear ();
 			IsVisible = true;
-			content?.ViewDidAppear ();
+			content?.View.TellControllers (true);
 			NSApplication.SharedApplication.WindowShown (this);
 		}
 
@@ -190,10 +187,9 @@ namespace AppKit
 			if (!IsVisible || _closing)
 				return;
 			_closing = true;
-			ContentViewController?.ViewWillDisappear ();
+			ContentViewController?.View.TellControllers (false);
 			IsVisible = false;
 			_closing = false;
-			ContentViewController?.ViewDidDisappear ();
 			NSApplication.SharedApplication.WindowClosed (this);
 		}
 	}

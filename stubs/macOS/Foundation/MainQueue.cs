@@ -86,7 +86,7 @@ namespace Foundation
 			});
 			done.Wait ();
 			if (error != null)
-				throw error;
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Throw (error);
 		}
 
 		sealed class MainContext : SynchronizationContext
