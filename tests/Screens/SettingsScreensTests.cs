@@ -51,6 +51,13 @@ namespace DYMO.Screens.Tests
                 DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(settings, "SaveButton").PerformClick(null));
                 Assert.Equal(EMeasurementType.Metric, preferences.CurrentMeasurementType);
                 Assert.Same(app.Main.ViewModel.LabelDesignVM, app.Main.ViewModel.ActiveViewModel);
+
+                // Opened again, the page is bound to the new settings, whose Cancel closes them.
+                DesignerApp.OnMain(() => NSApplication.SharedApplication.SendAction(new Selector("openPreferences:"), NSApplication.SharedApplication.Delegate, null));
+                settings = DesignerApp.OnMain(() => (SettingsViewController)Shown(app.Main));
+                Assert.Same(app.Main.ViewModel.SettingsWindowViewModel, settings.ViewModel);
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(settings, "DoneButton").PerformClick(null));
+                Assert.Same(app.Main.ViewModel.LabelDesignVM, app.Main.ViewModel.ActiveViewModel);
             }
             finally
             {

@@ -19,7 +19,6 @@ namespace DYMO.Application.Mac.ViewControllers
 
 		private IDYMOEventService _eventService;
 		private float _viewHeight;
-		private bool _isSetUp;
 		private readonly List<BaseViewController> _childrenToSetUp = new List<BaseViewController>();
 
 		#endregion
@@ -51,6 +50,11 @@ namespace DYMO.Application.Mac.ViewControllers
 		/// True once ViewDidLoad has run, so the outlets exist.
 		/// </summary>
 		protected bool ViewLoaded { get; private set; }
+
+		/// <summary>
+		/// True once the controls are set and the bindings made.
+		/// </summary>
+		protected bool IsSetUp { get; private set; }
 
 		/// <summary>
 		/// True once the view has appeared for the first time.
@@ -94,7 +98,7 @@ namespace DYMO.Application.Mac.ViewControllers
 		{
 			base.ViewDidLoad();
 			ViewLoaded = true;
-			if (ParentViewController is BaseViewController parent && !parent._isSetUp)
+			if (ParentViewController is BaseViewController parent && !parent.IsSetUp)
 			{
 				parent._childrenToSetUp.Add(this);
 			}
@@ -108,7 +112,7 @@ namespace DYMO.Application.Mac.ViewControllers
 		{
 			SetControlProperties();
 			InitializeBindings();
-			_isSetUp = true;
+			IsSetUp = true;
 			foreach (BaseViewController child in _childrenToSetUp)
 			{
 				child.SetUp();
@@ -116,9 +120,18 @@ namespace DYMO.Application.Mac.ViewControllers
 			_childrenToSetUp.Clear();
 		}
 
-		public override void ViewDidAppear()
+		/// <summary>
+		/// A view shown again is bound again, to the view model it has then (one handed in while it
+		/// was away or still shown takes effect here).
+		/// </summary>
+		public override void ViewWillAppear()
 		{
-			base.ViewDidAppear();
+			base.ViewWillAppear();
+			if (IsAlreadyAppeared && IsSetUp)
+			{
+				ClearBindings();
+				InitializeBindings();
+			}
 			IsAlreadyAppeared = true;
 		}
 
