@@ -114,6 +114,8 @@ namespace DYMO.Tests.DCDesktop
 
             AppInitialization.RegisterAssemblies();
             ServiceLocator.Instance.AddAssemblyToLocator("DYMO.Tests");
+            // The Mac framework's helpers (contacts, sign-in), as the Mac program's delegate adds them.
+            ServiceLocator.Instance.AddAssemblyToLocator("DYMO.Application.Mac");
             AppInitialization.InitializeApp();
             StartPrinter = (Service<IPrinterService>().CurrentPrinter, ((IPrinterServicePreferences)Service<IDesktopPreferenceService>()).LastUsedPrinter);
         }

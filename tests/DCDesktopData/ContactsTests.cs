@@ -1,10 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using DYMO.AddressBook;
-using DYMO.Application.Mac.Helpers.Apple;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.DCDesktop.Commands;
 using DYMO.DCDesktop.Factories;
@@ -37,7 +35,8 @@ namespace DYMO.Tests.DCDesktopData
         private static (DymoContactViewModel Book, AddressList List) NewList(MainThread main)
         {
             var book = _book ??= new DymoContactViewModel();
-            main.Until(() => book.SelectedOrder != null);
+            // The first list's entries, when there is one, come in before a new list is made.
+            main.Until(() => book.SelectedOrder != null && (book.Entries != null || !book.Lists.Any(l => l.ID > 0)));
             book.SelectedAddressList = book.Lists.Single(l => l.Name == ManageContactsLoc.CreateNewList);
             main.Until(() => book.SelectedAddressList.ID > 0 && book.IsEditingListName);
             return (book, book.SelectedAddressList);
@@ -144,13 +143,24 @@ namespace DYMO.Tests.DCDesktopData
         }
 
         [Fact]
-        public async Task AppleContactsWithoutAccessShowNone()
+        public void TheCloudContactListsAskTheirSignInAndShowNoContactsWithoutIt()
         {
-            var cloud = new CloudContactsViewModel(new AppleHelper());
-            await cloud.LoadContacts(CancellationToken.None);
+            MainThread.Run(main =>
+            {
+                var address = NewAddressObject();
+                // The address book it shares with the contacts dialog loads on this thread too.
+                var book = ((ManageContactViewModel)DesignerHost.Service<ILabelApplicationService>().CurrentManageContactViewModel).DymoVM;
+                main.Until(() => address.AddressLists?.Any(l => l.ID > 0) == true && !address.IsLoadingEntries && book.Entries != null);
+                var cloud = address.AddressLists.Where(l => l.ID < 0).ToList();
+                Assert.Equal(new[] { ManageContactsLoc.GoogleContacts, ManageContactsLoc.MicrosoftOutlook, ManageContactsLoc.AppleContactsMenuTitle }, cloud.Select(l => l.Name));
 
-            Assert.False(cloud.IsLoading);
-            Assert.Equal(0, cloud.ContactsCount);
+                foreach (var list in cloud)
+                {
+                    address.SelectedAddressList = list;
+                    main.Until(() => !address.IsLoadingEntries);
+                    Assert.Empty(address.AddressEntries);
+                }
+            });
         }
 
         [Fact]

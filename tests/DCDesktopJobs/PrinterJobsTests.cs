@@ -1,7 +1,10 @@
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.DCDesktop.Interfaces;
 using DYMO.DCDesktop.ViewModels;
+using DYMO.LabelAPI;
 using DYMO.LabelAPI.Interfaces;
 using DYMO.LabelAPI.Printers;
 using DYMO.LabelAPI.Public.Interfaces;
@@ -88,6 +91,32 @@ namespace DYMO.Tests.DCDesktopJobs
                 status.Dispose();
             }
             Assert.DoesNotContain("Twin", Preferences.BothRollPrinters);
+        }
+
+        [Fact]
+        public async Task APrintOnATwinTurboUsingBothRollsAsksThePrinterForBothRolls()
+        {
+            var twin = PrinterBench.Printer("Twin");
+            var first = Printers.CurrentPrinter;
+            var status = new TwinTurboStatusViewModel(twin);
+            try
+            {
+                status.UseBothRolls = true;
+                await Printers.SetCurrentPrinter(twin, false);
+                DesignerHost.Service<ILabelService>().CurrentLabel = LabelFactory.Create(DesignerHost.Service<IConsumableService>().CurrentLabelInfo, LayoutManagerFactory.Create("DynamicLayoutManager"));
+                DesignerHost.Service<IDataService>().CurrentDataTable = null;
+
+                await new PrintRegionViewModel { NumCopies = 1 }.PrintAsync();
+
+                string job = Directory.GetFiles(PrintersFile.Load().OutputPath, "Twin-*-roll.txt").Max();
+                Assert.Equal(nameof(ERollSelection.Both), File.ReadAllText(job));
+            }
+            finally
+            {
+                await Printers.SetCurrentPrinter(first, false);
+                status.UseBothRolls = false;
+                status.Dispose();
+            }
         }
 
         [Fact]
