@@ -43,6 +43,7 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
 
         #region fields
 
+        /// <summary>The objects the designer adds, each with its editor (the Mac designer has none for circular text).</summary>
         private static readonly ILabelObjectCapabilities[] Capabilities =
         {
             new LabelObjectCapabilities(typeof(ITextObject), "Text", 0),
@@ -54,7 +55,6 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
             new LabelObjectCapabilities(typeof(IQRCodeObject), "QR Code", 6),
             new LabelObjectCapabilities(typeof(IDateTimeObject), "Date and Time", 7),
             new LabelObjectCapabilities(typeof(ICounterObject), "Counter", 8),
-            new LabelObjectCapabilities(typeof(ICircularTextObject), "Circular Text", 9),
         };
 
         #endregion
