@@ -16,6 +16,8 @@ using DYMO.LabelAPI;
 using DYMO.LabelAPI.Interfaces;
 using Xunit;
 
+using DYMO.Tests.DCDesktopData;
+
 namespace DYMO.Tests.DCDesktop
 {
     /// <summary>
@@ -55,29 +57,35 @@ namespace DYMO.Tests.DCDesktop
         [Fact]
         public void EachObjectKindIsAddedAndEditedFromItsPanel()
         {
-            var label = NewLabel();
+            // On the program's main thread: the address panel loads its lists in the background and
+            // comes back to it; it stays subscribed, so the test waits for its entries.
+            MainThread.Run(main =>
+            {
+                var label = NewLabel();
 
-            Add<TextLabelObjectViewModel>(typeof(ITextObject)).SelectedFontSize = "20";
-            Add<AddressLabelObjectViewModel>(typeof(IAddressObject)).ShowIMBBarcode = true;
-            Add<BarcodeLabelObjectViewModel>(typeof(IBarcodeObject)).BarcodeType = EBarcodeType.Code39;
-            Add<QRCodeLabelObjectViewModel>(typeof(IQRCodeObject)).QrCodeType = EQRCodeType.WebPage;
-            Add<LineLabelObjectViewModel>(typeof(ILineObject)).LineType = ELineType.VerticalLine;
-            Add<CounterLabelObjectViewModel>(typeof(ICounterObject)).SelectedFontSize = "8";
-            Add<DateTimeLabelObjectViewModel>(typeof(IDateTimeObject)).ShowTime = false;
-            string png = Path.Combine(_host.Home, "dot.png");
-            File.WriteAllBytes(png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
-            TestDialogs.NextPath = png;
-            Add<ImageLabelObjectViewModel>(typeof(IImageObject)).BrowseForImageCommand.Execute(null);
+                Add<TextLabelObjectViewModel>(typeof(ITextObject)).SelectedFontSize = "20";
+                var address = Add<AddressLabelObjectViewModel>(typeof(IAddressObject));
+                address.ShowIMBBarcode = true;
+                Add<BarcodeLabelObjectViewModel>(typeof(IBarcodeObject)).BarcodeType = EBarcodeType.Code39;
+                Add<QRCodeLabelObjectViewModel>(typeof(IQRCodeObject)).QrCodeType = EQRCodeType.WebPage;
+                Add<LineLabelObjectViewModel>(typeof(ILineObject)).LineType = ELineType.VerticalLine;
+                Add<CounterLabelObjectViewModel>(typeof(ICounterObject)).SelectedFontSize = "8";
+                Add<DateTimeLabelObjectViewModel>(typeof(IDateTimeObject)).ShowTime = false;
+                string png = Path.Combine(_host.Home, "dot.png");
+                File.WriteAllBytes(png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
+                TestDialogs.NextPath = png;
+                Add<ImageLabelObjectViewModel>(typeof(IImageObject)).BrowseForImageCommand.Execute(null);
 
-            var objects = label.LayoutManager.LabelObjects;
-            Assert.Equal(20, objects.OfType<ITextObject>().First().FormattedText.FirstLineTextSpans.FirstSpan.FontInformation.FontSize);
-            Assert.Equal(EIMBBarcodePosition.BelowAddress, objects.OfType<IAddressObject>().Single().BarcodePosition);
-            Assert.Equal(EBarcodeType.Code39, objects.OfType<IBarcodeObject>().Single().BarcodeType);
-            Assert.Equal(EQRCodeType.WebPage, objects.OfType<IQRCodeObject>().Single().QRDataType);
-            Assert.Equal(ELineType.VerticalLine, objects.OfType<ILineObject>().Single().LineType);
-            Assert.Equal(8, objects.OfType<ICounterObject>().Single().FormattedText.FirstLineTextSpans.FirstSpan.FontInformation.FontSize);
-            Assert.Equal(ETimeFormat.None, objects.OfType<IDateTimeObject>().Single().TimeFormat);
-            Until(() => !string.IsNullOrEmpty(objects.OfType<IImageObject>().Single().Data));
+                var objects = label.LayoutManager.LabelObjects;
+                Assert.Equal(20, objects.OfType<ITextObject>().First().FormattedText.FirstLineTextSpans.FirstSpan.FontInformation.FontSize);
+                Assert.Equal(EIMBBarcodePosition.BelowAddress, objects.OfType<IAddressObject>().Single().BarcodePosition);
+                Assert.Equal(EBarcodeType.Code39, objects.OfType<IBarcodeObject>().Single().BarcodeType);
+                Assert.Equal(EQRCodeType.WebPage, objects.OfType<IQRCodeObject>().Single().QRDataType);
+                Assert.Equal(ELineType.VerticalLine, objects.OfType<ILineObject>().Single().LineType);
+                Assert.Equal(8, objects.OfType<ICounterObject>().Single().FormattedText.FirstLineTextSpans.FirstSpan.FontInformation.FontSize);
+                Assert.Equal(ETimeFormat.None, objects.OfType<IDateTimeObject>().Single().TimeFormat);
+                main.Until(() => !string.IsNullOrEmpty(objects.OfType<IImageObject>().Single().Data) && address.AddressEntries != null);
+            });
         }
     
         [Fact]

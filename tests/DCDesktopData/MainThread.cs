@@ -28,6 +28,12 @@ namespace DYMO.Tests.DCDesktopData
             finally
             {
                 SetSynchronizationContext(previous);
+                // The program's main thread runs on: what the view models still await comes back to it.
+                new Thread(() =>
+                {
+                    foreach (var posted in main._posted.GetConsumingEnumerable())
+                        posted.Callback(posted.State);
+                }) { IsBackground = true }.Start();
             }
         }
 
