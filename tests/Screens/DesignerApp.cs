@@ -16,8 +16,8 @@ namespace DYMO.Screens.Tests
 {
     /// <summary>
     /// Starts the designer once, as its Main does, with HOME in a temp folder, the printer
-    /// stand-in listing one LabelWriter and the update check turned off; tests act on its main
-    /// queue.
+    /// stand-in listing a LabelWriter (the current one) and a LabelWriter Wireless on USB, and the
+    /// update check turned off; tests act on its main queue.
     /// </summary>
     public sealed class DesignerApp
     {
@@ -32,7 +32,14 @@ namespace DYMO.Screens.Tests
             Environment.SetEnvironmentVariable("HOME", Home);
             File.WriteAllText(Path.Combine(Home, "printers.json"), """
                 { "OutputFolder": "printed", "Printers": [
-                  { "Name": "LW 550", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "30252", "LabelsRemaining": 120 } } ] }
+                  { "Name": "LW 550", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "30252", "LabelsRemaining": 120 } },
+                  { "Name": "LW Wireless", "DriverName": "DYMO LabelWriter Wireless", "Model": "LabelWriterWireless", "Family": "LabelWriter",
+                    "Roll": { "Sku": "30252", "LabelsRemaining": 80 }, "APMode": "ClientMode",
+                    "Network": { "Address": "192.168.1.50", "SubnetMask": "255.255.255.0", "Gateway": "192.168.1.1" },
+                    "WiFi": { "SSID": "Office", "BSSID": "00-11-22-33-44-55", "Security": "WPA2_PSK", "Encryption": "AES", "SignalStrength": 70 },
+                    "AvailableNetworks": [
+                      { "SSID": "Office", "BSSID": "00-11-22-33-44-55", "Security": "WPA2_PSK", "Encryption": "AES", "SignalStrength": 70 },
+                      { "SSID": "Guest", "BSSID": "00-11-22-33-44-66", "Security": "Open", "Encryption": "Open", "SignalStrength": 40 } ] } ] }
                 """);
             Environment.SetEnvironmentVariable("DYMO_PRINTERS_FILE", Path.Combine(Home, "printers.json"));
             File.WriteAllText(Path.Combine(Home, "settings.json"), """{ "CheckForUpdates": "False" }""");

@@ -1,6 +1,8 @@
+using System.Linq;
 using System.Threading;
 using AppKit;
 using DYMO.DCDesktop.Mac.CustomControllers;
+using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.ViewControllers.Dialogs;
 using DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterStatus;
 using Xunit;
@@ -15,6 +17,22 @@ namespace DYMO.Screens.Tests
             T content = null;
             Assert.True(SpinWait.SpinUntil(() => (content = DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow?.ContentViewController as T)) != null, 10000));
             return content;
+        }
+
+        /// <summary>The page a controller's view swap shows, once it shows one of type T.</summary>
+        static T Page<T>(NSViewController controller, string swap) where T : NSViewController
+        {
+            T page = null;
+            Assert.True(SpinWait.SpinUntil(() => (page = DesignerApp.OnMain(() => DesignerApp.Outlet<ViewSwapController>(controller, swap).CurrentViewController as T)) != null, 10000));
+            return page;
+        }
+
+        /// <summary>Picks a printer as the printer region's printer menu does.</summary>
+        static void ChoosePrinter(string name)
+        {
+            var region = DesignerApp.Instance.Main.ViewModel.LabelDesignVM.WorkspaceVM.PrinterRegionVM;
+            DesignerApp.OnMain(() => region.CurrentPrinterViewModel = region.PrinterInfos.First(p => p.Name == name));
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => region.CurrentPrinter.Name) == name, 10000));
         }
 
         [Fact]
@@ -41,6 +59,45 @@ namespace DYMO.Screens.Tests
             }
             Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
             Assert.Null(status.ViewModel.FirmwareUpdateFrame);
+        }
+
+        [Fact]
+        public void TheNetworkPartOfAWifiPrinterSwitchesBetweenItsLanAndWifiPages()
+        {
+            var region = DesignerApp.Instance.Main.ViewModel.LabelDesignVM.WorkspaceVM.PrinterRegionVM;
+            ChoosePrinter("LW Wireless");
+            try
+            {
+                DesignerApp.OnMain(() => region.PrinterStatusCommand.Execute(null));
+                var status = ModalContent<PrinterStatusController>();
+                try
+                {
+                    DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_configureNetworkBtn").PerformClick(null));
+                    var network = Page<NetworkConfigurationController>(status, "SecondaryViewSwap");
+                    var lan = DesignerApp.Outlet<DYMOCheckBox>(network, "_lanConnectionCheckBox");
+
+                    // The LAN check box, clicked, turns the view model to the LAN page.
+                    DesignerApp.OnMain(() => lan.Subviews.OfType<NSButton>().Single().PerformClick(null));
+                    Assert.True(network.ViewModel.IsLan);
+                    Page<LANConfigurationController>(network, "SecondaryViewSwap");
+
+                    // The view model back on Wi-Fi clears the box and lists the printer's networks.
+                    DesignerApp.OnMain(() => network.ViewModel.IsLan = false);
+                    Assert.False(DesignerApp.OnMain(() => lan.IsChecked));
+                    var list = Page<WifiNetworkListController>(Page<WifiConfigurationController>(network, "SecondaryViewSwap"), "ViewSwap");
+                    Assert.Equal(new[] { "Office", "Guest" }, DesignerApp.OnMain(() => DesignerApp.Outlet<NSCollectionView>(list, "_networkListCollectionView")
+                        .VisibleItems.Select(i => DesignerApp.Outlet<NSTextField>(i, "_ssidTextField").StringValue).ToArray()));
+                }
+                finally
+                {
+                    DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(status, "_xButton").PerformClick(null));
+                    Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+                }
+            }
+            finally
+            {
+                ChoosePrinter("LW 550");
+            }
         }
     }
 }
