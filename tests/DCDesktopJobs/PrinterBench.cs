@@ -28,6 +28,8 @@ namespace DYMO.Tests.DCDesktopJobs
                                        { "SSID": "Guest", "BSSID": "00-11-22-33-44-66", "Security": "Open", "Encryption": "Open", "SignalStrength": 40 } ],
                 "Firmware": { "Version": "1.2.3", "AvailableVersion": "1.2.4" } },
               { "Name": "FwNew", "DriverName": "DYMO LabelWriter 550", "Firmware": { "AvailableVersion": "1.1" } },
+              { "Name": "FwSource", "DriverName": "DYMO LabelWriter 550", "Firmware": { "AvailableVersion": "1.1", "AvailableFile": "fw-source-1.1.bin" } },
+              { "Name": "FwFail", "DriverName": "DYMO LabelWriter 550", "Firmware": { "AvailableVersion": "1.1", "AvailableFile": "fw-fail-1.1.bin" } },
               { "Name": "FwBlocked", "DriverName": "DYMO LabelWriter 550", "Firmware": { "Version": "1.0", "AvailableVersion": "1.1", "Blockers": "PrinterIsOffline" } },
               { "Name": "Office", "DriverName": "DYMO LabelWriter 550", "Connection": "Network" },
               { "Name": "Custom", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "S0999999", "Validity": "AuthenticLabelUnknown" } },

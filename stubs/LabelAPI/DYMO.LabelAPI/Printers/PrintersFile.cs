@@ -167,6 +167,12 @@ namespace DYMO.LabelAPI.Printers
         public DateTime? ReleaseDate { get; set; }
         public string AvailableVersion { get; set; }
         public DateTime? AvailableReleaseDate { get; set; }
+
+        /// <summary>
+        /// Where the update server keeps the available version's image (a path from the file's
+        /// folder); not given, the server is taken to have it.
+        /// </summary>
+        public string AvailableFile { get; set; }
         public bool HasProblem { get; set; }
         public DYMO.LabelAPI.Printers.Firmware.Enums.FirmwareInstallBlocker Blockers { get; set; }
     }

@@ -1,5 +1,6 @@
 // Stand-in for the label engine's firmware manager: the installed and available firmware of a printer, read from and written to the printers settings file.
 using System;
+using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using DYMO.LabelAPI.Printers.Firmware.Enums;
@@ -8,7 +9,9 @@ using DYMO.LabelAPI.Public.Interfaces;
 namespace DYMO.LabelAPI.Printers.Firmware
 {
     /// <summary>
-    /// Installing makes the available version the installed one; nothing is downloaded or sent.
+    /// The download and the install read the available version's image where the settings file
+    /// names one, and fail while it is not there; installing makes the available version the
+    /// installed one.
     /// </summary>
     public class FirmwarePrinterManager : IFirmwarePrinterManager
     {
@@ -74,23 +77,25 @@ namespace DYMO.LabelAPI.Printers.Firmware
         }
 
         /// <summary>
-        /// True when there is an available version to install.
+        /// True when there is an available version to install and its image is there.
         /// </summary>
         public Task<bool> DownloadFirmware(IProgress<double> progress, CancellationToken token)
         {
             token.ThrowIfCancellationRequested();
+            if (!HasFirmwareUpdate || !HasImage())
+                return Task.FromResult(false);
             progress?.Report(100);
-            return Task.FromResult(HasFirmwareUpdate);
+            return Task.FromResult(true);
         }
 
         /// <summary>
         /// Makes the available version the installed one and writes it to the settings file;
-        /// false when there is none or the printer is not connected.
+        /// false when there is none, its image is not there or the printer is not connected.
         /// </summary>
         public Task<bool> InstallFirmware(IProgress<double> progress, CancellationToken token)
         {
             token.ThrowIfCancellationRequested();
-            if (!HasFirmwareUpdate || !_communication.IsConnected)
+            if (!HasFirmwareUpdate || !HasImage() || !_communication.IsConnected)
                 return Task.FromResult(false);
 
             FirmwareEntry old = Clone(Firmware);
@@ -117,6 +122,9 @@ namespace DYMO.LabelAPI.Printers.Firmware
             if ((old?.HasProblem == true) != (fresh?.HasProblem == true))
                 HasFirmwareProblemChanged?.Invoke(this, fresh?.HasProblem == true);
         }
+
+        private bool HasImage() => Firmware.AvailableFile == null
+            || File.Exists(Path.GetFullPath(Firmware.AvailableFile, Path.GetDirectoryName(PrintersFile.Load().Path)));
 
         private static bool HasUpdate(FirmwareEntry firmware) => firmware?.AvailableVersion != null && firmware.AvailableVersion != firmware.Version;
 
