@@ -163,7 +163,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Char count.
+        ///   Looks up a localized string similar to {0} of {1} characters.
         /// </summary>
         public static string CharCount {
             get {
@@ -505,7 +505,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Military time.
+        ///   Looks up a localized string similar to 24-hour time ({0}).
         /// </summary>
         public static string MilitaryTime {
             get {
@@ -568,7 +568,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Points.
+        ///   Looks up a localized string similar to {0} points.
         /// </summary>
         public static string Points {
             get {
@@ -685,7 +685,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Standard time.
+        ///   Looks up a localized string similar to 12-hour time ({0}).
         /// </summary>
         public static string StandardTime {
             get {

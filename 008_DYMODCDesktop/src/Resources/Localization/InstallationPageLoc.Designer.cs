@@ -55,7 +55,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Install progress 1.
+        ///   Looks up a localized string similar to Adding {0}....
         /// </summary>
         public static string Install_Progress_1 {
             get {
@@ -64,7 +64,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Install success 1.
+        ///   Looks up a localized string similar to {0} was added..
         /// </summary>
         public static string Install_Success_1 {
             get {

@@ -91,7 +91,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Multi label print.
+        ///   Looks up a localized string similar to Print {0} labels.
         /// </summary>
         public static string MultiLabelPrint {
             get {

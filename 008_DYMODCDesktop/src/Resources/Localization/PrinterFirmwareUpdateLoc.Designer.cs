@@ -145,7 +145,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Firmware release date.
+        ///   Looks up a localized string similar to Firmware release date: {0}.
         /// </summary>
         public static string FirmwareReleaseDate {
             get {
@@ -163,7 +163,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Firmware version.
+        ///   Looks up a localized string similar to Firmware version: {0}.
         /// </summary>
         public static string FirmwareVersion {
             get {
@@ -190,7 +190,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Progress value label.
+        ///   Looks up a localized string similar to {0}%.
         /// </summary>
         public static string ProgressValueLabel {
             get {

@@ -298,7 +298,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Disconnect network message.
+        ///   Looks up a localized string similar to Disconnect the printer from {0}?.
         /// </summary>
         public static string DisconnectNetworkMessage {
             get {
