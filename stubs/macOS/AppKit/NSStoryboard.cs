@@ -42,17 +42,28 @@ namespace AppKit
 
 		XElement Scene (string attribute, string value) => Document?.Descendants ().FirstOrDefault (e => (string) e.Attribute (attribute) == value);
 
-		/// <summary>Creates the scene's controller: its customClass, with its title; a view controller remembers its scene for its embed segues.</summary>
+		/// <summary>Creates the scene's controller: its customClass, with its title.</summary>
 		NSObject Instantiate (XElement scene)
 		{
 			var type = FindRegistered ((string) scene.Attribute ("customClass") ?? scene.Name.LocalName)
 				?? throw new ArgumentException ($"Storyboard {Name} names class {scene.Attribute ("customClass")}, which is not registered");
+			return Instantiate (type, scene);
+		}
+
+		/// <summary>
+		/// Creates a controller of the type; a view controller of a scene remembers it for its embed
+		/// segues and takes its title, any other controller gets its outlets (and a window controller its window).
+		/// </summary>
+		NSObject Instantiate (Type type, XElement scene)
+		{
 			var controller = Create (type);
 			if (controller is NSViewController viewController) {
-				viewController.Storyboard = this;
-				viewController.Scene = scene;
-				if (scene.Attribute ("title") != null)
-					viewController.Title = (string) scene.Attribute ("title");
+				if (scene != null) {
+					viewController.Storyboard = this;
+					viewController.Scene = scene;
+					if (scene.Attribute ("title") != null)
+						viewController.Title = (string) scene.Attribute ("title");
+				}
 				return controller;
 			}
 			Outlets.Fill (controller, null);
@@ -79,7 +90,8 @@ namespace AppKit
 		}
 
 		/// <summary>
-		/// The controller registered under the identifier, else under the identifier with
+		/// The controller of the storyboard's scene with that identifier; without one, the
+		/// controller registered under the identifier, else under the identifier with
 		/// "Controller" added; a "…Window" identifier with neither is a window controller whose
 		/// content is the "…ViewController".
 		/// </summary>
@@ -95,10 +107,7 @@ namespace AppKit
 			}
 			if (type == null)
 				throw new ArgumentException ($"Storyboard {Name} has no controller with identifier {identifier}");
-			var controller = Create (type);
-			if (!(controller is NSViewController))
-				Outlets.Fill (controller, null);
-			return controller is NSWindowController windowController ? windowController.WithWindow () : controller;
+			return Instantiate (type, null);
 		}
 
 		/// <summary>The storyboard's window controller (registered as its name with "WindowController" added), else a window around the template's view controller.</summary>

@@ -57,7 +57,7 @@ namespace DYMO.Application.Mac.ViewControllers
 		protected bool IsSetUp { get; private set; }
 
 		/// <summary>
-		/// True once the view has appeared for the first time.
+		/// True once the view has begun to appear for the first time.
 		/// </summary>
 		protected bool IsAlreadyAppeared { get; private set; }
 
