@@ -35,14 +35,6 @@ namespace DYMO.Screens.Tests
     {
         private readonly DesignerApp _app = DesignerApp.Instance;
 
-        /// <summary>The shown window whose content is a <typeparamref name="T"/>, once it is up.</summary>
-        private static T Dialog<T>() where T : NSViewController
-        {
-            T dialog = null;
-            Assert.True(SpinWait.SpinUntil(() => (dialog = NSApplication.SharedApplication.Windows.Select(w => w.ContentViewController).OfType<T>().FirstOrDefault()) != null, 10000));
-            return dialog;
-        }
-
         private static T Field<T>(object owner, string name) =>
             (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
 
@@ -70,7 +62,7 @@ namespace DYMO.Screens.Tests
             // The Browse button sends the page its action; the file is chosen through the platform's dialog.
             DesignerApp.OnMain(() => NSApplication.SharedApplication.SendAction(new Selector("ListButtonClicked:"), page, DesignerApp.Outlet<DYMOListButton>(page, "_browseFileButton")));
 
-            var selection = Dialog<DataSelectionViewController>();
+            var selection = DesignerApp.Dialog<DataSelectionViewController>();
             Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => selection.ViewModel.DataTable?.Rows.Count == 2), 10000));
             DesignerApp.OnMain(() =>
             {
@@ -87,7 +79,7 @@ namespace DYMO.Screens.Tests
             Assert.Equal("Bob", data.CurrentDataTable.Rows.Single()["Name"]);
 
             DesignerApp.OnMain(() => main.ViewDataCommand.Execute(null));
-            var view = Dialog<ViewDataViewController>();
+            var view = DesignerApp.Dialog<ViewDataViewController>();
             DesignerApp.OnMain(() =>
             {
                 Assert.Equal(1, DesignerApp.Outlet<NSTableView>(view, "_tableView").RowCount);
@@ -101,7 +93,7 @@ namespace DYMO.Screens.Tests
         public void AnAddressTypedInTheAddressBookIsStoredInTheSelectedListAndTheViewModelsTextReachesTheField()
         {
             DesignerApp.OnMain(() => _app.Main.ViewModel.ManageContactsCommand.Execute(null));
-            var dialog = Dialog<ManageContactsViewController>();
+            var dialog = DesignerApp.Dialog<ManageContactsViewController>();
             var book = Field<DYMOContactsViewController>(dialog, "_dymoContactsVC");
             var vm = dialog.ViewModel.DymoVM;
             Assert.Same(vm, book.ViewModel);

@@ -63,6 +63,14 @@ namespace DYMO.Screens.Tests
         public static T Outlet<T>(object controller, string name) =>
             (T)controller.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(controller);
 
+        /// <summary>The dialog running modally, once the designer has opened it.</summary>
+        public static T Dialog<T>() where T : NSViewController
+        {
+            T dialog = null;
+            Assert.True(SpinWait.SpinUntil(() => (dialog = OnMain(() => NSApplication.SharedApplication.ModalWindow?.ContentViewController as T)) != null, 10000));
+            return dialog;
+        }
+
         public static T OnMain<T>(Func<T> func)
         {
             T result = default;

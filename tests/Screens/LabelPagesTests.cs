@@ -85,21 +85,13 @@ namespace DYMO.Screens.Tests
             var printed = Path.Combine(_app.Home, "printed");
             var jobs = Directory.Exists(printed) ? Directory.GetFiles(printed).Length : 0;
             DesignerApp.OnMain(() => _app.Main.ViewModel.LabelDesignVM.PrintSettingsCommand.Execute(null));
-            var settings = Dialog<PrintRegionViewController>();
+            var settings = DesignerApp.Dialog<PrintRegionViewController>();
             Assert.IsType<PrintRegionViewModel>(settings.ViewModel);
 
             DesignerApp.OnMain(() => settings.ViewModel.PrintCommand.Execute(null));
-            Dialog<SendToPrinterController>();
+            DesignerApp.Dialog<SendToPrinterController>();
             Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow == null), 10000));
             Assert.True(Directory.GetFiles(printed).Length > jobs);
-        }
-
-        /// <summary>Waits for the dialog the designer shows.</summary>
-        private static T Dialog<T>() where T : NSViewController
-        {
-            T dialog = null;
-            Assert.True(SpinWait.SpinUntil(() => (dialog = DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow?.ContentViewController as T)) != null, 10000));
-            return dialog;
         }
 
         /// <summary>

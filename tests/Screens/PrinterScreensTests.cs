@@ -11,14 +11,6 @@ namespace DYMO.Screens.Tests
 {
     public class PrinterScreensTests
     {
-        /// <summary>The dialog running modally, once it has opened.</summary>
-        static T ModalContent<T>() where T : NSViewController
-        {
-            T content = null;
-            Assert.True(SpinWait.SpinUntil(() => (content = DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow?.ContentViewController as T)) != null, 10000));
-            return content;
-        }
-
         /// <summary>The page a controller's view swap shows, once it shows one of type T.</summary>
         static T Page<T>(NSViewController controller, string swap) where T : NSViewController
         {
@@ -40,7 +32,7 @@ namespace DYMO.Screens.Tests
         {
             var region = DesignerApp.Instance.Main.ViewModel.LabelDesignVM.WorkspaceVM.PrinterRegionVM;
             DesignerApp.OnMain(() => region.PrinterStatusCommand.Execute(null));
-            var status = ModalContent<PrinterStatusController>();
+            var status = DesignerApp.Dialog<PrinterStatusController>();
 
             try
             {
@@ -69,7 +61,7 @@ namespace DYMO.Screens.Tests
             try
             {
                 DesignerApp.OnMain(() => region.PrinterStatusCommand.Execute(null));
-                var status = ModalContent<PrinterStatusController>();
+                var status = DesignerApp.Dialog<PrinterStatusController>();
                 try
                 {
                     DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_configureNetworkBtn").PerformClick(null));

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using AppKit;
 using DYMO.CrossPlatform.Common.Enums;
@@ -74,8 +73,7 @@ namespace DYMO.Screens.Tests
             Task<DYMOMessageBoxResult> answer = null;
 
             DesignerApp.OnMain(() => answer = interaction.ShowOKCancelBox("Replace?", "The label is replaced."));
-            Assert.True(SpinWait.SpinUntil(() => NSApplication.SharedApplication.ModalWindow != null, 5000));
-            var box = DesignerApp.OnMain(() => (OKCancelMessageBoxViewController)NSApplication.SharedApplication.ModalWindow.ContentViewController);
+            var box = DesignerApp.Dialog<OKCancelMessageBoxViewController>();
             Assert.Equal("Replace?", DesignerApp.Outlet<NSTextField>(box, "_titleTextField").StringValue);
 
             DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(box, "_cancelButton").PerformClick(null));
