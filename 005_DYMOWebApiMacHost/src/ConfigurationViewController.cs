@@ -187,6 +187,8 @@ namespace DYMO.WebApi.Mac.Host
                     });
                     return;
                 }
+                // The typed port is the one saved.
+                stpPort.IntValue = result;
             }
             // The stored port is the stepper value clamped to 41951–41960: 41965 becomes 41960,
             // and 0 becomes 41951.

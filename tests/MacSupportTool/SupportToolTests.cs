@@ -6,7 +6,6 @@ using System.Threading;
 using AppKit;
 using Foundation;
 using MacSupportTool;
-using ObjCRuntime;
 using Xunit;
 
 namespace DYMO.Tests.MacSupportTool
@@ -28,13 +27,7 @@ namespace DYMO.Tests.MacSupportTool
 
         private static void Click(ViewController controller)
         {
-            controller.InvokeOnMainThread(() =>
-            {
-                // The storyboard joins the button to the controller's action.
-                Button(controller).Target = controller;
-                Button(controller).Action = new Selector("onButtonPress:");
-                Button(controller).PerformClick(null);
-            });
+            controller.InvokeOnMainThread(() => Button(controller).PerformClick(null));
         }
 
         [Fact]

@@ -13,7 +13,6 @@ using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.ImportDataViewControllers;
 using DYMO.DCDesktop.ViewModels;
-using ObjCRuntime;
 using Xunit;
 
 namespace DYMO.Screens.Tests
@@ -59,8 +58,8 @@ namespace DYMO.Screens.Tests
                 return (ImportDataViewController)DesignerApp.Outlet<ViewSwapController>(_app.Main, "MainViewSwap").CurrentViewController;
             });
             Assert.Same(main.ImportDataViewModel, page.ViewModel);
-            // The Browse button sends the page its action; the file is chosen through the platform's dialog.
-            DesignerApp.OnMain(() => NSApplication.SharedApplication.SendAction(new Selector("ListButtonClicked:"), page, DesignerApp.Outlet<DYMOListButton>(page, "_browseFileButton")));
+            // The file is chosen through the platform's dialog.
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOListButton>(page, "_browseFileButton").PerformClick(null));
 
             var selection = DesignerApp.Dialog<DataSelectionViewController>();
             Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => selection.ViewModel.DataTable?.Rows.Count == 2), 10000));

@@ -49,6 +49,23 @@ namespace DYMO.Screens.Tests
         }
 
         [Fact]
+        public void EditCopyThenPasteAddsACopyOfTheSelectedObject()
+        {
+            var objects = _app.Main.ViewModel.LabelDesignVM.CurrentLabel.LayoutManager;
+            DesignerApp.OnMain(() => AddObject<ITextObject>());
+            var before = DesignerApp.OnMain(() => objects.LabelObjects.Count());
+
+            DesignerApp.ChooseMenuItem("_copyMenuItem");
+            DesignerApp.ChooseMenuItem("_pasteMenuItem");
+            Assert.Equal(before + 1, DesignerApp.OnMain(() => objects.LabelObjects.Count()));
+            DesignerApp.OnMain(() =>
+            {
+                DeleteSelected();
+                DeleteSelected();
+            });
+        }
+
+        [Fact]
         public void TheTextEditorsRotationAndTheTextObjectFollowEachOther()
         {
             DesignerApp.OnMain(() =>

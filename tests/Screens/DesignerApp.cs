@@ -63,6 +63,13 @@ namespace DYMO.Screens.Tests
         public static T Outlet<T>(object controller, string name) =>
             (T)controller.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(controller);
 
+        /// <summary>Chooses an item of the main menu, the one that the app delegate's outlet holds.</summary>
+        public static void ChooseMenuItem(string outlet) => OnMain(() =>
+        {
+            var item = Outlet<NSMenuItem>(NSApplication.SharedApplication.Delegate, outlet);
+            item.Menu.PerformActionForItem(Array.IndexOf(item.Menu.Items, item));
+        });
+
         /// <summary>The dialog running modally, once the designer has opened it.</summary>
         public static T Dialog<T>() where T : NSViewController
         {

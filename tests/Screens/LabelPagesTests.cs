@@ -80,6 +80,25 @@ namespace DYMO.Screens.Tests
         }
 
         [Fact]
+        public void TheStarOfARecentLabelListsItInTheFavorites()
+        {
+            var path = Path.Combine(_app.Home, "Starred label.dymo");
+            DesignerApp.OnMain(() => ServiceLocator.Instance.CreateServiceFromInterface<IDCDesktopLabelService>().Value.SaveCurrentDesktopLabel(path)).Wait();
+            ServiceLocator.Instance.CreateServiceFromInterface<IDesktopPreferenceService>().Value.AddLabelToRecent(new FavoriteLabelWrapper(path));
+
+            var page = ShowPage<OpenLabelViewController>(_app.Main.ViewModel.OpenCommand);
+            var labels = DesignerApp.Outlet<NSCollectionView>(page, "_labelCollectionView");
+            FavoriteLabelCollectionViewItem Listed() => Items(labels).Select(i => (FavoriteLabelCollectionViewItem)i.Item2).SingleOrDefault(i => i.FavoriteLabelWrapper.Item == path);
+            DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(Listed(), "_favoriteButton").PerformClick(null));
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOListButton>(page, "_favoritesButton").PerformClick(null));
+            Assert.Same(page.ViewModel.Categories[1], page.ViewModel.SelectedCategory);
+            Assert.NotNull(DesignerApp.OnMain(Listed));
+
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(page, "_cancelButton").PerformClick(null));
+            AssertBackOnTheDesignPage(() => true);
+        }
+
+        [Fact]
         public void PrintSettingsPrintTheLabelBehindTheSendToPrinterDialog()
         {
             var printed = Path.Combine(_app.Home, "printed");

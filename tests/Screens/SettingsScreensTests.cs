@@ -8,7 +8,6 @@ using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.SettingsViewControllers;
-using ObjCRuntime;
 using Xunit;
 
 namespace DYMO.Screens.Tests
@@ -29,8 +28,7 @@ namespace DYMO.Screens.Tests
             try
             {
                 DesignerApp.OnMain(() => preferences.CurrentMeasurementType = EMeasurementType.English);
-                // As the app menu's Preferences item does.
-                DesignerApp.OnMain(() => NSApplication.SharedApplication.SendAction(new Selector("openPreferences:"), NSApplication.SharedApplication.Delegate, null));
+                DesignerApp.ChooseMenuItem("_preferencesMenuItem");
                 var settings = DesignerApp.OnMain(() => (SettingsViewController)Shown(app.Main));
                 Assert.Same(app.Main.ViewModel.SettingsWindowViewModel, settings.ViewModel);
 
@@ -52,7 +50,7 @@ namespace DYMO.Screens.Tests
                 Assert.Same(app.Main.ViewModel.LabelDesignVM, app.Main.ViewModel.ActiveViewModel);
 
                 // Opened again, the page is bound to the new settings, whose Cancel closes them.
-                DesignerApp.OnMain(() => NSApplication.SharedApplication.SendAction(new Selector("openPreferences:"), NSApplication.SharedApplication.Delegate, null));
+                DesignerApp.ChooseMenuItem("_preferencesMenuItem");
                 settings = DesignerApp.OnMain(() => (SettingsViewController)Shown(app.Main));
                 Assert.Same(app.Main.ViewModel.SettingsWindowViewModel, settings.ViewModel);
                 DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(settings, "DoneButton").PerformClick(null));

@@ -6,7 +6,6 @@ using System.Threading;
 using AppKit;
 using DYMO.WebApi.Mac.Host;
 using DYMO.WebApi.Server.Resources;
-using ObjCRuntime;
 using Xunit;
 using Settings = DYMO.WebApi.Server.Settings;
 
@@ -81,7 +80,7 @@ namespace DYMO.Tests.WebApiHost
         }
 
         [Fact]
-        public void ConfigureRefusesAPortOutsideTheRangeAndTheServiceMovesToTheOneSaved()
+        public void ConfigureRefusesAPortOutsideTheRangeAndTheServiceMovesToThePortTyped()
         {
             var output = new StringWriter();
             var console = Console.Out;
@@ -98,25 +97,17 @@ namespace DYMO.Tests.WebApiHost
                 var singlePort = buttons.Single(b => b.Title == Strings.SettingsSinglePort);
                 var ok = buttons.Single(b => b.Title == Strings.SettingsOK);
                 var portField = controller.View.Subviews.OfType<NSTextField>().Single(f => f.StringValue.All(char.IsDigit));
-                var stepper = controller.View.Subviews.OfType<NSStepper>().Single();
-                // The storyboard joins the controls to the controller's actions.
-                void Click(NSControl control, string action) => item.InvokeOnMainThread(() =>
-                {
-                    control.Target = controller;
-                    control.Action = new Selector(action);
-                    control.PerformClick(null);
-                });
+                void Click(NSControl control) => item.InvokeOnMainThread(() => control.PerformClick(null));
 
-                item.InvokeOnMainThread(() => singlePort.State = NSCellStateValue.On);
-                Click(singlePort, "OnUseSinglePortClick:");
+                Click(singlePort);
                 item.InvokeOnMainThread(() => portField.StringValue = "41999");
-                Click(ok, "OnOkClick:");
+                Click(ok);
                 Assert.Contains(Strings.ErrorInvalidPortNumber, output.ToString());
                 Assert.True(window.IsVisible);
 
-                item.InvokeOnMainThread(() => stepper.IntValue = 41957);
-                Click(stepper, "OnPortClick:");
-                Click(ok, "OnOkClick:");
+                // The port typed is the one saved.
+                item.InvokeOnMainThread(() => portField.StringValue = "41957");
+                Click(ok);
                 Assert.True(SpinWait.SpinUntil(() => Answers(41957), 20000));
                 Assert.False(window.IsVisible);
                 Assert.Equal(41957, Settings.Default.PortNumber);

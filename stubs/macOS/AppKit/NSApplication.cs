@@ -66,8 +66,9 @@ namespace AppKit
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public static void Main (string [] args)
 		{
-			NSBundle.SetMainAssembly (Assembly.GetCallingAssembly ());
 			var app = SharedApplication;
+			// The application's bundle is the one of its delegate, else of the caller.
+			NSBundle.SetMainAssembly (app.Delegate?.GetType ().Assembly ?? Assembly.GetCallingAssembly ());
 			// Stopping the process (Ctrl+C, SIGTERM) quits the application, as quitting it does.
 			Action<PosixSignalContext> quit = context => {
 				context.Cancel = true;
@@ -85,19 +86,20 @@ namespace AppKit
 
 		void Launch ()
 		{
+			var name = NSBundle.MainBundle.InfoValue ("NSMainStoryboardFile");
+			var storyboard = name != null ? NSStoryboard.FromName (name, null) : null;
 			if (Delegate == null) {
 				var type = NSBundle.MainBundle.Assembly.GetTypes ()
 					.FirstOrDefault (t => typeof (NSApplicationDelegate).IsAssignableFrom (t) && RegisteredName (t) == "AppDelegate");
 				if (type != null) {
-					// The delegate is an object of the main storyboard's application scene: its outlets are filled.
+					// The delegate is an object of the main storyboard's application scene: its outlets (the main menu's) are filled.
 					Delegate = (NSApplicationDelegate) Activator.CreateInstance (type);
-					Outlets.Fill (Delegate, null);
+					Outlets.Fill (Delegate, null, storyboard?.SceneOf ("AppDelegate"));
 					Delegate.AwakeFromNib ();
 				}
 			}
 			// The main storyboard's initial controller exists before the launch, and shows after its first part.
-			var storyboard = NSBundle.MainBundle.InfoValue ("NSMainStoryboardFile");
-			var controller = storyboard != null ? NSStoryboard.FromName (storyboard, null).InstantiateInitialController () as NSWindowController : null;
+			var controller = storyboard?.InstantiateInitialController () as NSWindowController;
 			var notification = new NSNotification ("NSApplicationWillFinishLaunchingNotification", this);
 			Delegate?.WillFinishLaunching (notification);
 			controller?.ShowWindow (this);
@@ -140,14 +142,44 @@ namespace AppKit
 
 		public void StopModal () => StopModalWithCode (StopResponse);
 
-		/// <summary>Calls the method of <paramref name="target"/> exported under the action's selector.</summary>
+		/// <summary>
+		/// Calls the method of <paramref name="theTarget"/> exported under the action's selector;
+		/// without a target, that of the first object up the responder chain that has one.
+		/// </summary>
 		public bool SendAction (Selector theAction, NSObject theTarget, NSObject sender)
 		{
-			var method = ExportedMethod (theTarget, theAction.Name);
+			var target = theTarget ?? ResponderChain ().FirstOrDefault (r => ExportedMethod (r, theAction.Name) != null);
+			var method = ExportedMethod (target, theAction.Name);
 			if (method == null)
 				return false;
-			method.Invoke (theTarget, method.GetParameters ().Length == 0 ? null : new object [] { sender });
+			method.Invoke (target, method.GetParameters ().Length == 0 ? null : new object [] { sender });
 			return true;
+		}
+
+		/// <summary>
+		/// The key window's first responder (the field being edited for its field editor) and the
+		/// views above it, each followed by its controller, then the window, its delegate and
+		/// controller, then the application and its delegate.
+		/// </summary>
+		IEnumerable<NSObject> ResponderChain ()
+		{
+			var window = KeyWindow;
+			if (window != null) {
+				var first = window.FirstResponder == window.FieldEditor ? window.EditedField : window.FirstResponder;
+				for (var view = first as NSView; view != null; view = view.Superview) {
+					yield return view;
+					if (view.ViewController != null)
+						yield return view.ViewController;
+				}
+				yield return window;
+				if (window.Delegate is NSObject windowDelegate)
+					yield return windowDelegate;
+				if (window.WindowController != null)
+					yield return window.WindowController;
+			}
+			yield return this;
+			if (Delegate != null)
+				yield return Delegate;
 		}
 
 		/// <summary>The method of <paramref name="target"/> exported under <paramref name="selector"/>, or null.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for the Apple platform's menus and menu items (see stubs/README.md): they keep what is
-// set; a menu that opens asks its delegate to update it, and performing an item raises Activated.
+// set; a menu that opens asks its delegate to update it, and performing an item raises Activated
+// and sends its action.
 using System;
 using System.Collections.Generic;
 using CoreGraphics;
@@ -131,7 +132,13 @@ namespace AppKit
 
 		public bool IsSeparatorItem { get; private set; }
 
-		internal void OnActivated () => Activated?.Invoke (this, EventArgs.Empty);
+		/// <summary>Choosing the item raises Activated and sends its action to its target (none: up the responder chain).</summary>
+		internal void OnActivated ()
+		{
+			Activated?.Invoke (this, EventArgs.Empty);
+			if (Action != null)
+				NSApplication.SharedApplication.SendAction (Action, Target, this);
+		}
 
 		public bool Enabled { get; set; } = true;
 

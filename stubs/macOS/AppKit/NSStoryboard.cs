@@ -1,8 +1,10 @@
 // Stand-in for the Apple platform's NSStoryboard (see stubs/README.md). A storyboard that the
-// app embeds as "<name>.storyboard" gives its scenes (customClass, title) and their embed segues;
-// no views or layout are read. A controller it lacks is the class registered under its
-// identifier (or that identifier with "Controller" added). Outlets are filled with plain controls.
+// app embeds as "<name>.storyboard" gives its scenes (customClass, title), their embed and window
+// content segues, and the objects that outlets and actions connect; no views or layout are read.
+// A controller it lacks is the class registered under its identifier (or that identifier with
+// "Controller" added). Outlets are filled with plain controls.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
@@ -42,10 +44,13 @@ namespace AppKit
 
 		XElement Scene (string attribute, string value) => Document?.Descendants ().FirstOrDefault (e => (string) e.Attribute (attribute) == value);
 
+		/// <summary>The scene that holds an object of that class (the application scene holds the app delegate and main menu), or null.</summary>
+		internal XElement SceneOf (string customClass) => Scene ("customClass", customClass)?.Ancestors ("scene").FirstOrDefault ();
+
 		/// <summary>Creates the scene's controller: its customClass, with its title.</summary>
 		NSObject Instantiate (XElement scene)
 		{
-			var type = FindRegistered ((string) scene.Attribute ("customClass") ?? scene.Name.LocalName)
+			var type = Outlets.ElementType (scene)
 				?? throw new ArgumentException ($"Storyboard {Name} names class {scene.Attribute ("customClass")}, which is not registered");
 			return Instantiate (type, scene);
 		}
@@ -66,8 +71,15 @@ namespace AppKit
 				}
 				return controller;
 			}
-			Outlets.Fill (controller, null);
-			return controller is NSWindowController windowController ? windowController.WithWindow () : controller;
+			Outlets.Fill (controller, null, scene);
+			if (controller is not NSWindowController windowController)
+				return controller;
+			windowController.WithWindow ();
+			// The window's content is the scene its content segue leads to.
+			var content = scene?.Descendants ("segue").FirstOrDefault (s => (string) s.Attribute ("relationship") == "window.shadowedContentViewController");
+			if (content != null)
+				windowController.ContentViewController = (NSViewController) Instantiate (Scene ("id", (string) content.Attribute ("destination")));
+			return windowController;
 		}
 
 		/// <summary>
@@ -110,9 +122,18 @@ namespace AppKit
 			return Instantiate (type, null);
 		}
 
-		/// <summary>The storyboard's window controller (registered as its name with "WindowController" added), else a window around the template's view controller.</summary>
+		/// <summary>
+		/// The storyboard's initial controller (a view controller comes in a window); without one, its
+		/// window controller (registered as its name with "WindowController" added), else a window
+		/// around the template's view controller.
+		/// </summary>
 		public NSObject InstantiateInitialController ()
 		{
+			var initial = (string) Document?.Root?.Attribute ("initialViewController");
+			if (initial != null) {
+				var made = Instantiate (Scene ("id", initial));
+				return made is NSViewController scene ? new NSWindowController (new NSWindow { ContentViewController = scene }) : made;
+			}
 			if (_assembly?.GetTypes ().Any (t => Registered (t, Name + "WindowController")) == true)
 				return InstantiateControllerWithIdentifier (Name + "WindowController");
 			var controller = InstantiateControllerWithIdentifier (InitialControllerIdentifier);
@@ -166,8 +187,10 @@ namespace AppKit
 	/// <summary>
 	/// Fills a controller's [Outlet] properties, as loading its storyboard scene would; a collection
 	/// view comes in its scroll view. Of the objects its description (the scene, or a nib's plain
-	/// document) gives, only a collection view's layout and a menu item's view (key "view") are read:
-	/// an outlet connected to such an object gets them.
+	/// document) gives, these are read: an object's customClass, a button's type ("check", "radio"…),
+	/// a collection view's layout, a menu item's view (key "view"), a menu's items, and the action of
+	/// a control or menu item. A control
+	/// with an action that no outlet holds is made too, in the container.
 	/// </summary>
 	internal static class Outlets
 	{
@@ -181,23 +204,75 @@ namespace AppKit
 
 		public static void Fill (object owner, NSView container, XElement description = null)
 		{
+			var objects = new Dictionary<XElement, NSObject> ();
+			// A menu is made with its items, so an item's outlet is the item in its menu.
+			foreach (var menu in description?.Descendants ("menu") ?? Enumerable.Empty<XElement> ())
+				Make (menu, ElementType (menu), objects);
 			foreach (var property in owner.GetType ().GetProperties (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
 				if (property.GetCustomAttribute<OutletAttribute> () == null || !property.CanWrite || property.GetValue (owner) != null)
 					continue;
-				var type = property.PropertyType;
-				if (type.IsAbstract || !typeof (NSObject).IsAssignableFrom (type) || !Decodable (type))
-					continue;
-				// Outlets are decoded as the scene's objects are.
-				var control = NSStoryboard.Create (type);
-				if (control is NSCollectionView collectionView && description != null)
-					collectionView.CollectionViewLayout = Layout (description, property.Name);
-				if (control is NSMenuItem menuItem && Connected (description, property.Name)?.Elements ().Any (e => (string) e.Attribute ("key") == "view") == true)
-					menuItem.View = new NSView ();
+				var element = Connected (description, property.Name);
+				if (element == null || !objects.TryGetValue (element, out var control)) {
+					var type = ElementType (element) is Type custom && property.PropertyType.IsAssignableFrom (custom) ? custom : property.PropertyType;
+					if (type.IsAbstract || !typeof (NSObject).IsAssignableFrom (type) || !Decodable (type))
+						continue;
+					// Outlets are decoded as the scene's objects are.
+					control = Make (element, type, objects);
+					// Interface Builder places a collection view in a scroll view.
+					var shown = control is NSCollectionView ? new NSScrollView { DocumentView = (NSView) control } : control as NSView;
+					if (container != null && shown != null)
+						container.AddSubview (shown);
+				}
 				property.SetValue (owner, control);
-				// Interface Builder places a collection view in a scroll view.
-				var shown = control is NSCollectionView ? new NSScrollView { DocumentView = (NSView) control } : control as NSView;
-				if (container != null && shown != null)
-					container.AddSubview (shown);
+			}
+			var unheld = description?.Descendants ("action").Select (a => a.Parent.Parent).Where (e => !objects.ContainsKey (e) && typeof (NSView).IsAssignableFrom (ElementType (e)));
+			foreach (var element in unheld?.ToList () ?? Enumerable.Empty<XElement> ())
+				container?.AddSubview ((NSView) Make (element, ElementType (element), objects));
+			foreach (var (element, made) in objects)
+				Connect (made, element, owner as NSObject, objects);
+		}
+
+		/// <summary>Makes the object an element describes (an outlet's, without one), with its layout, view or menu items.</summary>
+		static NSObject Make (XElement element, Type type, Dictionary<XElement, NSObject> objects)
+		{
+			var made = NSStoryboard.Create (type);
+			if (element == null)
+				return made;
+			objects [element] = made;
+			var layout = element.Elements ().FirstOrDefault (e => (string) e.Attribute ("key") == "collectionViewLayout");
+			if (made is NSCollectionView collectionView && layout != null)
+				collectionView.CollectionViewLayout = (NSCollectionViewLayout) NSStoryboard.Create (ElementType (layout));
+			if (made is NSButton button && element.Attribute ("buttonType") != null)
+				button.SetButtonType ((string) element.Attribute ("buttonType") == "check" ? NSButtonType.Switch : Enum.Parse<NSButtonType> ((string) element.Attribute ("buttonType"), true));
+			if (made is NSMenuItem menuItem && element.Elements ().Any (e => (string) e.Attribute ("key") == "view"))
+				menuItem.View = new NSView ();
+			if (made is NSMenu menu)
+				foreach (var item in element.Elements ("items").Elements ("menuItem"))
+					menu.AddItem ((NSMenuItem) Make (item, ElementType (item), objects));
+			return made;
+		}
+
+		/// <summary>
+		/// Joins a control or menu item to the action its element gives: sent to its target, the
+		/// owner or another object of the description, or with the first responder as target (id
+		/// "-1") up the responder chain.
+		/// </summary>
+		static void Connect (NSObject sender, XElement element, NSObject owner, Dictionary<XElement, NSObject> objects)
+		{
+			var action = element.Element ("connections")?.Element ("action");
+			if (action == null)
+				return;
+			var id = (string) action.Attribute ("target");
+			var target = element.Document.Descendants ().FirstOrDefault (e => (string) e.Attribute ("id") == id);
+			var to = id == "-1" || (string) target?.Attribute ("sceneMemberID") == "firstResponder" ? null
+				: target != null && objects.TryGetValue (target, out var other) ? other : owner;
+			var selector = new Selector ((string) action.Attribute ("selector"));
+			if (sender is NSControl control) {
+				control.Target = to;
+				control.Action = selector;
+			} else if (sender is NSMenuItem item) {
+				item.Target = to;
+				item.Action = selector;
 			}
 		}
 
@@ -208,19 +283,13 @@ namespace AppKit
 			return id == null ? null : description.Descendants ().FirstOrDefault (e => (string) e.Attribute ("id") == id);
 		}
 
-		/// <summary>
-		/// The layout (key "collectionViewLayout") of the object the outlet connects to: its
-		/// customClass, else a grid or flow layout by its element; null when none is given.
-		/// </summary>
-		static NSCollectionViewLayout Layout (XElement description, string outlet)
+		/// <summary>The class an element describes: its customClass, else the AppKit class it names (a "button" is an NSButton); null for neither.</summary>
+		internal static Type ElementType (XElement element)
 		{
-			var layout = Connected (description, outlet)?.Elements ().FirstOrDefault (e => (string) e.Attribute ("key") == "collectionViewLayout");
-			if (layout == null)
-				return null;
-			var customClass = (string) layout.Attribute ("customClass");
-			var type = customClass != null ? NSStoryboard.FindRegisteredType (customClass, NSBundle.MainBundle.Assembly)
-				: layout.Name.LocalName == "collectionViewGridLayout" ? typeof (NSCollectionViewGridLayout) : typeof (NSCollectionViewFlowLayout);
-			return (NSCollectionViewLayout) NSStoryboard.Create (type);
+			var customClass = (string) element?.Attribute ("customClass");
+			var name = element?.Name.LocalName;
+			return customClass != null ? NSStoryboard.FindRegisteredType (customClass, NSBundle.MainBundle.Assembly)
+				: name != null ? typeof (NSView).Assembly.GetType ("AppKit.NS" + char.ToUpperInvariant (name [0]) + name.Substring (1)) : null;
 		}
 	}
 }

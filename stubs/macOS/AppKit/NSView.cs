@@ -349,17 +349,25 @@ namespace AppKit
 
 		public NSViewController (NSCoder coder) { }
 
-		/// <summary>No nib is shipped: the view is made and its outlets filled when it is first asked for.</summary>
-		public NSViewController (string nibNameOrNull, NSBundle nibBundleOrNull) { }
+		readonly string _nibName;
+
+		/// <summary>The view is made and its outlets filled when it is first asked for, from the nib if the app ships it in plain form.</summary>
+		public NSViewController (string nibNameOrNull, NSBundle nibBundleOrNull)
+		{
+			_nibName = nibNameOrNull;
+		}
 
 		public virtual string Title { get; set; }
 
-		/// <summary>Loading the view fills the outlets, as the storyboard scene would, then calls ViewDidLoad.</summary>
+		/// <summary>
+		/// Loading the view fills the outlets, as the storyboard scene would (without one, the nib of
+		/// the controller's nib name, else of its class name), then calls ViewDidLoad.
+		/// </summary>
 		public virtual NSView View {
 			get {
 				if (_view == null) {
 					_view = new NSView { ViewController = this };
-					Outlets.Fill (this, _view, Scene);
+					Outlets.Fill (this, _view, Scene ?? NSBundle.MainBundle.Nib (_nibName ?? NSApplication.RegisteredName (GetType ())));
 					if (Scene != null)
 						Storyboard.PerformEmbedSegues (this);
 					AwakeFromNib ();

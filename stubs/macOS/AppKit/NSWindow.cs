@@ -179,6 +179,14 @@ namespace AppKit
 			NSApplication.SharedApplication.WindowShown (this);
 		}
 
+		/// <summary>The close button: the delegate is asked (windowShouldClose:), and the window closes unless it refuses.</summary>
+		public void PerformClose (NSObject sender)
+		{
+			var asked = NSApplication.ExportedMethod (Delegate as NSObject, "windowShouldClose:");
+			if (asked == null || (bool) asked.Invoke (Delegate, new object [] { this }))
+				Close ();
+		}
+
 		bool _closing;
 
 		/// <summary>A window that is closing ignores another close (one its content asks for while it disappears).</summary>

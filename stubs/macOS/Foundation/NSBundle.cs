@@ -45,11 +45,17 @@ namespace Foundation
 		public bool LoadNibNamed (string nibName, NSObject owner, out NSArray topLevelObjects)
 		{
 			var view = new AppKit.NSView ();
-			using var nib = Assembly?.GetManifestResourceStream (nibName + ".xib");
-			AppKit.Outlets.Fill (owner, view, nib != null ? XDocument.Load (nib).Root : null);
+			AppKit.Outlets.Fill (owner, view, Nib (nibName));
 			owner?.AwakeFromNib ();
 			topLevelObjects = new NSArray (view);
 			return true;
+		}
+
+		/// <summary>The plain document of the nib that the app embeds under its name with ".xib" added, or null.</summary>
+		internal XElement Nib (string nibName)
+		{
+			using var nib = Assembly?.GetManifestResourceStream (nibName + ".xib");
+			return nib != null ? XDocument.Load (nib).Root : null;
 		}
 
 		/// <summary>The folder of the application's assembly, where its resources are copied.</summary>
