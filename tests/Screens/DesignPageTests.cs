@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Threading;
 using AppKit;
 using DYMO.DCDesktop.Commands;
 using DYMO.DCDesktop.Mac.CustomControllers;
@@ -63,6 +65,25 @@ namespace DYMO.Screens.Tests
                 DeleteSelected();
                 DeleteSelected();
             });
+        }
+
+        [Fact]
+        public void ADatePrefixTypedInTheDateEditorIsPrinted()
+        {
+            var printed = Path.Combine(_app.Home, "printed");
+            var jobs = Directory.Exists(printed) ? Directory.GetFiles(printed, "*.xml").Length : 0;
+            DesignerApp.OnMain(() =>
+            {
+                var prefix = DesignerApp.Outlet<DYMOTextField>(Find<DateTimeOptionsViewController>(AddObject<IDateTimeObject>()), "_textfieldAddPrefix");
+                prefix.StringValue = "Due ";
+                prefix.DidChange(null);
+            });
+
+            DesignerApp.ChooseMenuItem("_printMenuItem");
+            Assert.True(SpinWait.SpinUntil(() => Directory.Exists(printed) && Directory.GetFiles(printed, "*.xml").Length > jobs, 10000));
+            Assert.Contains("<Prefix>Due </Prefix>", File.ReadAllText(Directory.GetFiles(printed, "*.xml").OrderBy(File.GetLastWriteTimeUtc).Last()));
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+            DesignerApp.OnMain(DeleteSelected);
         }
 
         [Fact]

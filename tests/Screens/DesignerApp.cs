@@ -5,7 +5,10 @@ using System.Reflection;
 using System.Threading;
 using AppKit;
 using DYMO.DCDesktop.Mac;
+using DYMO.DCDesktop.Mac.CustomControllers;
+using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.ViewControllers;
+using DYMO.DCDesktop.Mac.ViewControllers.Dialogs;
 using Xunit;
 
 // The designer keeps process-wide state (the shared application, the service locator), so its
@@ -16,7 +19,8 @@ namespace DYMO.Screens.Tests
 {
     /// <summary>
     /// Starts the designer once, as its Main does, with HOME in a temp folder, the printer
-    /// stand-in listing a LabelWriter (the current one) and a LabelWriter Wireless on USB, and the
+    /// stand-in listing a LabelWriter (the current one), a LabelWriter Wireless on USB and a
+    /// MobileLabeler, and the
     /// update check turned off; tests act on its main queue.
     /// </summary>
     public sealed class DesignerApp
@@ -39,7 +43,8 @@ namespace DYMO.Screens.Tests
                     "WiFi": { "SSID": "Office", "BSSID": "00-11-22-33-44-55", "Security": "WPA2_PSK", "Encryption": "AES", "SignalStrength": 70 },
                     "AvailableNetworks": [
                       { "SSID": "Office", "BSSID": "00-11-22-33-44-55", "Security": "WPA2_PSK", "Encryption": "AES", "SignalStrength": 70 },
-                      { "SSID": "Guest", "BSSID": "00-11-22-33-44-66", "Security": "Open", "Encryption": "Open", "SignalStrength": 40 } ] } ] }
+                      { "SSID": "Guest", "BSSID": "00-11-22-33-44-66", "Security": "Open", "Encryption": "Open", "SignalStrength": 40 } ] },
+                  { "Name": "ML", "DriverName": "DYMO MobileLabeler", "Model": "LabelManager", "Family": "LabelManager", "Discoverability": "General" } ] }
                 """);
             Environment.SetEnvironmentVariable("DYMO_PRINTERS_FILE", Path.Combine(Home, "printers.json"));
             File.WriteAllText(Path.Combine(Home, "settings.json"), """{ "CheckForUpdates": "False" }""");
@@ -55,6 +60,27 @@ namespace DYMO.Screens.Tests
         public string Home { get; }
 
         public MainViewController Main => AppDelegate.MainViewController;
+
+        private ViewSwapController MainViewSwap => Outlet<ViewSwapController>(Main, "MainViewSwap");
+
+        /// <summary>
+        /// Runs the main window's command and waits for the page it shows; a label changed by an
+        /// earlier test is not saved when the command asks.
+        /// </summary>
+        public T ShowPage<T>(System.Windows.Input.ICommand command) where T : NSViewController
+        {
+            OnMain(() => command.Execute(null));
+            YesNoCancelMessageBoxViewController savePrompt = null;
+            Assert.True(SpinWait.SpinUntil(() => OnMain(() =>
+            {
+                savePrompt = NSApplication.SharedApplication.ModalWindow?.ContentViewController as YesNoCancelMessageBoxViewController;
+                return savePrompt != null || MainViewSwap.CurrentViewController is T;
+            }), 10000));
+            if (savePrompt != null)
+                OnMain(() => Outlet<DYMOButton>(savePrompt, "_noButton").PerformClick(null));
+            Assert.True(SpinWait.SpinUntil(() => OnMain(() => MainViewSwap.CurrentViewController is T), 10000));
+            return (T)MainViewSwap.CurrentViewController;
+        }
 
         /// <summary>Runs <paramref name="action"/> on the designer's main queue, as its controls' events run.</summary>
         public static void OnMain(Action action) => NSApplication.SharedApplication.InvokeOnMainThread(action);

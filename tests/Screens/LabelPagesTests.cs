@@ -29,7 +29,7 @@ namespace DYMO.Screens.Tests
         [Fact]
         public void NewLabelPageChoosesThePaperOfTheNewLabel()
         {
-            var page = ShowPage<NewLabelViewController>(_app.Main.ViewModel.NewCommand);
+            var page = _app.ShowPage<NewLabelViewController>(_app.Main.ViewModel.NewCommand);
             var paperRegion = DesignerApp.OnMain(() => page.ChildViewControllers.OfType<PaperRegionViewController>().Single());
             var papers = DesignerApp.Outlet<NSCollectionView>(paperRegion, "_labelCollectionView");
             var paperButton = DesignerApp.Outlet<PaperSelectionButton>(paperRegion, "_paperSelectionButton");
@@ -66,7 +66,7 @@ namespace DYMO.Screens.Tests
             ServiceLocator.Instance.CreateServiceFromInterface<IDesktopPreferenceService>().Value.AddLabelToRecent(new FavoriteLabelWrapper(path));
             var before = labels.CurrentLabel;
 
-            var page = ShowPage<OpenLabelViewController>(_app.Main.ViewModel.OpenCommand);
+            var page = _app.ShowPage<OpenLabelViewController>(_app.Main.ViewModel.OpenCommand);
             var recents = DesignerApp.Outlet<NSCollectionView>(page, "_labelCollectionView");
             DesignerApp.OnMain(() =>
             {
@@ -86,7 +86,7 @@ namespace DYMO.Screens.Tests
             DesignerApp.OnMain(() => ServiceLocator.Instance.CreateServiceFromInterface<IDCDesktopLabelService>().Value.SaveCurrentDesktopLabel(path)).Wait();
             ServiceLocator.Instance.CreateServiceFromInterface<IDesktopPreferenceService>().Value.AddLabelToRecent(new FavoriteLabelWrapper(path));
 
-            var page = ShowPage<OpenLabelViewController>(_app.Main.ViewModel.OpenCommand);
+            var page = _app.ShowPage<OpenLabelViewController>(_app.Main.ViewModel.OpenCommand);
             var labels = DesignerApp.Outlet<NSCollectionView>(page, "_labelCollectionView");
             FavoriteLabelCollectionViewItem Listed() => Items(labels).Select(i => (FavoriteLabelCollectionViewItem)i.Item2).SingleOrDefault(i => i.FavoriteLabelWrapper.Item == path);
             DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(Listed(), "_favoriteButton").PerformClick(null));
@@ -111,25 +111,6 @@ namespace DYMO.Screens.Tests
             DesignerApp.Dialog<SendToPrinterController>();
             Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow == null), 10000));
             Assert.True(Directory.GetFiles(printed).Length > jobs);
-        }
-
-        /// <summary>
-        /// Runs the main window's command and waits for the page it shows; a label changed by an
-        /// earlier test is not saved when the command asks.
-        /// </summary>
-        private T ShowPage<T>(System.Windows.Input.ICommand command) where T : NSViewController
-        {
-            DesignerApp.OnMain(() => command.Execute(null));
-            YesNoCancelMessageBoxViewController savePrompt = null;
-            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() =>
-            {
-                savePrompt = NSApplication.SharedApplication.ModalWindow?.ContentViewController as YesNoCancelMessageBoxViewController;
-                return savePrompt != null || MainViewSwap.CurrentViewController is T;
-            }), 10000));
-            if (savePrompt != null)
-                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(savePrompt, "_noButton").PerformClick(null));
-            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => MainViewSwap.CurrentViewController is T), 10000));
-            return (T)MainViewSwap.CurrentViewController;
         }
 
         /// <summary>

@@ -1,3 +1,9 @@
+using System.Linq;
+using System.Threading;
+using AppKit;
+using DYMO.DCDesktop.Commands;
+using DYMO.DCDesktop.Mac.CustomControls;
+using DYMO.DCDesktop.Mac.ViewControllers.Dialogs;
 using Xunit;
 
 namespace DYMO.Screens.Tests
@@ -9,6 +15,23 @@ namespace DYMO.Screens.Tests
         {
             var app = DesignerApp.Instance;
             Assert.Same(app.Main.ViewModel.LabelDesignVM, app.Main.ViewModel.ActiveViewModel);
+        }
+
+        [Fact]
+        public void TheCloseButtonOnAChangedLabelAsksToSaveAndItsCancelKeepsTheWindow()
+        {
+            var app = DesignerApp.Instance;
+            var designVM = app.Main.ViewModel.LabelDesignVM;
+            DesignerApp.OnMain(() => designVM.ActionBarViewModel.SelectedLabelObject = designVM.ActionBarViewModel.LabelObjects.First());
+            var window = DesignerApp.OnMain(() => app.Main.View.Window);
+
+            window.BeginInvokeOnMainThread(() => window.PerformClose(null));
+            var prompt = DesignerApp.Dialog<YesNoCancelMessageBoxViewController>();
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(prompt, "_cancelButton").PerformClick(null));
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+            Assert.True(window.IsVisible);
+            Assert.True(app.Main.ViewModel.IsDirty);
+            DesignerApp.OnMain(() => ApplicationCommands.Instance.DeleteCommand.Execute(null));
         }
     }
 }

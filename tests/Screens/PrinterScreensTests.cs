@@ -1,8 +1,13 @@
+using System.IO;
 using System.Linq;
 using System.Threading;
 using AppKit;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
+using DYMO.DCDesktop.Mac.CustomControls.MenuItems;
+using DYMO.DCDesktop.Mac.ViewControllers;
+using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
+using DYMO.DCDesktop.Mac.Views;
 using DYMO.DCDesktop.Mac.ViewControllers.Dialogs;
 using DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterStatus;
 using Xunit;
@@ -51,6 +56,57 @@ namespace DYMO.Screens.Tests
             }
             Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
             Assert.Null(status.ViewModel.FirmwareUpdateFrame);
+        }
+
+        [Fact]
+        public void APrinterChosenInTheDropDownShowsItsStatusFromTheDropDownsStatusItem()
+        {
+            var design = DesignerApp.Instance.Main.ChildViewControllers.OfType<ViewSwapController>().Single().CurrentViewController;
+            var workspace = design.ChildViewControllers.OfType<WorkspaceConfigurationController>().Single();
+            var menu = DesignerApp.Outlet<NSMenu>(DesignerApp.Outlet<PrinterSelectionButton>(workspace, "_printerSelectionButton"), "PopUpMenu");
+            try
+            {
+                ChooseFromDropDown(workspace, "LW Wireless");
+                var region = DesignerApp.Instance.Main.ViewModel.LabelDesignVM.WorkspaceVM.PrinterRegionVM;
+                Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => region.CurrentPrinter.Name) == "LW Wireless", 10000));
+
+                DesignerApp.OnMain(() => menu.Items.OfType<PrinterStatusMenuItem>().Single().View.MouseUp(new NSEvent { ClickCount = 1 }));
+                var status = DesignerApp.Dialog<PrinterStatusController>();
+                Assert.Equal("LW Wireless", DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(status, "_printerNameTextField").StringValue));
+                DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(status, "_xButton").PerformClick(null));
+                Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+            }
+            finally
+            {
+                ChoosePrinter("LW 550");
+            }
+        }
+
+        /// <summary>Picks a printer from a printer drop-down's menu, as the user does.</summary>
+        static void ChooseFromDropDown(NSViewController controller, string name)
+        {
+            var menu = DesignerApp.Outlet<NSMenu>(DesignerApp.Outlet<PrinterSelectionButton>(controller, "_printerSelectionButton"), "PopUpMenu");
+            DesignerApp.OnMain(() => menu.PerformActionForItem(menu.Items.ToList().FindIndex(i => (i as PrinterInfoMenuItem)?.DymoTag.Name == name)));
+        }
+
+        [Fact]
+        public void AClickOnLimitedWritesTheDiscoverabilityOfAMobileLabeler()
+        {
+            var app = DesignerApp.Instance;
+            // The new label page lists every printer; its status button shows the one chosen.
+            var page = app.ShowPage<NewLabelViewController>(app.Main.ViewModel.NewCommand);
+            ChooseFromDropDown(DesignerApp.OnMain(() => page.ChildViewControllers.OfType<PrinterRegionController>().Single()), "ML");
+            DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(page, "_printerStatusButton").PerformClick(null));
+            var status = DesignerApp.Dialog<PrinterStatusController>();
+            var settings = Page<MLStatusController>(status, "StatusViewSwap");
+
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMORadioButton>(settings, "_limitedDiscRadBtn").PerformClick(null));
+            var printers = Path.Combine(app.Home, "printers.json");
+            Assert.True(SpinWait.SpinUntil(() => File.ReadAllText(printers).Contains("\"Discoverability\": \"Limited\""), 10000));
+            DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(status, "_xButton").PerformClick(null));
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(page, "_cancelButton").PerformClick(null));
+            Page<LabelDesignViewController>(app.Main, "MainViewSwap");
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for the Apple platform's controls (see stubs/README.md): they keep what is set, and
 // the member that performs a control's action raises its Activated event and sends its action.
 using System;
+using System.Globalization;
 using System.Linq;
 using CoreGraphics;
 using Foundation;
@@ -22,9 +23,19 @@ namespace AppKit
 
 		public virtual bool Enabled { get; set; } = true;
 
-		public virtual string StringValue { get; set; } = string.Empty;
+		string _value = string.Empty;
 
-		public virtual double DoubleValue { get; set; }
+		/// <summary>The control's value as text; its number is the same value read as one, as in AppKit.</summary>
+		public virtual string StringValue {
+			get => _value;
+			set => _value = value ?? string.Empty;
+		}
+
+		/// <summary>The value read as a number (0 when the text is none); setting it sets the text.</summary>
+		public virtual double DoubleValue {
+			get => double.TryParse (StringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out var number) ? number : 0;
+			set => _value = value.ToString (CultureInfo.InvariantCulture);
+		}
 
 		public NSObject Target { get; set; }
 

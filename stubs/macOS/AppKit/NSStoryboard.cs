@@ -74,7 +74,9 @@ namespace AppKit
 			Outlets.Fill (controller, null, scene);
 			if (controller is not NSWindowController windowController)
 				return controller;
-			windowController.WithWindow ();
+			// The window is of the class its element (key "window") gives.
+			var window = scene?.Elements ("window").FirstOrDefault ();
+			windowController.WithWindow (window != null ? (NSWindow) Create (Outlets.ElementType (window)) : null);
 			// The window's content is the scene its content segue leads to.
 			var content = scene?.Descendants ("segue").FirstOrDefault (s => (string) s.Attribute ("relationship") == "window.shadowedContentViewController");
 			if (content != null)
@@ -224,6 +226,14 @@ namespace AppKit
 						container.AddSubview (shown);
 				}
 				property.SetValue (owner, control);
+			}
+			// An outlet to a property that is no [Outlet] (a menu item's "view") is set by its key, as key-value coding does.
+			foreach (var outlet in description?.Descendants ("outlet").ToList () ?? Enumerable.Empty<XElement> ()) {
+				var key = (string) outlet.Attribute ("property");
+				var property = owner.GetType ().GetProperty (char.ToUpperInvariant (key [0]) + key.Substring (1), BindingFlags.Instance | BindingFlags.Public);
+				var element = Connected (description, key);
+				if (property?.GetCustomAttribute<OutletAttribute> () == null && property?.CanWrite == true && property.GetValue (owner) == null && element != null)
+					property.SetValue (owner, objects.TryGetValue (element, out var made) ? made : Make (element, ElementType (element), objects));
 			}
 			var unheld = description?.Descendants ("action").Select (a => a.Parent.Parent).Where (e => !objects.ContainsKey (e) && typeof (NSView).IsAssignableFrom (ElementType (e)));
 			foreach (var element in unheld?.ToList () ?? Enumerable.Empty<XElement> ())

@@ -87,9 +87,32 @@ namespace AppKit
 			int at = otherView == null || !_subviews.Contains (otherView) ? (place == NSWindowOrderingMode.Below ? 0 : _subviews.Count)
 				: _subviews.IndexOf (otherView) + (place == NSWindowOrderingMode.Below ? 0 : 1);
 			_subviews.Insert (at, aView);
-			aView.Superview = this;
-			if (Window?.IsVisible == true)
-				aView.TellControllers (true);
+			aView.Moved (this);
+		}
+
+		/// <summary>
+		/// The view joins or leaves <paramref name="superview"/>: as AppKit does, it is told that it
+		/// moved, its tree that it moved to another window if it did, and the controllers of its
+		/// tree that their views appear or disappear if that window is shown.
+		/// </summary>
+		void Moved (NSView superview)
+		{
+			var window = Window;
+			var shown = (superview ?? Superview)?.Window?.IsVisible == true;
+			Superview = superview;
+			ViewDidMoveToSuperview ();
+			if (Window != window)
+				TellMovedToWindow ();
+			if (shown)
+				TellControllers (superview != null);
+		}
+
+		/// <summary>Tells the view and its subviews that they moved to another window.</summary>
+		internal void TellMovedToWindow ()
+		{
+			ViewDidMoveToWindow ();
+			foreach (var subview in _subviews.ToArray ())
+				subview.TellMovedToWindow ();
 		}
 
 		/// <summary>The controller whose view this is.</summary>
@@ -156,9 +179,7 @@ namespace AppKit
 		{
 			aView.RemoveFromSuperview ();
 			_subviews.Add (aView);
-			aView.Superview = this;
-			if (Window?.IsVisible == true)
-				aView.TellControllers (true);
+			aView.Moved (this);
 		}
 
 		public void AddGestureRecognizer (NSGestureRecognizer gestureRecognizer)
@@ -173,11 +194,10 @@ namespace AppKit
 
 		public void RemoveFromSuperview ()
 		{
-			var shown = Superview?.Window?.IsVisible == true;
-			Superview?._subviews.Remove (this);
-			Superview = null;
-			if (shown)
-				TellControllers (false);
+			if (Superview == null)
+				return;
+			Superview._subviews.Remove (this);
+			Moved (null);
 		}
 
 		readonly List<NSTrackingArea> _trackingAreas = new List<NSTrackingArea> ();

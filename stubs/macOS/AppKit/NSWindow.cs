@@ -2,6 +2,7 @@
 // one line with its title to standard output; nothing draws.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CoreGraphics;
 using Foundation;
 using ObjCRuntime;
@@ -91,7 +92,16 @@ namespace AppKit
 			}
 		}
 
-		internal void WriteLine () => Console.WriteLine ($"window: {Title}");
+		/// <summary>
+		/// Writes the title as the title bar shows it: the window's, else a text placed in the title
+		/// bar; a window with neither yet writes its line once its title is set.
+		/// </summary>
+		internal void WriteLine ()
+		{
+			var shown = string.IsNullOrEmpty (Title) ? _titleBar.Subviews.OfType<NSTextField> ().FirstOrDefault ()?.StringValue : Title;
+			if (!string.IsNullOrEmpty (shown))
+				Console.WriteLine ($"window: {shown}");
+		}
 
 		public bool IsVisible { get; private set; }
 
@@ -105,13 +115,18 @@ namespace AppKit
 
 		public NSWindowStyle StyleMask { get; set; } = NSWindowStyle.Titled | NSWindowStyle.Closable | NSWindowStyle.Resizable;
 
+		/// <summary>The view of the title bar, which holds its buttons.</summary>
+		readonly NSView _titleBar = new NSView ();
+
 		/// <summary>The title bar's button of that kind; a borderless window has none.</summary>
 		public NSButton StandardWindowButton (NSWindowButton b)
 		{
 			if (StyleMask == NSWindowStyle.Borderless)
 				return null;
-			if (!_standardButtons.TryGetValue (b, out var button))
+			if (!_standardButtons.TryGetValue (b, out var button)) {
 				_standardButtons [b] = button = new NSButton ();
+				_titleBar.AddSubview (button);
+			}
 			return button;
 		}
 
@@ -130,8 +145,10 @@ namespace AppKit
 			get => _contentView;
 			set {
 				_contentView = value;
-				if (value != null)
+				if (value != null) {
 					value.Window = this;
+					value.TellMovedToWindow ();
+				}
 			}
 		}
 
@@ -228,11 +245,13 @@ namespace AppKit
 
 		public NSWindow Window { get; set; }
 
-		/// <summary>A window controller of a storyboard comes with its window.</summary>
-		internal NSWindowController WithWindow ()
+		/// <summary>A window controller of a storyboard comes with its window (a plain one unless its scene gives one).</summary>
+		internal NSWindowController WithWindow (NSWindow window = null)
 		{
-			if (Window == null)
-				Window = new NSWindow { WindowController = this };
+			if (Window == null) {
+				Window = window ?? new NSWindow ();
+				Window.WindowController = this;
+			}
 			return this;
 		}
 

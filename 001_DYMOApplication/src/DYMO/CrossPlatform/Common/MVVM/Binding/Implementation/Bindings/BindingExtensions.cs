@@ -1,4 +1,5 @@
 using System;
+using System.Linq.Expressions;
 using DYMO.Application.Mac.MVVM.Binding;
 using DYMO.Application.Mac.MVVM.Binding.ControlChangeNotifications;
 using DYMO.CrossPlatform.Common.MVVM.Binding;
@@ -47,6 +48,22 @@ namespace DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings
             // observe the destination control.
             binding.NotificationResolver = GetPropertyChangedNotification;
             return binding;
+        }
+
+        /// <summary>
+        /// Source given as an expression, for example FromSource(vm, x => x.Printer.Name); a
+        /// control on either end is watched through its change notification.
+        /// </summary>
+        public static Binding<T> FromSource<T, TSource, TProp>(this Binding<T> binding, TSource obj, Expression<Func<TSource, TProp>> property)
+        {
+            binding.NotificationResolver = GetPropertyChangedNotification;
+            return binding.FromSource(obj, PropertyPath.FromExpression(property));
+        }
+
+        public static Binding<T> ToDestination<T, TDest, TProp>(this Binding<T> binding, TDest obj, Expression<Func<TDest, TProp>> property)
+        {
+            binding.NotificationResolver = GetPropertyChangedNotification;
+            return binding.ToDestination(obj, PropertyPath.FromExpression(property));
         }
 
         /// <summary>

@@ -1,12 +1,9 @@
-using System;
-using System.Linq.Expressions;
-
 namespace DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings
 {
     /// <summary>
-    /// Sets the ends of a binding on any object, by property name or by property expression.
-    /// BindingExtensions has the NSObject forms, which also find the change notifications of
-    /// controls.
+    /// Sets the ends of a binding on any object, by property name. BindingExtensions has the
+    /// NSObject forms and the property expression forms, which also find the change notifications
+    /// of controls.
     /// </summary>
     public static class FluentExtensions
     {
@@ -31,19 +28,6 @@ namespace DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings
         public static Binding<T> OnDestinationEvent<T>(this Binding<T> binding, object obj, string eventName)
         {
             return binding.OnDestinationEvent(obj, eventName);
-        }
-
-        /// <summary>
-        /// Source given as an expression, for example FromSource(vm, x => x.Printer.Name).
-        /// </summary>
-        public static Binding<T> FromSource<T, TSource, TProp>(this Binding<T> binding, TSource obj, Expression<Func<TSource, TProp>> property)
-        {
-            return binding.FromSource(obj, PropertyPath.FromExpression(property));
-        }
-
-        public static Binding<T> ToDestination<T, TDest, TProp>(this Binding<T> binding, TDest obj, Expression<Func<TDest, TProp>> property)
-        {
-            return binding.ToDestination(obj, PropertyPath.FromExpression(property));
         }
     }
 }

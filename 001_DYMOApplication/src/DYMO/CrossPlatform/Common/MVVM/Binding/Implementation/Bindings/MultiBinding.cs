@@ -61,7 +61,7 @@ namespace DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings
 
         public MultiBinding<T> ToDestination<TDest, TProp>(TDest obj, Expression<Func<TDest, TProp>> property)
         {
-            _binding.ToDestination(obj, property);
+            _binding.ToDestination(obj, PropertyPath.FromExpression(property));
             return this;
         }
 
