@@ -42,14 +42,12 @@ namespace DYMO.Tests.DCDesktop
     }
 
     /// <summary>
-    /// The platform's dialogs, answered by the test: a browse returns <see cref="NextPath"/>, a
-    /// dialog window is accepted, a question gets <see cref="Answer"/>; every message is kept.
+    /// The platform's dialog windows and message boxes, answered by the test: a dialog window is
+    /// accepted, a question gets <see cref="Answer"/>; every message is kept.
     /// </summary>
     [DYMOServiceExport(typeof(IDesktopUserInteractionService))]
-    [DYMOExport(typeof(IUserInteractionHelper), true)]
-    public class TestDialogs : BaseDesktopUserInteractionService, IDesktopUserInteractionService, IUserInteractionHelper
+    public class TestDialogs : BaseDesktopUserInteractionService, IDesktopUserInteractionService
     {
-        public static string NextPath { get; set; }
         public static DYMOMessageBoxResult Answer { get; set; } = DYMOMessageBoxResult.Cancel;
         public static List<string> Messages { get; } = new List<string>();
 
@@ -59,9 +57,6 @@ namespace DYMO.Tests.DCDesktop
             return Task.FromResult(result);
         }
 
-        public Task<string> BrowseForOpenFile(string defaultExt, string filter) => Task.FromResult(NextPath);
-        public Task<string> BrowseForSaveFile(string defaultExt, string filter) => Task.FromResult(NextPath);
-        public Task ShowMessage(string title, string message, string okText) => Ask(message, DYMOMessageBoxResult.OK);
         public Task<DYMOMessageBoxResult> ShowOKBox(string title, string message, string okText = null, object content = null, DYMOSize suggestedSize = null) => Ask(message, DYMOMessageBoxResult.OK);
         public Task<DYMOMessageBoxResult> ShowOKCancelBox(string title, string message, string okText = null, string cancelText = null, object content = null, DYMOSize suggestedSize = null) => Ask(message, Answer);
         public Task<DYMOMessageBoxResult> ShowYesNoCancelBox(string title, string message, string yesText = null, string noText = null, string cancelText = null, object content = null) => Ask(message, Answer);

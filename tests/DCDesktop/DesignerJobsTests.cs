@@ -73,7 +73,7 @@ namespace DYMO.Tests.DCDesktop
                 Add<DateTimeLabelObjectViewModel>(typeof(IDateTimeObject)).ShowTime = false;
                 string png = Path.Combine(_host.Home, "dot.png");
                 File.WriteAllBytes(png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
-                TestDialogs.NextPath = png;
+                Console.SetIn(new StringReader(png));
                 Add<ImageLabelObjectViewModel>(typeof(IImageObject)).BrowseForImageCommand.Execute(null);
 
                 var objects = label.LayoutManager.LabelObjects;
@@ -213,7 +213,7 @@ namespace DYMO.Tests.DCDesktop
             data.Rows.Add(row);
             DesignerHost.Service<IDataService>().CurrentDataTable = data;
             string path = Path.Combine(_host.Home, "jobs.dymo");
-            TestDialogs.NextPath = path;
+            Console.SetIn(new StringReader(path));
             var main = new MainWindowViewModel();
 
             main.SaveAsCommand.Execute(null);

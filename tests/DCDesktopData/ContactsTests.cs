@@ -94,8 +94,9 @@ namespace DYMO.Tests.DCDesktopData
             MainThread.Run(main =>
             {
                 var (book, list) = NewList(main);
-                TestDialogs.NextPath = Path.Combine(_host.Home, "contacts.csv");
-                File.WriteAllText(TestDialogs.NextPath, "Name,Street,Town\nAnn Lee,12 Main St,\"Springfield, IL 62704\"\nBo Ray,3 Elm Rd,\"Austin, TX 73301\"\n");
+                string csv = Path.Combine(_host.Home, "contacts.csv");
+                Console.SetIn(new StringReader(csv));
+                File.WriteAllText(csv, "Name,Street,Town\nAnn Lee,12 Main St,\"Springfield, IL 62704\"\nBo Ray,3 Elm Rd,\"Austin, TX 73301\"\n");
 
                 book.SelectedAddressList = book.Lists.Single(l => l.Name == "\t" + ManageContactsLoc.ImportToSelectedList);
                 main.Until(() => book.IsImportingExcel);

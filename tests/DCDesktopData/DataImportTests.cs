@@ -69,7 +69,7 @@ namespace DYMO.Tests.DCDesktopData
         /// <summary>Imports the file through the import dialog, the user picking the rows.</summary>
         private static bool Import(string path, params int[] rows)
         {
-            TestDialogs.NextPath = path;
+            Console.SetIn(new StringReader(path));
             var import = new RowPicker(rows).Serve(new ImportDataViewModel { CompletionSource = new TaskCompletionSource<bool>() });
             import.ImportFromFileCommand.Execute(null);
             return import.CompletionSource.Task.Wait(3000) && import.CompletionSource.Task.Result;

@@ -18,19 +18,6 @@ using Xunit;
 
 namespace DYMO.Screens.Tests
 {
-    /// <summary>
-    /// The platform's file dialog, answered by the test: a browse chooses <see cref="Path"/>.
-    /// </summary>
-    [DYMOExport(typeof(IUserInteractionHelper), true)]
-    public class ChosenFile : IUserInteractionHelper
-    {
-        public static string Path { get; set; }
-
-        public Task<string> BrowseForOpenFile(string defaultExt, string filter) => Task.FromResult(Path);
-        public Task<string> BrowseForSaveFile(string defaultExt, string filter) => Task.FromResult(Path);
-        public Task ShowMessage(string title, string message, string okText) => Task.CompletedTask;
-    }
-
     public class DataAndContactsTests
     {
         private readonly DesignerApp _app = DesignerApp.Instance;
@@ -47,9 +34,10 @@ namespace DYMO.Screens.Tests
         [Fact]
         public void ACsvFileImportedThroughTheImportPageFillsTheDataTableWithTheChosenRowsAndViewDataShowsThem()
         {
-            ServiceLocator.Instance.AddAssemblyToLocator(typeof(ChosenFile).Assembly.GetName().Name);
-            ChosenFile.Path = Path.Combine(_app.Home, "people.csv");
-            File.WriteAllText(ChosenFile.Path, "Name,City\nAnn,Oslo\nBob,Rome\n");
+            var csv = Path.Combine(_app.Home, "people.csv");
+            File.WriteAllText(csv, "Name,City\nAnn,Oslo\nBob,Rome\n");
+            // The path the user gives the open panel.
+            Console.SetIn(new StringReader(csv));
             var main = _app.Main.ViewModel;
             var data = ServiceLocator.Instance.CreateServiceFromInterface<IDataService>().Value;
 

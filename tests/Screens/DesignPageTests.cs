@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using AppKit;
 using DYMO.DCDesktop.Commands;
 using DYMO.DCDesktop.Mac.CustomControllers;
@@ -81,6 +84,19 @@ namespace DYMO.Screens.Tests
                 Assert.Equal(other.DateFormat, dateTime.Format);
                 DeleteSelected();
             });
+        }
+
+        [Fact]
+        public void TheImageEditorsBrowseButtonPutsThePngChosenInTheOpenPanelOnTheImageObject()
+        {
+            var png = Path.Combine(_app.Home, "dot.png");
+            File.WriteAllBytes(png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
+            Console.SetIn(new StringReader(png));
+            var editor = DesignerApp.OnMain(() => (ImageObjectController)AddObject<IImageObject>());
+
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(editor, "_browseButton").PerformClick(null));
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => editor.ViewModel.LabelObject.Data) == Convert.ToBase64String(File.ReadAllBytes(png)), 10000));
+            DesignerApp.OnMain(DeleteSelected);
         }
     }
 }

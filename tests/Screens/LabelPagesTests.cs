@@ -14,6 +14,7 @@ using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.Dialogs;
 using DYMO.DCDesktop.Mac.ViewControllers.NewLabelViewControllers;
 using DYMO.DCDesktop.ViewModels;
+using DYMO.LabelAPI.Interfaces;
 using Foundation;
 using Xunit;
 
@@ -92,6 +93,70 @@ namespace DYMO.Screens.Tests
             DesignerApp.Dialog<SendToPrinterController>();
             Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow == null), 10000));
             Assert.True(Directory.GetFiles(printed).Length > jobs);
+        }
+
+        [Fact]
+        public void SaveOnANewLabelSavesItAsTheDymoFileNamedInTheSavePanelAndThenToThatFile()
+        {
+            var path = Path.Combine(_app.Home, "Saved label");
+            NewChangedLabel();
+            Console.SetIn(new StringReader(path));
+            ClickSave();
+            // The save panel gives the name the label's extension.
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(path + ".dymo"), 10000));
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => _app.Main.ViewModel.CurrentLabelTitle.Contains("Saved label")), 10000));
+
+            // Saved again, changed, it goes to the same file without a panel (one would cancel at the end of input).
+            var length = new FileInfo(path + ".dymo").Length;
+            DesignerApp.OnMain(AddText);
+            ClickSave();
+            Assert.True(SpinWait.SpinUntil(() => new FileInfo(path + ".dymo").Length > length, 10000));
+        }
+
+        [Fact]
+        public void ASavePanelCancelledLeavesTheLabelUnsavedAndChanged()
+        {
+            NewChangedLabel();
+            var main = _app.Main.ViewModel;
+            var title = main.CurrentLabelTitle;
+            var files = Directory.GetFiles(_app.Home).Length;
+            Console.SetIn(new StringReader("\n"));
+
+            ClickSave();
+            Assert.Equal(-1, Console.In.Peek());
+            Assert.Equal(title, main.CurrentLabelTitle);
+            Assert.Equal(files, Directory.GetFiles(_app.Home).Length);
+            Assert.True(DesignerApp.OnMain(() => main.SaveCommand.CanExecute(null)));
+        }
+
+        /// <summary>A new label from the new label page, changed by a text object added to it: it has no file yet.</summary>
+        private void NewChangedLabel()
+        {
+            var labels = ServiceLocator.Instance.CreateServiceFromInterface<ILabelService>().Value;
+            var before = labels.CurrentLabel;
+            var page = ShowPage<NewLabelViewController>(_app.Main.ViewModel.NewCommand);
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(page, "_createButton").PerformClick(null));
+            AssertBackOnTheDesignPage(() => labels.CurrentLabel != before);
+            DesignerApp.OnMain(AddText);
+        }
+
+        /// <summary>Adds a text object as the design page's add list does.</summary>
+        private void AddText()
+        {
+            var actions = _app.Main.ViewModel.LabelDesignVM.ActionBarViewModel;
+            actions.SelectedLabelObject = actions.LabelObjects.First(c => c.LabelObjectType == typeof(ITextObject));
+        }
+
+        /// <summary>The toolbar's Save clicked, once the changed label has enabled it.</summary>
+        private void ClickSave()
+        {
+            var save = DesignerApp.Outlet<TopPanelButtonControl>(_app.Main, "_saveButton");
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => save.Enabled), 10000));
+            DesignerApp.OnMain(() =>
+            {
+                save.MouseEntered(null);
+                save.MouseUp(null);
+            });
         }
 
         /// <summary>

@@ -146,6 +146,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
 		{
 			_thumbs = Enum.GetValues(typeof(EThumbLocation))
 						  .OfType<EThumbLocation>()
+						  .Distinct()
 						  .ToDictionary(location => location, CreateAdornerThumb);
 		}
 

@@ -1,5 +1,6 @@
 // Stand-in for the Apple platform's NSMutableDictionary (see README.md): a dictionary read from a
 // property list keeps its string values by key.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -38,5 +39,7 @@ namespace Foundation
 		}
 
 		public string AbsoluteString { get; }
+
+		public string Path => new Uri (AbsoluteString).LocalPath;
 	}
 }
