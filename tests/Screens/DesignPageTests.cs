@@ -1,5 +1,9 @@
+using System;
+using System.IO;
 using System.Linq;
 using AppKit;
+using DYMO.CrossPlatform.Common.ServiceLocator;
+using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.DCDesktop.Commands;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
@@ -7,8 +11,11 @@ using DYMO.DCDesktop.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObjectControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.Shared;
+using DYMO.DCDesktop.Mac.Views;
+using DYMO.DCDesktop.Services;
 using DYMO.LabelAPI;
 using DYMO.LabelAPI.Interfaces;
+using Foundation;
 using Xunit;
 
 namespace DYMO.Screens.Tests
@@ -80,6 +87,56 @@ namespace DYMO.Screens.Tests
                 editor.ViewModel.LabelObject.Rotation = ERotation.Rot180;
                 Assert.Equal(ERotation.Rot180, rotation.SelectedValueItem);
                 DeleteSelected();
+            });
+        }
+
+        [Fact]
+        public void ClipArtChosenInTheImageEditorIsPlacedOnTheLabel()
+        {
+            DesignerApp.OnMain(() =>
+            {
+                var editor = (ImageObjectController)AddObject<IImageObject>();
+                var clipart = DesignerApp.Outlet<NSCollectionView>(editor, "_clipartCollectionView");
+                // Laid out with every category closed: only their headers show.
+                Assert.Empty(clipart.VisibleItems);
+                clipart.Subviews.OfType<ClipartCategoryHeader>().First().MouseDown(new NSEvent { ClickCount = 1 });
+
+                var path = NSIndexPath.Create(0, 0);
+                var item = (ClipartCollectionViewItem)clipart.GetItem(path);
+                clipart.SelectionIndexPaths = new NSSet(path);
+                clipart.Delegate.ItemsSelected(clipart, clipart.SelectionIndexPaths);
+                using var image = new MemoryStream();
+                ClipArtManager.GetClipArt(item.Wrapper.Item).CopyTo(image);
+                Assert.Equal(Convert.ToBase64String(image.ToArray()), editor.ViewModel.LabelObject.Data);
+                DeleteSelected();
+            });
+        }
+
+        [Fact]
+        public void TheRecordCountersNextAndPreviousStepThroughTheData()
+        {
+            var data = ServiceLocator.Instance.CreateServiceFromInterface<IDataService>().Value;
+            var table = new DataTable();
+            table.Columns.Add(new DataColumn("Name"));
+            foreach (var name in new[] { "Ann", "Bob" })
+            {
+                var row = table.NewRow();
+                row["Name"] = name;
+                table.Rows.Add(row);
+            }
+            DesignerApp.OnMain(() =>
+            {
+                data.CurrentDataTable = table;
+                var counter = Find<LabelCounterViewController>(Find<LabelDesignViewController>(_app.Main));
+                var shown = DesignerApp.Outlet<NSTextField>(counter, "_counterLabelTextField");
+
+                DesignerApp.Outlet<NSButton>(counter, "_nextLabelButton").PerformClick(null);
+                Assert.Equal(1, data.CurrentRow);
+                Assert.StartsWith("2 ", shown.StringValue);
+                DesignerApp.Outlet<NSButton>(counter, "_prevLabelButton").PerformClick(null);
+                Assert.Equal(0, data.CurrentRow);
+                Assert.StartsWith("1 ", shown.StringValue);
+                data.CurrentDataTable = null;
             });
         }
 

@@ -99,18 +99,24 @@ namespace DYMO.Screens.Tests
         }
 
         [Fact]
-        public void PrintSettingsPrintTheLabelBehindTheSendToPrinterDialog()
+        public void TwoCopiesChosenInThePrintSettingsArePrintedBehindTheSendToPrinterDialog()
         {
             var printed = Path.Combine(_app.Home, "printed");
-            var jobs = Directory.Exists(printed) ? Directory.GetFiles(printed).Length : 0;
-            DesignerApp.OnMain(() => _app.Main.ViewModel.LabelDesignVM.PrintSettingsCommand.Execute(null));
-            var settings = DesignerApp.Dialog<PrintRegionViewController>();
-            Assert.IsType<PrintRegionViewModel>(settings.ViewModel);
+            int Jobs() => Directory.Exists(printed) ? Directory.GetFiles(printed, "*.xml").Length : 0;
+            var jobs = Jobs();
+            DesignerApp.OnMain(() => DesignerApp.Outlet<PrintButton>(MainViewSwap.CurrentViewController, "_printButton").PrintSettingsButton.PerformClick(null));
+            var settings = DesignerApp.Dialog<PrintSettingsRegionController>();
 
-            DesignerApp.OnMain(() => settings.ViewModel.PrintCommand.Execute(null));
+            DesignerApp.OnMain(() =>
+            {
+                // The copies stepper's buttons: minus, then plus.
+                DesignerApp.Outlet<IntegerUpDown>(settings, "_copiesStepper").Subviews.OfType<DYMOButton>().Last().PerformClick(null);
+                Assert.Equal(2, settings.ViewModel.NumCopies);
+                DesignerApp.Outlet<DYMOButton>(settings, "_printButton").PerformClick(null);
+            });
             DesignerApp.Dialog<SendToPrinterController>();
             Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow == null), 10000));
-            Assert.True(Directory.GetFiles(printed).Length > jobs);
+            Assert.Equal(jobs + 2, Jobs());
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the Apple platform's collection views (see stubs/README.md): once its data source is
 // set or reloaded, the view asks it for every item when an item is next looked up (AppKit makes them
-// when it next lays out) and keeps them; an item made from a registered nib is the class
+// when it next lays out) and keeps them, with each section's header when a class is registered for
+// headers (shown as the view's subviews); an item made from a registered nib is the class
 // registered under that nib's name, with its outlets filled. Nothing lays out or draws.
 using System;
 using System.Collections.Generic;
@@ -102,7 +103,11 @@ namespace AppKit
 		{
 			_registered [identifier] = viewClass;
 			_byFrame.Add (identifier);
+			_hasHeaders |= kind == NSCollectionElementKind.SectionHeader;
 		}
+
+		bool _hasHeaders;
+		readonly List<NSView> _headers = new List<NSView> ();
 
 		readonly HashSet<string> _byFrame = new HashSet<string> ();
 
@@ -116,8 +121,10 @@ namespace AppKit
 		public NSView MakeSupplementaryView (NSString elementKind, string identifier, NSIndexPath indexPath) => (NSView) Make (identifier);
 
 		/// <summary>
-		/// A registered class is made by its frame constructor; an item of a nib is decoded, its view
-		/// loaded. As in AppKit, an identifier with nothing registered names the nib.
+		/// A registered class is made by its frame constructor (without one, initWithFrame: is
+		/// inherited and the runtime makes the managed object by its handle constructor); an item
+		/// of a nib is decoded, its view loaded. As in AppKit, an identifier with nothing
+		/// registered names the nib.
 		/// </summary>
 		NSObject Make (string identifier)
 		{
@@ -126,7 +133,7 @@ namespace AppKit
 			if (type == null)
 				throw new ArgumentException ($"No item is registered as {identifier}");
 			if (_byFrame.Contains (identifier))
-				return (NSObject) Activator.CreateInstance (type, CGRect.Empty);
+				return (NSObject) (type.GetConstructor (new [] { typeof (CGRect) }) != null ? Activator.CreateInstance (type, CGRect.Empty) : Activator.CreateInstance (type, NativeHandle.Zero));
 			var made = NSStoryboard.Create (type);
 			if (made is NSViewController controller)
 				_ = controller.View;
@@ -144,18 +151,25 @@ namespace AppKit
 			_layout?.InvalidateLayout ();
 		}
 
-		/// <summary>Every item of the data source, asked for once after each reload.</summary>
+		/// <summary>Every item of the data source, and each section's header, asked for once after each reload.</summary>
 		Dictionary<(nint, nint), NSCollectionViewItem> Items {
 			get {
 				if (_items != null)
 					return _items;
 				_items = new Dictionary<(nint, nint), NSCollectionViewItem> ();
-				for (nint section = 0; section < NumberOfSections; section++)
+				_headers.ForEach (h => h.RemoveFromSuperview ());
+				_headers.Clear ();
+				for (nint section = 0; section < NumberOfSections; section++) {
+					if (_hasHeaders && (DataSource as NSCollectionViewDataSource)?.GetView (this, NSCollectionElementKind.SectionHeader, NSIndexPath.Create (section, 0)) is NSView header) {
+						_headers.Add (header);
+						AddSubview (header);
+					}
 					for (nint item = 0; item < GetNumberOfItems (section); item++) {
 						var made = DataSource.GetItem (this, NSIndexPath.Create (section, item));
 						if (made != null)
 							_items [(section, item)] = made;
 					}
+				}
 				return _items;
 			}
 		}

@@ -14,5 +14,7 @@ namespace DYMO.CrossPlatform.Services.Wrappers
         public BaseFavoriteWrapper UnderlyingWrapper { get; }
 
         public override EFavoriteType FavoriteType => UnderlyingWrapper.FavoriteType;
+
+        public override bool IsValid() => UnderlyingWrapper.IsValid();
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Input;
+using DYMO.CrossPlatform.Common.Helpers;
 using DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Interactions;
 
 namespace DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings
@@ -7,7 +8,8 @@ namespace DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings
     /// <summary>
     /// Executes a command each time its notification fires (a click, a menu choice, an event), if
     /// the command can execute. A notification with enabling is kept enabled only while the
-    /// command can execute.
+    /// command can execute; as after any UI event, the commands are then asked again whether they
+    /// can execute (a Next makes Previous possible).
     /// </summary>
     public class CommandBinding : IDisposable
     {
@@ -81,7 +83,10 @@ namespace DYMO.CrossPlatform.Common.MVVM.Binding.Implementation.Bindings
         {
             object parameter = Parameter;
             if (_command.CanExecute(parameter))
+            {
                 _command.Execute(parameter);
+                DYMOCommandManager.Instance.InvalidateRequerySuggested();
+            }
         }
 
         private void CanExecuteChanged(object sender, EventArgs e)
