@@ -16,7 +16,7 @@ namespace DYMO.LabelAPI.Interfaces
         float GetScreenScale();
     }
 
-    /// <summary>The font families the platform has; the platform registers it.</summary>
+    /// <summary>The font families text is drawn in; the Skia renderer registers it.</summary>
     public interface IFontFamilyProvider
     {
         /// <summary>The families, keyed by family name.</summary>
