@@ -63,23 +63,28 @@ namespace DYMO.LabelAPI
     public class LineObject : BaseShapeObject, ILineObject
     {
         private ELineType _lineType;
+        private DYMOThickness _margin = new DYMOThickness();
 
         public override string XmlName => "LineObject";
 
         public ELineType LineType { get => _lineType; set => SetField(ref _lineType, value); }
+        public DYMOThickness Margin { get => _margin; set => SetField(ref _margin, value); }
 
         protected override void WriteProperties(XmlWriter writer)
         {
+            LabelXml.Thickness(writer, "Margin", Margin);
             LabelXml.Element(writer, "LineType", LineType);
             base.WriteProperties(writer);
         }
 
         protected override bool ReadProperty(XmlReader reader)
         {
-            if (reader.Name != "LineType")
-                return base.ReadProperty(reader);
-            LineType = LabelXml.Enum<ELineType>(reader);
-            return true;
+            switch (reader.Name)
+            {
+                case "Margin": Margin = LabelXml.Thickness(reader); return true;
+                case "LineType": LineType = LabelXml.Enum<ELineType>(reader); return true;
+                default: return base.ReadProperty(reader);
+            }
         }
     }
 }

@@ -11,7 +11,7 @@ namespace DYMO.LabelAPI.Xml
 {
     /// <summary>
     /// Writes and reads the pieces of label XML: values as element text, colours as
-    /// &lt;SolidColorBrush&gt;&lt;Color A R G B/&gt;&lt;/SolidColorBrush&gt;, points, sizes, fonts and formatted text.
+    /// &lt;SolidColorBrush&gt;&lt;Color A R G B/&gt;&lt;/SolidColorBrush&gt;, points, sizes, margins, fonts and formatted text.
     /// Readers start on the element and leave the reader after its end; unknown elements are skipped.
     /// </summary>
     public static class LabelXml
@@ -81,6 +81,19 @@ namespace DYMO.LabelAPI.Xml
             w.WriteStartElement(name);
             Point(w, r.Location);
             Size(w, r.Size);
+            w.WriteEndElement();
+        }
+
+        /// <summary>&lt;name&gt;&lt;DYMOThickness Left Top Right Bottom /&gt;&lt;/name&gt;</summary>
+        public static void Thickness(XmlWriter w, string name, DYMOThickness t)
+        {
+            w.WriteStartElement(name);
+            w.WriteStartElement("DYMOThickness");
+            w.WriteAttributeString("Left", Format(t.Left));
+            w.WriteAttributeString("Top", Format(t.Top));
+            w.WriteAttributeString("Right", Format(t.Right));
+            w.WriteAttributeString("Bottom", Format(t.Bottom));
+            w.WriteEndElement();
             w.WriteEndElement();
         }
 
@@ -186,6 +199,21 @@ namespace DYMO.LabelAPI.Xml
             var c = new DYMOColor(Attr("R"), Attr("G"), Attr("B"), Attr("A"));
             r.Skip();
             return c;
+        }
+
+        public static DYMOThickness Thickness(XmlReader r)
+        {
+            var t = new DYMOThickness();
+            Children(r, c =>
+            {
+                if (c.Name != "DYMOThickness")
+                    return false;
+                float Attr(string n) => float.Parse(c.GetAttribute(n) ?? "0", NumberStyles.Float, Inv);
+                t = new DYMOThickness { Left = Attr("Left"), Top = Attr("Top"), Right = Attr("Right"), Bottom = Attr("Bottom") };
+                c.Skip();
+                return true;
+            });
+            return t;
         }
 
         public static DYMOPoint Point(XmlReader r)
