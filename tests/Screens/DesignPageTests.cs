@@ -67,6 +67,22 @@ namespace DYMO.Screens.Tests
         }
 
         [Fact]
+        public void TheLineEditorShownAgainShowsTheLinesMargin()
+        {
+            DesignerApp.OnMain(() =>
+            {
+                var editor = (LineObjectController)AddObject<ILineObject>();
+                // The label's tab, then the line's again: shown again, the editor binds its margin.
+                var properties = Find<LabelObjectPropertiesViewController>(Find<LabelDesignViewController>(_app.Main));
+                DesignerApp.Outlet<TabButtonControl>(properties, "_labelPropButton").PerformClick(null);
+                DesignerApp.Outlet<TabButtonControl>(properties, "_lineButton").PerformClick(null);
+                ((LineObject)editor.ViewModel.LabelObject).Margin = new DYMOThickness { Left = 0.25f };
+                Assert.Equal(0.25f, DesignerApp.Outlet<NSTextField>(Find<MarginEditingViewController>(editor), "_leftMarginTextField").FloatValue);
+                DeleteSelected();
+            });
+        }
+
+        [Fact]
         public void TheDateTimeEditorShowsAndSetsTheObjectsDateFormat()
         {
             DesignerApp.OnMain(() =>
