@@ -1,14 +1,17 @@
 using System.Linq;
 using AppKit;
+using CoreGraphics;
 using DYMO.DCDesktop.Commands;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
+using DYMO.DCDesktop.Mac.CustomControls.LabelEditControl;
 using DYMO.DCDesktop.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObjectControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.Shared;
 using DYMO.LabelAPI;
 using DYMO.LabelAPI.Interfaces;
+using DYMO.Controls.AllPlatforms.LabelEditing.ViewModels;
 using Xunit;
 
 namespace DYMO.Screens.Tests
@@ -78,6 +81,51 @@ namespace DYMO.Screens.Tests
                 DesignerApp.Outlet<TabButtonControl>(properties, "_lineButton").PerformClick(null);
                 ((LineObject)editor.ViewModel.LabelObject).Margin = new DYMOThickness { Left = 0.25f };
                 Assert.Equal(0.25f, DesignerApp.Outlet<NSTextField>(Find<MarginEditingViewController>(editor), "_leftMarginTextField").FloatValue);
+                DeleteSelected();
+            });
+        }
+
+        /// <summary>
+        /// Sends a mouse event at the point to the window, as the application does, and hands it to
+        /// the canvas, as the window does with the view under the pointer (nothing is laid out here
+        /// to find it by).
+        /// </summary>
+        private static void Mouse(NSEventType type, CGPoint at)
+        {
+            var canvas = LabelEditControl.CurrentLabelEditControl;
+            var e = new NSEvent { Type = type, LocationInWindow = at, Window = canvas.Window, ClickCount = 1 };
+            NSApplication.SharedApplication.SendEvent(e);
+            if (type == NSEventType.LeftMouseDown)
+                canvas.MouseDown(e);
+            else if (type == NSEventType.LeftMouseDragged)
+                canvas.MouseDragged(e);
+            else
+                canvas.MouseUp(e);
+        }
+
+        [Fact]
+        public void AClickOnAnObjectSelectsItAndADragMovesIt()
+        {
+            DesignerApp.OnMain(() =>
+            {
+                var text = ((TextObjectController)AddObject<ITextObject>()).ViewModel.LabelObject;
+                var frame = LabelEditControl.CurrentLabelEditControl.LabelObjectFrames.Single(f => f.LabelObject == text);
+                var on = frame.ConvertPointToView(new CGPoint(frame.Bounds.Width / 2, frame.Bounds.Height / 2), null);
+                var x = text.Layout.Rect.X;
+
+                // A click beside it takes the selection away, a click on it selects it.
+                Mouse(NSEventType.LeftMouseDown, new CGPoint(1, 1));
+                Mouse(NSEventType.LeftMouseUp, new CGPoint(1, 1));
+                Assert.Equal(EFrameState.Normal, frame.ViewModel.State);
+                Mouse(NSEventType.LeftMouseDown, on);
+                Mouse(NSEventType.LeftMouseUp, on);
+                Assert.Equal(EFrameState.Selected, frame.ViewModel.State);
+
+                // Pressed on it and dragged 10 points right, it moves as far.
+                Mouse(NSEventType.LeftMouseDown, on);
+                Mouse(NSEventType.LeftMouseDragged, new CGPoint(on.X + 10, on.Y));
+                Mouse(NSEventType.LeftMouseUp, new CGPoint(on.X + 10, on.Y));
+                Assert.Equal(x + 10 / 72f, text.Layout.Rect.X, 3);
                 DeleteSelected();
             });
         }

@@ -46,8 +46,8 @@ namespace AppKit
 		/// <summary>Another window became key, or this one closed.</summary>
 		internal void ResignKey () => DidResignKey?.Invoke (this, EventArgs.Empty);
 
-		/// <summary>No pointer here: it stays at the origin.</summary>
-		public CGPoint MouseLocationOutsideOfEventStream => new CGPoint (0, 0);
+		/// <summary>No pointer here: the location of the last mouse event the window was sent.</summary>
+		public CGPoint MouseLocationOutsideOfEventStream { get; private set; }
 
 		/// <summary>Screen and window coordinates are the same here: windows sit at the origin.</summary>
 		public CGPoint ConvertPointFromScreen (CGPoint point) => point;
@@ -64,7 +64,11 @@ namespace AppKit
 
 		public virtual void ToggleFullScreen (NSObject sender) { }
 
-		public virtual void SendEvent (NSEvent theEvent) { }
+		public virtual void SendEvent (NSEvent theEvent)
+		{
+			if (theEvent.Type != NSEventType.KeyDown)
+				MouseLocationOutsideOfEventStream = theEvent.LocationInWindow;
+		}
 
 		public INSWindowDelegate Delegate { get; set; }
 
