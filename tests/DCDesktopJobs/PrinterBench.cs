@@ -20,8 +20,7 @@ namespace DYMO.Tests.DCDesktopJobs
             [
               { "Name": "Twin", "DriverName": "DYMO LabelWriter 550 Twin Turbo", "Model": "LabelWriterTwinTurbo",
                 "Roll": { "Sku": "30252", "LabelsRemaining": 120 }, "RightRoll": { "Sku": "30256", "LabelsRemaining": 300 }, "ActiveBay": "Left" },
-              { "Name": "Wireless", "DriverName": "DYMO LabelWriter Wireless", "Model": "LabelWriterWireless",
-                "Roll": { "Sku": "30252", "LabelsRemaining": 80, "Validity": "OK" }, "APMode": "ClientMode",
+              { "Name": "Wireless", "DriverName": "DYMO LabelWriter Wireless", "Model": "LabelWriterWireless", "APMode": "ClientMode",
                 "Network": { "Dhcp": true, "Address": "192.168.1.50", "SubnetMask": "255.255.255.0", "Gateway": "192.168.1.1" },
                 "WiFi": { "SSID": "Office", "BSSID": "00-11-22-33-44-55", "Security": "WPA2_PSK", "Encryption": "AES", "SignalStrength": 70 },
                 "AvailableNetworks": [ { "SSID": "Office", "BSSID": "00-11-22-33-44-55", "Security": "WPA2_PSK", "Encryption": "AES", "SignalStrength": 70 },
@@ -31,7 +30,7 @@ namespace DYMO.Tests.DCDesktopJobs
               { "Name": "FwSource", "DriverName": "DYMO LabelWriter 550", "Firmware": { "AvailableVersion": "1.1", "AvailableFile": "fw-source-1.1.bin" } },
               { "Name": "FwFail", "DriverName": "DYMO LabelWriter 550", "Firmware": { "AvailableVersion": "1.1", "AvailableFile": "fw-fail-1.1.bin" } },
               { "Name": "FwBlocked", "DriverName": "DYMO LabelWriter 550", "Firmware": { "Version": "1.0", "AvailableVersion": "1.1", "Blockers": "PrinterIsOffline" } },
-              { "Name": "Office", "DriverName": "DYMO LabelWriter 550", "Connection": "Network" },
+              { "Name": "Office", "DriverName": "DYMO LabelWriter 550", "Connection": "Network", "Roll": { "Sku": "30252", "LabelsRemaining": 80, "Validity": "OK" } },
               { "Name": "Custom", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "S0999999", "Validity": "AuthenticLabelUnknown" } },
               { "Name": "Mobile", "DriverName": "DYMO MobileLabeler", "Model": "LabelManager", "Family": "LabelManager", "Dpi": 180,
                 "AutoCutter": true, "Battery": { "Level": 80 }, "Discoverability": "General", "Errors": [ "Cover open" ] }

@@ -60,7 +60,7 @@ namespace DYMO.Tests.DCDesktopJobs
         [Fact]
         public void ThePrinterListShowsRollBatteryAndErrors()
         {
-            var labelWriter = new DYMO.DCDesktop.ViewModels.PrinterInfo.PrinterInfoViewModel(PrinterBench.Printer("Wireless"));
+            var labelWriter = new DYMO.DCDesktop.ViewModels.PrinterInfo.PrinterInfoViewModel(PrinterBench.Printer("Office"));
             var mobile = new DYMO.DCDesktop.ViewModels.PrinterInfo.PrinterInfoViewModel(PrinterBench.Printer("Mobile"));
 
             Assert.True(labelWriter.RollInfoVM.IsRollValid);
@@ -122,7 +122,7 @@ namespace DYMO.Tests.DCDesktopJobs
         [Fact]
         public void TheWirelessPrintersAccessPointModeIsSetOnThePrinter()
         {
-            var status = new LWWStatusViewModel(PrinterBench.Printer("Wireless"));
+            var status = Assert.IsType<LWWStatusViewModel>(new PrinterStatusViewModel(PrinterBench.Printer("Wireless")).PrinterVM);
             Wait.Until(() => status.CanSetAPMode && status.IsClientModeOn && !status.IsAPModeOn);
 
             status.IsAPModeOn = true;

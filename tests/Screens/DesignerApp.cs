@@ -34,7 +34,7 @@ namespace DYMO.Screens.Tests
                 { "OutputFolder": "printed", "Printers": [
                   { "Name": "LW 550", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "30252", "LabelsRemaining": 120 } },
                   { "Name": "LW Wireless", "DriverName": "DYMO LabelWriter Wireless", "Model": "LabelWriterWireless", "Family": "LabelWriter",
-                    "Roll": { "Sku": "30252", "LabelsRemaining": 80 }, "APMode": "ClientMode",
+                    "APMode": "ClientMode",
                     "Network": { "Address": "192.168.1.50", "SubnetMask": "255.255.255.0", "Gateway": "192.168.1.1" },
                     "WiFi": { "SSID": "Office", "BSSID": "00-11-22-33-44-55", "Security": "WPA2_PSK", "Encryption": "AES", "SignalStrength": 70 },
                     "AvailableNetworks": [

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Threading.Tasks;
+using DYMO.LabelAPI.Printers.Firmware;
 using DYMO.LabelAPI.Public.Interfaces;
 using DYMO.PrinterCommands;
 
@@ -11,10 +12,12 @@ namespace DYMO.LabelAPI.Printers
 {
     /// <summary>
     /// Network is the printer's IP settings, WiFi the network it is on, AvailableNetworks the
-    /// networks it sees. Joining a network it sees makes that its WiFi.
+    /// networks it sees. Joining a network it sees makes that its WiFi. It reports no roll.
     /// </summary>
-    public class LabelWriterWirelessPrinterCommunication : LabelWriterPrinterCommunication, ILANConfiguration, IWiFiConfiguration, IAPMode
+    public class LabelWriterWirelessPrinterCommunication : BaseLegacyPrinterCommunication, ISupportFirmwareManagement, ILANConfiguration, IWiFiConfiguration, IAPMode
     {
+        private FirmwarePrinterManager _firmwarePrinterManager;
+
         #region constructors
 
         public LabelWriterWirelessPrinterCommunication(PrinterEntry entry) : base(entry)
@@ -143,6 +146,14 @@ namespace DYMO.LabelAPI.Printers
         #endregion
 
         #region methods
+
+        public IFirmwarePrinterManager GetFirmwarePrinterManager() => _firmwarePrinterManager ??= new FirmwarePrinterManager(this);
+
+        protected override void OnEntryChanged(PrinterEntry old, PrinterEntry fresh)
+        {
+            base.OnEntryChanged(old, fresh);
+            _firmwarePrinterManager?.OnEntryChanged(old, fresh);
+        }
 
         private static IPAddress Address(string address) => address == null ? null : IPAddress.Parse(address);
 
