@@ -1,8 +1,11 @@
 using System.Linq;
 using System.Threading;
 using AppKit;
+using DYMO.LabelAPI.Printers;
+using Foundation;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
+using DYMO.DCDesktop.Mac.Storyboards.Dialogs.PrinterStatus;
 using DYMO.DCDesktop.Mac.ViewControllers.Dialogs;
 using DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterStatus;
 using Xunit;
@@ -88,6 +91,45 @@ namespace DYMO.Screens.Tests
             }
             finally
             {
+                ChoosePrinter("LW 550");
+            }
+        }
+
+        [Fact]
+        public void AWifiNetworkJoinedFromTheStatusDialogIsLeftFromIt()
+        {
+            var region = DesignerApp.Instance.Main.ViewModel.LabelDesignVM.WorkspaceVM.PrinterRegionVM;
+            ChoosePrinter("LW Wireless");
+            DesignerApp.OnMain(() => region.PrinterStatusCommand.Execute(null));
+            var status = DesignerApp.Dialog<PrinterStatusController>();
+            try
+            {
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_configureNetworkBtn").PerformClick(null));
+                var wifi = Page<WifiConfigurationController>(Page<NetworkConfigurationController>(status, "SecondaryViewSwap"), "SecondaryViewSwap");
+                var list = Page<WifiNetworkListController>(wifi, "ViewSwap");
+                DesignerApp.OnMain(() =>
+                {
+                    // A click on the second network, Guest.
+                    var networks = DesignerApp.Outlet<NSCollectionView>(list, "_networkListCollectionView");
+                    networks.SelectionIndexPaths = new NSSet(NSIndexPath.Create(0, 1));
+                    networks.Delegate.ItemsSelected(networks, networks.SelectionIndexPaths);
+                });
+                var join = Page<WifiNetworkConfigureController>(wifi, "ViewSwap");
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(join, "_connectButton").PerformClick(null));
+                Assert.True(SpinWait.SpinUntil(() => PrintersFile.Load().Printers.Single(p => p.Name == "LW Wireless").WiFi?.SSID == "Guest", 10000));
+
+                // Back on the network list once joined, whose Cancel closes the network part.
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(Page<WifiNetworkListController>(wifi, "ViewSwap"), "_cancelButton").PerformClick(null));
+                Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_disconnectNetworkBtn").Enabled), 10000));
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_disconnectNetworkBtn").PerformClick(null));
+                var disconnect = Page<DisconnectNetworkController>(status, "SecondaryViewSwap");
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(disconnect, "_yesButton").PerformClick(null));
+                Assert.True(SpinWait.SpinUntil(() => PrintersFile.Load().Printers.Single(p => p.Name == "LW Wireless").WiFi == null, 10000));
+            }
+            finally
+            {
+                DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(status, "_xButton").PerformClick(null));
+                Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
                 ChoosePrinter("LW 550");
             }
         }

@@ -135,6 +135,16 @@ namespace DYMO.Application.Mac.ViewControllers
 			IsAlreadyAppeared = true;
 		}
 
+		/// <summary>
+		/// A view that is gone is unbound until it is shown again, so the commands of a page that
+		/// was swapped out are no longer asked whether they can run.
+		/// </summary>
+		public override void ViewDidDisappear()
+		{
+			base.ViewDidDisappear();
+			ClearBindings();
+		}
+
 		#endregion
 
 		#region Bindings
