@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading;
 using AppKit;
+using DYMO.DCDesktop.Commands;
 using DYMO.LabelAPI.Printers;
 using Foundation;
 using DYMO.DCDesktop.Mac.CustomControllers;
@@ -132,6 +133,29 @@ namespace DYMO.Screens.Tests
                 Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
                 ChoosePrinter("LW 550");
             }
+        }
+
+        [Fact]
+        public void TheNameTypedInTheAddNetworkPrinterDialogIsTheDesiredPrinterName()
+        {
+            _ = DesignerApp.Instance;
+            DesignerApp.OnMain(() => ApplicationCommands.Instance.AddNetworkPrinterCommand.Execute(null));
+            var add = DesignerApp.Dialog<AddNetworkPrinterController>();
+            try
+            {
+                DesignerApp.OnMain(() =>
+                {
+                    var name = DesignerApp.Outlet<NSTextField>(add, "_printerNameTextField");
+                    name.StringValue = "Front desk";
+                    name.DidChange(null);
+                });
+                Assert.Equal("Front desk", add.ViewModel.DesiredPrinterName);
+            }
+            finally
+            {
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(add, "_cancelButton").PerformClick(null));
+            }
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
         }
     }
 }

@@ -189,9 +189,10 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs
 											 .OneWay()
 											 .Bind());
 			// This binding is two-way so the view model always holds the name typed into the
-			// field.
+			// field. A plain text field tells of typing only through its Changed event.
 			Bindings.Add(Binding<string>.Create().FromSource(_printerNameTextField, a => a.StringValue)
 											.ToDestination(ViewModel, a => a.DesiredPrinterName)
+											.OnSourceEvent(_printerNameTextField, "Changed")
 											.Bind());
 			Bindings.Add(CommandBinding.Create().WhenButtonPressed(_nextButton)
 										 .Execute(ViewModel.NextCommand)
