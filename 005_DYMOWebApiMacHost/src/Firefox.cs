@@ -24,9 +24,8 @@ namespace DYMO.WebApi.Mac.Host
         internal static IEnumerable<string> GetProfiles()
         {
             List<string> profiles = new List<string>();
-            // On macOS MyDocuments resolves to the home folder, so this is ~/Library/Application
-            // Support/Firefox/Profiles.
-            string profilesPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Library", "Application Support", "Firefox", "Profiles");
+            // ~/Library/Application Support/Firefox/Profiles, under the home folder.
+            string profilesPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Library", "Application Support", "Firefox", "Profiles");
             if (!Directory.Exists(profilesPath))
             {
                 // No Firefox profiles folder gives an empty list, so every per-profile step

@@ -1,0 +1,22 @@
+using System.IO;
+using DYMO.WebApi.Mac.Host;
+using Xunit;
+
+namespace DYMO.Tests.WebApiHost
+{
+    /// <summary>The certificate setup that the menu-bar host's /i switch runs.</summary>
+    public class CertificateSetupTests
+    {
+        [Fact]
+        public void SetupMakesEachFirefoxProfileTrustTheSystemsRoots()
+        {
+            using var home = new TempHome();
+            string profile = Path.Combine(home.Path, "Library", "Application Support", "Firefox", "Profiles", "a1b2.default");
+            Directory.CreateDirectory(profile);
+
+            DymoWebApiContext.Setup();
+
+            Assert.Contains("security.enterprise_roots.enabled", File.ReadAllText(Path.Combine(profile, "user.js")));
+        }
+    }
+}
