@@ -2,12 +2,16 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using AppKit;
+using DYMO.DCDesktop.Commands;
+using DYMO.LabelAPI.Printers;
+using Foundation;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.CustomControls.MenuItems;
 using DYMO.DCDesktop.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
 using DYMO.DCDesktop.Mac.Views;
+using DYMO.DCDesktop.Mac.Storyboards.Dialogs.PrinterStatus;
 using DYMO.DCDesktop.Mac.ViewControllers.Dialogs;
 using DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterStatus;
 using Xunit;
@@ -146,6 +150,68 @@ namespace DYMO.Screens.Tests
             {
                 ChoosePrinter("LW 550");
             }
+        }
+
+        [Fact]
+        public void AWifiNetworkJoinedFromTheStatusDialogIsLeftFromIt()
+        {
+            var region = DesignerApp.Instance.Main.ViewModel.LabelDesignVM.WorkspaceVM.PrinterRegionVM;
+            ChoosePrinter("LW Wireless");
+            DesignerApp.OnMain(() => region.PrinterStatusCommand.Execute(null));
+            var status = DesignerApp.Dialog<PrinterStatusController>();
+            try
+            {
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_configureNetworkBtn").PerformClick(null));
+                var wifi = Page<WifiConfigurationController>(Page<NetworkConfigurationController>(status, "SecondaryViewSwap"), "SecondaryViewSwap");
+                var list = Page<WifiNetworkListController>(wifi, "ViewSwap");
+                DesignerApp.OnMain(() =>
+                {
+                    // A click on the second network, Guest.
+                    var networks = DesignerApp.Outlet<NSCollectionView>(list, "_networkListCollectionView");
+                    networks.SelectionIndexPaths = new NSSet(NSIndexPath.Create(0, 1));
+                    networks.Delegate.ItemsSelected(networks, networks.SelectionIndexPaths);
+                });
+                var join = Page<WifiNetworkConfigureController>(wifi, "ViewSwap");
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(join, "_connectButton").PerformClick(null));
+                Assert.True(SpinWait.SpinUntil(() => PrintersFile.Load().Printers.Single(p => p.Name == "LW Wireless").WiFi?.SSID == "Guest", 10000));
+
+                // Back on the network list once joined, whose Cancel closes the network part.
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(Page<WifiNetworkListController>(wifi, "ViewSwap"), "_cancelButton").PerformClick(null));
+                Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_disconnectNetworkBtn").Enabled), 10000));
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_disconnectNetworkBtn").PerformClick(null));
+                var disconnect = Page<DisconnectNetworkController>(status, "SecondaryViewSwap");
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(disconnect, "_yesButton").PerformClick(null));
+                Assert.True(SpinWait.SpinUntil(() => PrintersFile.Load().Printers.Single(p => p.Name == "LW Wireless").WiFi == null, 10000));
+            }
+            finally
+            {
+                DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(status, "_xButton").PerformClick(null));
+                Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+                ChoosePrinter("LW 550");
+            }
+        }
+
+        [Fact]
+        public void TheNameTypedInTheAddNetworkPrinterDialogIsTheDesiredPrinterName()
+        {
+            _ = DesignerApp.Instance;
+            DesignerApp.ChooseMenuItem("_addNetworkPrinterMenuItem");
+            var add = DesignerApp.Dialog<AddNetworkPrinterController>();
+            try
+            {
+                DesignerApp.OnMain(() =>
+                {
+                    var name = DesignerApp.Outlet<NSTextField>(add, "_printerNameTextField");
+                    name.StringValue = "Front desk";
+                    name.DidChange(null);
+                });
+                Assert.Equal("Front desk", add.ViewModel.DesiredPrinterName);
+            }
+            finally
+            {
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(add, "_cancelButton").PerformClick(null));
+            }
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
         }
     }
 }
