@@ -145,8 +145,14 @@ namespace DYMO.Screens.Tests
                 var properties = Find<LabelObjectPropertiesViewController>(Find<LabelDesignViewController>(_app.Main));
                 DesignerApp.Outlet<TabButtonControl>(properties, "_labelPropButton").PerformClick(null);
                 DesignerApp.Outlet<TabButtonControl>(properties, "_lineButton").PerformClick(null);
-                ((LineObject)editor.ViewModel.LabelObject).Margin = new DYMOThickness { Left = 0.25f };
-                Assert.Equal(0.25f, DesignerApp.Outlet<NSTextField>(Find<MarginEditingViewController>(editor), "_leftMarginTextField").FloatValue);
+                var line = (LineObject)editor.ViewModel.LabelObject;
+                var left = DesignerApp.Outlet<NSTextField>(Find<MarginEditingViewController>(editor), "_leftMarginTextField");
+                line.Margin = new DYMOThickness { Left = 0.25f };
+                Assert.Equal(0.25f, left.FloatValue);
+                // A margin typed into the field reaches the line.
+                left.StringValue = "0.5";
+                left.DidChange(null);
+                Assert.Equal(0.5f, line.Margin.Left);
                 DeleteSelected();
             });
         }
