@@ -3,14 +3,17 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using AppKit;
+using DYMO.CrossPlatform.Common;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.DCDesktop.Commands;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
+using DYMO.DCDesktop.Mac.CustomControls.MenuItems;
 using DYMO.DCDesktop.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObjectControllers;
+using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObjectControllers.QRObjectControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.Shared;
 using DYMO.DCDesktop.Mac.Views;
 using DYMO.DCDesktop.Services;
@@ -173,6 +176,83 @@ namespace DYMO.Screens.Tests
                 var other = dates.Items.First(i => i.DateFormat != dateTime.Format);
                 DesignerApp.Outlet<NSMenu>(dates, "PopUpMenu").PerformActionForItem(dates.Items.IndexOf(other));
                 Assert.Equal(other.DateFormat, dateTime.Format);
+                DeleteSelected();
+            });
+        }
+
+        [Fact]
+        public void AnEan13WithLettersShowsItsErrorAndFixingTheDataClearsIt()
+        {
+            DesignerApp.OnMain(() =>
+            {
+                var editor = (BarcodeObjectController)AddObject<IBarcodeObject>();
+                var types = DesignerApp.Outlet<BarcodeComboBox>(editor, "_barcodeComboBox");
+                DesignerApp.Outlet<NSMenu>(types, "PopUpMenu").PerformActionForItem(types.Items.IndexOf(EBarcodeType.Ean13));
+                var data = DesignerApp.Outlet<ValidableInputControl>(editor, "_dataInputControl");
+                var field = DesignerApp.Outlet<DYMOTextField>(data, "_inputField");
+
+                field.StringValue = "12345678901A";
+                field.DidChange(null);
+                Assert.False(data.IndicateIsValid);
+                Assert.Equal(BarcodeError.InvalidData.GetDisplayName(), data.ErrorText);
+                field.StringValue = "123456789012";
+                field.DidChange(null);
+                Assert.True(data.IndicateIsValid);
+                DeleteSelected();
+            });
+        }
+
+        [Fact]
+        public void DataBeingTypedInTheBarcodeEditorIsUndoneThenRedone()
+        {
+            string Data() => DesignerApp.OnMain(() => _app.Main.ViewModel.LabelDesignVM.CurrentLabel.LayoutManager.LabelObjects.OfType<IBarcodeObject>().Single().Data.Text);
+            DesignerApp.OnMain(() =>
+            {
+                var field = DesignerApp.Outlet<DYMOTextField>(DesignerApp.Outlet<ValidableInputControl>(AddObject<IBarcodeObject>(), "_dataInputControl"), "_inputField");
+                field.DidBeginEditing(null);
+                field.StringValue = "12345";
+                field.DidChange(null);
+            });
+
+            DesignerApp.ChooseMenuItem("_undoMenuItem");
+            Assert.Equal("", Data());
+            DesignerApp.ChooseMenuItem("_redoMenuItem");
+            Assert.Equal("12345", Data());
+            DesignerApp.ChooseMenuItem("_undoMenuItem");
+            DesignerApp.ChooseMenuItem("_undoMenuItem");
+        }
+
+        [Fact]
+        public void AnObjectPickedInEditSelectAfterSelectAllIsSelectedAlone()
+        {
+            var selection = ServiceLocator.Instance.CreateServiceFromInterface<ILabelObjectService>().Value;
+            DesignerApp.OnMain(() => AddObject<ITextObject>());
+            var shape = DesignerApp.OnMain(() => ((ShapeObjectController)AddObject<IShapeObject>()).ViewModel.LabelObject);
+            DesignerApp.ChooseMenuItem("_selectAllItem");
+            DesignerApp.OnMain(() =>
+            {
+                Assert.True(selection.CurrentLabelObjects.Count() > 1);
+                var menu = DesignerApp.Outlet<SelectLabelObjectMenu>(NSApplication.SharedApplication.Delegate, "_selectObjectMenu");
+                menu.PerformActionForItem(Array.FindIndex(menu.Items, i => i.Title == shape.Name));
+                Assert.Same(shape, selection.CurrentLabelObjects.Single());
+            });
+            DesignerApp.ChooseMenuItem("_undoMenuItem");
+            DesignerApp.ChooseMenuItem("_undoMenuItem");
+        }
+
+        [Fact]
+        public void EachQRCodeTypeOfferedShowsItsFormAndAnAddressTypedInTheWebPageFormIsTheValue()
+        {
+            DesignerApp.OnMain(() =>
+            {
+                var editor = (QRCodeObjectController)AddObject<IQRCodeObject>();
+                var types = DesignerApp.Outlet<QRTypeComboBox>(editor, "_qrTypeComboBox");
+                foreach (var type in types.Items.Append(EQRCodeType.WebPage).ToList())
+                    DesignerApp.Outlet<NSMenu>(types, "PopUpMenu").PerformActionForItem(types.Items.IndexOf(type));
+
+                var entry = Find<QRWebPageEntryViewController>(editor);
+                ((NSTextView)DesignerApp.Outlet<NSBox>(entry, "_boxControl").ContentView).InsertText(new NSString("dymo.example"));
+                Assert.Equal("dymo.example", ((MappableValueDataHolder)editor.ViewModel.LabelObject.DataHolder).Value.Text);
                 DeleteSelected();
             });
         }

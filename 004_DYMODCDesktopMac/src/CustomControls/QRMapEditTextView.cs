@@ -52,6 +52,8 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             _currentHolder = _viewModel.DataHolder as MappableValueDataHolder;
             _currentHolder.DataMappingChanged += OnDataMappingChanged;
 
+            // The holder may be set before this view is built: edit it from the start.
+            ListenForBarcodeChanges();
         }
 
         #endregion

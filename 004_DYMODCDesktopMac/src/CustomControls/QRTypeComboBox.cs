@@ -10,7 +10,7 @@ using ObjCRuntime;
 namespace DYMO.DCDesktop.Mac.CustomControls
 {
     /// <summary>
-    /// Drop-down listing every EQRCodeType value in enum declaration order.
+    /// Drop-down listing the EQRCodeType values that have an entry form, in enum declaration order.
     /// </summary>
     [Register("QRTypeComboBox")]
     public class QRTypeComboBox
@@ -42,8 +42,8 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             this.Layer.BorderColor = NSColor.LightGray.CGColor;
             this.Layer.BackgroundColor = NSColor.White.CGColor;
 
-            // Built from the enum, so any new QR type appears here automatically.
-            List<EQRCodeType> allQRTypes = Enum.GetValues(typeof(EQRCodeType)).OfType<EQRCodeType>().ToList();
+            // Built from the enum, less the types that no Mac entry form takes (the phone form is Voice).
+            List<EQRCodeType> allQRTypes = Enum.GetValues(typeof(EQRCodeType)).OfType<EQRCodeType>().Except(new[] { EQRCodeType.Telephone, EQRCodeType.Wifi }).ToList();
             SetDataSource(this.GenerateQRTypeView, allQRTypes);
         }
 

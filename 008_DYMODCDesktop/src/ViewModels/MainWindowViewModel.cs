@@ -487,6 +487,8 @@ namespace DYMO.DCDesktop.ViewModels
 
         private void OnSelectObject(string objName)
         {
+            // The event adds to the selection (as an object checked in a list does): a picked object is selected alone.
+            LabelObjectService.CurrentLabelObjects.Clear();
             EventService.GetEvent<SelectLabelObjectsEvent>().Publish(new HashSet<string>(){ objName });
         }
 

@@ -43,8 +43,8 @@ namespace DYMO.LabelAPI
 
         public override string XmlName => "BarcodeObject";
 
-        public EBarcodeType BarcodeType { get => _barcodeType; set => SetField(ref _barcodeType, value); }
-        public DataString Data { get => _data; set => SetField(ref _data, value ?? new DataString()); }
+        public EBarcodeType BarcodeType { get => _barcodeType; set { if (SetField(ref _barcodeType, value)) RaiseChanged(nameof(BarcodeError)); } }
+        public DataString Data { get => _data; set { if (SetField(ref _data, value ?? new DataString())) RaiseChanged(nameof(BarcodeError)); } }
         public EHRTPosition TextPosition { get => _textPosition; set => SetField(ref _textPosition, value); }
         public FontInfo FontInfo { get => _fontInfo; set => SetField(ref _fontInfo, value); }
         public override BarcodeError BarcodeError => BarcodeFactory.GetBarcode(_barcodeType).Check(_data.Value);

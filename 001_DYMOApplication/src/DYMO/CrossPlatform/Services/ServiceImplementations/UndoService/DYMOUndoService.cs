@@ -81,6 +81,7 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations.UndoService
 
         public void Undo()
         {
+            CommitOpen();
             Step step;
             lock (_lock)
             {
@@ -95,6 +96,7 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations.UndoService
 
         public void Redo()
         {
+            CommitOpen();
             Step step;
             lock (_lock)
             {
@@ -136,6 +138,19 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations.UndoService
                 _redo.Clear();
             }
             EventService.GetEvent<UndoServiceStateChangedEvent>().Publish(EUndoServiceState.Do);
+        }
+
+        /// <summary>
+        /// Commits the transactions still open (an edit in progress), so that an undo or redo
+        /// takes the edit as a step of its own and the edit's later commit records nothing.
+        /// </summary>
+        private void CommitOpen()
+        {
+            List<Transaction> open;
+            lock (_lock)
+                open = _open.ToList();
+            foreach (Transaction transaction in open)
+                transaction.Commit();
         }
 
         private object[] ReadState() => _commands.Select(c => c.Read()).ToArray();
