@@ -12,6 +12,7 @@ using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.ImportDataViewControllers;
+using DYMO.DCDesktop.Mac.Views;
 using DYMO.DCDesktop.ViewModels;
 using Xunit;
 
@@ -109,6 +110,36 @@ namespace DYMO.Screens.Tests
             });
             Assert.True(SpinWait.SpinUntil(() => !NSApplication.SharedApplication.Windows.Any(w => w.ContentViewController is ManageContactsViewController), 10000));
             Assert.Same(_app.Main.ViewModel.LabelDesignVM, _app.Main.ViewModel.ActiveViewModel);
+        }
+
+        [Fact]
+        public void AnAddressEditedInManageContactsIsSaved()
+        {
+            DesignerApp.OnMain(() => _app.Main.ViewModel.ManageContactsCommand.Execute(null));
+            var dialog = DesignerApp.Dialog<ManageContactsViewController>();
+            var book = Field<DYMOContactsViewController>(dialog, "_dymoContactsVC");
+            var vm = dialog.ViewModel.DymoVM;
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => vm.SelectedAddressList != null), 10000));
+            DesignerApp.OnMain(() =>
+            {
+                DesignerApp.Outlet<DYMOButton>(book, "_newEntryButton").PerformClick(null);
+                Type(DesignerApp.Outlet<DYMOTextField>(book, "_addressPreviewTextField"), "Cy Dahl\n2 High St\nRome");
+                DesignerApp.Outlet<DYMOButton>(book, "_addToListButton").PerformClick(null);
+            });
+            AddressBookEntryViewItem item = null;
+            Assert.True(SpinWait.SpinUntil(() => (item = DesignerApp.OnMain(() => DesignerApp.Outlet<NSCollectionView>(book, "_addressesCollectionView").VisibleItems
+                .OfType<AddressBookEntryViewItem>().FirstOrDefault(i => i.AddressEntry.RawData == "Cy Dahl\n2 High St\nRome"))) != null, 10000));
+
+            DesignerApp.OnMain(() =>
+            {
+                DesignerApp.Outlet<NSButton>(item, "_editAddressButton").PerformClick(null);
+                Type(DesignerApp.Outlet<DYMOTextField>(item, "_addressPreviewTextField"), "Cy Dahl\n3 Low St\nRome");
+                DesignerApp.Outlet<DYMOButton>(item, "_saveEditButton").PerformClick(null);
+            });
+            Assert.True(SpinWait.SpinUntil(() => AddressBookDB.Instance.GetEntriesForList(vm.SelectedAddressList).Result.Any(e => e.RawData == "Cy Dahl\n3 Low St\nRome"), 10000));
+            Assert.Contains(DesignerApp.OnMain(() => vm.Entries.ToList()), e => e.RawData == "Cy Dahl\n3 Low St\nRome");
+            DesignerApp.OnMain(() => dialog.View.Window.Close());
+            Assert.True(SpinWait.SpinUntil(() => !NSApplication.SharedApplication.Windows.Any(w => w.ContentViewController is ManageContactsViewController), 10000));
         }
     }
 }

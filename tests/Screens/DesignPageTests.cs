@@ -189,5 +189,18 @@ namespace DYMO.Screens.Tests
             Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => editor.ViewModel.LabelObject.Data) == Convert.ToBase64String(File.ReadAllBytes(png)), 10000));
             DesignerApp.OnMain(DeleteSelected);
         }
+
+        [Fact]
+        public void AboveInTheAddressEditorPutsTheBarcodeAboveTheAddress()
+        {
+            DesignerApp.OnMain(() =>
+            {
+                var editor = (AddressObjectController)AddObject<IAddressObject>();
+                DesignerApp.Outlet<ToggleSwitch>(editor, "_iMBToggleSwitch").MouseUp(new NSEvent { ClickCount = 1 });
+                DesignerApp.Outlet<DYMORadioButton>(editor, "_iMBAboveRadioButton").PerformClick(null);
+                Assert.Equal(EIMBBarcodePosition.AboveAddress, editor.ViewModel.LabelObject.BarcodePosition);
+                DeleteSelected();
+            });
+        }
     }
 }

@@ -82,6 +82,20 @@ namespace DYMO.Screens.Tests
             }
         }
 
+        [Fact]
+        public void AMobileLabelerChosenInTheDropDownShowsItsBatteryLevel()
+        {
+            var app = DesignerApp.Instance;
+            // The new label page's drop-down lists every printer.
+            var page = app.ShowPage<NewLabelViewController>(app.Main.ViewModel.NewCommand);
+            var region = DesignerApp.OnMain(() => page.ChildViewControllers.OfType<PrinterRegionController>().Single());
+            ChooseFromDropDown(region, "ML");
+            var battery = DesignerApp.Outlet<NSTextField>(DesignerApp.Outlet<PrinterSelectionButton>(region, "_printerSelectionButton"), "_batteryLevelLabel");
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => battery.StringValue).Contains("80"), 10000));
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(page, "_cancelButton").PerformClick(null));
+            Page<LabelDesignViewController>(app.Main, "MainViewSwap");
+        }
+
         /// <summary>Picks a printer from a printer drop-down's menu, as the user does.</summary>
         static void ChooseFromDropDown(NSViewController controller, string name)
         {

@@ -245,6 +245,7 @@ namespace DYMO.DCDesktop.ViewModels
                 }
 
                 OnPropertyChanged(nameof(IsIMBBarcodeAbove));
+                OnPropertyChanged(nameof(IsIMBBarcodeBelow));
             }
         }
 

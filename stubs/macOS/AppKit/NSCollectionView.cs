@@ -1,8 +1,9 @@
 // Stand-in for the Apple platform's collection views (see stubs/README.md): once its data source is
 // set or reloaded, the view asks it for every item when an item is next looked up (AppKit makes them
 // when it next lays out) and keeps them, with each section's header when a class is registered for
-// headers (shown as the view's subviews); an item made from a registered nib is the class
-// registered under that nib's name, with its outlets filled. Nothing lays out or draws.
+// headers (the headers and the items' views shown as the view's subviews); an item made from a
+// registered nib is the class registered under that nib's name, with its outlets filled. Nothing lays
+// out or draws.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -107,7 +108,7 @@ namespace AppKit
 		}
 
 		bool _hasHeaders;
-		readonly List<NSView> _headers = new List<NSView> ();
+		readonly List<NSView> _shown = new List<NSView> ();
 
 		readonly HashSet<string> _byFrame = new HashSet<string> ();
 
@@ -157,17 +158,20 @@ namespace AppKit
 				if (_items != null)
 					return _items;
 				_items = new Dictionary<(nint, nint), NSCollectionViewItem> ();
-				_headers.ForEach (h => h.RemoveFromSuperview ());
-				_headers.Clear ();
+				_shown.ForEach (v => v.RemoveFromSuperview ());
+				_shown.Clear ();
 				for (nint section = 0; section < NumberOfSections; section++) {
 					if (_hasHeaders && (DataSource as NSCollectionViewDataSource)?.GetView (this, NSCollectionElementKind.SectionHeader, NSIndexPath.Create (section, 0)) is NSView header) {
-						_headers.Add (header);
+						_shown.Add (header);
 						AddSubview (header);
 					}
 					for (nint item = 0; item < GetNumberOfItems (section); item++) {
 						var made = DataSource.GetItem (this, NSIndexPath.Create (section, item));
-						if (made != null)
+						if (made != null) {
 							_items [(section, item)] = made;
+							_shown.Add (made.View);
+							AddSubview (made.View);
+						}
 					}
 				}
 				return _items;

@@ -280,7 +280,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Pixels per inch.
+        ///   Looks up a localized string similar to Pixels per inch: {0}.
         /// </summary>
         public static string PixelsPerInch {
             get {

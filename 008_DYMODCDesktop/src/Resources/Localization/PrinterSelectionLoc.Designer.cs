@@ -46,7 +46,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Battery percentage.
+        ///   Looks up a localized string similar to Battery percentage: {0}%.
         /// </summary>
         public static string BatteryPercentage {
             get {

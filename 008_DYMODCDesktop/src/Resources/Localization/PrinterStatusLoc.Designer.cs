@@ -667,7 +667,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to User guide.
+        ///   Looks up a localized string similar to User guide: {0}.
         /// </summary>
         public static string UserGuide {
             get {
