@@ -68,7 +68,8 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs
             // view loads or these lines throw.
             _updateNameLabel.StringValue = this.ViewModel.DcdUpdateItem.UpdateName;
             _updateNameLabel.SetLabelStyle(NSTextFieldExtension.EStyles.Title);
-            // The product name fills the placeholder in the localised format string.
+            // The product name fills the placeholder in the localised format string; a format
+            // string without a matching placeholder simply omits it.
             _newVersionLabel.StringValue = string.Format(UpdateLoc.NewVersionAvailable, this.ViewModel.DcdUpdateItem.ProductName);
             _newVersionLabel.SetLabelStyle(NSTextFieldExtension.EStyles.Body);
             _messageLabel.StringValue = this.ViewModel.DcdUpdateItem.Message;

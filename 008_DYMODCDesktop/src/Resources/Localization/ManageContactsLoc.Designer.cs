@@ -174,7 +174,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Delete this list ({0})?.
+        ///   Looks up a localized string similar to Delete this list?.
         /// </summary>
         public static string DeleteList {
             get {
@@ -183,7 +183,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to This list will be permanently deleted: {0}.
+        ///   Looks up a localized string similar to This list will be permanently deleted.
         /// </summary>
         public static string DeleteListMessage {
             get {
@@ -300,7 +300,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Search in progress: {0}.
+        ///   Looks up a localized string similar to Search in progress.
         /// </summary>
         public static string FixingAddresses {
             get {
@@ -489,7 +489,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} of {1} records imported successfully.
+        ///   Looks up a localized string similar to records imported successfully.
         /// </summary>
         public static string NumOfImportedRecords {
             get {
@@ -498,7 +498,7 @@ namespace DYMO.DCDesktop.Resources.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} selected.
+        ///   Looks up a localized string similar to selected.
         /// </summary>
         public static string NumSelected {
             get {

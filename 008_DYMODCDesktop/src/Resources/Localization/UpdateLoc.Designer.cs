@@ -86,7 +86,7 @@ namespace DYMO.DCDesktop.Resources.Localization
         
         /// <summary>
         ///   Looks up a localized string similar to Downloading Update...
-        ///{0} will notify you when the download is complete and the installation can begin..
+        ///DYMO.Common will notify you when the download is complete and the installation can begin..
         /// </summary>
         public static string DownloadMsg {
             get {
@@ -104,7 +104,7 @@ namespace DYMO.DCDesktop.Resources.Localization
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to New version available: {0}.
+        ///   Looks up a localized string similar to New version available.
         /// </summary>
         public static string NewVersionAvailable {
             get {
