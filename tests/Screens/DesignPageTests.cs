@@ -8,9 +8,11 @@ using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.DCDesktop.Commands;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
+using DYMO.DCDesktop.Mac.CustomControls.MenuItems;
 using DYMO.DCDesktop.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObjectControllers;
+using DYMO.DCDesktop.Mac.ViewControllers.Papers;
 using DYMO.DCDesktop.Mac.ViewControllers.Shared;
 using DYMO.DCDesktop.Mac.Views;
 using DYMO.DCDesktop.Services;
@@ -175,6 +177,25 @@ namespace DYMO.Screens.Tests
                 Assert.Equal(other.DateFormat, dateTime.Format);
                 DeleteSelected();
             });
+        }
+
+        [Fact]
+        public void TheWorkspacePaperButtonTurnsTheLabelToPortrait()
+        {
+            var paper = DesignerApp.OnMain(() => Find<PaperDetailsViewController>(Find<LabelDesignViewController>(_app.Main)));
+            DesignerApp.OnMain(() =>
+            {
+                // The menu stays open while this runs: it closes once the click returns.
+                DesignerApp.Outlet<PaperSelectionButton>(paper, "_paperSelectionButton").Subviews.OfType<ButtonBox>().Single().MouseUp(new NSEvent { ClickCount = 1 });
+                var details = DesignerApp.Outlet<DetailsPaperView>(paper, "_detailsView");
+                DesignerApp.Outlet<NSButton>(details, "_verticalRadioButton").PerformClick(null);
+                DesignerApp.Outlet<NSButton>(details, "_detailsOKButton").PerformClick(null);
+            });
+            // The orientation warning is answered with Continue.
+            var warning = DesignerApp.Dialog<OKCancelMessageBoxViewController>();
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(warning, "_okButton").PerformClick(null));
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => _app.Main.ViewModel.LabelDesignVM.CurrentLabel.Orientation) == ELabelOrientation.Portrait, 10000));
+            DesignerApp.ChooseMenuItem("_undoMenuItem");
         }
 
         [Fact]

@@ -40,7 +40,7 @@ namespace DYMO.DCDesktop.Models
             get
             {
                 return new EnumerableCollection<ILabelInfo<IPaperInfo>>(ConsumableService.CompatibleLabelInfos
-                    .Where(u => (u.Region == DYMORegionHelper.CurrentRegion) || (u.Region == EDYMO_Region.eRegionNone)));
+                    .Where(u => (u.Region == DYMORegionHelper.CurrentRegion) || (u.Region == EDYMO_Region.eRegionNone) || u.Equals(CurrentLabelInfo)));
             }
         }
 
