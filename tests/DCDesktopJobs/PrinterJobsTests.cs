@@ -120,6 +120,32 @@ namespace DYMO.Tests.DCDesktopJobs
         }
 
         [Fact]
+        public async Task APrintOnATwinTurboPrintsFromTheRollChosen()
+        {
+            var twin = PrinterBench.Printer("Twin");
+            var first = Printers.CurrentPrinter;
+            var status = new TwinTurboStatusViewModel(twin);
+            try
+            {
+                status.TwinRollInfoVM.IsRightRollSelected = true;
+                await Printers.SetCurrentPrinter(twin, false);
+                DesignerHost.Service<ILabelService>().CurrentLabel = LabelFactory.Create(DesignerHost.Service<IConsumableService>().CurrentLabelInfo, LayoutManagerFactory.Create("DynamicLayoutManager"));
+                DesignerHost.Service<IDataService>().CurrentDataTable = null;
+
+                await new PrintRegionViewModel { NumCopies = 1 }.PrintAsync();
+
+                string job = Directory.GetFiles(PrintersFile.Load().OutputPath, "Twin-*-roll.txt").Max();
+                Assert.Equal(nameof(ERollSelection.Manual_Right), File.ReadAllText(job));
+            }
+            finally
+            {
+                await Printers.SetCurrentPrinter(first, false);
+                status.TwinRollInfoVM.IsRightRollSelected = false;
+                status.Dispose();
+            }
+        }
+
+        [Fact]
         public void TheWirelessPrintersAccessPointModeIsSetOnThePrinter()
         {
             var status = new LWWStatusViewModel(PrinterBench.Printer("Wireless"));

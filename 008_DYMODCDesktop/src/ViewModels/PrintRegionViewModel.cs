@@ -567,6 +567,10 @@ namespace DYMO.DCDesktop.ViewModels
             {
                 prms.RollSelection = ERollSelection.Both;
             }
+            else if (PrinterService.CurrentPrinter.PrinterCommunication is IRollSelection rollSelection)
+            {
+                prms.RollSelection = rollSelection.RollSelection;
+            }
 
             var labels = DataMappingHelper.GetMappedLabels(LabelService.CurrentLabel, DataService.CurrentDataTable);
 
