@@ -54,6 +54,8 @@ namespace DYMO.Tests.DCDesktopJobs
         {
             var update = UpdateFrame("FwBlocked", out _);
 
+            // A printer that reports its version is offered the download as well.
+            Shown<FirmwareUpdateHasUpdateViewModel>(main, update).Download.Execute(null);
             var blocked = Shown<FirmwareUpdateInstallationBlockedViewModel>(main, update);
 
             main.Until(() => !string.IsNullOrEmpty(blocked.BlockReason));

@@ -19,6 +19,11 @@ namespace DYMO.LabelAPI.Printers.Firmware
 
         private readonly BaseLegacyPrinterCommunication _communication;
 
+        /// <summary>
+        /// The available version whose image the last download fetched.
+        /// </summary>
+        private string _downloadedVersion;
+
         #endregion
 
         #region constructors
@@ -34,7 +39,10 @@ namespace DYMO.LabelAPI.Printers.Firmware
 
         private FirmwareEntry Firmware => _communication.Entry.Firmware;
 
-        public bool HasFirmware => Firmware?.Version != null;
+        /// <summary>
+        /// True once the available version's image is downloaded.
+        /// </summary>
+        public bool HasFirmware => _downloadedVersion != null && _downloadedVersion == Firmware?.AvailableVersion;
 
         public bool HasFirmwareUpdate => HasUpdate(Firmware);
 
@@ -84,6 +92,7 @@ namespace DYMO.LabelAPI.Printers.Firmware
             token.ThrowIfCancellationRequested();
             if (!HasFirmwareUpdate || !HasImage())
                 return Task.FromResult(false);
+            _downloadedVersion = Firmware.AvailableVersion;
             progress?.Report(100);
             return Task.FromResult(true);
         }
