@@ -166,6 +166,19 @@ namespace DYMO.Tests.DCDesktopData
         }
 
         [Fact]
+        public async Task EachRowIsALabelThoughNoColumnIsMappedAndTheCurrentRecordPrintsAlone()
+        {
+            NewLabelWithText();
+            Assert.True(Import(Csv("unmapped.csv", "Name\nAnn\nBob\nCy\n"), 0, 1, 2));
+            Data.CurrentRow = 1;
+            var print = new PrintRegionViewModel { NumCopies = 1 };
+
+            Assert.Equal(3, (await Print(print)).Length);
+            print.PrintCurrent = true;
+            Assert.Single(await Print(print));
+        }
+
+        [Fact]
         public async Task TheCurrentLabelIsPrintedWithItsCopiesCollatedOrNot()
         {
             Data.CurrentDataTable = null;

@@ -1,13 +1,18 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Xml.Linq;
 using AppKit;
+using CoreGraphics;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.DCDesktop.Commands;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
+using DYMO.DCDesktop.Mac.CustomControls.DataMapping;
+using DYMO.DCDesktop.Mac.CustomControls.LabelEditControl;
 using DYMO.DCDesktop.Mac.CustomControls.MenuItems;
 using DYMO.DCDesktop.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
@@ -158,6 +163,52 @@ namespace DYMO.Screens.Tests
                 DesignerApp.Outlet<NSButton>(counter, "_prevLabelButton").PerformClick(null);
                 Assert.Equal(0, data.CurrentRow);
                 Assert.StartsWith("1 ", shown.StringValue);
+                data.CurrentDataTable = null;
+            });
+        }
+
+        [Fact]
+        public void AColumnMappedOnTheCanvasPrintsEachRowsValue()
+        {
+            var data = ServiceLocator.Instance.CreateServiceFromInterface<IDataService>().Value;
+            var table = new DataTable();
+            table.Columns.Add(new DataColumn("Name"));
+            foreach (var name in new[] { "Ann", "Bob", "Cy" })
+            {
+                var row = table.NewRow();
+                row["Name"] = name;
+                table.Rows.Add(row);
+            }
+            var printed = Path.Combine(_app.Home, "printed");
+            var before = Directory.Exists(printed) ? Directory.GetFiles(printed, "*.xml") : Array.Empty<string>();
+            DesignerApp.OnMain(() =>
+            {
+                data.CurrentDataTable = table;
+                var text = ((TextObjectController)AddObject<ITextObject>()).ViewModel.LabelObject;
+                var canvas = DesignerApp.Outlet<LabelEditControl>(Find<LabelDesignViewController>(_app.Main), "_labelEditControl");
+                var frame = canvas.LabelObjectFrames.Single(f => f.LabelObject == text);
+
+                // The text is clicked on the canvas, then its data mapping icon, then the column.
+                var click = new NSEvent { Type = NSEventType.LeftMouseDown, ClickCount = 1, Window = canvas.Window, LocationInWindow = frame.ConvertPointToView(new CGPoint(frame.Bounds.Width / 2, frame.Bounds.Height / 2), null) };
+                NSApplication.SharedApplication.SendEvent(click);
+                canvas.MouseDown(click);
+                canvas.MouseUp(click);
+                var icon = frame.ResizeAdorner.Subviews.OfType<DataMappingImageView>().Single();
+                icon.MouseDown(click);
+                icon.MouseUp(click);
+                var columns = (DataMappingListControl)typeof(DataMappingImageView).GetField("DMControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(icon);
+                var list = (NSTableView)columns.Subviews.OfType<NSScrollView>().Single().DocumentView;
+                columns.GetViewForItem(list, list.TableColumns()[0], 0).Subviews.OfType<NSButton>().Single().PerformClick(null);
+            });
+
+            DesignerApp.ChooseMenuItem("_printMenuItem");
+            Assert.True(SpinWait.SpinUntil(() => Directory.Exists(printed) && Directory.GetFiles(printed, "*.xml").Length == before.Length + 3, 10000));
+            Assert.Equal(new[] { "Ann", "Bob", "Cy" }, Directory.GetFiles(printed, "*.xml").Except(before).OrderBy(f => f)
+                .Select(f => XElement.Load(f).Descendants("MappedValue").Single().Value));
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+            DesignerApp.OnMain(() =>
+            {
+                DeleteSelected();
                 data.CurrentDataTable = null;
             });
         }

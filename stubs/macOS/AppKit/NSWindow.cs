@@ -47,8 +47,10 @@ namespace AppKit
 		/// <summary>Another window became key, or this one closed.</summary>
 		internal void ResignKey () => DidResignKey?.Invoke (this, EventArgs.Empty);
 
-		/// <summary>No pointer here: it stays at the origin.</summary>
-		public CGPoint MouseLocationOutsideOfEventStream => new CGPoint (0, 0);
+		CGPoint _mouseLocation;
+
+		/// <summary>Where the last mouse event sent to the window happened; the origin before one.</summary>
+		public CGPoint MouseLocationOutsideOfEventStream => _mouseLocation;
 
 		/// <summary>Screen and window coordinates are the same here: windows sit at the origin.</summary>
 		public CGPoint ConvertPointFromScreen (CGPoint point) => point;
@@ -65,7 +67,12 @@ namespace AppKit
 
 		public virtual void ToggleFullScreen (NSObject sender) { }
 
-		public virtual void SendEvent (NSEvent theEvent) { }
+		/// <summary>Keeps the location of a mouse event.</summary>
+		public virtual void SendEvent (NSEvent theEvent)
+		{
+			if (theEvent.Type != NSEventType.KeyDown)
+				_mouseLocation = theEvent.LocationInWindow;
+		}
 
 		public INSWindowDelegate Delegate { get; set; }
 

@@ -111,6 +111,8 @@ namespace DYMO.LabelAPI.Xml
                     bool mapped = span is DataMappingTextSpan;
                     w.WriteStartElement(mapped ? "DataMappingTextSpan" : "TextSpan");
                     Element(w, mapped ? "ColumnName" : "Text", mapped ? ((DataMappingTextSpan)span).ColumnName : span.Text);
+                    if (span is DataMappingTextSpan { MappedValue: not null } row)
+                        Element(w, "MappedValue", row.MappedValue);
                     Font(w, span.FontInformation);
                     w.WriteEndElement();
                 }

@@ -20,7 +20,7 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
 
         public IEnumerable<ILabel<ILayoutManager>> GetMappedLabels(ILabel<ILayoutManager> label, DataTable dataTable)
         {
-            if (dataTable == null || dataTable.Rows.Count == 0 || !label.LayoutManager.LabelObjects.Any(o => o is IDataMappable m && m.GetMappedColumns().Any() || AddressBookColumn(o, dataTable) != null))
+            if (dataTable == null || dataTable.Rows.Count == 0)
                 return new List<ILabel<ILayoutManager>> { label };
 
             var labels = new List<ILabel<ILayoutManager>>();
