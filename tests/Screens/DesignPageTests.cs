@@ -1,21 +1,25 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Xml.Linq;
 using AppKit;
 using DYMO.CrossPlatform.Common;
+using CoreGraphics;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
-using CoreGraphics;
 using DYMO.DCDesktop.Commands;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
+using DYMO.DCDesktop.Mac.CustomControls.DataMapping;
 using DYMO.DCDesktop.Mac.CustomControls.LabelEditControl;
 using DYMO.DCDesktop.Mac.CustomControls.MenuItems;
 using DYMO.DCDesktop.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObjectControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObjectControllers.QRObjectControllers;
+using DYMO.DCDesktop.Mac.ViewControllers.Papers;
 using DYMO.DCDesktop.Mac.ViewControllers.Shared;
 using DYMO.DCDesktop.Mac.Views;
 using DYMO.DCDesktop.Services;
@@ -234,6 +238,52 @@ namespace DYMO.Screens.Tests
         }
 
         [Fact]
+        public void AColumnMappedOnTheCanvasPrintsEachRowsValue()
+        {
+            var data = ServiceLocator.Instance.CreateServiceFromInterface<IDataService>().Value;
+            var table = new DataTable();
+            table.Columns.Add(new DataColumn("Name"));
+            foreach (var name in new[] { "Ann", "Bob", "Cy" })
+            {
+                var row = table.NewRow();
+                row["Name"] = name;
+                table.Rows.Add(row);
+            }
+            var printed = Path.Combine(_app.Home, "printed");
+            var before = Directory.Exists(printed) ? Directory.GetFiles(printed, "*.xml") : Array.Empty<string>();
+            DesignerApp.OnMain(() =>
+            {
+                data.CurrentDataTable = table;
+                var text = ((TextObjectController)AddObject<ITextObject>()).ViewModel.LabelObject;
+                var canvas = DesignerApp.Outlet<LabelEditControl>(Find<LabelDesignViewController>(_app.Main), "_labelEditControl");
+                var frame = canvas.LabelObjectFrames.Single(f => f.LabelObject == text);
+
+                // The text is clicked on the canvas, then its data mapping icon, then the column.
+                var click = new NSEvent { Type = NSEventType.LeftMouseDown, ClickCount = 1, Window = canvas.Window, LocationInWindow = frame.ConvertPointToView(new CGPoint(frame.Bounds.Width / 2, frame.Bounds.Height / 2), null) };
+                NSApplication.SharedApplication.SendEvent(click);
+                canvas.MouseDown(click);
+                canvas.MouseUp(click);
+                var icon = frame.ResizeAdorner.Subviews.OfType<DataMappingImageView>().Single();
+                icon.MouseDown(click);
+                icon.MouseUp(click);
+                var columns = (DataMappingListControl)typeof(DataMappingImageView).GetField("DMControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(icon);
+                var list = (NSTableView)columns.Subviews.OfType<NSScrollView>().Single().DocumentView;
+                columns.GetViewForItem(list, list.TableColumns()[0], 0).Subviews.OfType<NSButton>().Single().PerformClick(null);
+            });
+
+            DesignerApp.ChooseMenuItem("_printMenuItem");
+            Assert.True(SpinWait.SpinUntil(() => Directory.Exists(printed) && Directory.GetFiles(printed, "*.xml").Length == before.Length + 3, 10000));
+            Assert.Equal(new[] { "Ann", "Bob", "Cy" }, Directory.GetFiles(printed, "*.xml").Except(before).OrderBy(f => f)
+                .Select(f => XElement.Load(f).Descendants("MappedValue").Single().Value));
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+            DesignerApp.OnMain(() =>
+            {
+                DeleteSelected();
+                data.CurrentDataTable = null;
+            });
+        }
+
+        [Fact]
         public void TheDateTimeEditorShowsAndSetsTheObjectsDateFormat()
         {
             DesignerApp.OnMain(() =>
@@ -289,6 +339,25 @@ namespace DYMO.Screens.Tests
             DesignerApp.ChooseMenuItem("_redoMenuItem");
             Assert.Equal("12345", Data());
             DesignerApp.ChooseMenuItem("_undoMenuItem");
+            DesignerApp.ChooseMenuItem("_undoMenuItem");
+        }
+
+        [Fact]
+        public void TheWorkspacePaperButtonTurnsTheLabelToPortrait()
+        {
+            var paper = DesignerApp.OnMain(() => Find<PaperDetailsViewController>(Find<LabelDesignViewController>(_app.Main)));
+            DesignerApp.OnMain(() =>
+            {
+                // The menu stays open while this runs: it closes once the click returns.
+                DesignerApp.Outlet<PaperSelectionButton>(paper, "_paperSelectionButton").Subviews.OfType<ButtonBox>().Single().MouseUp(new NSEvent { ClickCount = 1 });
+                var details = DesignerApp.Outlet<DetailsPaperView>(paper, "_detailsView");
+                DesignerApp.Outlet<NSButton>(details, "_verticalRadioButton").PerformClick(null);
+                DesignerApp.Outlet<NSButton>(details, "_detailsOKButton").PerformClick(null);
+            });
+            // The orientation warning is answered with Continue.
+            var warning = DesignerApp.Dialog<OKCancelMessageBoxViewController>();
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(warning, "_okButton").PerformClick(null));
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => _app.Main.ViewModel.LabelDesignVM.CurrentLabel.Orientation) == ELabelOrientation.Portrait, 10000));
             DesignerApp.ChooseMenuItem("_undoMenuItem");
         }
 
