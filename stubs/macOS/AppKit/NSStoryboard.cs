@@ -191,8 +191,8 @@ namespace AppKit
 	/// view comes in its scroll view. Of the objects its description (the scene, or a nib's plain
 	/// document) gives, these are read: an object's customClass, a button's type ("check", "radio"…),
 	/// a collection view's layout, a menu item's view (key "view"), a menu's items, and the action of
-	/// a control or menu item. A control
-	/// with an action that no outlet holds is made too, in the container.
+	/// a control or menu item. A control with an action that no outlet holds is made too, in the
+	/// container.
 	/// </summary>
 	internal static class Outlets
 	{
