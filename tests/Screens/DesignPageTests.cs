@@ -98,7 +98,7 @@ namespace DYMO.Screens.Tests
             DesignerApp.ChooseMenuItem("_printMenuItem");
             Assert.True(SpinWait.SpinUntil(() => Directory.Exists(printed) && Directory.GetFiles(printed, "*.xml").Length > jobs, 10000));
             Assert.Contains("<Prefix>Due </Prefix>", File.ReadAllText(Directory.GetFiles(printed, "*.xml").OrderBy(File.GetLastWriteTimeUtc).Last()));
-            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+            DesignerApp.AssertNoDialog();
             DesignerApp.OnMain(DeleteSelected);
         }
 
@@ -275,7 +275,7 @@ namespace DYMO.Screens.Tests
             Assert.True(SpinWait.SpinUntil(() => Directory.Exists(printed) && Directory.GetFiles(printed, "*.xml").Length == before.Length + 3, 10000));
             Assert.Equal(new[] { "Ann", "Bob", "Cy" }, Directory.GetFiles(printed, "*.xml").Except(before).OrderBy(f => f)
                 .Select(f => XElement.Load(f).Descendants("MappedValue").Single().Value));
-            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+            DesignerApp.AssertNoDialog();
             DesignerApp.OnMain(() =>
             {
                 DeleteSelected();

@@ -104,6 +104,10 @@ namespace DYMO.Screens.Tests
             return dialog;
         }
 
+        /// <summary>No dialog runs modally, once the one open has ended.</summary>
+        public static void AssertNoDialog() =>
+            Assert.True(SpinWait.SpinUntil(() => OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+
         public static T OnMain<T>(Func<T> func)
         {
             T result = default;

@@ -130,7 +130,7 @@ namespace DYMO.Screens.Tests
                 DesignerApp.Outlet<DYMOButton>(settings, "_printButton").PerformClick(null);
             });
             DesignerApp.Dialog<SendToPrinterController>();
-            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow == null), 10000));
+            DesignerApp.AssertNoDialog();
             Assert.Equal(jobs + 2, Jobs());
         }
 

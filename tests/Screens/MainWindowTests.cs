@@ -28,7 +28,7 @@ namespace DYMO.Screens.Tests
             window.BeginInvokeOnMainThread(() => window.PerformClose(null));
             var prompt = DesignerApp.Dialog<YesNoCancelMessageBoxViewController>();
             DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(prompt, "_cancelButton").PerformClick(null));
-            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+            DesignerApp.AssertNoDialog();
             Assert.True(window.IsVisible);
             Assert.True(app.Main.ViewModel.IsDirty);
             DesignerApp.OnMain(() => ApplicationCommands.Instance.DeleteCommand.Execute(null));

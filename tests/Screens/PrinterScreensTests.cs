@@ -28,6 +28,13 @@ namespace DYMO.Screens.Tests
             return page;
         }
 
+        /// <summary>The status dialog's close button clicked: it runs the view model's close command, and the dialog ends.</summary>
+        static void Close(PrinterStatusController status)
+        {
+            DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(status, "_xButton").PerformClick(null));
+            DesignerApp.AssertNoDialog();
+        }
+
         /// <summary>Picks a printer as the printer region's printer menu does.</summary>
         static void ChoosePrinter(string name)
         {
@@ -55,10 +62,8 @@ namespace DYMO.Screens.Tests
             }
             finally
             {
-                // The close button runs the view model's close command.
-                DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(status, "_xButton").PerformClick(null));
+                Close(status);
             }
-            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
             Assert.Null(status.ViewModel.FirmwareUpdateFrame);
         }
 
@@ -77,8 +82,7 @@ namespace DYMO.Screens.Tests
                 DesignerApp.OnMain(() => menu.Items.OfType<PrinterStatusMenuItem>().Single().View.MouseUp(new NSEvent { ClickCount = 1 }));
                 var status = DesignerApp.Dialog<PrinterStatusController>();
                 Assert.Equal("LW Wireless", DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(status, "_printerNameTextField").StringValue));
-                DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(status, "_xButton").PerformClick(null));
-                Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+                Close(status);
             }
             finally
             {
@@ -121,8 +125,7 @@ namespace DYMO.Screens.Tests
             DesignerApp.OnMain(() => DesignerApp.Outlet<DYMORadioButton>(settings, "_limitedDiscRadBtn").PerformClick(null));
             var printers = Path.Combine(app.Home, "printers.json");
             Assert.True(SpinWait.SpinUntil(() => File.ReadAllText(printers).Contains("\"Discoverability\": \"Limited\""), 10000));
-            DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(status, "_xButton").PerformClick(null));
-            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+            Close(status);
             DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(page, "_cancelButton").PerformClick(null));
             Page<LabelDesignViewController>(app.Main, "MainViewSwap");
         }
@@ -156,8 +159,7 @@ namespace DYMO.Screens.Tests
                 }
                 finally
                 {
-                    DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(status, "_xButton").PerformClick(null));
-                    Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+                    Close(status);
                 }
             }
             finally
@@ -199,8 +201,7 @@ namespace DYMO.Screens.Tests
             }
             finally
             {
-                DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(status, "_xButton").PerformClick(null));
-                Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+                Close(status);
                 ChoosePrinter("LW 550");
             }
         }
@@ -225,7 +226,7 @@ namespace DYMO.Screens.Tests
             {
                 DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(add, "_cancelButton").PerformClick(null));
             }
-            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
+            DesignerApp.AssertNoDialog();
         }
     }
 }
