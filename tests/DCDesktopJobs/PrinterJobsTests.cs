@@ -153,10 +153,12 @@ namespace DYMO.Tests.DCDesktopJobs
 
             status.IsAPModeOn = true;
 
-            Wait.Until(() => Saved("Wireless").APMode == EAPMode.ClientAndAccessPointMode);
+            // A switch can be changed again once the printer has answered, as the window enables them.
+            Wait.Until(() => Saved("Wireless").APMode == EAPMode.ClientAndAccessPointMode && status.CanChangeAPMode);
             status.IsClientModeOn = false;
-            Wait.Until(() => Saved("Wireless").APMode == EAPMode.None);
+            Wait.Until(() => Saved("Wireless").APMode == EAPMode.None && status.CanChangeAPMode);
             status.IsClientModeOn = true;
+            Wait.Until(() => status.CanChangeAPMode);
             status.IsAPModeOn = false;
             Wait.Until(() => Saved("Wireless").APMode == EAPMode.ClientMode && status.CanChangeAPMode);
         }

@@ -11,11 +11,14 @@ namespace DYMO.LabelAPI.Printers.Firmware
     /// <summary>
     /// The download and the install read the available version's image where the settings file
     /// names one, and fail while it is not there; installing makes the available version the
-    /// installed one.
+    /// installed one. Each takes a moment, as over the wire: the program's Downloading and
+    /// Installing screens are up before the result comes back to them.
     /// </summary>
     public class FirmwarePrinterManager : IFirmwarePrinterManager
     {
         #region fields
+
+        private const int TransferMilliseconds = 250;
 
         private readonly BaseLegacyPrinterCommunication _communication;
 
@@ -87,25 +90,25 @@ namespace DYMO.LabelAPI.Printers.Firmware
         /// <summary>
         /// True when there is an available version to install and its image is there.
         /// </summary>
-        public Task<bool> DownloadFirmware(IProgress<double> progress, CancellationToken token)
+        public async Task<bool> DownloadFirmware(IProgress<double> progress, CancellationToken token)
         {
-            token.ThrowIfCancellationRequested();
+            await Task.Delay(TransferMilliseconds, token);
             if (!HasFirmwareUpdate || !HasImage())
-                return Task.FromResult(false);
+                return false;
             _downloadedVersion = Firmware.AvailableVersion;
             progress?.Report(100);
-            return Task.FromResult(true);
+            return true;
         }
 
         /// <summary>
         /// Makes the available version the installed one and writes it to the settings file;
         /// false when there is none, its image is not there or the printer is not connected.
         /// </summary>
-        public Task<bool> InstallFirmware(IProgress<double> progress, CancellationToken token)
+        public async Task<bool> InstallFirmware(IProgress<double> progress, CancellationToken token)
         {
-            token.ThrowIfCancellationRequested();
+            await Task.Delay(TransferMilliseconds, token);
             if (!HasFirmwareUpdate || !HasImage() || !_communication.IsConnected)
-                return Task.FromResult(false);
+                return false;
 
             FirmwareEntry old = Clone(Firmware);
             Firmware.Version = Firmware.AvailableVersion;
@@ -114,7 +117,7 @@ namespace DYMO.LabelAPI.Printers.Firmware
             _communication.Save();
             progress?.Report(100);
             RaiseChanges(old, Firmware);
-            return Task.FromResult(true);
+            return true;
         }
 
         /// <summary>
