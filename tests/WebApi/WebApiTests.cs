@@ -33,9 +33,11 @@ namespace DYMO.Tests.WebApi
         [Fact]
         public void PrintersAreListedFromThePrinterFile()
         {
-            // The SDK fills its list in the background, so a first answer may lack a printer.
+            // The SDK fills its list in the background, so a first answer may lack a printer, or
+            // give null for one that is being added while the list is written.
             Dictionary<string, string> printers = null;
             System.Threading.SpinWait.SpinUntil(() => (printers = Get("api/addin/get-printers").GetProperty("responseValue").EnumerateArray()
+                .Where(p => p.ValueKind == JsonValueKind.Object)
                 .ToDictionary(p => p.GetProperty("name").GetString(), p => p.GetProperty("printerType").GetString())).ContainsKey("LM 280"), 5000);
             Assert.Equal("LabelWriterPrinter", printers["LW 550"]);
             Assert.Equal("TapePrinter", printers["LM 280"]);
