@@ -19,7 +19,7 @@ namespace DYMO.Tests.DCDesktop
     /// <summary>
     /// The platform's preference store, in memory (the Mac program keeps it in its settings file).
     /// </summary>
-    [DYMOExport(typeof(IApplicationPreferenceHelper), true)]
+
     public class MemoryPreferenceHelper : IApplicationPreferenceHelper
     {
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
@@ -45,7 +45,7 @@ namespace DYMO.Tests.DCDesktop
     /// The platform's dialog windows and message boxes, answered by the test: a dialog window is
     /// accepted, a question gets <see cref="Answer"/>; every message is kept.
     /// </summary>
-    [DYMOServiceExport(typeof(IDesktopUserInteractionService))]
+
     public class TestDialogs : BaseDesktopUserInteractionService, IDesktopUserInteractionService
     {
         public static DYMOMessageBoxResult Answer { get; set; } = DYMOMessageBoxResult.Cancel;
@@ -74,7 +74,7 @@ namespace DYMO.Tests.DCDesktop
     /// <summary>
     /// The platform's clipboard, in memory: copies of the label objects put on it.
     /// </summary>
-    [DYMOServiceExport(typeof(IDesktopClipboardService))]
+
     public class MemoryClipboard : IDesktopClipboardService
     {
         private List<ILabelObject> _objects;
@@ -110,6 +110,7 @@ namespace DYMO.Tests.DCDesktop
             AppInitialization.RegisterAssemblies();
             ServiceLocator.Instance.AddAssemblyToLocator("DYMO.Tests");
             // The Mac framework's helpers (contacts, sign-in), as the Mac program's delegate adds them.
+            ServiceLocator.Instance.AddAssemblyToLocator("DYMO Connect");
             ServiceLocator.Instance.AddAssemblyToLocator("DYMO.Application.Mac");
             AppInitialization.InitializeApp();
             StartPrinter = (Service<IPrinterService>().CurrentPrinter, ((IPrinterServicePreferences)Service<IDesktopPreferenceService>()).LastUsedPrinter);

@@ -17,7 +17,7 @@ namespace DYMO.Tests.DCDesktopJobs
     /// <summary>
     /// The platform's shared settings (kept by the Mac program in its shared defaults), in memory.
     /// </summary>
-    [DYMOExport(typeof(ISharedSettingHelper))]
+
     public class MemorySharedSettings : ISharedSettingHelper
     {
         private static readonly Dictionary<string, string> Values = new Dictionary<string, string>();
@@ -30,7 +30,7 @@ namespace DYMO.Tests.DCDesktopJobs
     /// <summary>
     /// The platform's offered languages (the Mac program lists its translations).
     /// </summary>
-    [DYMOExport(typeof(ILanguageHelper))]
+
     public class TestLanguages : ILanguageHelper
     {
         public List<CultureInfo> GetLanguages() => new[] { "en", "de", "fr" }.Select(CultureInfo.GetCultureInfo).ToList();
@@ -41,7 +41,7 @@ namespace DYMO.Tests.DCDesktopJobs
     /// <summary>
     /// The platform's print queues (the Mac program makes them with its queue tool), recorded.
     /// </summary>
-    [DYMOExport(typeof(INetworkPrinterHelper))]
+
     public class RecordedPrintQueues : INetworkPrinterHelper
     {
         public static List<(DiscoveredNetworkPrinter Printer, string Name)> Added { get; } = new List<(DiscoveredNetworkPrinter, string)>();
@@ -58,7 +58,7 @@ namespace DYMO.Tests.DCDesktopJobs
     /// <summary>
     /// The platform's wait cursor, not shown.
     /// </summary>
-    [DYMOExport(typeof(IWaitCursor))]
+
     public class NoWaitCursor : IWaitCursor
     {
         public void ShowWaitCursor() { }
@@ -69,7 +69,7 @@ namespace DYMO.Tests.DCDesktopJobs
     /// <summary>
     /// The platform's process starts, recorded instead of run.
     /// </summary>
-    [DYMOExport(typeof(IProcessHelper), Override = true)]
+
     public class RecordedProcesses : IProcessHelper
     {
         public static List<string> Started { get; } = new List<string>();
