@@ -53,8 +53,6 @@ namespace DYMO.Tests.DCDesktopJobs
             var mobile = new PrinterStatusViewModel(PrinterBench.Printer("Mobile"));
             Assert.IsType<MLStatusViewModel>(mobile.PrinterVM);
             Assert.Equal(new[] { "Cover open" }, mobile.PrinterErrors);
-            mobile.OpenUserGuideCommand.Execute(null);
-            Assert.Contains("MobileLabeler_UserGuide", RecordedProcesses.Last());
         }
 
         [Fact]

@@ -12,14 +12,13 @@ using Xunit;
 namespace DYMO.Tests.DCDesktopJobs
 {
     /// <summary>
-    /// The preferences window: each page saved and read back, cancel, and restore factory settings.
+    /// The preferences window: each page saved and read back (the language, whose change the user
+    /// is told of, in the screens tests), and cancel.
     /// </summary>
     public class SettingsJobsTests
     {
         private readonly DesignerHost _host = DesignerHost.Instance;
         private static IDesktopPreferenceService Preferences => DesignerHost.Service<IDesktopPreferenceService>();
-
-        private static readonly string German = System.Globalization.CultureInfo.GetCultureInfo("de").DisplayName;
 
         private static T Page<T>(SettingsWindowViewModel window) => window.SettingsCategories.OfType<T>().Single();
 
@@ -40,10 +39,7 @@ namespace DYMO.Tests.DCDesktopJobs
                 bool metric = !units.IsMetric;
                 units.IsMetric = metric;
                 units.IsEnglish = !metric;
-                Page<LanguageViewModel>(window).SelectedLanguageName = German;
-                var display = Page<DisplayViewModel>(window);
-                display.ScreenDPI = 72f;
-                display.DPIChangedCommand.Execute(null);
+                Page<DisplayViewModel>(window).ScreenDPI = 72f;
                 Page<DataAnalyticsViewModel>(window).AnalyticsEnabled = true;
                 Page<CheckForUpdatesViewModel>(window).CheckForUpdatesEnabled = false;
                 window.SaveCommand.Execute(null);
@@ -55,10 +51,7 @@ namespace DYMO.Tests.DCDesktopJobs
                 Assert.False(Page<RulersAndGuidesViewModel>(again).ShowGuides);
                 Assert.True(Preferences.StartWithLayoutLocked);
                 Assert.Equal(metric, Page<UnitsOfMeasureViewModel>(again).IsMetric);
-                Assert.Equal("de", Preferences.Language);
-                Assert.Equal(German, Page<LanguageViewModel>(again).SelectedLanguageName);
                 Assert.Equal(72f, Page<DisplayViewModel>(again).ScreenDPI);
-                Assert.Contains(PreferencesLoc.DisplayMessageBoxMessage, TestDialogs.Messages);
                 Assert.True(Page<DataAnalyticsViewModel>(again).AnalyticsEnabled);
                 Assert.False(Preferences.CheckForUpdates);
             }
@@ -88,34 +81,6 @@ namespace DYMO.Tests.DCDesktopJobs
             window.SaveCommand.Execute(null);
 
             Assert.Equal(rulers, Preferences.ShowRulers);
-        }
-
-        [Fact]
-        public void RestoreFactorySettingsClearsThemOnlyWhenConfirmed()
-        {
-            var printer = DesignerHost.Service<IPrinterService>().CurrentPrinter;
-            var window = new SettingsWindowViewModel();
-            Page<RulersAndGuidesViewModel>(window).ShowRulers = false;
-            window.SaveCommand.Execute(null);
-            var open = new SettingsWindowViewModel();
-            var restore = Page<RestoreFactorySettingsViewModel>(open);
-            try
-            {
-                TestDialogs.Answer = DYMOMessageBoxResult.Cancel;
-                restore.ResetCommand.Execute(null);
-                Assert.False(Preferences.ShowRulers);
-
-                TestDialogs.Answer = DYMOMessageBoxResult.OK;
-                restore.ResetCommand.Execute(null);
-                Assert.True(Preferences.ShowRulers);
-                Assert.True(Page<RulersAndGuidesViewModel>(open).ShowRulers);
-            }
-            finally
-            {
-                TestDialogs.Answer = DYMOMessageBoxResult.Cancel;
-                open.Dispose();
-                ((IPrinterServicePreferences)Preferences).LastUsedPrinter = printer;
-            }
         }
     }
 }

@@ -96,22 +96,5 @@ namespace DYMO.Tests.DCDesktopJobs
         {
             await Assert.ThrowsAsync<NotSupportedException>(() => UpdateHelper.CheckForUpdates());
         }
-
-        [Fact]
-        public void HelpBuyRegisterAndUserGuideLinksAreOpened()
-        {
-            var main = new MainWindowViewModel();
-
-            main.OpenHelpCommand.Execute(null);
-            Assert.EndsWith("/Content/Home.htm", RecordedProcesses.Last());
-            main.BuyLabelsCommand.Execute(null);
-            Assert.Contains("/labels", RecordedProcesses.Last());
-            main.RegisterCommand.Execute(null);
-            Assert.EndsWith("/online-support-product-registration", RecordedProcesses.Last());
-            var guide = PrinterUserGuideWrapper.GetUserGuideWrapperForPrinter(DesignerHost.Service<IPrinterService>().CurrentPrinter);
-            main.OpenUserGuideCommand.Execute(guide);
-            Assert.Equal(guide.URL, RecordedProcesses.Last());
-            Assert.Contains("LW550_UserGuide", guide.URL);
-        }
     }
 }

@@ -20,8 +20,9 @@ namespace DYMO.Screens.Tests
     /// <summary>
     /// Starts the designer once, as its Main does, with HOME in a temp folder, the printer
     /// stand-in listing a LabelWriter (the current one), a LabelWriter Wireless on USB and a
-    /// MobileLabeler, and the
-    /// update check turned off; tests act on its main queue.
+    /// MobileLabeler, the
+    /// update check turned off, and an xdg-open first on PATH that writes each path it is asked to
+    /// open to a file that <see cref="Opened"/> reads; tests act on its main queue.
     /// </summary>
     public sealed class DesignerApp
     {
@@ -49,6 +50,10 @@ namespace DYMO.Screens.Tests
             Environment.SetEnvironmentVariable("DYMO_PRINTERS_FILE", Path.Combine(Home, "printers.json"));
             File.WriteAllText(Path.Combine(Home, "settings.json"), """{ "CheckForUpdates": "False" }""");
             Environment.SetEnvironmentVariable("PLUGIN_SETTINGS_FILE", Path.Combine(Home, "settings.json"));
+            var bin = Directory.CreateDirectory(Path.Combine(Home, "bin")).FullName;
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), $"#!/bin/sh\necho \"$1\" >> '{Path.Combine(Home, "opened.txt")}'\n");
+            File.SetUnixFileMode(Path.Combine(bin, "xdg-open"), UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            Environment.SetEnvironmentVariable("PATH", bin + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
 
             var main = typeof(AppDelegate).Assembly.EntryPoint;
             new Thread(() => main.Invoke(null, new object[] { Array.Empty<string>() })) { IsBackground = true }.Start();
@@ -58,6 +63,17 @@ namespace DYMO.Screens.Tests
         }
 
         public string Home { get; }
+
+        /// <summary>Does what the user does and returns the path the program opened (through xdg-open) for it.</summary>
+        public string Opened(Action act)
+        {
+            var file = Path.Combine(Home, "opened.txt");
+            string[] Lines() => File.Exists(file) ? File.ReadAllLines(file) : Array.Empty<string>();
+            int before = Lines().Length;
+            act();
+            Assert.True(SpinWait.SpinUntil(() => Lines().Length > before, 10000));
+            return Lines().Last();
+        }
 
         public MainViewController Main => AppDelegate.MainViewController;
 
