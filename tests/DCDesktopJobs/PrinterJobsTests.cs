@@ -176,26 +176,5 @@ namespace DYMO.Tests.DCDesktopJobs
             status.IsBTGeneral = true;
             Wait.Until(() => Saved("Mobile").Discoverability == EBTDiscoverablity.General);
         }
-    
-        [Fact]
-        public void ANetworkPrinterFoundOnTheNetworkIsAddedUnderANameNotInUse()
-        {
-            _ = PrinterBench.Printer("Office");
-            var add = new AddNetworkPrinterViewModel();
-            add.SearchForPrintersCommand.Execute(null);
-            Wait.Until(() => add.PrintersFound && add.DiscoveredPrinters.Any(), 10000);
-            var found = add.DiscoveredPrinters.Single();
-            Assert.Equal(("Office", "LabelWriter 550"), (found.DisplayName, found.Model));
-
-            add.SelectedPrinter = found;
-            add.DesiredPrinterName = "LW 550";
-            Assert.False(add.NextCommand.CanExecute(null));
-            add.DesiredPrinterName = "Front desk";
-            add.NextCommand.Execute(null);
-
-            Wait.Until(() => add.IsComplete);
-            Assert.False(add.HasError);
-            Assert.Equal((found, "Front desk"), RecordedPrintQueues.Added.Last());
-        }
     }
 }

@@ -207,19 +207,33 @@ namespace DYMO.Screens.Tests
         }
 
         [Fact]
-        public void TheNameTypedInTheAddNetworkPrinterDialogIsTheDesiredPrinterName()
+        public void APrinterFoundOnTheNetworkIsAddedOnlyUnderANameNotInUse()
         {
             _ = DesignerApp.Instance;
             DesignerApp.ChooseMenuItem("_addNetworkPrinterMenuItem");
             var add = DesignerApp.Dialog<AddNetworkPrinterController>();
             try
             {
+                var printers = DesignerApp.Outlet<NSCollectionView>(add, "_printersCollectionView");
+                Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => printers.VisibleItems.Select(i => DesignerApp.Outlet<NSTextField>(i, "_textField").StringValue).SequenceEqual(new[] { "Office" })), 10000));
+                var next = DesignerApp.Outlet<DYMOButton>(add, "_nextButton");
+                bool NextAfter(string name) => DesignerApp.OnMain(() =>
+                {
+                    var field = DesignerApp.Outlet<NSTextField>(add, "_printerNameTextField");
+                    field.StringValue = name;
+                    field.DidChange(null);
+                    return next.Enabled;
+                });
+
+                // A click on the printer found, whose own name is a printer of this host's.
                 DesignerApp.OnMain(() =>
                 {
-                    var name = DesignerApp.Outlet<NSTextField>(add, "_printerNameTextField");
-                    name.StringValue = "Front desk";
-                    name.DidChange(null);
+                    printers.SelectionIndexPaths = new NSSet(NSIndexPath.Create(0, 0));
+                    printers.Delegate.ItemsSelected(printers, printers.SelectionIndexPaths);
                 });
+                Assert.False(NextAfter(""));
+                Assert.False(NextAfter("LW 550"));
+                Assert.True(NextAfter("Front desk"));
                 Assert.Equal("Front desk", add.ViewModel.DesiredPrinterName);
             }
             finally
