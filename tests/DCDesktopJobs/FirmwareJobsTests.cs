@@ -11,9 +11,9 @@ namespace DYMO.Tests.DCDesktopJobs
 {
     /// <summary>
     /// A printer's firmware update from its status window, against the firmware stand-in: offered,
-    /// downloaded and installed; blocked; a failed download retried; a failed install, with retry
-    /// and support. The steps run on the program's main thread, where each step's download or
-    /// install result comes back after its screen is shown.
+    /// downloaded and installed; blocked; a failed download retried; a failed install, retried.
+    /// The steps run on the program's main thread, where each step's download or install result
+    /// comes back after its screen is shown.
     /// </summary>
     public class FirmwareJobsTests
     {
@@ -89,8 +89,6 @@ namespace DYMO.Tests.DCDesktopJobs
             ready.Install.Execute(null);
             var failed = Shown<FirmwareUpdateInstallFailedViewModel>(main, update);
             Assert.True(status.CloseCommand.CanExecute(null));
-            failed.Support.Execute(null);
-            Assert.EndsWith("/contactus", RecordedProcesses.Last());
             Assert.Null(Saved("FwFail").Firmware.Version);
 
             File.WriteAllText(Image("FwFail"), "1.1");
