@@ -16,8 +16,8 @@ using Xunit;
 namespace DYMO.Tests.DCDesktopJobs
 {
     /// <summary>
-    /// Program updates offered from an update list, downloaded from this machine and started;
-    /// help, buy, register and user guide links opened through the process helper.
+    /// Program updates offered from an update list, downloaded from this machine and started (the
+    /// help, buy, register and user guide links are in the screens tests).
     /// </summary>
     public class UpdatesAndHelpTests
     {
