@@ -88,7 +88,8 @@ namespace DYMO.Tests.DCDesktop
 
     /// <summary>
     /// Starts the designer's core once, as the program does on a first start (no printer used
-    /// before), with HOME in a temp folder and the printer stand-in listing one LabelWriter.
+    /// before), with HOME in a temp folder, the printer stand-in listing one LabelWriter and an
+    /// xdg-open first on PATH that writes each path it is asked to open to <see cref="Opened"/>.
     /// </summary>
     public sealed class DesignerHost
     {
@@ -106,6 +107,10 @@ namespace DYMO.Tests.DCDesktop
                   { "Name": "LW 550", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "30252", "LabelsRemaining": 120 } } ] }
                 """);
             Environment.SetEnvironmentVariable("DYMO_PRINTERS_FILE", Path.Combine(Home, "printers.json"));
+            var bin = Directory.CreateDirectory(Path.Combine(Home, "bin")).FullName;
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), $"#!/bin/sh\necho \"$1\" >> '{Opened}'\n");
+            File.SetUnixFileMode(Path.Combine(bin, "xdg-open"), UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            Environment.SetEnvironmentVariable("PATH", bin + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
 
             AppInitialization.RegisterAssemblies();
             ServiceLocator.Instance.AddAssemblyToLocator("DYMO.Tests");
@@ -117,6 +122,9 @@ namespace DYMO.Tests.DCDesktop
         }
 
         public string Home { get; }
+
+        /// <summary>The file that the xdg-open first on PATH writes each path it is asked to open to.</summary>
+        public string Opened => Path.Combine(Home, "opened.txt");
 
         /// <summary>The printer the start chose and the last used printer then, before any test changes them.</summary>
         public (IPrinter Current, IPrinter LastUsed) StartPrinter { get; }

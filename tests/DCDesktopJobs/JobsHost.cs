@@ -66,27 +66,6 @@ namespace DYMO.Tests.DCDesktopJobs
         public void HiedeWaitCursor() { }
     }
 
-    /// <summary>
-    /// The platform's process starts, recorded instead of run.
-    /// </summary>
-
-    public class RecordedProcesses : IProcessHelper
-    {
-        public static List<string> Started { get; } = new List<string>();
-
-        public void StartProcess(string path, bool isExecutable = false)
-        {
-            lock (Started)
-                Started.Add(path);
-        }
-
-        public static string Last()
-        {
-            lock (Started)
-                return Started.LastOrDefault();
-        }
-    }
-
     public static class Wait
     {
         public static void Until(Func<bool> done, int milliseconds = 8000)

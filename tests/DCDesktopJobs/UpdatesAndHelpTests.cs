@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
@@ -64,14 +65,15 @@ namespace DYMO.Tests.DCDesktopJobs
                 return context.Request.Url.AbsolutePath;
             });
             var update = Update("99.0", $"http://127.0.0.1:{port}/setup.pkg");
-            int before = RecordedProcesses.Started.Count;
+            string[] Opened() => File.Exists(_host.Opened) ? File.ReadAllLines(_host.Opened) : Array.Empty<string>();
+            int before = Opened().Length;
 
             new AvailableUpdatesViewModel(new[] { update }, true).UpdateAllCommand.Execute(null);
 
-            Wait.Until(() => RecordedProcesses.Started.Count > before, 10000);
+            Wait.Until(() => Opened().Length > before, 10000);
             Assert.Equal($"/setup-{RuntimeInformation.OSArchitecture}.pkg", await served);
-            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(RecordedProcesses.Last()));
-            Assert.Equal(".pkg", Path.GetExtension(RecordedProcesses.Last()));
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Opened().Last()));
+            Assert.Equal(".pkg", Path.GetExtension(Opened().Last()));
             Assert.Equal(Preferences.AssemblyVersion, Preferences.LastInstalledVersion);
         }
 

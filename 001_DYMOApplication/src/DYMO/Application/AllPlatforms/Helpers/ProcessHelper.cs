@@ -16,7 +16,7 @@ namespace DYMO.Application.AllPlatforms.Helpers
         {
             try
             {
-                Process.Start(isExecutable ? new ProcessStartInfo(path) : OpenerStartInfo(path))?.Dispose();
+                Process.Start(isExecutable && OperatingSystem.IsWindows() ? new ProcessStartInfo(path) : OpenerStartInfo(path))?.Dispose();
             }
             catch (Exception e) when (e is System.ComponentModel.Win32Exception || e is InvalidOperationException)
             {

@@ -6,8 +6,9 @@ namespace DYMO.Application.AllPlatforms.Interfaces
     public interface IProcessHelper
     {
         /// <param name="path">A URL, a document, or a program to run.</param>
-        /// <param name="isExecutable">True: the file is started as a program itself (an
-        /// installer); false: it is handed to the system's opener.</param>
+        /// <param name="isExecutable">True: an installer, started as a program itself on Windows
+        /// and handed to the system's opener elsewhere (macOS opens an installer package); false:
+        /// it is handed to the system's opener.</param>
         void StartProcess(string path, bool isExecutable = false);
     }
 }
