@@ -31,7 +31,6 @@ namespace DYMO.Tests.DCDesktopJobs
               { "Name": "FwFail", "DriverName": "DYMO LabelWriter 550", "Firmware": { "AvailableVersion": "1.1", "AvailableFile": "fw-fail-1.1.bin" } },
               { "Name": "FwBlocked", "DriverName": "DYMO LabelWriter 550", "Firmware": { "Version": "1.0", "AvailableVersion": "1.1", "Blockers": "PrinterIsOffline" } },
               { "Name": "Office", "DriverName": "DYMO LabelWriter 550", "Connection": "Network", "Roll": { "Sku": "30252", "LabelsRemaining": 80, "Validity": "OK" } },
-              { "Name": "Custom", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "S0999999", "Validity": "AuthenticLabelUnknown" } },
               { "Name": "Mobile", "DriverName": "DYMO MobileLabeler", "Model": "LabelManager", "Family": "LabelManager", "Dpi": 180,
                 "AutoCutter": true, "Battery": { "Level": 80 }, "Discoverability": "General", "Errors": [ "Cover open" ] }
             ]

@@ -20,7 +20,7 @@ namespace DYMO.Screens.Tests
     /// <summary>
     /// Starts the designer once, as its Main does, with HOME in a temp folder, the printer
     /// stand-in listing a LabelWriter (the current one), a LabelWriter Wireless on USB, a
-    /// MobileLabeler and a LabelWriter on the network, the
+    /// MobileLabeler, a LabelWriter on the network and one with a custom label, the
     /// update check turned off, and an xdg-open first on PATH that writes each path it is asked to
     /// open to a file that <see cref="Opened"/> reads; tests act on its main queue.
     /// </summary>
@@ -46,7 +46,8 @@ namespace DYMO.Screens.Tests
                       { "SSID": "Office", "BSSID": "00-11-22-33-44-55", "Security": "WPA2_PSK", "Encryption": "AES", "SignalStrength": 70 },
                       { "SSID": "Guest", "BSSID": "00-11-22-33-44-66", "Security": "Open", "Encryption": "Open", "SignalStrength": 40 } ] },
                   { "Name": "ML", "DriverName": "DYMO MobileLabeler", "Model": "LabelManager", "Family": "LabelManager", "Discoverability": "General", "Battery": { "Level": 80 } },
-                  { "Name": "Office", "DriverName": "DYMO LabelWriter 550", "Connection": "Network", "Roll": { "Sku": "30252", "LabelsRemaining": 80 } } ] }
+                  { "Name": "Office", "DriverName": "DYMO LabelWriter 550", "Connection": "Network", "Roll": { "Sku": "30252", "LabelsRemaining": 80 } },
+                  { "Name": "Custom", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "S0999999", "Validity": "OK" } } ] }
                 """);
             Environment.SetEnvironmentVariable("DYMO_PRINTERS_FILE", Path.Combine(Home, "printers.json"));
             File.WriteAllText(Path.Combine(Home, "settings.json"), """{ "CheckForUpdates": "False" }""");

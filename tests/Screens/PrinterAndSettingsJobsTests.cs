@@ -15,11 +15,13 @@ using DYMO.DCDesktop.Interfaces;
 using DYMO.DCDesktop.Resources.Localization;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
+using DYMO.LabelAPI.Printers;
+using DYMO.LabelAPI.Public.Interfaces;
 using Xunit;
 
 namespace DYMO.Screens.Tests
 {
-    /// <summary>The help links, the preferences' restore, a network printer's name, the firmware and roll prompts.</summary>
+    /// <summary>The help links, the preferences' restore, a language change, and the prompts of a detected and of a custom roll.</summary>
     public class PrinterAndSettingsJobsTests
     {
         /// <summary>The page a controller's view swap shows, once it shows one of type T.</summary>
@@ -124,6 +126,77 @@ namespace DYMO.Screens.Tests
             {
                 DesignerApp.OnMain(() => preferences.Language = before);
             }
+        }
+
+        /// <summary>The design page's printer drop-down, its menu and the item of a printer in it.</summary>
+        static (NSViewController Workspace, NSMenu Menu, PrinterInfoMenuItem Item) DropDownItem(string name)
+        {
+            var design = Page<LabelDesignViewController>(DesignerApp.Instance.Main, "MainViewSwap");
+            var workspace = DesignerApp.OnMain(() => design.ChildViewControllers.OfType<WorkspaceConfigurationController>().Single());
+            var menu = DesignerApp.Outlet<NSMenu>(DesignerApp.Outlet<PrinterSelectionButton>(workspace, "_printerSelectionButton"), "PopUpMenu");
+            return (workspace, menu, DesignerApp.OnMain(() => menu.Items.OfType<PrinterInfoMenuItem>().Single(i => i.DymoTag.Name == name)));
+        }
+
+        /// <summary>Picks a printer from the design page's printer drop-down, as the user does.</summary>
+        static void ChoosePrinter(string name)
+        {
+            var (_, menu, item) = DropDownItem(name);
+            DesignerApp.OnMain(() => menu.PerformActionForItem(Array.IndexOf(menu.Items, item)));
+            var region = DesignerApp.Instance.Main.ViewModel.LabelDesignVM.WorkspaceVM.PrinterRegionVM;
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => region.CurrentPrinter.Name) == name, 10000));
+        }
+
+        [Fact]
+        public void ALabelDetectedInAChosenPrinterIsOfferedOnlyWhenItIsNotTheLabelInUse()
+        {
+            var consumables = ServiceLocator.Instance.CreateServiceFromInterface<IConsumableService>().Value;
+            var app = DesignerApp.Instance;
+            var office = PrintersFile.Load().Printers.Single(p => p.Name == "Office");
+            var roll = office.Roll.Sku;
+            office.Roll.Sku = "30256";
+            PrintersFile.Save(office);
+            try
+            {
+                var (_, _, item) = DropDownItem("Office");
+                Assert.True(SpinWait.SpinUntil(() => ((IRollStatus)item.DymoTag.Printer.PrinterCommunication).SkuNumber == "30256", 10000));
+                ChoosePrinter("Office");
+                var prompt = DesignerApp.Dialog<OKCancelMessageBoxViewController>();
+                Assert.Equal(DesktopLoc.NewLabelTypeDetectedMessage2, DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(prompt, "_messageTextField").StringValue));
+                Click(prompt, "_cancelButton");
+                DesignerApp.AssertNoDialog();
+                Assert.Equal("30252", consumables.CurrentLabelInfo.SKU);
+
+                // The first printer's roll is the label in use: no prompt.
+                ChoosePrinter("LW 550");
+                DesignerApp.AssertNoDialog();
+            }
+            finally
+            {
+                office.Roll.Sku = roll;
+                PrintersFile.Save(office);
+                ChoosePrinter("LW 550");
+            }
+            Assert.Equal("30252", consumables.CurrentLabelInfo.SKU);
+        }
+
+        [Fact]
+        public void ACustomLabelInAPrinterIsOfferedForDownloadFromTheDropDownAndFailsWithoutTheServer()
+        {
+            var (workspace, _, item) = DropDownItem("Custom");
+            // The drop-down opened, as the user opens it: its items show their printers.
+            DesignerApp.OnMain(() => DesignerApp.Outlet<ButtonBox>(DesignerApp.Outlet<PrinterSelectionButton>(workspace, "_printerSelectionButton"), "ButtonBox").MouseUp(new NSEvent()));
+            DesignerApp.OnMain(() => { });
+            var roll = DesignerApp.Outlet<RollInfoView>(item.View, "_rollInfoView");
+            Assert.Equal($"S0999999 {PrinterStatusLoc.Detected}", DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(roll, "_customLabelDetectedTextField").StringValue));
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOTextButton>(roll, "_downloadTemplateButton").MouseDown(new NSEvent()));
+
+            var offer = DesignerApp.Dialog<OKCancelMessageBoxViewController>();
+            Assert.StartsWith(string.Format(DesktopLoc.CustomConsumablesDownloadRequest, "S0999999"), DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(offer, "_messageTextField").StringValue));
+            Click(offer, "_okButton");
+            var failed = DesignerApp.Dialog<OKMessageBoxViewController>();
+            Assert.Equal(DesktopLoc.InternetConnectionError, DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(failed, "_messageTextField").StringValue));
+            Click(failed, "_okButton");
+            DesignerApp.AssertNoDialog();
         }
     }
 }

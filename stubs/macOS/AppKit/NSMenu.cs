@@ -1,6 +1,6 @@
 // Stand-in for the Apple platform's menus and menu items (see stubs/README.md): they keep what is
-// set; a menu that opens asks its delegate to update it, and performing an item raises Activated
-// and sends its action.
+// set; a menu that opens asks its delegate to update it and shows its items' views in its window,
+// and performing an item raises Activated and sends its action.
 using System;
 using System.Collections.Generic;
 using CoreGraphics;
@@ -53,11 +53,27 @@ namespace AppKit
 		/// <summary>Nothing is laid out here: a menu has no size.</summary>
 		public CGSize Size => CGSize.Empty;
 
-		/// <summary>Opens the menu, which asks its delegate to update it; with no one to choose an item it closes at once.</summary>
+		/// <summary>
+		/// Opens the menu, which asks its delegate to update it and shows its items' views in its
+		/// window; with no one to choose an item it closes at once.
+		/// </summary>
 		public bool PopUpMenu (NSMenuItem item, CGPoint location, NSView view)
 		{
 			Open ();
+			ShowViews (new NSWindow ());
+			ShowViews (null);
 			return false;
+		}
+
+		/// <summary>The items' views move into the menu's window (null: out of it), as when it shows and closes.</summary>
+		void ShowViews (NSWindow window)
+		{
+			foreach (var item in _items) {
+				if (item.View == null)
+					continue;
+				item.View.Window = window;
+				item.View.TellMovedToWindow ();
+			}
 		}
 
 		public void CancelTracking () { }
