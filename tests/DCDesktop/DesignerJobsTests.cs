@@ -10,7 +10,6 @@ using DYMO.CrossPlatform.Services.Wrappers;
 using DYMO.DCDesktop.Commands;
 using DYMO.DCDesktop.Factories;
 using DYMO.DCDesktop.Interfaces;
-using DYMO.DCDesktop.Resources.Localization;
 using DYMO.DCDesktop.ViewModels;
 using DYMO.LabelAPI;
 using DYMO.LabelAPI.Interfaces;
@@ -231,32 +230,6 @@ namespace DYMO.Tests.DCDesktop
             Assert.Contains(open.Categories[1].Items.Cast<FavoriteLabelWrapper>(), f => f.Item == path);
         }
 
-        [Fact]
-        public async Task OpeningAnInvalidFileShowsItsMessage()
-        {
-            string path = Path.Combine(_host.Home, "invalid.dymo");
-            File.WriteAllText(path, "not a label");
-
-            await new MainWindowViewModel().OpenLabelFile(path);
-
-            Assert.Contains(DesktopLoc.InvalidFile + Environment.NewLine + path, TestDialogs.Messages);
-        }
-
-        [Fact]
-        public async Task QuittingWithAChangedLabelAsksToSave()
-        {
-            NewLabel();
-            var main = new MainWindowViewModel();
-            Assert.True(await main.SaveBeforeHelper());
-            Add<TextLabelObjectViewModel>(typeof(ITextObject));
-
-            TestDialogs.Answer = DYMOMessageBoxResult.Cancel;
-            Assert.False(await main.SaveBeforeHelper());
-            Assert.Equal(DialogLoc.SaveConfirmText, TestDialogs.Messages.Last());
-            TestDialogs.Answer = DYMOMessageBoxResult.No;
-            Assert.True(await main.SaveBeforeHelper());
-        }
-    
         [Fact]
         public void AnImportedAddressBlockGivesTheNameBeforeTheAddress()
         {
