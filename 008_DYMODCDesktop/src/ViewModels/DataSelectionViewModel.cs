@@ -173,15 +173,17 @@ namespace DYMO.DCDesktop.ViewModels
 		/// </summary>
 		private void InitDataOptions()
 		{
+			// A file that cannot be opened is thrown to the caller, which reports it in place of
+			// the row selection.
+			string msg = "";
+			if (!this.Importer.FileCanBeOpened(_filepath, out msg))
+			{
+				DYMOLog.Error(new Exception(msg));
+				throw new DataException(msg, DataException.EDataErrorType.NotSupported);
+			}
 			// ReadTableNames
 			try
 			{
-				string msg = "";
-				if (!this.Importer.FileCanBeOpened(_filepath, out msg))
-				{
-					DYMOLog.Error(new Exception(msg));
-					throw new DataException(msg, DataException.EDataErrorType.NotSupported);
-				}
 				TableNames.AddRange(Importer.GetTableNamesFromFile(_filepath));
 				// The backing field is set directly so the first table is picked without starting
 				// a read; the single read happens at the end of this method.
