@@ -57,12 +57,14 @@ namespace DYMO.LabelAPI
 
         /// <summary>
         /// Reads the printer's entry from the settings file again and raises the events of what
-        /// changed. A printer no longer listed keeps its last state.
+        /// changed. A printer no longer listed keeps its last state, as does any printer when the
+        /// program wrote the file after the read.
         /// </summary>
         public Task RefreshPrinterConnection()
         {
-            PrinterEntry fresh = PrintersFile.Load().Printers.FirstOrDefault(p => p.Name == PrinterName);
-            if (fresh != null)
+            PrintersFile file = PrintersFile.Load();
+            PrinterEntry fresh = file.Printers.FirstOrDefault(p => p.Name == PrinterName);
+            if (fresh != null && !file.WrittenSince)
                 Update(fresh);
             return Task.CompletedTask;
         }

@@ -41,7 +41,8 @@ namespace DYMO.LabelAPI.Helpers
 
         /// <summary>
         /// Reads the settings file again: printers no longer listed are dropped, those still
-        /// listed keep their objects and take the file's state, new ones are added and reported.
+        /// listed keep their objects and take the file's state (unless the program wrote the file
+        /// meanwhile, so what was read is older), new ones are added and reported.
         /// </summary>
         /// <param name="sendAnalytics">Usage data is not sent from here.</param>
         public void RefreshPrinters(bool sendAnalytics)
@@ -50,7 +51,8 @@ namespace DYMO.LabelAPI.Helpers
             lock (_lock)
             {
                 var printers = new List<IPrinter>();
-                var entries = PrintersFile.Load().Printers;
+                var file = PrintersFile.Load();
+                var entries = file.Printers;
                 // With no printer listed, a virtual LabelWriter Wireless (never connected) stands in.
                 if (entries.Count == 0)
                     entries.Add(new PrinterEntry { Name = PrinterStatusLoc.LWWVirtualName, DriverName = "DYMO LabelWriter Wireless", Model = "LabelWriterWireless", Family = EPrinterFamily.LabelWriter, Connection = ConnectionType.WiFi, Connected = false });
@@ -62,7 +64,7 @@ namespace DYMO.LabelAPI.Helpers
                         printer = new Printer(entry);
                         found.Add(printer);
                     }
-                    else
+                    else if (!file.WrittenSince)
                     {
                         ((BaseLegacyPrinterCommunication)printer.PrinterCommunication).Update(entry);
                     }
