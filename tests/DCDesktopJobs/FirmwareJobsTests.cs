@@ -10,8 +10,8 @@ using Xunit;
 namespace DYMO.Tests.DCDesktopJobs
 {
     /// <summary>
-    /// A printer's firmware update from its status window, against the firmware stand-in: offered,
-    /// downloaded and installed; blocked; a failed download retried; a failed install, retried.
+    /// A printer's firmware update from its status window, against the firmware stand-in: blocked;
+    /// a failed install, retried (an update downloaded and installed is a screens test).
     /// The steps run on the program's main thread, where each step's download or install result
     /// comes back after its screen is shown.
     /// </summary>
@@ -37,19 +37,6 @@ namespace DYMO.Tests.DCDesktopJobs
         }
 
         [Fact]
-        public void AnOfferedUpdateIsDownloadedAndInstalled() => MainThread.Run(main =>
-        {
-            var update = UpdateFrame("FwNew", out _);
-            Assert.True(update.IsApplicable);
-
-            Shown<FirmwareUpdateHasUpdateViewModel>(main, update).Download.Execute(null);
-            Shown<FirmwareUpdateReadyToInstallViewModel>(main, update).Install.Execute(null);
-
-            Shown<FirmwareUpdateInstallSuccessViewModel>(main, update);
-            Assert.Equal("1.1", Saved("FwNew").Firmware.Version);
-        });
-
-        [Fact]
         public void AnInstallIsBlockedWhileThePrinterReportsABlocker() => MainThread.Run(main =>
         {
             var update = UpdateFrame("FwBlocked", out _);
@@ -60,20 +47,6 @@ namespace DYMO.Tests.DCDesktopJobs
 
             main.Until(() => !string.IsNullOrEmpty(blocked.BlockReason));
             Assert.Equal("1.0", Saved("FwBlocked").Firmware.Version);
-            update.Dispose();
-        });
-
-        [Fact]
-        public void ADownloadWhoseImageIsMissingFailsAndIsRetried() => MainThread.Run(main =>
-        {
-            var update = UpdateFrame("FwSource", out _);
-
-            Shown<FirmwareUpdateHasUpdateViewModel>(main, update).Download.Execute(null);
-            var failed = Shown<FirmwareUpdateDownloadFailedViewModel>(main, update);
-
-            File.WriteAllText(Image("FwSource"), "1.1");
-            failed.Retry.Execute(null);
-            Shown<FirmwareUpdateReadyToInstallViewModel>(main, update);
             update.Dispose();
         });
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Net;
 using DYMO.DCDesktop.ViewModels;
 using DYMO.DCDesktop.ViewModels.NetworkConfigureVMs;
 using DYMO.LabelAPI.Printers;
@@ -8,8 +7,8 @@ using Xunit;
 namespace DYMO.Tests.DCDesktopJobs
 {
     /// <summary>
-    /// A LabelWriter Wireless on USB configured from its status window: wired network, Wi-Fi
-    /// network joined, and left.
+    /// A LabelWriter Wireless on USB configured from its status window: Wi-Fi network joined, and
+    /// left.
     /// </summary>
     public class NetworkJobsTests
     {
@@ -20,28 +19,6 @@ namespace DYMO.Tests.DCDesktopJobs
             Assert.True(status.IsNetworkConfigureEnabled);
             status.ConfigureNetworkCommand.Execute(null);
             return (NetworkConfigurationViewModel)status.SecondaryContent;
-        }
-
-        [Fact]
-        public void AFixedAddressIsSavedOnlyWithAGatewayInItsSubnet()
-        {
-            var status = new PrinterStatusViewModel(PrinterBench.Printer("Wireless"));
-            var network = Configure(status);
-            network.IsLan = true;
-            var lan = (LANConfigurationViewModel)network.ActiveViewModel;
-            Wait.Until(() => lan.LANConfiguration != null && !lan.IsLoading);
-
-            lan.LANConfiguration.IPv4DHCPEnabled = false;
-            lan.LANConfiguration.IPv4Address = IPAddress.Parse("10.0.0.60");
-            lan.LANConfiguration.IPv4SubnetMask = IPAddress.Parse("255.255.255.0");
-            lan.LANConfiguration.IPv4DefaultGateway = IPAddress.Parse("10.0.1.1");
-            Assert.False(lan.SaveCommand.CanExecute(null));
-            lan.LANConfiguration.IPv4DefaultGateway = IPAddress.Parse("10.0.0.1");
-            lan.SaveCommand.Execute(null);
-
-            Wait.Until(() => status.SecondaryContent == null);
-            Assert.False(Saved().Network.Dhcp);
-            Assert.Equal("10.0.0.60", Saved().Network.Address);
         }
 
         [Fact]

@@ -26,11 +26,8 @@ namespace DYMO.Tests.DCDesktopJobs
                 "AvailableNetworks": [ { "SSID": "Office", "BSSID": "00-11-22-33-44-55", "Security": "WPA2_PSK", "Encryption": "AES", "SignalStrength": 70 },
                                        { "SSID": "Guest", "BSSID": "00-11-22-33-44-66", "Security": "Open", "Encryption": "Open", "SignalStrength": 40 } ],
                 "Firmware": { "Version": "1.2.3", "AvailableVersion": "1.2.4" } },
-              { "Name": "FwNew", "DriverName": "DYMO LabelWriter 550", "Firmware": { "AvailableVersion": "1.1" } },
-              { "Name": "FwSource", "DriverName": "DYMO LabelWriter 550", "Firmware": { "AvailableVersion": "1.1", "AvailableFile": "fw-source-1.1.bin" } },
               { "Name": "FwFail", "DriverName": "DYMO LabelWriter 550", "Firmware": { "AvailableVersion": "1.1", "AvailableFile": "fw-fail-1.1.bin" } },
               { "Name": "FwBlocked", "DriverName": "DYMO LabelWriter 550", "Firmware": { "Version": "1.0", "AvailableVersion": "1.1", "Blockers": "PrinterIsOffline" } },
-              { "Name": "Office", "DriverName": "DYMO LabelWriter 550", "Connection": "Network", "Roll": { "Sku": "30252", "LabelsRemaining": 80, "Validity": "OK" } },
               { "Name": "Mobile", "DriverName": "DYMO MobileLabeler", "Model": "LabelManager", "Family": "LabelManager", "Dpi": 180,
                 "AutoCutter": true, "Battery": { "Level": 80 }, "Discoverability": "General", "Errors": [ "Cover open" ] }
             ]

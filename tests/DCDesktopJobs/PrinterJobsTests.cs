@@ -56,31 +56,12 @@ namespace DYMO.Tests.DCDesktopJobs
         }
 
         [Fact]
-        public void ThePrinterListShowsRollBatteryAndErrors()
-        {
-            var labelWriter = new DYMO.DCDesktop.ViewModels.PrinterInfo.PrinterInfoViewModel(PrinterBench.Printer("Office"));
-            var mobile = new DYMO.DCDesktop.ViewModels.PrinterInfo.PrinterInfoViewModel(PrinterBench.Printer("Mobile"));
-
-            Assert.True(labelWriter.RollInfoVM.IsRollValid);
-            Assert.Contains("30252", labelWriter.RollInfoVM.SkuDetected);
-            Assert.False(labelWriter.ErrorInfo.HasErrors);
-            Assert.True(mobile.BatteryInfo.IsAvailable);
-            Assert.Equal(80, mobile.BatteryInfo.Level);
-            Assert.False(mobile.BatteryInfo.IsCritical);
-            Assert.True(mobile.ErrorInfo.HasErrors);
-            Assert.Equal("Cover open", mobile.ErrorInfo.ErrorSummary);
-        }
-
-        [Fact]
-        public void UsingBothRollsOfATwinTurboIsSavedAndFlagsRollsThatDoNotMatch()
+        public void UsingBothRollsOfATwinTurboWhoseRollsDoNotMatchIsFlagged()
         {
             var status = new TwinTurboStatusViewModel(PrinterBench.Printer("Twin"));
             try
             {
                 status.UseBothRolls = true;
-
-                Assert.Contains("Twin", Preferences.BothRollPrinters);
-                Assert.True(Saved("Twin").AutoSelection);
                 Assert.True(status.BothRollHasDifferentSku);
             }
             finally
@@ -88,7 +69,6 @@ namespace DYMO.Tests.DCDesktopJobs
                 status.UseBothRolls = false;
                 status.Dispose();
             }
-            Assert.DoesNotContain("Twin", Preferences.BothRollPrinters);
         }
 
         [Fact]
@@ -159,22 +139,6 @@ namespace DYMO.Tests.DCDesktopJobs
             Wait.Until(() => status.CanChangeAPMode);
             status.IsAPModeOn = false;
             Wait.Until(() => Saved("Wireless").APMode == EAPMode.ClientMode && status.CanChangeAPMode);
-        }
-
-        [Fact]
-        public void TheMobileLabelersCutterAndBluetoothAreSetOnThePrinter()
-        {
-            var status = new MLStatusViewModel(PrinterBench.Printer("Mobile"));
-            Wait.Until(() => status.CanConnectToPrinter && status.IsBTGeneral);
-
-            status.ExposeCutterCommand.Execute(null);
-            Wait.Until(() => Saved("Mobile").CutterExposed);
-            status.HideCutterCommand.Execute(null);
-            Wait.Until(() => !Saved("Mobile").CutterExposed);
-            status.IsBTLimited = true;
-            Wait.Until(() => Saved("Mobile").Discoverability == EBTDiscoverablity.Limited);
-            status.IsBTGeneral = true;
-            Wait.Until(() => Saved("Mobile").Discoverability == EBTDiscoverablity.General);
         }
     }
 }

@@ -20,7 +20,8 @@ namespace DYMO.Screens.Tests
     /// <summary>
     /// Starts the designer once, as its Main does, with HOME in a temp folder, the printer
     /// stand-in listing a LabelWriter (the current one), a LabelWriter Wireless on USB, a
-    /// MobileLabeler, a LabelWriter on the network and one with a custom label, the
+    /// MobileLabeler, a LabelWriter on the network, one with a custom label, one offered a firmware
+    /// update, a Twin Turbo that reports an error and a LabelWriter Wireless for its wired network, the
     /// update check turned off, and an xdg-open first on PATH that writes each path it is asked to
     /// open to a file that <see cref="Opened"/> reads; tests act on its main queue.
     /// </summary>
@@ -47,7 +48,14 @@ namespace DYMO.Screens.Tests
                       { "SSID": "Guest", "BSSID": "00-11-22-33-44-66", "Security": "Open", "Encryption": "Open", "SignalStrength": 40 } ] },
                   { "Name": "ML", "DriverName": "DYMO MobileLabeler", "Model": "LabelManager", "Family": "LabelManager", "Discoverability": "General", "Battery": { "Level": 80 } },
                   { "Name": "Office", "DriverName": "DYMO LabelWriter 550", "Connection": "Network", "Roll": { "Sku": "30252", "LabelsRemaining": 80 } },
-                  { "Name": "Custom", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "S0999999", "Validity": "OK" } } ] }
+                  { "Name": "Custom", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "S0999999", "Validity": "OK" } },
+                  { "Name": "Fw", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "30252", "LabelsRemaining": 50, "Validity": "OK" },
+                    "Firmware": { "Version": "1.0", "AvailableVersion": "1.1", "AvailableFile": "fw-1.1.bin" } },
+                  { "Name": "Twin", "DriverName": "DYMO LabelWriter 550 Twin Turbo", "Model": "LabelWriterTwinTurbo", "Errors": [ "Cover open" ],
+                    "Roll": { "Sku": "30252", "LabelsRemaining": 120 }, "RightRoll": { "Sku": "30256", "LabelsRemaining": 300 }, "ActiveBay": "Left" },
+                  { "Name": "LAN", "DriverName": "DYMO LabelWriter Wireless", "Model": "LabelWriterWireless", "Family": "LabelWriter",
+                    "Network": { "Address": "192.168.1.60", "SubnetMask": "255.255.255.0", "Gateway": "192.168.1.1" },
+                    "WiFi": { "SSID": "Office", "BSSID": "00-11-22-33-44-77", "Security": "WPA2_PSK", "Encryption": "AES", "SignalStrength": 70 } } ] }
                 """);
             Environment.SetEnvironmentVariable("DYMO_PRINTERS_FILE", Path.Combine(Home, "printers.json"));
             File.WriteAllText(Path.Combine(Home, "settings.json"), """{ "CheckForUpdates": "False" }""");
