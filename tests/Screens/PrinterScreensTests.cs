@@ -198,6 +198,12 @@ namespace DYMO.Screens.Tests
                 var disconnect = Page<DisconnectNetworkController>(status, "SecondaryViewSwap");
                 DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(disconnect, "_yesButton").PerformClick(null));
                 Assert.True(SpinWait.SpinUntil(() => PrintersFile.Load().Printers.Single(p => p.Name == "LW Wireless").WiFi == null, 10000));
+
+                // On no network, its network list opens again, to join one.
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_configureNetworkBtn").PerformClick(null));
+                wifi = Page<WifiConfigurationController>(Page<NetworkConfigurationController>(status, "SecondaryViewSwap"), "SecondaryViewSwap");
+                list = Page<WifiNetworkListController>(wifi, "ViewSwap");
+                Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => DesignerApp.Outlet<NSCollectionView>(list, "_networkListCollectionView").VisibleItems.Length) == 2, 10000));
             }
             finally
             {

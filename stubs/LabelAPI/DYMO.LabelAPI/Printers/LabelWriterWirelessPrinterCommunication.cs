@@ -66,8 +66,9 @@ namespace DYMO.LabelAPI.Printers
         public Task<WiFiSetup> GetWiFiSetup()
         {
             CheckConnected();
-            WiFiEntry wifi = Entry.WiFi;
-            return Task.FromResult(wifi == null ? null : new WiFiSetup { SSID = wifi.SSID, BSSID = Mac(wifi.BSSID), UserName = wifi.UserName });
+            // A printer on no network reports an empty setup, from which it can join one.
+            WiFiEntry wifi = Entry.WiFi ?? new WiFiEntry();
+            return Task.FromResult(new WiFiSetup { SSID = wifi.SSID, BSSID = Mac(wifi.BSSID), UserName = wifi.UserName });
         }
 
         public Task<NetworkConfiguration> GetWiFiNetworkConfiguration() => GetLANConfiguration();
@@ -75,8 +76,8 @@ namespace DYMO.LabelAPI.Printers
         public Task<WiFiStatus> GetWiFiStatus()
         {
             CheckConnected();
-            WiFiEntry wifi = Entry.WiFi;
-            return Task.FromResult(wifi == null ? null : new WiFiStatus
+            WiFiEntry wifi = Entry.WiFi ?? new WiFiEntry();
+            return Task.FromResult(new WiFiStatus
             {
                 SSID = wifi.SSID,
                 BSSID = Mac(wifi.BSSID),
