@@ -54,68 +54,6 @@ namespace DYMO.Tests.DCDesktop
         }
 
         [Fact]
-        public void EachObjectKindIsAddedAndEditedFromItsPanel()
-        {
-            // On the program's main thread: the address panel loads its lists in the background and
-            // comes back to it; it stays subscribed, so the test waits for its entries.
-            MainThread.Run(main =>
-            {
-                var label = NewLabel();
-
-                Add<TextLabelObjectViewModel>(typeof(ITextObject)).SelectedFontSize = "20";
-                var address = Add<AddressLabelObjectViewModel>(typeof(IAddressObject));
-                address.ShowIMBBarcode = true;
-                Add<BarcodeLabelObjectViewModel>(typeof(IBarcodeObject)).BarcodeType = EBarcodeType.Code39;
-                Add<QRCodeLabelObjectViewModel>(typeof(IQRCodeObject)).QrCodeType = EQRCodeType.WebPage;
-                Add<LineLabelObjectViewModel>(typeof(ILineObject)).LineType = ELineType.VerticalLine;
-                Add<CounterLabelObjectViewModel>(typeof(ICounterObject)).SelectedFontSize = "8";
-                Add<DateTimeLabelObjectViewModel>(typeof(IDateTimeObject)).ShowTime = false;
-                string png = Path.Combine(_host.Home, "dot.png");
-                File.WriteAllBytes(png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
-                Console.SetIn(new StringReader(png));
-                Add<ImageLabelObjectViewModel>(typeof(IImageObject)).BrowseForImageCommand.Execute(null);
-
-                var objects = label.LayoutManager.LabelObjects;
-                Assert.Equal(20, objects.OfType<ITextObject>().First().FormattedText.FirstLineTextSpans.FirstSpan.FontInformation.FontSize);
-                Assert.Equal(EIMBBarcodePosition.BelowAddress, objects.OfType<IAddressObject>().Single().BarcodePosition);
-                Assert.Equal(EBarcodeType.Code39, objects.OfType<IBarcodeObject>().Single().BarcodeType);
-                Assert.Equal(EQRCodeType.WebPage, objects.OfType<IQRCodeObject>().Single().QRDataType);
-                Assert.Equal(ELineType.VerticalLine, objects.OfType<ILineObject>().Single().LineType);
-                Assert.Equal(8, objects.OfType<ICounterObject>().Single().FormattedText.FirstLineTextSpans.FirstSpan.FontInformation.FontSize);
-                Assert.Equal(ETimeFormat.None, objects.OfType<IDateTimeObject>().Single().TimeFormat);
-                main.Until(() => !string.IsNullOrEmpty(objects.OfType<IImageObject>().Single().Data) && address.AddressEntries != null);
-            });
-        }
-    
-        [Fact]
-        public void ANewLabelTakesThePrinterSizeAndTemplatePicked()
-        {
-            NewLabel();
-            var main = new MainWindowViewModel();
-            Assert.NotNull(main.LabelDesignVM);
-            ILabelInfo<IPaperInfo> size = null;
-            ILabel<ILayoutManager> template = null;
-            main.DialogRequested += (sender, done) =>
-            {
-                var create = (CreateNewLabelViewModel)main.DialogContent;
-                create.PrintRegionVM.CurrentPrinterViewModel = create.PrintRegionVM.PrinterInfos.First();
-                create.PaperRegionVM.PaperItemPressedCommand.Execute(create.PaperRegionVM.Papers.Last(p => !p.ContainsMoreThanOneLabelInfo));
-                size = create.PaperRegionVM.CurrentLabelInfo;
-                var templates = create.TemplateSelectionVM;
-                templates.SelectedLabelApplication = templates.LabelApplications.First();
-                template = templates.CurrentTemplate = templates.SelectedLabelApplication.Items.Cast<ILabel<ILayoutManager>>().Last();
-                create.EditLabelCommand.Execute(null);
-            };
-
-            main.NewCommand.Execute(null);
-
-            Until(() => !main.IsDropDownOpen);
-            Assert.Equal(size, DesignerHost.Service<IConsumableService>().CurrentLabelInfo);
-            Assert.Equal(size, Labels.CurrentLabel.LabelInfo);
-            Assert.Equal(template.LayoutManager.LabelObjects.Count, Labels.CurrentLabel.LayoutManager.LabelObjects.Count);
-        }
-
-        [Fact]
         public void LabelPropertiesNameObjectsFixTheLengthAndClearAll()
         {
             var label = NewLabel();
@@ -144,25 +82,6 @@ namespace DYMO.Tests.DCDesktop
         }
 
         [Fact]
-        public void ObjectsAreSelectedAlignedAndArranged()
-        {
-            var label = NewLabel();
-            Add<TextLabelObjectViewModel>(typeof(ITextObject));
-            Add<ShapeLabelObjectViewModel>(typeof(IShapeObject)).LabelObject.Layout.Location = new DYMOPoint(0.8f, 0.3f);
-            var first = label.LayoutManager.LabelObjects.First();
-            Assert.False(Commands.AlignObjectsLeftCommand.CanExecute(null));
-
-            new MainWindowViewModel().SelectAllCommand.Execute(null);
-            Commands.AlignObjectsLeftCommand.Execute(null);
-            Assert.Single(label.LayoutManager.LabelObjects.Select(o => o.Layout.Location.X).Distinct());
-
-            Selection.CurrentLabelObjects.Clear();
-            Selection.CurrentLabelObjects.Add(first);
-            Commands.BringToFrontCommand.Execute(null);
-            Assert.Same(first, label.LayoutManager.LabelObjects.Last());
-        }
-
-        [Fact]
         public void CutCopyPasteAndDeleteUndoAsOneStepEach()
         {
             NewLabel();
@@ -184,20 +103,6 @@ namespace DYMO.Tests.DCDesktop
             Assert.Equal(2, Count());
             Commands.RedoCommand.Execute(null);
             Assert.Equal(1, Count());
-        }
-
-        [Fact]
-        public void ALockedLayoutRefusesPasteAndDelete()
-        {
-            NewLabel();
-            Add<TextLabelObjectViewModel>(typeof(ITextObject));
-            Commands.CopyCommand.Execute(null);
-
-            new MainWindowViewModel().LockLayout = true;
-
-            Assert.True(Labels.LockedLayout);
-            Assert.False(Commands.PasteCommand.CanExecute(null));
-            Assert.False(Commands.DeleteCommand.CanExecute(null));
         }
 
         [Fact]

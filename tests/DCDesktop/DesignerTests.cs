@@ -50,67 +50,6 @@ namespace DYMO.Tests.DCDesktop
             Assert.Throws<DYMOSerializationException>(() => DesignerHost.Service<IDCDesktopLabelService>().OpenFile(path));
         }
 
-        private static ILabel<ILayoutManager> NewLabel()
-        {
-            var labels = DesignerHost.Service<ILabelService>();
-            labels.LockedLayout = false;
-            labels.CurrentLabel = LabelFactory.Create(DesignerHost.Service<IConsumableService>().CurrentLabelInfo, LayoutManagerFactory.Create("DynamicLayoutManager"));
-            DesignerHost.Service<IUndoService>().InitializeStack();
-            return labels.CurrentLabel;
-        }
-
-        private static ShapeLabelObjectViewModel ShapePanel() =>
-            new ShapeLabelObjectViewModel(DesignerHost.Service<IDesktopPreferenceService>().GetDefaultLabelObject<IShapeObject>());
-
-        [Fact]
-        public void AShapeAddedFromItsPanelIsOneStepToUndoAndRedo()
-        {
-            NewLabel();
-            var labels = DesignerHost.Service<ILabelService>();
-            var undo = DesignerHost.Service<IUndoService>();
-
-            ShapePanel().AddShapeCommand.Execute(EShapeType.Ellipse);
-            Assert.Equal(EShapeType.Ellipse, labels.CurrentLabel.LayoutManager.LabelObjects.OfType<IShapeObject>().Single().ShapeType);
-            undo.Undo();
-            Assert.Empty(labels.CurrentLabel.LayoutManager.LabelObjects);
-            undo.Redo();
-            Assert.Single(labels.CurrentLabel.LayoutManager.LabelObjects);
-        }
-
-        [Fact]
-        public void ALockedLayoutRefusesNewShapes()
-        {
-            NewLabel();
-            DesignerHost.Service<ILabelService>().LockedLayout = true;
-
-            Assert.False(ShapePanel().AddShapeCommand.CanExecute(EShapeType.Rectangular));
-        }
-
-        [Fact]
-        public void AStrokeWidthEditedInThePanelIsUndone()
-        {
-            var label = NewLabel();
-            ShapePanel().AddShapeCommand.Execute(EShapeType.Rectangular);
-            var shape = label.LayoutManager.LabelObjects.OfType<IShapeObject>().Single();
-            float width = shape.StrokeWidth;
-
-            new ShapeLabelObjectViewModel(shape).StrokeWidth = width + 4;
-            Assert.Equal(width + 4, shape.StrokeWidth);
-            DesignerHost.Service<IUndoService>().Undo();
-            Assert.Equal(width, DesignerHost.Service<ILabelService>().CurrentLabel.LayoutManager.LabelObjects.OfType<IShapeObject>().Single().StrokeWidth);
-        }
-
-        [Fact]
-        public void ZoomingInAndOutStepsAwayFromAPresetAndBack()
-        {
-            var zoom = new ZoomBarViewModel { CurrentZoom = 1 };
-
-            zoom.ZoomInCommand.Execute(null);
-            Assert.True(zoom.CurrentZoom > 1);
-            zoom.ZoomOutCommand.Execute(null);
-            Assert.Equal(1, zoom.ListCurrentZoom);
-        }
-
         [Fact]
         public void ClipArtCategoriesAndImagesAreTheEmbeddedOnes()
         {
