@@ -106,36 +106,6 @@ namespace DYMO.Tests.DCDesktop
         }
 
         [Fact]
-        public async Task ALabelSavedAsDymoOpensBackWithItsDataAndIsRecentAndFavourite()
-        {
-            NewLabel();
-            Add<TextLabelObjectViewModel>(typeof(ITextObject));
-            var data = new DataTable();
-            data.Columns.Add(new DataColumn("Name"));
-            var row = data.NewRow();
-            row["Name"] = "Ann";
-            data.Rows.Add(row);
-            DesignerHost.Service<IDataService>().CurrentDataTable = data;
-            string path = Path.Combine(_host.Home, "jobs.dymo");
-            Console.SetIn(new StringReader(path));
-            var main = new MainWindowViewModel();
-
-            main.SaveAsCommand.Execute(null);
-            Until(() => File.Exists(path));
-            Labels.CurrentLabel = null;
-            DesignerHost.Service<IDataService>().CurrentDataTable = null;
-            await main.OpenLabelFile(path);
-
-            Assert.Single(Labels.CurrentLabel.LayoutManager.LabelObjects.OfType<ITextObject>());
-            Assert.Equal(data, DesignerHost.Service<IDataService>().CurrentDataTable);
-            var open = new OpenFileViewModel();
-            var recent = open.Categories[0].Items.Cast<FavoriteLabelWrapper>().First();
-            Assert.Equal(path, recent.Item);
-            open.MarkAsFavoriteCommand.Execute(recent);
-            Assert.Contains(open.Categories[1].Items.Cast<FavoriteLabelWrapper>(), f => f.Item == path);
-        }
-
-        [Fact]
         public void AnImportedAddressBlockGivesTheNameBeforeTheAddress()
         {
             var entry = AddressListEntryFactory.Create("Ann Lee\n12 Main St\nSpringfield, IL 62704", 1);

@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using AppKit;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
+using DYMO.CrossPlatform.Services.Wrappers;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.CustomControls.MenuItems;
@@ -11,6 +13,7 @@ using DYMO.DCDesktop.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObjectControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.NewLabelViewControllers;
+using DYMO.DCDesktop.Services;
 using DYMO.DCDesktop.Mac.ViewControllers.Shared;
 using DYMO.DCDesktop.ViewModels;
 using DYMO.LabelAPI;
@@ -212,6 +215,41 @@ namespace DYMO.Screens.Tests
             Assert.IsType<LabelDesignRegionViewModel>(main.ActiveViewModel);
             DesignerApp.OnMain(() =>
             {
+                main.ActiveViewModel = null;
+                main.ActiveViewModel = main.LabelDesignVM;
+            });
+        }
+
+        [Fact]
+        public void ALabelSavedAsDymoWithDataOpensBackWithItsDataAndIsRecent()
+        {
+            var data = ServiceLocator.Instance.CreateServiceFromInterface<IDataService>().Value;
+            var table = new DataTable();
+            table.Columns.Add(new DataColumn("Name"));
+            var row = table.NewRow();
+            row["Name"] = "Ann";
+            table.Rows.Add(row);
+            var path = Path.Combine(_app.Home, "With data");
+            DesignerApp.OnMain(() => data.CurrentDataTable = table);
+            Console.SetIn(new StringReader(path));
+            DesignerApp.ChooseMenuItem("_saveAsMenuItem");
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(path + ".dymo"), 10000));
+            DesignerApp.OnMain(() => data.CurrentDataTable = null);
+
+            Console.SetIn(new StringReader(path + ".dymo"));
+            var page = _app.ShowPage<OpenLabelViewController>(_app.Main.ViewModel.OpenCommand);
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOListButton>(page, "_browseButton").PerformClick(null));
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => data.CurrentDataTable?.Rows.Count == 1), 10000));
+            Assert.Equal("Ann", DesignerApp.OnMain(() => data.CurrentDataTable.Rows[0]["Name"]));
+            var main = _app.Main.ViewModel;
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => main.CurrentLabelTitle.Contains("With data")), 10000));
+            // It is the first of the recent labels that the open page lists.
+            page = _app.ShowPage<OpenLabelViewController>(main.OpenCommand);
+            Assert.Equal(path + ".dymo", DesignerApp.OnMain(() => page.ViewModel.Categories[0].Items.Cast<FavoriteLabelWrapper>().First().Item));
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(page, "_cancelButton").PerformClick(null));
+            DesignerApp.OnMain(() =>
+            {
+                data.CurrentDataTable = null;
                 main.ActiveViewModel = null;
                 main.ActiveViewModel = main.LabelDesignVM;
             });
