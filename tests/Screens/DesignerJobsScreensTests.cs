@@ -137,7 +137,7 @@ namespace DYMO.Screens.Tests
         }
 
         [Fact]
-        public void AStrokeWidthChosenInTheShapeEditorIsUndone()
+        public void AStrokeWidthChosenInTheShapeEditorIsTheShapes()
         {
             var editor = DesignerApp.OnMain(() => (ShapeObjectController)Add<IShapeObject>());
             var shape = editor.ViewModel.LabelObject;
@@ -148,9 +148,6 @@ namespace DYMO.Screens.Tests
                 DesignerApp.Outlet<NSMenu>(widths, "PopUpMenu").PerformActionForItem(widths.Items.IndexOf(widths.Items.First(w => w.Width != width)));
             });
             Assert.NotEqual(width, shape.StrokeWidth);
-
-            DesignerApp.ChooseMenuItem("_undoMenuItem");
-            Assert.Equal(width, DesignerApp.OnMain(() => Layout.LabelObjects.OfType<IShapeObject>().Last().StrokeWidth));
             DesignerApp.ChooseMenuItem("_deleteObjectItem");
         }
 

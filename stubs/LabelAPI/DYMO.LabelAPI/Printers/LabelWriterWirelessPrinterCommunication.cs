@@ -76,12 +76,12 @@ namespace DYMO.LabelAPI.Printers
         public Task<WiFiStatus> GetWiFiStatus()
         {
             CheckConnected();
-            WiFiEntry wifi = Entry.WiFi ?? new WiFiEntry();
+            WiFiEntry wifi = Entry.WiFi;
             return Task.FromResult(new WiFiStatus
             {
-                SSID = wifi.SSID,
-                BSSID = Mac(wifi.BSSID),
-                IPv4WirelessConnectionStatus = EIPv4WirelessConnectionStatus.Connected
+                SSID = wifi?.SSID,
+                BSSID = Mac(wifi?.BSSID),
+                IPv4WirelessConnectionStatus = wifi == null ? EIPv4WirelessConnectionStatus.NotConnected : EIPv4WirelessConnectionStatus.Connected
             });
         }
 

@@ -104,7 +104,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObje
             );
 
             Bindings.Add(Binding<FormattedBorderWidth>.Create()
-                .FromSource(ViewModel, "StrokeWidth")
+                .FromSource(ViewModel, "LabelObject.StrokeWidth")
                 .ToDestination(_lineWidthComboBox, "SelectedItem")
                 .WithConverter(new FormattedBorderWidthConverter(_lineWidthComboBox.Items))
                 .Bind()

@@ -5,6 +5,7 @@ namespace DYMO.PrinterCommands
     public enum EIPv4WirelessConnectionStatus
     {
         Connected,
-        GotIPAddress
+        GotIPAddress,
+        NotConnected
     }
 }
