@@ -1,6 +1,7 @@
 // Stand-in for the label engine's printer communication base: connection and errors of a printer, read from the printers settings file.
 using System;
 using System.Linq;
+using System.Text.Json;
 using System.Threading.Tasks;
 using DYMO.LabelAPI.Helpers;
 using DYMO.LabelAPI.Interfaces;
@@ -11,11 +12,21 @@ namespace DYMO.LabelAPI
 {
     public class BaseLegacyPrinterCommunication : IPrinterCommunication, IPrinterInfo, IPrinterConnected, IPrinterError, IPrint, INonActiveStatus, IPrinterConnectionType
     {
+        #region fields
+
+        /// <summary>
+        /// The entry as the settings file last had it, read or written here.
+        /// </summary>
+        private string _fileState;
+
+        #endregion
+
         #region constructors
 
         public BaseLegacyPrinterCommunication(PrinterEntry entry)
         {
             Entry = entry;
+            _fileState = JsonSerializer.Serialize(entry);
         }
 
         #endregion
@@ -57,23 +68,26 @@ namespace DYMO.LabelAPI
 
         /// <summary>
         /// Reads the printer's entry from the settings file again and raises the events of what
-        /// changed. A printer no longer listed keeps its last state, as does any printer when the
-        /// program wrote the file after the read.
+        /// changed. A printer no longer listed keeps its last state.
         /// </summary>
         public Task RefreshPrinterConnection()
         {
-            PrintersFile file = PrintersFile.Load();
-            PrinterEntry fresh = file.Printers.FirstOrDefault(p => p.Name == PrinterName);
-            if (fresh != null && !file.WrittenSince)
+            PrinterEntry fresh = PrintersFile.Load().Printers.FirstOrDefault(p => p.Name == PrinterName);
+            if (fresh != null)
                 Update(fresh);
             return Task.CompletedTask;
         }
 
         /// <summary>
-        /// Takes the state of the entry read from the settings file.
+        /// Takes the state of the entry read from the settings file, when the file changed it: an
+        /// entry read before a setting changed here was written back is older than the printer's.
         /// </summary>
         internal void Update(PrinterEntry fresh)
         {
+            string state = JsonSerializer.Serialize(fresh);
+            if (state == _fileState)
+                return;
+            _fileState = state;
             PrinterEntry old = Entry;
             Entry = fresh;
             OnEntryChanged(old, fresh);
@@ -114,7 +128,11 @@ namespace DYMO.LabelAPI
         /// <summary>
         /// Writes the entry back to the settings file after a caller changed a setting.
         /// </summary>
-        protected internal void Save() => PrintersFile.Save(Entry);
+        protected internal void Save()
+        {
+            PrintersFile.Save(Entry);
+            _fileState = JsonSerializer.Serialize(Entry);
+        }
 
         /// <summary>
         /// Device commands of a disconnected printer fail.

@@ -27,12 +27,6 @@ namespace DYMO.LabelAPI.Printers
 
         private static readonly object _lock = new object();
 
-        /// <summary>
-        /// How often this program has written the file, and how often it had when this copy was read.
-        /// </summary>
-        private static int _saves;
-        private int _savesWhenRead;
-
         private static readonly JsonSerializerOptions _options = new JsonSerializerOptions
         {
             WriteIndented = true,
@@ -55,13 +49,6 @@ namespace DYMO.LabelAPI.Printers
         [JsonIgnore]
         public string Path { get; private set; }
 
-        /// <summary>
-        /// True when this program wrote the file after this copy was read: its entries are older
-        /// than the printers' own.
-        /// </summary>
-        [JsonIgnore]
-        public bool WrittenSince => _saves != _savesWhenRead;
-
         [JsonIgnore]
         public string OutputPath => System.IO.Path.GetFullPath(OutputFolder ?? "printed", System.IO.Path.GetDirectoryName(Path));
 
@@ -83,7 +70,6 @@ namespace DYMO.LabelAPI.Printers
             {
                 var file = JsonSerializer.Deserialize<PrintersFile>(File.ReadAllText(path), _options) ?? new PrintersFile();
                 file.Path = System.IO.Path.GetFullPath(path);
-                file._savesWhenRead = _saves;
                 return file;
             }
         }
@@ -103,7 +89,6 @@ namespace DYMO.LabelAPI.Printers
                     return;
                 file.Printers[index] = entry;
                 File.WriteAllText(file.Path, JsonSerializer.Serialize(file, _options));
-                _saves++;
             }
         }
 

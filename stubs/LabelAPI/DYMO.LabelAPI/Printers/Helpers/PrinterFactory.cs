@@ -41,8 +41,7 @@ namespace DYMO.LabelAPI.Helpers
 
         /// <summary>
         /// Reads the settings file again: printers no longer listed are dropped, those still
-        /// listed keep their objects and take the file's state (unless the program wrote the file
-        /// meanwhile, so what was read is older), new ones are added and reported.
+        /// listed keep their objects and take the file's state, new ones are added and reported.
         /// </summary>
         /// <param name="sendAnalytics">Usage data is not sent from here.</param>
         public void RefreshPrinters(bool sendAnalytics)
@@ -51,8 +50,7 @@ namespace DYMO.LabelAPI.Helpers
             lock (_lock)
             {
                 var printers = new List<IPrinter>();
-                var file = PrintersFile.Load();
-                var entries = file.Printers;
+                var entries = PrintersFile.Load().Printers;
                 // With no printer listed, a virtual LabelWriter Wireless (never connected) stands in.
                 if (entries.Count == 0)
                     entries.Add(new PrinterEntry { Name = PrinterStatusLoc.LWWVirtualName, DriverName = "DYMO LabelWriter Wireless", Model = "LabelWriterWireless", Family = EPrinterFamily.LabelWriter, Connection = ConnectionType.WiFi, Connected = false });
@@ -64,7 +62,7 @@ namespace DYMO.LabelAPI.Helpers
                         printer = new Printer(entry);
                         found.Add(printer);
                     }
-                    else if (!file.WrittenSince)
+                    else
                     {
                         ((BaseLegacyPrinterCommunication)printer.PrinterCommunication).Update(entry);
                     }
