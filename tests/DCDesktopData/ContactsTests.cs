@@ -16,8 +16,9 @@ using Xunit;
 namespace DYMO.Tests.DCDesktopData
 {
     /// <summary>
-    /// The address book: lists and contacts added, renamed, imported from a data file and
-    /// deleted; contacts chosen for an address object; the cloud contact views; fixing an address.
+    /// The address book: contacts imported from a data file; contacts chosen for an address object;
+    /// the cloud contact views; fixing an address (lists and contacts added, renamed and deleted
+    /// are in the screens tests).
     /// </summary>
     [Collection("Test collection for DYMO.Tests.DCDesktop.DesignerTests")]
     public class ContactsTests
@@ -59,34 +60,6 @@ namespace DYMO.Tests.DCDesktopData
         private static T Read<T>(Func<Task<T>> read) => Task.Run(read).Result;
 
         private static int Stored(AddressList list) => Read(() => Book.GetEntriesForList(list)).Count;
-
-        [Fact]
-        public void AListAndAContactAreAddedRenamedAndDeleted()
-        {
-            MainThread.Run(main =>
-            {
-                var (book, list) = NewList(main);
-                string name = "Friends " + list.ID;
-                book.EditableListName = name;
-                book.ConfirmEditListCommand.Execute(null);
-                main.Until(() => Read(Book.GetLists).Any(l => l.ID == list.ID && l.Name == name));
-
-                var submit = book.SubmitNewEntryCommand;
-                book.NewEntryAddress = "Ann Lee\n12 Main St\nSpringfield, IL 62704";
-                submit.Execute(null);
-                main.Until(() => book.Entries?.Count == 1 && Stored(list) == 1);
-                var entry = book.Entries.Single();
-                Assert.Equal(("Ann", "Lee"), (entry.FirstNameData, entry.LastNameData));
-
-                entry.IsChecked = true;
-                entry.CheckCommand.Execute(entry);
-                book.ConfirmDeleteEntryCommand.Execute(null);
-                main.Until(() => book.Entries.Count == 0 && Stored(list) == 0);
-
-                book.ConfirmDeleteListCommand.Execute(null);
-                main.Until(() => Read(Book.GetLists).All(l => l.ID != list.ID));
-            });
-        }
 
         [Fact]
         public void ContactsAreImportedFromADataFileIntoTheSelectedList()

@@ -16,7 +16,7 @@ using Xunit;
 namespace DYMO.Tests.DCDesktopData
 {
     /// <summary>
-    /// Printing the current label with the print settings, and previewing a template.
+    /// Printing the current label with the print settings (the print quality and the template preview are in the screens tests).
     /// </summary>
     [Collection("Test collection for DYMO.Tests.DCDesktop.DesignerTests")]
     public class DataImportTests
@@ -53,42 +53,6 @@ namespace DYMO.Tests.DCDesktopData
 
             Assert.True(print.PrintCommand.CanExecute(null));
             Assert.Equal(3, (await Print(print)).Length);
-        }
-
-        [Fact]
-        public void ThePrintQualityFollowsTheChoiceAndTheLabelsObjects()
-        {
-            NewLabelWithText();
-            var print = new PrintRegionViewModel { PrintQuality = EDesktopPrintQuality.Text };
-            Assert.Equal(EPrintQuality.PrintQualityGraphics, print.GetPrintQuality());
-
-            ApplicationCommands.Instance.AddLabelObjectCommand.Execute(typeof(IBarcodeObject));
-            Assert.Equal(EPrintQuality.PrintQualityBarcodeAndGraphics, print.GetPrintQuality());
-            print.PrintQuality = EDesktopPrintQuality.Auto;
-            Assert.Equal(EPrintQuality.PrintQualityGraphics, print.GetPrintQuality());
-        }
-
-        [Fact]
-        public void ATemplateIsPreviewedInTheLightboxAndClosed()
-        {
-            var templates = new CreateNewLabelViewModel().TemplateSelectionVM;
-            var template = templates.LabelApplications.First().Items.Cast<ILabel<ILayoutManager>>().First();
-            var events = DesignerHost.Service<IDYMOEventService>();
-            object shown = null, closed = null;
-            bool? blurred = null;
-            var tickets = (events.GetEvent<LightboxRequestedEvent>().Subscribe(r => shown = r.Content), events.GetEvent<LightboxCloseEvent>().Subscribe(c => closed = c), events.GetEvent<BlurRequestEvent>().Subscribe(b => blurred = b.IsBlurred));
-
-            templates.PreviewLabelCommand.Execute(template);
-            var preview = Assert.IsType<LabelPreviewViewModel>(shown);
-            Assert.Same(template, preview.Label);
-            Assert.True(blurred);
-            preview.CloseCommand.Execute(null);
-
-            Assert.Same(preview, closed);
-            Assert.False(blurred);
-            events.GetEvent<LightboxRequestedEvent>().Unsubscribe(tickets.Item1);
-            events.GetEvent<LightboxCloseEvent>().Unsubscribe(tickets.Item2);
-            events.GetEvent<BlurRequestEvent>().Unsubscribe(tickets.Item3);
         }
     }
 }

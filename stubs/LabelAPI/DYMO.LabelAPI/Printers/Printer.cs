@@ -1,4 +1,4 @@
-// Stand-in for the label engine's printer: a printer of the printers settings file; a print writes each label's XML and image (and a twin-roll job's roll) into the file's output folder.
+// Stand-in for the label engine's printer: a printer of the printers settings file; a print writes each label's XML and image, the job's print quality (and a twin-roll job's roll) into the file's output folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,8 +62,9 @@ namespace DYMO.LabelAPI.Printers
 
         /// <summary>
         /// Writes each printed label, copies included, as an .xml and a .png file into the output
-        /// folder the settings file names; a twin-roll printer's job also writes the roll it asks
-        /// for (its RollSelection) into a -roll.txt file. A printer the file marks disconnected
+        /// folder the settings file names, and the job's print quality into a -quality.txt file; a
+        /// twin-roll printer's job also writes the roll it asks for (its RollSelection) into a
+        /// -roll.txt file. A printer the file marks disconnected
         /// refuses the job.
         /// </summary>
         public async Task Print(IEnumerable<ILabel<ILayoutManager>> labels, PrintParameters printParameters)
@@ -92,6 +93,7 @@ namespace DYMO.LabelAPI.Printers
                     File.WriteAllBytes(file + ".png", renderer.RenderPng(label, Resolution));
                 UpdateAfterPrint(label, printParameters?.LabelForUpdate);
             }
+            File.WriteAllText(Path.Combine(outputPath, job + "-quality.txt"), (printParameters?.PrintQuality ?? EPrintQuality.Text).ToString());
             if (PrinterCommunication is IRollSelection)
                 File.WriteAllText(Path.Combine(outputPath, job + "-roll.txt"), (printParameters?.RollSelection ?? ERollSelection.AutoSelect).ToString());
         }
