@@ -16,9 +16,9 @@ using Xunit;
 namespace DYMO.Tests.DCDesktopData
 {
     /// <summary>
-    /// The address book: contacts imported from a data file; contacts chosen for an address object;
-    /// the cloud contact views; fixing an address (lists and contacts added, renamed and deleted
-    /// are in the screens tests).
+    /// The address book: contacts imported from a data file; fixing an address (lists and contacts
+    /// added, renamed and deleted, contacts chosen for an address object and the cloud contact
+    /// lists are in the screens tests).
     /// </summary>
     [Collection("Test collection for DYMO.Tests.DCDesktop.DesignerTests")]
     public class ContactsTests
@@ -84,56 +84,6 @@ namespace DYMO.Tests.DCDesktopData
                 var entries = Read(() => Book.GetEntriesForList(list)).OrderBy(e => e.FirstName).ToList();
                 Assert.Equal(new[] { "Ann", "Bo" }, entries.Select(e => e.FirstName));
                 Assert.Contains("Austin, TX 73301", entries[1].Address);
-            });
-        }
-
-        [Fact]
-        public void ContactsChosenForAnAddressObjectPrintALabelEach()
-        {
-            MainThread.Run(main =>
-            {
-                var (_, list) = NewList(main);
-                foreach (string text in new[] { "Ann Lee\n12 Main St\nSpringfield, IL 62704", "Bo Ray\n3 Elm Rd\nAustin, TX 73301" })
-                    Task.Run(() => Book.InsertEntry(AddressListEntryFactory.Create(text, list.ID).ABEntry)).Wait();
-                var address = NewAddressObject();
-                main.Until(() => address.AddressLists != null);
-                address.SelectedAddressList = address.AddressLists.Single(l => l.ID == list.ID);
-                main.Until(() => address.AddressEntries?.Count == 2);
-                foreach (var entry in address.AddressEntries)
-                {
-                    entry.IsChecked = true;
-                    entry.CheckCommand.Execute(entry);
-                }
-
-                var table = DesignerHost.Service<IDataService>().CurrentDataTable;
-                Assert.True(table.HasAddressBookColumn());
-                Assert.Equal(2, table.Rows.Count);
-                string printed = Path.Combine(_host.Home, "printed");
-                int before = Directory.Exists(printed) ? Directory.GetFiles(printed, "*.xml").Length : 0;
-                var printing = new PrintRegionViewModel { NumCopies = 1 }.PrintAsync();
-                main.Until(() => printing.IsCompleted, 8000);
-                Assert.Equal(before + 2, Directory.GetFiles(printed, "*.xml").Length);
-            });
-        }
-
-        [Fact]
-        public void TheCloudContactListsAskTheirSignInAndShowNoContactsWithoutIt()
-        {
-            MainThread.Run(main =>
-            {
-                var address = NewAddressObject();
-                // The address book it shares with the contacts dialog loads on this thread too.
-                var book = ((ManageContactViewModel)DesignerHost.Service<ILabelApplicationService>().CurrentManageContactViewModel).DymoVM;
-                main.Until(() => address.AddressLists?.Any(l => l.ID > 0) == true && !address.IsLoadingEntries && book.Entries != null);
-                var cloud = address.AddressLists.Where(l => l.ID < 0).ToList();
-                Assert.Equal(new[] { ManageContactsLoc.GoogleContacts, ManageContactsLoc.MicrosoftOutlook, ManageContactsLoc.AppleContactsMenuTitle }, cloud.Select(l => l.Name));
-
-                foreach (var list in cloud)
-                {
-                    address.SelectedAddressList = list;
-                    main.Until(() => !address.IsLoadingEntries);
-                    Assert.Empty(address.AddressEntries);
-                }
             });
         }
 

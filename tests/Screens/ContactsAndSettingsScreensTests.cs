@@ -7,6 +7,7 @@ using AppKit;
 using DYMO.AddressBook;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
+using DYMO.DCDesktop.Factories;
 using DYMO.DCDesktop.Interfaces;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
@@ -14,6 +15,7 @@ using DYMO.DCDesktop.Mac.CustomControls.MenuItems;
 using DYMO.DCDesktop.Mac.Storyboards.Dialogs;
 using DYMO.DCDesktop.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
+using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObjectControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.Dialogs;
 using DYMO.DCDesktop.Mac.ViewControllers.NewLabelViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers;
@@ -53,50 +55,79 @@ namespace DYMO.Screens.Tests
 
         static void Until(Func<bool> done) => Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(done), 10000));
 
-        [Fact]
-        public void AListMadeInTheAddressBookIsRenamedAndItsContactAndItDeleted()
+        /// <summary>
+        /// Manage Contacts opened from the menu, a list made from its list pop-up and named, and
+        /// contacts typed into it; returns the dialog, its address book and the list.
+        /// </summary>
+        static (ManageContactsViewController Dialog, DYMOContactsViewController Book, AddressList List) NewList(string name, params string[] contacts)
         {
             DesignerApp.ChooseMenuItem("_manageContactsMenuItem");
             var dialog = DesignerApp.Dialog<ManageContactsViewController>();
             var book = (DYMOContactsViewController)typeof(ManageContactsViewController).GetField("_dymoContactsVC", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
             var vm = book.ViewModel;
-            var lists = DesignerApp.Outlet<DYMOListsComboBox>(book, "_listComboBox");
             Until(() => vm.SelectedAddressList != null);
 
-            Choose<AddressList>(lists, l => l.Name == ManageContactsLoc.CreateNewList);
+            Choose<AddressList>(DesignerApp.Outlet<DYMOListsComboBox>(book, "_listComboBox"), l => l.Name == ManageContactsLoc.CreateNewList);
             Until(() => vm.SelectedAddressList.ID > 0 && !DesignerApp.Outlet<NSTextField>(book, "_editTextField").Hidden);
             var list = vm.SelectedAddressList;
-            var name = "Friends " + list.ID;
             Type(DesignerApp.Outlet<DYMOTextField>(book, "_editTextField"), name);
             Assert.True(SpinWait.SpinUntil(() => AddressBookDB.Instance.GetLists().Result.Any(l => l.ID == list.ID && l.Name == name), 10000));
-
-            Click(book, "_newEntryButton");
-            DesignerApp.OnMain(() =>
+            foreach (var contact in contacts)
             {
-                var address = DesignerApp.Outlet<DYMOTextField>(book, "_addressPreviewTextField");
-                address.StringValue = "Ann Lee\n12 Main St\nSpringfield, IL 62704";
-                address.DidChange(null);
-            });
-            Click(book, "_addToListButton");
-            AddressBookEntryViewItem item = null;
-            Assert.True(SpinWait.SpinUntil(() => (item = DesignerApp.OnMain(() => DesignerApp.Outlet<NSCollectionView>(book, "_addressesCollectionView").VisibleItems
-                .OfType<AddressBookEntryViewItem>().SingleOrDefault())) != null, 10000));
+                Click(book, "_newEntryButton");
+                DesignerApp.OnMain(() =>
+                {
+                    var address = DesignerApp.Outlet<DYMOTextField>(book, "_addressPreviewTextField");
+                    address.StringValue = contact;
+                    address.DidChange(null);
+                });
+                Click(book, "_addToListButton");
+                Until(() => vm.Entries.Any(e => e.RawData == contact));
+            }
+            return (dialog, book, list);
+        }
+
+        static void Close(ManageContactsViewController dialog)
+        {
+            DesignerApp.OnMain(() => dialog.View.Window.Close());
+            Assert.True(SpinWait.SpinUntil(() => !NSApplication.SharedApplication.Windows.Any(w => w.ContentViewController is ManageContactsViewController), 10000));
+        }
+
+        /// <summary>The address book's list deleted from its Delete button and the banner's.</summary>
+        static void DeleteList(DYMOContactsViewController book, AddressList list)
+        {
+            Click(book, "_deleteButton");
+            Assert.Equal(string.Format(ManageContactsLoc.DeleteList, list.Name), DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(book, "_deleteListLabel").StringValue));
+            Click(book, "_deleteListButton");
+            Assert.True(SpinWait.SpinUntil(() => AddressBookDB.Instance.GetLists().Result.All(l => l.ID != list.ID), 10000));
+            Until(() => book.ViewModel.Lists.All(l => l.ID != list.ID));
+        }
+
+        /// <summary>A contact's check box clicked in a contacts grid.</summary>
+        static void Check(AddressBookEntryViewItem item) =>
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOCheckBox>(item, "_checkBox").Subviews.OfType<NSButton>().Single().PerformClick(null));
+
+        static AddressBookEntryViewItem[] Shown(object controller, int count)
+        {
+            AddressBookEntryViewItem[] items = null;
+            Assert.True(SpinWait.SpinUntil(() => (items = DesignerApp.OnMain(() => DesignerApp.Outlet<NSCollectionView>(controller, "_addressesCollectionView").VisibleItems.OfType<AddressBookEntryViewItem>().ToArray())).Length == count, 10000));
+            return items;
+        }
+
+        [Fact]
+        public void AListMadeInTheAddressBookIsRenamedAndItsContactAndItDeleted()
+        {
+            var (dialog, book, list) = NewList("Friends " + Guid.NewGuid().ToString("N"), "Ann Lee\n12 Main St\nSpringfield, IL 62704");
 
             // The contact's check box, then Delete and its confirmation.
-            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOCheckBox>(item, "_checkBox").Subviews.OfType<NSButton>().Single().PerformClick(null));
+            Check(Shown(book, 1).Single());
             Click(book, "_deleteEntryButton");
             Click(book, "_confirmDeleteButton");
             Assert.True(SpinWait.SpinUntil(() => AddressBookDB.Instance.GetEntriesForList(list).Result.Count == 0, 10000));
-            Until(() => vm.Entries.Count == 0);
+            Until(() => book.ViewModel.Entries.Count == 0);
 
-            Click(book, "_deleteButton");
-            Assert.Equal(string.Format(ManageContactsLoc.DeleteList, name), DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(book, "_deleteListLabel").StringValue));
-            Click(book, "_deleteListButton");
-            Assert.True(SpinWait.SpinUntil(() => AddressBookDB.Instance.GetLists().Result.All(l => l.ID != list.ID), 10000));
-            Until(() => vm.Lists.All(l => l.ID != list.ID));
-
-            DesignerApp.OnMain(() => dialog.View.Window.Close());
-            Assert.True(SpinWait.SpinUntil(() => !NSApplication.SharedApplication.Windows.Any(w => w.ContentViewController is ManageContactsViewController), 10000));
+            DeleteList(book, list);
+            Close(dialog);
         }
 
         /// <summary>The controller of type T among the children of <paramref name="root"/>, depth first.</summary>
@@ -111,42 +142,111 @@ namespace DYMO.Screens.Tests
             DesignerApp.OnMain(() => menu.PerformActionForItem(Array.FindIndex(menu.Items, i => i.Title == title)));
         }
 
-        /// <summary>The label printed from the print settings with the quality chosen there; the quality of the job the printer got.</summary>
-        string PrintWith(EDesktopPrintQuality quality)
+        /// <summary>The label printed from the print settings, with the quality chosen there; the files the printer wrote for the job.</summary>
+        string[] Print(EDesktopPrintQuality? quality = null)
         {
             var printed = Path.Combine(_app.Home, "printed");
-            string[] Jobs() => Directory.Exists(printed) ? Directory.GetFiles(printed, "*-quality.txt") : Array.Empty<string>();
-            var before = Jobs();
+            string[] Files() => Directory.Exists(printed) ? Directory.GetFiles(printed) : Array.Empty<string>();
+            var before = Files();
             DesignerApp.OnMain(() => DesignerApp.Outlet<PrintButton>(DesignerApp.Outlet<ViewSwapController>(_app.Main, "MainViewSwap").CurrentViewController, "_printButton").PrintSettingsButton.PerformClick(null));
             var settings = DesignerApp.Dialog<PrintSettingsRegionController>();
-            Choose<EDesktopPrintQuality>(DesignerApp.Outlet<PrintQualityComboBox>(settings, "_printQualityCombo"), q => q == quality);
+            if (quality != null)
+                Choose<EDesktopPrintQuality>(DesignerApp.Outlet<PrintQualityComboBox>(settings, "_printQualityCombo"), q => q == quality);
             Click(settings, "_printButton");
             DesignerApp.Dialog<SendToPrinterController>();
             DesignerApp.AssertNoDialog();
-            return File.ReadAllText(Jobs().Except(before).Single());
+            return Files().Except(before).ToArray();
         }
 
-        [Fact]
-        public void ThePrintQualityFollowsTheChoiceAndTheLabelsObjects()
+        string PrintWith(EDesktopPrintQuality quality) => File.ReadAllText(Print(quality).Single(f => f.EndsWith("-quality.txt")));
+
+        /// <summary>
+        /// A new label made on the new label page, back on the design page, whose new design view
+        /// model is made active again, as the label pages' tests do.
+        /// </summary>
+        void NewLabel()
         {
             var labels = ServiceLocator.Instance.CreateServiceFromInterface<ILabelService>().Value;
             var old = labels.CurrentLabel;
             var page = _app.ShowPage<NewLabelViewController>(_app.Main.ViewModel.NewCommand);
             Click(page, "_createButton");
             Until(() => labels.CurrentLabel != old && DesignerApp.Outlet<ViewSwapController>(_app.Main, "MainViewSwap").CurrentViewController is LabelDesignViewController);
-            // The new label's design view model is made active again, as the label pages' tests do.
             var main = _app.Main.ViewModel;
             DesignerApp.OnMain(() =>
             {
                 main.ActiveViewModel = null;
                 main.ActiveViewModel = main.LabelDesignVM;
             });
+        }
+
+        [Fact]
+        public void ThePrintQualityFollowsTheChoiceAndTheLabelsObjects()
+        {
+            NewLabel();
             Insert<ITextObject>();
 
             Assert.Equal(nameof(EPrintQuality.PrintQualityGraphics), PrintWith(EDesktopPrintQuality.Text));
             Assert.Equal(nameof(EPrintQuality.PrintQualityBarcodeAndGraphics), PrintWith(EDesktopPrintQuality.Barcode));
             Insert<IBarcodeObject>();
             Assert.Equal(nameof(EPrintQuality.PrintQualityBarcodeAndGraphics), PrintWith(EDesktopPrintQuality.Text));
+        }
+
+        /// <summary>An address object added to a new label; its editor, which the properties panel shows.</summary>
+        AddressObjectController NewAddressObject()
+        {
+            NewLabel();
+            Insert<IAddressObject>();
+            AddressObjectController editor = null;
+            Assert.True(SpinWait.SpinUntil(() => (editor = DesignerApp.OnMain(() => Find<ViewSwapController>(Find<LabelObjectPropertiesViewController>(_app.Main)).CurrentViewController as AddressObjectController)) != null, 10000));
+            Until(() => editor.ViewModel.AddressLists?.Any(l => l.ID > 0) == true);
+            return editor;
+        }
+
+        [Fact]
+        public void ContactsChosenForAnAddressObjectPrintALabelEach()
+        {
+            var (dialog, _, list) = NewList("Print " + Guid.NewGuid().ToString("N"), "Ann Lee\n12 Main St\nSpringfield, IL 62704", "Bo Ray\n3 Elm Rd\nAustin, TX 73301");
+            Close(dialog);
+            var editor = NewAddressObject();
+            var data = ServiceLocator.Instance.CreateServiceFromInterface<IDataService>().Value;
+            try
+            {
+                Choose<AddressList>(DesignerApp.Outlet<AddressListComboBox>(editor, "_addressListComboBox"), l => l.ID == list.ID);
+                Until(() => editor.ViewModel.SelectedAddressList.ID == list.ID && !editor.ViewModel.IsLoadingEntries);
+                foreach (var item in Shown(editor, 2))
+                    Check(item);
+                Until(() => data.CurrentDataTable?.Rows.Count == 2);
+
+                Assert.Equal(2, Print().Count(f => f.EndsWith(".xml")));
+            }
+            finally
+            {
+                DesignerApp.OnMain(() => data.CurrentDataTable = null);
+                // The list deleted again from Manage Contacts.
+                DesignerApp.ChooseMenuItem("_manageContactsMenuItem");
+                dialog = DesignerApp.Dialog<ManageContactsViewController>();
+                var book = (DYMOContactsViewController)typeof(ManageContactsViewController).GetField("_dymoContactsVC", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+                Choose<AddressList>(DesignerApp.Outlet<DYMOListsComboBox>(book, "_listComboBox"), l => l.ID == list.ID);
+                DeleteList(book, list);
+                Close(dialog);
+            }
+        }
+
+        [Fact]
+        public void TheCloudContactListsOfAnAddressObjectShowNoContactsWithoutASignIn()
+        {
+            var editor = NewAddressObject();
+            var lists = DesignerApp.Outlet<AddressListComboBox>(editor, "_addressListComboBox");
+            var cloud = DesignerApp.OnMain(() => editor.ViewModel.AddressLists.Where(l => l.ID < 0).Select(l => l.Name).ToList());
+            Assert.Equal(new[] { ManageContactsLoc.GoogleContacts, ManageContactsLoc.MicrosoftOutlook, ManageContactsLoc.AppleContactsMenuTitle }, cloud);
+            foreach (var name in cloud)
+            {
+                Choose<AddressList>(lists, l => l.Name == name);
+                Until(() => editor.ViewModel.SelectedAddressList.Name == name && !editor.ViewModel.IsLoadingEntries);
+                // The grid, as it is shown, has no contacts, and says so.
+                Shown(editor, 0);
+                Assert.False(DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(editor, "_noContactsLabel").Hidden));
+            }
         }
 
         [Fact]
