@@ -16,9 +16,9 @@ using Xunit;
 namespace DYMO.Tests.DCDesktopData
 {
     /// <summary>
-    /// The address book: contacts imported from a data file; fixing an address (lists and contacts
-    /// added, renamed and deleted, contacts chosen for an address object and the cloud contact
-    /// lists are in the screens tests).
+    /// The address book: contacts imported from a data file (lists and contacts added, renamed and
+    /// deleted, contacts chosen for an address object, the cloud contact lists and fixing an
+    /// address are in the screens tests).
     /// </summary>
     [Collection("Test collection for DYMO.Tests.DCDesktop.DesignerTests")]
     public class ContactsTests
@@ -41,19 +41,6 @@ namespace DYMO.Tests.DCDesktopData
             book.SelectedAddressList = book.Lists.Single(l => l.Name == ManageContactsLoc.CreateNewList);
             main.Until(() => book.SelectedAddressList.ID > 0 && book.IsEditingListName);
             return (book, book.SelectedAddressList);
-        }
-
-        /// <summary>A new label with no data, and an address object added from the menu; returns its panel.</summary>
-        private static AddressLabelObjectViewModel NewAddressObject()
-        {
-            var labels = DesignerHost.Service<ILabelService>();
-            labels.LockedLayout = false;
-            labels.CurrentLabel = LabelFactory.Create(DesignerHost.Service<IConsumableService>().CurrentLabelInfo, LayoutManagerFactory.Create("DynamicLayoutManager"));
-            DesignerHost.Service<IDataService>().CurrentDataTable = null;
-            var objects = DesignerHost.Service<ILabelObjectService>();
-            objects.CurrentLabelObjects.Clear();
-            ApplicationCommands.Instance.AddLabelObjectCommand.Execute(typeof(IAddressObject));
-            return (AddressLabelObjectViewModel)LabelObjectViewModelFactory.Create(objects.CurrentLabelObjects.Single());
         }
 
         /// <summary>What the address book holds, read off the main thread.</summary>
@@ -84,23 +71,6 @@ namespace DYMO.Tests.DCDesktopData
                 var entries = Read(() => Book.GetEntriesForList(list)).OrderBy(e => e.FirstName).ToList();
                 Assert.Equal(new[] { "Ann", "Bo" }, entries.Select(e => e.FirstName));
                 Assert.Contains("Austin, TX 73301", entries[1].Address);
-            });
-        }
-
-        [Fact]
-        public void FixingAnAddressWhileTheServiceIsUnreachableLeavesItAsItIs()
-        {
-            MainThread.Run(main =>
-            {
-                var address = NewAddressObject();
-                var text = ((IAddressObject)DesignerHost.Service<ILabelObjectService>().CurrentLabelObjects.Single()).FormattedText;
-                text.SetString("12 main st springfield il", null);
-
-                address.FixAddressCommand.Execute(null);
-                Assert.True(address.IsFixing);
-                main.Until(() => !address.IsFixing);
-                Assert.NotEqual(true, address.HasFixError);
-                Assert.Equal("12 main st springfield il", text.ToString());
             });
         }
     }

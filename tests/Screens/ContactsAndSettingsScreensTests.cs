@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using AppKit;
+using CoreGraphics;
 using DYMO.AddressBook;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
@@ -11,6 +12,7 @@ using DYMO.DCDesktop.Factories;
 using DYMO.DCDesktop.Interfaces;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
+using DYMO.DCDesktop.Mac.CustomControls.LabelEditControl;
 using DYMO.DCDesktop.Mac.CustomControls.MenuItems;
 using DYMO.DCDesktop.Mac.Storyboards.Dialogs;
 using DYMO.DCDesktop.Mac.ViewControllers;
@@ -247,6 +249,44 @@ namespace DYMO.Screens.Tests
                 Shown(editor, 0);
                 Assert.False(DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(editor, "_noContactsLabel").Hidden));
             }
+        }
+
+        [Fact]
+        public void FixingAnAddressWhileTheServiceIsUnreachableLeavesItAsItIs()
+        {
+            var editor = NewAddressObject();
+            var address = editor.ViewModel.LabelObject;
+            DesignerApp.OnMain(() =>
+            {
+                // The address object double-clicked on the canvas opens its text, which is typed.
+                var canvas = LabelEditControl.CurrentLabelEditControl;
+                var frame = canvas.LabelObjectFrames.Single(f => f.LabelObject == address);
+                var on = frame.ConvertPointToView(new CGPoint(frame.Bounds.Width / 2, frame.Bounds.Height / 2), null);
+                NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.MouseMoved, Window = canvas.Window, LocationInWindow = on });
+                var click = new NSEvent { Type = NSEventType.LeftMouseDown, ClickCount = 2, Window = canvas.Window, LocationInWindow = on };
+                NSApplication.SharedApplication.SendEvent(click);
+                canvas.MouseDown(click);
+                canvas.MouseUp(click);
+                var text = frame.MapEditBoxMac.Subviews.OfType<MapEditTextView>().Single();
+                text.InsertText(new NSString("12 main st springfield il"));
+            });
+            Assert.Equal("12 main st springfield il", address.FormattedText.ToString());
+
+            Click(editor, "_fixButton");
+            Assert.True(editor.ViewModel.IsFixing);
+            Until(() => !editor.ViewModel.IsFixing);
+            Assert.NotEqual(true, editor.ViewModel.HasFixError);
+            Assert.Equal("12 main st springfield il", address.FormattedText.ToString());
+            // A click beside it ends the editing.
+            DesignerApp.OnMain(() =>
+            {
+                var canvas = LabelEditControl.CurrentLabelEditControl;
+                var click = new NSEvent { Type = NSEventType.LeftMouseDown, ClickCount = 1, Window = canvas.Window, LocationInWindow = new CGPoint(1, 1) };
+                NSApplication.SharedApplication.SendEvent(click);
+                canvas.MouseDown(click);
+                canvas.MouseUp(click);
+                Assert.False(canvas.LabelObjectFrames.Any(f => f.IsMapEditBoxOpened));
+            });
         }
 
         [Fact]

@@ -42,7 +42,12 @@ namespace DYMO.DCDesktop.ViewModels
       get { return this._labelObject; }
       set
       {
+        // The object's changes reach OnLabelObjectPropertyChanged while it is this view model's.
+        if (this._labelObject != null)
+          this._labelObject.PropertyChanged -= this.OnLabelObjectPropertyChanged;
         this._labelObject = value;
+        if (value != null)
+          value.PropertyChanged += this.OnLabelObjectPropertyChanged;
         this.OnPropertyChanged();
         // Derived classes recompute values here, so this must follow assigning the field.
         this.OnLabelObjectChanged();

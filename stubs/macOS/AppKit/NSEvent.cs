@@ -33,6 +33,7 @@ namespace AppKit
 		LeftMouseDown = 1,
 		LeftMouseUp = 2,
 		RightMouseDown = 3,
+		MouseMoved = 5,
 		LeftMouseDragged = 6,
 		KeyDown = 10,
 	}

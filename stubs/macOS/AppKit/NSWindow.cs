@@ -65,10 +65,28 @@ namespace AppKit
 
 		public virtual void ToggleFullScreen (NSObject sender) { }
 
+		readonly HashSet<NSTrackingArea> _entered = new HashSet<NSTrackingArea> ();
+
+		/// <summary>
+		/// A mouse event moves the pointer; a moved pointer tells the owners of the tracking areas
+		/// it enters or leaves, as AppKit does.
+		/// </summary>
 		public virtual void SendEvent (NSEvent theEvent)
 		{
 			if (theEvent.Type != NSEventType.KeyDown)
 				MouseLocationOutsideOfEventStream = theEvent.LocationInWindow;
+			if (theEvent.Type != NSEventType.MouseMoved)
+				return;
+			IEnumerable<NSView> Views (NSView view) => view == null ? Enumerable.Empty<NSView> () : view.Subviews.SelectMany (Views).Prepend (view);
+			foreach (var (view, area) in Views (ContentView).SelectMany (v => v.TrackingAreas ().Select (a => (v, a))).ToList ()) {
+				if (!area.Options.HasFlag (NSTrackingAreaOptions.MouseEnteredAndExited) || area.Owner is not NSView owner)
+					continue;
+				if (area.Rect.Contains (view.ConvertPointFromView (theEvent.LocationInWindow, null))) {
+					if (_entered.Add (area))
+						owner.MouseEntered (theEvent);
+				} else if (_entered.Remove (area))
+					owner.MouseExited (theEvent);
+			}
 		}
 
 		public INSWindowDelegate Delegate { get; set; }
