@@ -132,6 +132,31 @@ namespace DYMO.Screens.Tests
             Close(dialog);
         }
 
+        [Fact]
+        public void ContactsAreImportedFromADataFileIntoTheSelectedList()
+        {
+            var (dialog, book, list) = NewList("Import " + Guid.NewGuid().ToString("N"));
+            var csv = Path.Combine(_app.Home, "contacts.csv");
+            File.WriteAllText(csv, "Name,Street,Town\nAnn Lee,12 Main St,\"Springfield, IL 62704\"\nBo Ray,3 Elm Rd,\"Austin, TX 73301\"\n");
+            // The path the user gives the open panel.
+            Console.SetIn(new StringReader(csv));
+
+            Choose<AddressList>(DesignerApp.Outlet<DYMOListsComboBox>(book, "_listComboBox"), l => l.Name == "\t" + ManageContactsLoc.ImportToSelectedList);
+            Until(() => book.ViewModel.IsImportingExcel);
+            var import = (OldImportFromDataFileViewController)typeof(ManageContactsViewController).GetField("_oldImportFromDataFileVC", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+            Toggle(import, "_firstRowIsColumnHeader");
+            Click(import, "_autoButton");
+            Click(import, "_importButton");
+
+            Assert.True(SpinWait.SpinUntil(() => AddressBookDB.Instance.GetEntriesForList(list).Result.Count == 2, 10000));
+            var entries = AddressBookDB.Instance.GetEntriesForList(list).Result.OrderBy(e => e.FirstName).ToList();
+            Assert.Equal(new[] { "Ann", "Bo" }, entries.Select(e => e.FirstName));
+            Assert.Contains("Austin, TX 73301", entries[1].Address);
+            Until(() => !book.ViewModel.IsImportingExcel && book.ViewModel.Entries.Count == 2);
+            DeleteList(book, list);
+            Close(dialog);
+        }
+
         /// <summary>The controller of type T among the children of <paramref name="root"/>, depth first.</summary>
         static T Find<T>(NSViewController root) where T : NSViewController =>
             root as T ?? root.ChildViewControllers.Select(Find<T>).FirstOrDefault(c => c != null);

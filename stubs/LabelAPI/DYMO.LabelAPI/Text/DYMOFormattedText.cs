@@ -70,13 +70,14 @@ namespace DYMO.LabelAPI
             Raise(ETextSpanChange.ETextSpanChangeChangeText);
         }
 
-        /// <summary>Adds a new line holding a span for the given data column.</summary>
+        /// <summary>Adds a span for the given data column on a new line, or on the last line while it holds no text.</summary>
         public void AddAutoAddressColumnMapping(string columnName)
         {
             var font = AllTextSpans.FirstOrDefault()?.FontInformation.Clone() as FontInfo ?? new FontInfo();
-            var line = new LineTextSpan();
+            var line = LineTextSpans.Count > 0 && LastLineTextSpans.ToString().Length == 0 ? LastLineTextSpans : new LineTextSpan();
             line.TextSpans.Add(Hook(new DataMappingTextSpan(columnName, font, _fitMode)));
-            LineTextSpans.Add(line);
+            if (line != LastLineTextSpans)
+                LineTextSpans.Add(line);
             Raise(ETextSpanChange.ETextSpanChangeChangeText);
         }
 
