@@ -8,7 +8,6 @@ using CoreGraphics;
 using DYMO.AddressBook;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
-using DYMO.DCDesktop.Factories;
 using DYMO.DCDesktop.Interfaces;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
@@ -32,7 +31,11 @@ using Xunit;
 
 namespace DYMO.Screens.Tests
 {
-    /// <summary>The address book's lists and contacts, and the preference pages saved and cancelled.</summary>
+    /// <summary>
+    /// The address book's lists, contacts and data file import; an address object's contacts,
+    /// cloud lists and address fix; the print quality; a template's preview; the preference pages
+    /// saved and cancelled.
+    /// </summary>
     public class ContactsAndSettingsScreensTests
     {
         private readonly DesignerApp _app = DesignerApp.Instance;
@@ -91,7 +94,8 @@ namespace DYMO.Screens.Tests
 
         static void Close(ManageContactsViewController dialog)
         {
-            DesignerApp.OnMain(() => dialog.View.Window.Close());
+            // The window's close button.
+            DesignerApp.OnMain(() => dialog.View.Window.PerformClose(null));
             Assert.True(SpinWait.SpinUntil(() => !NSApplication.SharedApplication.Windows.Any(w => w.ContentViewController is ManageContactsViewController), 10000));
         }
 
@@ -188,8 +192,7 @@ namespace DYMO.Screens.Tests
         string PrintWith(EDesktopPrintQuality quality) => File.ReadAllText(Print(quality).Single(f => f.EndsWith("-quality.txt")));
 
         /// <summary>
-        /// A new label made on the new label page, back on the design page, whose new design view
-        /// model is made active again, as the label pages' tests do.
+        /// A new label made on the new label page, back on the design page.
         /// </summary>
         void NewLabel()
         {
@@ -198,12 +201,6 @@ namespace DYMO.Screens.Tests
             var page = _app.ShowPage<NewLabelViewController>(_app.Main.ViewModel.NewCommand);
             Click(page, "_createButton");
             Until(() => labels.CurrentLabel != old && DesignerApp.Outlet<ViewSwapController>(_app.Main, "MainViewSwap").CurrentViewController is LabelDesignViewController);
-            var main = _app.Main.ViewModel;
-            DesignerApp.OnMain(() =>
-            {
-                main.ActiveViewModel = null;
-                main.ActiveViewModel = main.LabelDesignVM;
-            });
         }
 
         [Fact]
