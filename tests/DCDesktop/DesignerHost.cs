@@ -22,7 +22,8 @@ namespace DYMO.Tests.DCDesktop
         private DesignerHost()
         {
             Home = Path.Combine(Path.GetTempPath(), "dymo-designer-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Home);
+            // A user's home has a Documents folder, where the address book is kept.
+            Directory.CreateDirectory(Path.Combine(Home, "Documents"));
             Environment.SetEnvironmentVariable("HOME", Home);
             File.WriteAllText(Path.Combine(Home, "printers.json"), """
                 { "OutputFolder": "printed", "Printers": [

@@ -34,7 +34,8 @@ namespace DYMO.Screens.Tests
         private DesignerApp()
         {
             Home = Path.Combine(Path.GetTempPath(), "dymo-screens-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Home);
+            // A user's home has a Documents folder, where the address book is kept.
+            Directory.CreateDirectory(Path.Combine(Home, "Documents"));
             Environment.SetEnvironmentVariable("HOME", Home);
             File.WriteAllText(Path.Combine(Home, "printers.json"), """
                 { "OutputFolder": "printed", "Printers": [
