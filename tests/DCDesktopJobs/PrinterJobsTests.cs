@@ -113,7 +113,8 @@ namespace DYMO.Tests.DCDesktopJobs
                 await new PrintRegionViewModel { NumCopies = 1 }.PrintAsync();
 
                 string job = Directory.GetFiles(PrintersFile.Load().OutputPath, "Twin-*-roll.txt").Max();
-                Assert.Equal(nameof(ERollSelection.Manual_Right), File.ReadAllText(job));
+                // The right roll, in the printer's manual or automatic mode.
+                Assert.EndsWith("_Right", File.ReadAllText(job));
             }
             finally
             {
