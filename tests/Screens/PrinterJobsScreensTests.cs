@@ -154,9 +154,8 @@ namespace DYMO.Screens.Tests
             DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOCheckBox>(network, "_lanConnectionCheckBox").Subviews.OfType<NSButton>().Single().PerformClick(null));
             var lan = Page<LANConfigurationController>(network, "SecondaryViewSwap");
             var address = DesignerApp.Outlet<DYMOTextField>(lan, "_ipAddressTextField");
-            // The form shows once the printer's settings are read.
-            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => !DesignerApp.Outlet<DYMOButton>(lan, "_saveButton").Hidden), 10000));
-            Assert.Equal("192.168.1.60", DesignerApp.OnMain(() => address.StringValue));
+            // The form shows the printer's settings once they are read.
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => !DesignerApp.Outlet<DYMOButton>(lan, "_saveButton").Hidden && address.StringValue == "192.168.1.60"), 10000));
 
             // Fixed address chosen from the addressing drop-down.
             var mode = DesignerApp.Outlet<NSMenu>(DesignerApp.Outlet<IPAddressingModeComboBox>(lan, "_ipTypeComboBox"), "PopUpMenu");
