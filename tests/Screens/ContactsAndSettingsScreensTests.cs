@@ -40,9 +40,6 @@ namespace DYMO.Screens.Tests
     {
         private readonly DesignerApp _app = DesignerApp.Instance;
 
-        static void Click(object controller, string button) =>
-            DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(controller, button).PerformClick(null));
-
         /// <summary>Text typed into a field, and the edit ended.</summary>
         static void Type(NSTextField field, string text) => DesignerApp.OnMain(() =>
         {
@@ -79,14 +76,14 @@ namespace DYMO.Screens.Tests
             Assert.True(SpinWait.SpinUntil(() => AddressBookDB.Instance.GetLists().Result.Any(l => l.ID == list.ID && l.Name == name), 10000));
             foreach (var contact in contacts)
             {
-                Click(book, "_newEntryButton");
+                DesignerApp.Click(book, "_newEntryButton");
                 DesignerApp.OnMain(() =>
                 {
                     var address = DesignerApp.Outlet<DYMOTextField>(book, "_addressPreviewTextField");
                     address.StringValue = contact;
                     address.DidChange(null);
                 });
-                Click(book, "_addToListButton");
+                DesignerApp.Click(book, "_addToListButton");
                 Until(() => vm.Entries.Any(e => e.RawData == contact));
             }
             return (dialog, book, list);
@@ -102,9 +99,9 @@ namespace DYMO.Screens.Tests
         /// <summary>The address book's list deleted from its Delete button and the banner's.</summary>
         static void DeleteList(DYMOContactsViewController book, AddressList list)
         {
-            Click(book, "_deleteButton");
+            DesignerApp.Click(book, "_deleteButton");
             Assert.Equal(string.Format(ManageContactsLoc.DeleteList, list.Name), DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(book, "_deleteListLabel").StringValue));
-            Click(book, "_deleteListButton");
+            DesignerApp.Click(book, "_deleteListButton");
             Assert.True(SpinWait.SpinUntil(() => AddressBookDB.Instance.GetLists().Result.All(l => l.ID != list.ID), 10000));
             Until(() => book.ViewModel.Lists.All(l => l.ID != list.ID));
         }
@@ -127,8 +124,8 @@ namespace DYMO.Screens.Tests
 
             // The contact's check box, then Delete and its confirmation.
             Check(Shown(book, 1).Single());
-            Click(book, "_deleteEntryButton");
-            Click(book, "_confirmDeleteButton");
+            DesignerApp.Click(book, "_deleteEntryButton");
+            DesignerApp.Click(book, "_confirmDeleteButton");
             Assert.True(SpinWait.SpinUntil(() => AddressBookDB.Instance.GetEntriesForList(list).Result.Count == 0, 10000));
             Until(() => book.ViewModel.Entries.Count == 0);
 
@@ -149,8 +146,8 @@ namespace DYMO.Screens.Tests
             Until(() => book.ViewModel.IsImportingExcel);
             var import = (OldImportFromDataFileViewController)typeof(ManageContactsViewController).GetField("_oldImportFromDataFileVC", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
             Toggle(import, "_firstRowIsColumnHeader");
-            Click(import, "_autoButton");
-            Click(import, "_importButton");
+            DesignerApp.Click(import, "_autoButton");
+            DesignerApp.Click(import, "_importButton");
 
             Assert.True(SpinWait.SpinUntil(() => AddressBookDB.Instance.GetEntriesForList(list).Result.Count == 2, 10000));
             var entries = AddressBookDB.Instance.GetEntriesForList(list).Result.OrderBy(e => e.FirstName).ToList();
@@ -160,10 +157,6 @@ namespace DYMO.Screens.Tests
             DeleteList(book, list);
             Close(dialog);
         }
-
-        /// <summary>The controller of type T among the children of <paramref name="root"/>, depth first.</summary>
-        static T Find<T>(NSViewController root) where T : NSViewController =>
-            root as T ?? root.ChildViewControllers.Select(Find<T>).FirstOrDefault(c => c != null);
 
         /// <summary>An object added from the main menu's Insert items.</summary>
         static void Insert<T>() where T : ILabelObject
@@ -183,7 +176,7 @@ namespace DYMO.Screens.Tests
             var settings = DesignerApp.Dialog<PrintSettingsRegionController>();
             if (quality != null)
                 Choose<EDesktopPrintQuality>(DesignerApp.Outlet<PrintQualityComboBox>(settings, "_printQualityCombo"), q => q == quality);
-            Click(settings, "_printButton");
+            DesignerApp.Click(settings, "_printButton");
             DesignerApp.Dialog<SendToPrinterController>();
             DesignerApp.AssertNoDialog();
             return Files().Except(before).ToArray();
@@ -199,7 +192,7 @@ namespace DYMO.Screens.Tests
             var labels = ServiceLocator.Instance.CreateServiceFromInterface<ILabelService>().Value;
             var old = labels.CurrentLabel;
             var page = _app.ShowPage<NewLabelViewController>(_app.Main.ViewModel.NewCommand);
-            Click(page, "_createButton");
+            DesignerApp.Click(page, "_createButton");
             Until(() => labels.CurrentLabel != old && DesignerApp.Outlet<ViewSwapController>(_app.Main, "MainViewSwap").CurrentViewController is LabelDesignViewController);
         }
 
@@ -221,7 +214,7 @@ namespace DYMO.Screens.Tests
             NewLabel();
             Insert<IAddressObject>();
             AddressObjectController editor = null;
-            Assert.True(SpinWait.SpinUntil(() => (editor = DesignerApp.OnMain(() => Find<ViewSwapController>(Find<LabelObjectPropertiesViewController>(_app.Main)).CurrentViewController as AddressObjectController)) != null, 10000));
+            Assert.True(SpinWait.SpinUntil(() => (editor = DesignerApp.OnMain(() => DesignerApp.Find<ViewSwapController>(DesignerApp.Find<LabelObjectPropertiesViewController>(_app.Main)).CurrentViewController as AddressObjectController)) != null, 10000));
             Until(() => editor.ViewModel.AddressLists?.Any(l => l.ID > 0) == true);
             return editor;
         }
@@ -294,7 +287,7 @@ namespace DYMO.Screens.Tests
             });
             Assert.Equal("12 main st springfield il", address.FormattedText.ToString());
 
-            Click(editor, "_fixButton");
+            DesignerApp.Click(editor, "_fixButton");
             Assert.True(editor.ViewModel.IsFixing);
             Until(() => !editor.ViewModel.IsFixing);
             Assert.NotEqual(true, editor.ViewModel.HasFixError);
@@ -315,35 +308,20 @@ namespace DYMO.Screens.Tests
         public void ATemplatePreviewedFromTheNewLabelPageShowsInTheLightboxAndCloses()
         {
             var page = _app.ShowPage<NewLabelViewController>(_app.Main.ViewModel.NewCommand);
-            var templates = DesignerApp.Outlet<NSCollectionView>(DesignerApp.OnMain(() => Find<TemplateSelectionViewController>(page)), "_templatesCollectionView");
+            var templates = DesignerApp.Outlet<NSCollectionView>(DesignerApp.OnMain(() => DesignerApp.Find<TemplateSelectionViewController>(page)), "_templatesCollectionView");
             var template = DesignerApp.OnMain(() => (LabelCollectionViewItem)templates.GetItem(NSIndexPath.Create(0, 0)));
             var lightbox = DesignerApp.Outlet<NSView>(_app.Main, "_lightbox");
 
-            Click(template, "_zoomButton");
+            DesignerApp.Click(template, "_zoomButton");
             var preview = DesignerApp.Dialog<LabelPreviewController>();
             Assert.Same(template.Label, preview.ViewModel.Label);
             Assert.False(lightbox.Hidden);
-            Click(preview, "_closeButton");
+            DesignerApp.Click(preview, "_closeButton");
             DesignerApp.AssertNoDialog();
             Assert.True(lightbox.Hidden);
 
-            Click(page, "_cancelButton");
+            DesignerApp.Click(page, "_cancelButton");
             Until(() => DesignerApp.Outlet<ViewSwapController>(_app.Main, "MainViewSwap").CurrentViewController is LabelDesignViewController);
-        }
-
-        /// <summary>The preferences opened from the menu, and the category page that a click on its button shows.</summary>
-        static T PreferencesPage<T>(SettingsViewController settings, string button) where T : NSViewController
-        {
-            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOListButton>(settings, button).PerformClick(null));
-            return DesignerApp.OnMain(() => (T)settings.ChildViewControllers.OfType<ViewSwapController>().Single().CurrentViewController);
-        }
-
-        static SettingsViewController OpenPreferences()
-        {
-            DesignerApp.ChooseMenuItem("_preferencesMenuItem");
-            SettingsViewController settings = null;
-            Assert.True(SpinWait.SpinUntil(() => (settings = DesignerApp.OnMain(() => DesignerApp.Outlet<ViewSwapController>(DesignerApp.Instance.Main, "MainViewSwap").CurrentViewController as SettingsViewController)) != null, 10000));
-            return settings;
         }
 
         static void Toggle(NSViewController page, string toggle) =>
@@ -359,32 +337,32 @@ namespace DYMO.Screens.Tests
             var before = (preferences.PrintSettings, preferences.ShowGuides, preferences.StartWithLayoutLocked, preferences.ScreenDPI, shared.DataCollectionAgreement, preferences.CheckForUpdates);
             try
             {
-                var settings = OpenPreferences();
-                var printing = PreferencesPage<PrinterSettingsViewController>(settings, "PrinterSettingsButton");
+                var settings = DesignerApp.OpenPreferences();
+                var printing = DesignerApp.PreferencesPage<PrinterSettingsViewController>(settings, "PrinterSettingsButton");
                 DesignerApp.OnMain(() => DesignerApp.Outlet<IntegerUpDown>(printing, "_copiesUpDown").Subviews.OfType<DYMOButton>().Last().PerformClick(null));
                 Toggle(printing, "_mirrorToggleSwitch");
                 Choose<string>(DesignerApp.Outlet<StringComboBox>(printing, "_pqComboBox"), q => q == PrintSettingsLoc.PQBarcode);
-                Toggle(PreferencesPage<RulerSettingsViewController>(settings, "RulersAndGuidesButton"), "_showGuidesToggleSwitch");
-                Toggle(PreferencesPage<LockLabelSettingsViewController>(settings, "LockLabelButton"), "_lockLabelToggleSwitch");
-                Choose<float>(DesignerApp.Outlet<ResolutionComboBox>(PreferencesPage<DisplayViewController>(settings, "DisplayButton"), "_resolutionComboBox"), dpi => dpi == 72f);
-                Toggle(PreferencesPage<DataAnalyticsSettingsViewController>(settings, "DataAnalyticsButton"), "_collectToggleSwitch");
-                Toggle(PreferencesPage<CheckForUpdatesViewController>(settings, "CheckForUpdateButton"), "_checkForUpdatesToggleSwitch");
-                Click(settings, "SaveButton");
+                Toggle(DesignerApp.PreferencesPage<RulerSettingsViewController>(settings, "RulersAndGuidesButton"), "_showGuidesToggleSwitch");
+                Toggle(DesignerApp.PreferencesPage<LockLabelSettingsViewController>(settings, "LockLabelButton"), "_lockLabelToggleSwitch");
+                Choose<float>(DesignerApp.Outlet<ResolutionComboBox>(DesignerApp.PreferencesPage<DisplayViewController>(settings, "DisplayButton"), "_resolutionComboBox"), dpi => dpi == 72f);
+                Toggle(DesignerApp.PreferencesPage<DataAnalyticsSettingsViewController>(settings, "DataAnalyticsButton"), "_collectToggleSwitch");
+                Toggle(DesignerApp.PreferencesPage<CheckForUpdatesViewController>(settings, "CheckForUpdateButton"), "_checkForUpdatesToggleSwitch");
+                DesignerApp.Click(settings, "SaveButton");
 
                 Assert.Equal((before.PrintSettings.NumCopies + 1, !before.PrintSettings.Mirror, EDesktopPrintQuality.Barcode), (preferences.PrintSettings.NumCopies, preferences.PrintSettings.Mirror, preferences.PrintSettings.PrintQuality));
                 Assert.Equal((!before.ShowGuides, !before.StartWithLayoutLocked, 72f, !before.DataCollectionAgreement, !before.CheckForUpdates),
                     (preferences.ShowGuides, preferences.StartWithLayoutLocked, preferences.ScreenDPI, shared.DataCollectionAgreement, preferences.CheckForUpdates));
 
                 // Opened again, the pages show what was saved; a change then cancelled is not kept.
-                settings = OpenPreferences();
-                printing = PreferencesPage<PrinterSettingsViewController>(settings, "PrinterSettingsButton");
+                settings = DesignerApp.OpenPreferences();
+                printing = DesignerApp.PreferencesPage<PrinterSettingsViewController>(settings, "PrinterSettingsButton");
                 Assert.Equal(before.PrintSettings.NumCopies + 1, DesignerApp.OnMain(() => DesignerApp.Outlet<IntegerUpDown>(printing, "_copiesUpDown").Value));
                 Assert.Equal(PrintSettingsLoc.PQBarcode, DesignerApp.OnMain(() => DesignerApp.Outlet<StringComboBox>(printing, "_pqComboBox").SelectedItem));
-                Assert.Equal(72f, DesignerApp.OnMain(() => DesignerApp.Outlet<ResolutionComboBox>(PreferencesPage<DisplayViewController>(settings, "DisplayButton"), "_resolutionComboBox").SelectedItem));
-                var rulers = PreferencesPage<RulerSettingsViewController>(settings, "RulersAndGuidesButton");
+                Assert.Equal(72f, DesignerApp.OnMain(() => DesignerApp.Outlet<ResolutionComboBox>(DesignerApp.PreferencesPage<DisplayViewController>(settings, "DisplayButton"), "_resolutionComboBox").SelectedItem));
+                var rulers = DesignerApp.PreferencesPage<RulerSettingsViewController>(settings, "RulersAndGuidesButton");
                 Assert.Equal(!before.ShowGuides, Checked(rulers, "_showGuidesToggleSwitch"));
                 Toggle(rulers, "_showGuidesToggleSwitch");
-                Click(settings, "DoneButton");
+                DesignerApp.Click(settings, "DoneButton");
                 Assert.Equal(!before.ShowGuides, preferences.ShowGuides);
             }
             finally

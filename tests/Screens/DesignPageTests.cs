@@ -36,17 +36,13 @@ namespace DYMO.Screens.Tests
     {
         private readonly DesignerApp _app = DesignerApp.Instance;
 
-        /// <summary>The controller of type T among the children of <paramref name="root"/>, depth first.</summary>
-        private static T Find<T>(NSViewController root) where T : NSViewController =>
-            root as T ?? root.ChildViewControllers.Select(Find<T>).FirstOrDefault(c => c != null);
-
         /// <summary>Adds an object of the type as the page's add list does; returns the editor the properties panel shows.</summary>
         private NSViewController AddObject<T>() where T : ILabelObject
         {
             var designVM = _app.Main.ViewModel.LabelDesignVM;
             designVM.ActionBarViewModel.SelectedLabelObject = designVM.ActionBarViewModel.LabelObjects.First(c => c.LabelObjectType == typeof(T));
-            var properties = Find<LabelObjectPropertiesViewController>(Find<LabelDesignViewController>(_app.Main));
-            return Find<ViewSwapController>(properties).CurrentViewController;
+            var properties = DesignerApp.Find<LabelObjectPropertiesViewController>(DesignerApp.Find<LabelDesignViewController>(_app.Main));
+            return DesignerApp.Find<ViewSwapController>(properties).CurrentViewController;
         }
 
         /// <summary>Deletes the selected object, the one added.</summary>
@@ -90,7 +86,7 @@ namespace DYMO.Screens.Tests
             var jobs = Directory.Exists(printed) ? Directory.GetFiles(printed, "*.xml").Length : 0;
             DesignerApp.OnMain(() =>
             {
-                var prefix = DesignerApp.Outlet<DYMOTextField>(Find<DateTimeOptionsViewController>(AddObject<IDateTimeObject>()), "_textfieldAddPrefix");
+                var prefix = DesignerApp.Outlet<DYMOTextField>(DesignerApp.Find<DateTimeOptionsViewController>(AddObject<IDateTimeObject>()), "_textfieldAddPrefix");
                 prefix.StringValue = "Due ";
                 prefix.DidChange(null);
             });
@@ -149,11 +145,11 @@ namespace DYMO.Screens.Tests
             {
                 var editor = (LineObjectController)AddObject<ILineObject>();
                 // The label's tab, then the line's again: shown again, the editor binds its margin.
-                var properties = Find<LabelObjectPropertiesViewController>(Find<LabelDesignViewController>(_app.Main));
+                var properties = DesignerApp.Find<LabelObjectPropertiesViewController>(DesignerApp.Find<LabelDesignViewController>(_app.Main));
                 DesignerApp.Outlet<TabButtonControl>(properties, "_labelPropButton").PerformClick(null);
                 DesignerApp.Outlet<TabButtonControl>(properties, "_lineButton").PerformClick(null);
                 var line = (LineObject)editor.ViewModel.LabelObject;
-                var left = DesignerApp.Outlet<NSTextField>(Find<MarginEditingViewController>(editor), "_leftMarginTextField");
+                var left = DesignerApp.Outlet<NSTextField>(DesignerApp.Find<MarginEditingViewController>(editor), "_leftMarginTextField");
                 line.Margin = new DYMOThickness { Left = 0.25f };
                 Assert.Equal(0.25f, left.FloatValue);
                 // A margin typed into the field reaches the line.
@@ -224,7 +220,7 @@ namespace DYMO.Screens.Tests
             DesignerApp.OnMain(() =>
             {
                 data.CurrentDataTable = table;
-                var counter = Find<LabelCounterViewController>(Find<LabelDesignViewController>(_app.Main));
+                var counter = DesignerApp.Find<LabelCounterViewController>(DesignerApp.Find<LabelDesignViewController>(_app.Main));
                 var shown = DesignerApp.Outlet<NSTextField>(counter, "_counterLabelTextField");
 
                 DesignerApp.Outlet<NSButton>(counter, "_nextLabelButton").PerformClick(null);
@@ -255,7 +251,7 @@ namespace DYMO.Screens.Tests
             {
                 data.CurrentDataTable = table;
                 var text = ((TextObjectController)AddObject<ITextObject>()).ViewModel.LabelObject;
-                var canvas = DesignerApp.Outlet<LabelEditControl>(Find<LabelDesignViewController>(_app.Main), "_labelEditControl");
+                var canvas = DesignerApp.Outlet<LabelEditControl>(DesignerApp.Find<LabelDesignViewController>(_app.Main), "_labelEditControl");
                 var frame = canvas.LabelObjectFrames.Single(f => f.LabelObject == text);
 
                 // The text is clicked on the canvas, then its data mapping icon, then the column.
@@ -289,7 +285,7 @@ namespace DYMO.Screens.Tests
             DesignerApp.OnMain(() =>
             {
                 var editor = (DatetimeObjectController)AddObject<IDateTimeObject>();
-                var dates = DesignerApp.Outlet<DateFormatComboBox>(Find<DateTimeOptionsViewController>(editor), "_cbDates");
+                var dates = DesignerApp.Outlet<DateFormatComboBox>(DesignerApp.Find<DateTimeOptionsViewController>(editor), "_cbDates");
                 var dateTime = editor.ViewModel.LabelObject;
                 Assert.Equal(dateTime.Format, dates.SelectedItem.DateFormat);
 
@@ -345,7 +341,7 @@ namespace DYMO.Screens.Tests
         [Fact]
         public void TheWorkspacePaperButtonTurnsTheLabelToPortrait()
         {
-            var paper = DesignerApp.OnMain(() => Find<PaperDetailsViewController>(Find<LabelDesignViewController>(_app.Main)));
+            var paper = DesignerApp.OnMain(() => DesignerApp.Find<PaperDetailsViewController>(DesignerApp.Find<LabelDesignViewController>(_app.Main)));
             DesignerApp.OnMain(() =>
             {
                 // The menu stays open while this runs: it closes once the click returns.
@@ -389,7 +385,7 @@ namespace DYMO.Screens.Tests
                 foreach (var type in types.Items.Append(EQRCodeType.WebPage).ToList())
                     DesignerApp.Outlet<NSMenu>(types, "PopUpMenu").PerformActionForItem(types.Items.IndexOf(type));
 
-                var entry = Find<QRWebPageEntryViewController>(editor);
+                var entry = DesignerApp.Find<QRWebPageEntryViewController>(editor);
                 ((NSTextView)DesignerApp.Outlet<NSBox>(entry, "_boxControl").ContentView).InsertText(new NSString("dymo.example"));
                 Assert.Equal("dymo.example", ((MappableValueDataHolder)editor.ViewModel.LabelObject.DataHolder).Value.Text);
                 DeleteSelected();

@@ -135,6 +135,40 @@ namespace DYMO.Screens.Tests
         public static void AssertNoDialog() =>
             Assert.True(SpinWait.SpinUntil(() => OnMain(() => NSApplication.SharedApplication.ModalWindow) == null, 10000));
 
+        /// <summary>The button that a controller's outlet holds, clicked.</summary>
+        public static void Click(object controller, string button) =>
+            OnMain(() => Outlet<NSButton>(controller, button).PerformClick(null));
+
+        /// <summary>The controller of type T at or under <paramref name="root"/>.</summary>
+        public static T Find<T>(NSViewController root) where T : NSViewController =>
+            root as T ?? root.ChildViewControllers.Select(Find<T>).FirstOrDefault(c => c != null);
+
+        /// <summary>The page a view swap shows, once it shows one of type T.</summary>
+        public static T Page<T>(Func<ViewSwapController> swap) where T : NSViewController
+        {
+            T page = null;
+            Assert.True(SpinWait.SpinUntil(() => (page = OnMain(() => swap().CurrentViewController as T)) != null, 10000));
+            return page;
+        }
+
+        /// <summary>The page that a controller's view swap outlet shows, once it shows one of type T.</summary>
+        public static T Page<T>(NSViewController controller, string swap) where T : NSViewController =>
+            Page<T>(() => Outlet<ViewSwapController>(controller, swap));
+
+        /// <summary>Preferences chosen in the main menu: the settings page, once it shows.</summary>
+        public static SettingsViewController OpenPreferences()
+        {
+            ChooseMenuItem("_preferencesMenuItem");
+            return Page<SettingsViewController>(Instance.Main, "MainViewSwap");
+        }
+
+        /// <summary>A category of the settings page clicked: the page it shows.</summary>
+        public static T PreferencesPage<T>(SettingsViewController settings, string button) where T : NSViewController
+        {
+            OnMain(() => Outlet<DYMOListButton>(settings, button).PerformClick(null));
+            return OnMain(() => (T)settings.ChildViewControllers.OfType<ViewSwapController>().Single().CurrentViewController);
+        }
+
         public static T OnMain<T>(Func<T> func)
         {
             T result = default;

@@ -32,11 +32,7 @@ namespace DYMO.Screens.Tests
 
         private static ILayoutManager Layout => DesignerApp.OnMain(() => Labels.CurrentLabel.LayoutManager);
 
-        /// <summary>The controller of type T among the children of <paramref name="root"/>, depth first.</summary>
-        private static T Find<T>(NSViewController root) where T : NSViewController =>
-            root as T ?? root.ChildViewControllers.Select(Find<T>).FirstOrDefault(c => c != null);
-
-        private LabelDesignViewController DesignPage => Find<LabelDesignViewController>(_app.Main);
+        private LabelDesignViewController DesignPage => DesignerApp.Find<LabelDesignViewController>(_app.Main);
 
         /// <summary>The Add menu's item for objects of type T.</summary>
         private static NSMenuItem AddItem<T>() => DesignerApp.OnMain(() =>
@@ -50,15 +46,15 @@ namespace DYMO.Screens.Tests
         {
             var item = AddItem<T>();
             DesignerApp.OnMain(() => item.Menu.PerformActionForItem(Array.IndexOf(item.Menu.Items, item)));
-            return DesignerApp.OnMain(() => Find<ViewSwapController>(Find<LabelObjectPropertiesViewController>(DesignPage)).CurrentViewController);
+            return DesignerApp.OnMain(() => DesignerApp.Find<ViewSwapController>(DesignerApp.Find<LabelObjectPropertiesViewController>(DesignPage)).CurrentViewController);
         }
 
         /// <summary>The properties panel's shape tab clicked: returns the shape editor it shows.</summary>
         private ShapeObjectController ShapeTab()
         {
-            var properties = Find<LabelObjectPropertiesViewController>(DesignPage);
+            var properties = DesignerApp.Find<LabelObjectPropertiesViewController>(DesignPage);
             DesignerApp.Outlet<TabButtonControl>(properties, "_shapeButton").PerformClick(null);
-            return (ShapeObjectController)Find<ViewSwapController>(properties).CurrentViewController;
+            return (ShapeObjectController)DesignerApp.Find<ViewSwapController>(properties).CurrentViewController;
         }
 
         private static void DoubleClickShape(ShapeObjectController editor, EShapeType type)
@@ -154,7 +150,7 @@ namespace DYMO.Screens.Tests
         [Fact]
         public void TheZoomBarsInAndOutButtonsStepAwayFromAPresetAndBack()
         {
-            var zoomBar = DesignerApp.OnMain(() => Find<ZoomBarViewController>(DesignPage));
+            var zoomBar = DesignerApp.OnMain(() => DesignerApp.Find<ZoomBarViewController>(DesignPage));
             DesignerApp.ChooseMenuItem("_zoom100MenuItem");
             Assert.Equal(1, zoomBar.ViewModel.ListCurrentZoom);
 
@@ -183,7 +179,7 @@ namespace DYMO.Screens.Tests
         public void ANewLabelTakesTheTemplatePickedOnTheNewLabelPage()
         {
             var page = _app.ShowPage<NewLabelViewController>(_app.Main.ViewModel.NewCommand);
-            var templates = DesignerApp.OnMain(() => Find<TemplateSelectionViewController>(page));
+            var templates = DesignerApp.OnMain(() => DesignerApp.Find<TemplateSelectionViewController>(page));
             var template = DesignerApp.OnMain(() =>
             {
                 // The first template with objects, of the first application that has one.

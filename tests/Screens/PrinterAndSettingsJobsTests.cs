@@ -24,17 +24,6 @@ namespace DYMO.Screens.Tests
     /// <summary>The help links, the preferences' restore, a language change, and the prompts of a detected and of a custom roll.</summary>
     public class PrinterAndSettingsJobsTests
     {
-        /// <summary>The page a controller's view swap shows, once it shows one of type T.</summary>
-        static T Page<T>(NSViewController controller, string swap) where T : NSViewController
-        {
-            T page = null;
-            Assert.True(SpinWait.SpinUntil(() => (page = DesignerApp.OnMain(() => DesignerApp.Outlet<ViewSwapController>(controller, swap).CurrentViewController as T)) != null, 10000));
-            return page;
-        }
-
-        static void Click(object controller, string button) =>
-            DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(controller, button).PerformClick(null));
-
         [Fact]
         public void TheHelpMenuOpensTheHelpTheLabelShopRegistrationAndAUserGuide()
         {
@@ -56,23 +45,14 @@ namespace DYMO.Screens.Tests
             var region = DesignerApp.OnMain(() => page.ChildViewControllers.OfType<PrinterRegionController>().Single());
             var menu = DesignerApp.Outlet<NSMenu>(DesignerApp.Outlet<PrinterSelectionButton>(region, "_printerSelectionButton"), "PopUpMenu");
             DesignerApp.OnMain(() => menu.PerformActionForItem(menu.Items.ToList().FindIndex(i => (i as PrinterInfoMenuItem)?.DymoTag.Name == "ML")));
-            Click(page, "_printerStatusButton");
+            DesignerApp.Click(page, "_printerStatusButton");
             var status = DesignerApp.Dialog<PrinterStatusController>();
 
-            Assert.Contains("MobileLabeler_UserGuide", app.Opened(() => Click(status, "_userGuideButton")));
-            Click(status, "_xButton");
+            Assert.Contains("MobileLabeler_UserGuide", app.Opened(() => DesignerApp.Click(status, "_userGuideButton")));
+            DesignerApp.Click(status, "_xButton");
             DesignerApp.AssertNoDialog();
-            Click(page, "_cancelButton");
-            Page<LabelDesignViewController>(app.Main, "MainViewSwap");
-        }
-
-        /// <summary>The preferences opened from the menu, and the category page that a click on its button shows.</summary>
-        static T PreferencesPage<T>(out SettingsViewController settings, string button) where T : NSViewController
-        {
-            DesignerApp.ChooseMenuItem("_preferencesMenuItem");
-            var shown = settings = Page<SettingsViewController>(DesignerApp.Instance.Main, "MainViewSwap");
-            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOListButton>(shown, button).PerformClick(null));
-            return DesignerApp.OnMain(() => (T)shown.ChildViewControllers.OfType<ViewSwapController>().Single().CurrentViewController);
+            DesignerApp.Click(page, "_cancelButton");
+            DesignerApp.Page<LabelDesignViewController>(app.Main, "MainViewSwap");
         }
 
         [Fact]
@@ -80,27 +60,29 @@ namespace DYMO.Screens.Tests
         {
             var preferences = ServiceLocator.Instance.CreateServiceFromInterface<IDesktopPreferenceService>().Value;
             var printer = ((IPrinterServicePreferences)preferences).LastUsedPrinter;
-            var rulers = PreferencesPage<RulerSettingsViewController>(out var settings, "RulersAndGuidesButton");
+            var settings = DesignerApp.OpenPreferences();
+            var rulers = DesignerApp.PreferencesPage<RulerSettingsViewController>(settings, "RulersAndGuidesButton");
             DesignerApp.OnMain(() => DesignerApp.Outlet<ToggleSwitch>(rulers, "_showRulersToggleSwitch").MouseUp(new NSEvent()));
-            Click(settings, "SaveButton");
+            DesignerApp.Click(settings, "SaveButton");
             Assert.False(preferences.ShowRulers);
 
-            var restore = PreferencesPage<RestoreFactorySettingsViewController>(out settings, "RestoreFactoryButton");
+            settings = DesignerApp.OpenPreferences();
+            var restore = DesignerApp.PreferencesPage<RestoreFactorySettingsViewController>(settings, "RestoreFactoryButton");
             try
             {
-                Click(restore, "_restoreButton");
-                Click(DesignerApp.Dialog<OKCancelMessageBoxViewController>(), "_cancelButton");
+                DesignerApp.Click(restore, "_restoreButton");
+                DesignerApp.Click(DesignerApp.Dialog<OKCancelMessageBoxViewController>(), "_cancelButton");
                 DesignerApp.AssertNoDialog();
                 Assert.False(preferences.ShowRulers);
 
-                Click(restore, "_restoreButton");
-                Click(DesignerApp.Dialog<OKCancelMessageBoxViewController>(), "_okButton");
+                DesignerApp.Click(restore, "_restoreButton");
+                DesignerApp.Click(DesignerApp.Dialog<OKCancelMessageBoxViewController>(), "_okButton");
                 DesignerApp.AssertNoDialog();
                 Assert.True(preferences.ShowRulers);
             }
             finally
             {
-                Click(settings, "DoneButton");
+                DesignerApp.Click(settings, "DoneButton");
                 DesignerApp.OnMain(() => ((IPrinterServicePreferences)preferences).LastUsedPrinter = printer);
             }
         }
@@ -110,16 +92,17 @@ namespace DYMO.Screens.Tests
         {
             var preferences = ServiceLocator.Instance.CreateServiceFromInterface<IDesktopPreferenceService>().Value;
             var before = preferences.Language;
-            var page = PreferencesPage<LanguageController>(out var settings, "LanguageButton");
+            var settings = DesignerApp.OpenPreferences();
+            var page = DesignerApp.PreferencesPage<LanguageController>(settings, "LanguageButton");
             try
             {
                 var menu = DesignerApp.Outlet<NSMenu>(DesignerApp.Outlet<CultureInfoComboBox>(page, "_cmlLanguageSelector"), "PopUpMenu");
                 DesignerApp.OnMain(() => menu.PerformActionForItem(menu.Items.ToList().FindIndex(i => (i as ComboMenuItem<CultureInfo>)?.DymoTag.Name == "de")));
                 var told = DesignerApp.Dialog<OKMessageBoxViewController>();
                 Assert.Equal(PreferencesLoc.LanguageMessageBoxMessage, DesignerApp.Outlet<NSTextField>(told, "_messageTextField").StringValue);
-                Click(told, "_okButton");
+                DesignerApp.Click(told, "_okButton");
                 DesignerApp.AssertNoDialog();
-                Click(settings, "SaveButton");
+                DesignerApp.Click(settings, "SaveButton");
                 Assert.Equal("de", preferences.Language);
             }
             finally
@@ -131,7 +114,7 @@ namespace DYMO.Screens.Tests
         /// <summary>The design page's printer drop-down, its menu and the item of a printer in it.</summary>
         static (NSViewController Workspace, NSMenu Menu, PrinterInfoMenuItem Item) DropDownItem(string name)
         {
-            var design = Page<LabelDesignViewController>(DesignerApp.Instance.Main, "MainViewSwap");
+            var design = DesignerApp.Page<LabelDesignViewController>(DesignerApp.Instance.Main, "MainViewSwap");
             var workspace = DesignerApp.OnMain(() => design.ChildViewControllers.OfType<WorkspaceConfigurationController>().Single());
             var menu = DesignerApp.Outlet<NSMenu>(DesignerApp.Outlet<PrinterSelectionButton>(workspace, "_printerSelectionButton"), "PopUpMenu");
             return (workspace, menu, DesignerApp.OnMain(() => menu.Items.OfType<PrinterInfoMenuItem>().Single(i => i.DymoTag.Name == name)));
@@ -162,7 +145,7 @@ namespace DYMO.Screens.Tests
                 ChoosePrinter("Office");
                 var prompt = DesignerApp.Dialog<OKCancelMessageBoxViewController>();
                 Assert.Equal(DesktopLoc.NewLabelTypeDetectedMessage2, DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(prompt, "_messageTextField").StringValue));
-                Click(prompt, "_cancelButton");
+                DesignerApp.Click(prompt, "_cancelButton");
                 DesignerApp.AssertNoDialog();
                 Assert.Equal("30252", consumables.CurrentLabelInfo.SKU);
 
@@ -192,10 +175,10 @@ namespace DYMO.Screens.Tests
 
             var offer = DesignerApp.Dialog<OKCancelMessageBoxViewController>();
             Assert.StartsWith(string.Format(DesktopLoc.CustomConsumablesDownloadRequest, "S0999999"), DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(offer, "_messageTextField").StringValue));
-            Click(offer, "_okButton");
+            DesignerApp.Click(offer, "_okButton");
             var failed = DesignerApp.Dialog<OKMessageBoxViewController>();
             Assert.Equal(DesktopLoc.InternetConnectionError, DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(failed, "_messageTextField").StringValue));
-            Click(failed, "_okButton");
+            DesignerApp.Click(failed, "_okButton");
             DesignerApp.AssertNoDialog();
         }
     }

@@ -24,20 +24,6 @@ namespace DYMO.Screens.Tests
     {
         static PrinterEntry Saved(string name) => PrintersFile.Load().Printers.Single(p => p.Name == name);
 
-        static void Click(object controller, string button) =>
-            DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(controller, button).PerformClick(null));
-
-        /// <summary>The page a view swap shows, once it shows one of type T.</summary>
-        static T Page<T>(Func<ViewSwapController> swap) where T : NSViewController
-        {
-            T page = null;
-            Assert.True(SpinWait.SpinUntil(() => (page = DesignerApp.OnMain(() => swap().CurrentViewController as T)) != null, 10000));
-            return page;
-        }
-
-        static T Page<T>(NSViewController controller, string swap) where T : NSViewController =>
-            Page<T>(() => DesignerApp.Outlet<ViewSwapController>(controller, swap));
-
         /// <summary>
         /// Does what the user does in the status dialog of a printer chosen in the new label page's
         /// drop-down, opened from the page's status button; then closes the dialog and the page.
@@ -49,7 +35,7 @@ namespace DYMO.Screens.Tests
             var region = DesignerApp.OnMain(() => page.ChildViewControllers.OfType<PrinterRegionController>().Single());
             var menu = DesignerApp.Outlet<NSMenu>(DesignerApp.Outlet<PrinterSelectionButton>(region, "_printerSelectionButton"), "PopUpMenu");
             DesignerApp.OnMain(() => menu.PerformActionForItem(menu.Items.ToList().FindIndex(i => (i as PrinterInfoMenuItem)?.DymoTag.Name == printer)));
-            Click(page, "_printerStatusButton");
+            DesignerApp.Click(page, "_printerStatusButton");
             var status = DesignerApp.Dialog<PrinterStatusController>();
             try
             {
@@ -58,10 +44,10 @@ namespace DYMO.Screens.Tests
             }
             finally
             {
-                Click(status, "_xButton");
+                DesignerApp.Click(status, "_xButton");
                 DesignerApp.AssertNoDialog();
-                Click(page, "_cancelButton");
-                Page<LabelDesignViewController>(app.Main, "MainViewSwap");
+                DesignerApp.Click(page, "_cancelButton");
+                DesignerApp.Page<LabelDesignViewController>(app.Main, "MainViewSwap");
             }
         }
 
@@ -70,15 +56,15 @@ namespace DYMO.Screens.Tests
         {
             // The status dialog's firmware part: its view swap without a title.
             ViewSwapController firmware() => status.ChildViewControllers.OfType<ViewSwapController>().Single(c => c.Title == null);
-            Click(Page<FirmwareUpdateHasUpdateController>(firmware), "_downloadButton");
+            DesignerApp.Click(DesignerApp.Page<FirmwareUpdateHasUpdateController>(firmware), "_downloadButton");
 
             // The server does not have the image yet; once it has, Try again downloads it.
-            var failed = Page<FirmwareUpdateDownloadFailedController>(firmware);
+            var failed = DesignerApp.Page<FirmwareUpdateDownloadFailedController>(firmware);
             File.WriteAllText(Path.Combine(DesignerApp.Instance.Home, "fw-1.1.bin"), "1.1");
-            Click(failed, "_retryButton");
-            Click(Page<FirmwareUpdateReadyToInstallController>(firmware), "_installButton");
+            DesignerApp.Click(failed, "_retryButton");
+            DesignerApp.Click(DesignerApp.Page<FirmwareUpdateReadyToInstallController>(firmware), "_installButton");
 
-            Page<FirmwareUpdateInstallSuccessController>(firmware);
+            DesignerApp.Page<FirmwareUpdateInstallSuccessController>(firmware);
             Assert.Equal("1.1", Saved("Fw").Firmware.Version);
         });
 
@@ -88,7 +74,7 @@ namespace DYMO.Screens.Tests
             var preferences = ServiceLocator.Instance.CreateServiceFromInterface<IDesktopPreferenceService>().Value;
             InStatusOf("Twin", status =>
             {
-                var both = DesignerApp.Outlet<ToggleSwitch>(Page<TwinTurboStatusController>(status, "StatusViewSwap"), "_bothRollsToggleSwitch");
+                var both = DesignerApp.Outlet<ToggleSwitch>(DesignerApp.Page<TwinTurboStatusController>(status, "StatusViewSwap"), "_bothRollsToggleSwitch");
                 DesignerApp.OnMain(() => both.MouseUp(new NSEvent()));
                 Assert.Contains("Twin", preferences.BothRollPrinters);
                 Assert.True(SpinWait.SpinUntil(() => Saved("Twin").AutoSelection, 10000));
@@ -102,10 +88,10 @@ namespace DYMO.Screens.Tests
         [Fact]
         public void AMobileLabelersCutterIsExposedAndHiddenFromItsStatusDialog() => InStatusOf("ML", status =>
         {
-            var ml = Page<MLStatusController>(status, "StatusViewSwap");
-            Click(ml, "_exposeCutterRadBtn");
+            var ml = DesignerApp.Page<MLStatusController>(status, "StatusViewSwap");
+            DesignerApp.Click(ml, "_exposeCutterRadBtn");
             Assert.True(SpinWait.SpinUntil(() => Saved("ML").CutterExposed, 10000));
-            Click(ml, "_hideCutterRadBtn");
+            DesignerApp.Click(ml, "_hideCutterRadBtn");
             Assert.True(SpinWait.SpinUntil(() => !Saved("ML").CutterExposed, 10000));
         });
 
@@ -140,8 +126,8 @@ namespace DYMO.Screens.Tests
             }
             finally
             {
-                Click(page, "_cancelButton");
-                Page<LabelDesignViewController>(app.Main, "MainViewSwap");
+                DesignerApp.Click(page, "_cancelButton");
+                DesignerApp.Page<LabelDesignViewController>(app.Main, "MainViewSwap");
             }
         }
 
@@ -149,10 +135,10 @@ namespace DYMO.Screens.Tests
         public void AFixedLanAddressIsSavedOnlyWithAGatewayInItsSubnet() => InStatusOf("LAN", status =>
         {
             Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_configureNetworkBtn").Enabled), 10000));
-            Click(status, "_configureNetworkBtn");
-            var network = Page<NetworkConfigurationController>(status, "SecondaryViewSwap");
+            DesignerApp.Click(status, "_configureNetworkBtn");
+            var network = DesignerApp.Page<NetworkConfigurationController>(status, "SecondaryViewSwap");
             DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOCheckBox>(network, "_lanConnectionCheckBox").Subviews.OfType<NSButton>().Single().PerformClick(null));
-            var lan = Page<LANConfigurationController>(network, "SecondaryViewSwap");
+            var lan = DesignerApp.Page<LANConfigurationController>(network, "SecondaryViewSwap");
             var address = DesignerApp.Outlet<DYMOTextField>(lan, "_ipAddressTextField");
             // The form shows the printer's settings once they are read.
             Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => !DesignerApp.Outlet<DYMOButton>(lan, "_saveButton").Hidden && address.StringValue == "192.168.1.60"), 10000));
@@ -170,11 +156,11 @@ namespace DYMO.Screens.Tests
             Type("_subnetTextField", "255.255.255.0");
             // A gateway outside the address's subnet: Save does nothing.
             Type("_gatewayTextField", "10.0.1.1");
-            Click(lan, "_saveButton");
+            DesignerApp.Click(lan, "_saveButton");
             Assert.False(lan.ViewModel.IsSettingConfiguration);
 
             Type("_gatewayTextField", "10.0.0.1");
-            Click(lan, "_saveButton");
+            DesignerApp.Click(lan, "_saveButton");
             Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => DesignerApp.Outlet<ViewSwapController>(status, "SecondaryViewSwap").CurrentViewController) == null, 10000));
             var saved = Saved("LAN").Network;
             Assert.False(saved.Dhcp);

@@ -20,14 +20,6 @@ namespace DYMO.Screens.Tests
 {
     public class PrinterScreensTests
     {
-        /// <summary>The page a controller's view swap shows, once it shows one of type T.</summary>
-        static T Page<T>(NSViewController controller, string swap) where T : NSViewController
-        {
-            T page = null;
-            Assert.True(SpinWait.SpinUntil(() => (page = DesignerApp.OnMain(() => DesignerApp.Outlet<ViewSwapController>(controller, swap).CurrentViewController as T)) != null, 10000));
-            return page;
-        }
-
         /// <summary>The status dialog's close button clicked: it runs the view model's close command, and the dialog ends.</summary>
         static void Close(PrinterStatusController status)
         {
@@ -101,7 +93,7 @@ namespace DYMO.Screens.Tests
             var battery = DesignerApp.Outlet<NSTextField>(DesignerApp.Outlet<PrinterSelectionButton>(region, "_printerSelectionButton"), "_batteryLevelLabel");
             Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => battery.StringValue).Contains("80"), 10000));
             DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(page, "_cancelButton").PerformClick(null));
-            Page<LabelDesignViewController>(app.Main, "MainViewSwap");
+            DesignerApp.Page<LabelDesignViewController>(app.Main, "MainViewSwap");
         }
 
         /// <summary>Picks a printer from a printer drop-down's menu, as the user does.</summary>
@@ -120,14 +112,14 @@ namespace DYMO.Screens.Tests
             ChooseFromDropDown(DesignerApp.OnMain(() => page.ChildViewControllers.OfType<PrinterRegionController>().Single()), "ML");
             DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(page, "_printerStatusButton").PerformClick(null));
             var status = DesignerApp.Dialog<PrinterStatusController>();
-            var settings = Page<MLStatusController>(status, "StatusViewSwap");
+            var settings = DesignerApp.Page<MLStatusController>(status, "StatusViewSwap");
 
             DesignerApp.OnMain(() => DesignerApp.Outlet<DYMORadioButton>(settings, "_limitedDiscRadBtn").PerformClick(null));
             var printers = Path.Combine(app.Home, "printers.json");
             Assert.True(SpinWait.SpinUntil(() => File.ReadAllText(printers).Contains("\"Discoverability\": \"Limited\""), 10000));
             Close(status);
             DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(page, "_cancelButton").PerformClick(null));
-            Page<LabelDesignViewController>(app.Main, "MainViewSwap");
+            DesignerApp.Page<LabelDesignViewController>(app.Main, "MainViewSwap");
         }
 
         [Fact]
@@ -142,18 +134,18 @@ namespace DYMO.Screens.Tests
                 try
                 {
                     DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_configureNetworkBtn").PerformClick(null));
-                    var network = Page<NetworkConfigurationController>(status, "SecondaryViewSwap");
+                    var network = DesignerApp.Page<NetworkConfigurationController>(status, "SecondaryViewSwap");
                     var lan = DesignerApp.Outlet<DYMOCheckBox>(network, "_lanConnectionCheckBox");
 
                     // The LAN check box, clicked, turns the view model to the LAN page.
                     DesignerApp.OnMain(() => lan.Subviews.OfType<NSButton>().Single().PerformClick(null));
                     Assert.True(network.ViewModel.IsLan);
-                    Page<LANConfigurationController>(network, "SecondaryViewSwap");
+                    DesignerApp.Page<LANConfigurationController>(network, "SecondaryViewSwap");
 
                     // The view model back on Wi-Fi clears the box and lists the printer's networks.
                     DesignerApp.OnMain(() => network.ViewModel.IsLan = false);
                     Assert.False(DesignerApp.OnMain(() => lan.IsChecked));
-                    var list = Page<WifiNetworkListController>(Page<WifiConfigurationController>(network, "SecondaryViewSwap"), "ViewSwap");
+                    var list = DesignerApp.Page<WifiNetworkListController>(DesignerApp.Page<WifiConfigurationController>(network, "SecondaryViewSwap"), "ViewSwap");
                     Assert.Equal(new[] { "Office", "Guest" }, DesignerApp.OnMain(() => DesignerApp.Outlet<NSCollectionView>(list, "_networkListCollectionView")
                         .VisibleItems.Select(i => DesignerApp.Outlet<NSTextField>(i, "_ssidTextField").StringValue).ToArray()));
                 }
@@ -178,8 +170,8 @@ namespace DYMO.Screens.Tests
             try
             {
                 DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_configureNetworkBtn").PerformClick(null));
-                var wifi = Page<WifiConfigurationController>(Page<NetworkConfigurationController>(status, "SecondaryViewSwap"), "SecondaryViewSwap");
-                var list = Page<WifiNetworkListController>(wifi, "ViewSwap");
+                var wifi = DesignerApp.Page<WifiConfigurationController>(DesignerApp.Page<NetworkConfigurationController>(status, "SecondaryViewSwap"), "SecondaryViewSwap");
+                var list = DesignerApp.Page<WifiNetworkListController>(wifi, "ViewSwap");
                 DesignerApp.OnMain(() =>
                 {
                     // A click on the second network, Guest.
@@ -187,22 +179,22 @@ namespace DYMO.Screens.Tests
                     networks.SelectionIndexPaths = new NSSet(NSIndexPath.Create(0, 1));
                     networks.Delegate.ItemsSelected(networks, networks.SelectionIndexPaths);
                 });
-                var join = Page<WifiNetworkConfigureController>(wifi, "ViewSwap");
+                var join = DesignerApp.Page<WifiNetworkConfigureController>(wifi, "ViewSwap");
                 DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(join, "_connectButton").PerformClick(null));
                 Assert.True(SpinWait.SpinUntil(() => PrintersFile.Load().Printers.Single(p => p.Name == "LW Wireless").WiFi?.SSID == "Guest", 10000));
 
                 // Back on the network list once joined, whose Cancel closes the network part.
-                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(Page<WifiNetworkListController>(wifi, "ViewSwap"), "_cancelButton").PerformClick(null));
+                DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(DesignerApp.Page<WifiNetworkListController>(wifi, "ViewSwap"), "_cancelButton").PerformClick(null));
                 Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_disconnectNetworkBtn").Enabled), 10000));
                 DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_disconnectNetworkBtn").PerformClick(null));
-                var disconnect = Page<DisconnectNetworkController>(status, "SecondaryViewSwap");
+                var disconnect = DesignerApp.Page<DisconnectNetworkController>(status, "SecondaryViewSwap");
                 DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(disconnect, "_yesButton").PerformClick(null));
                 Assert.True(SpinWait.SpinUntil(() => PrintersFile.Load().Printers.Single(p => p.Name == "LW Wireless").WiFi == null, 10000));
 
                 // On no network, its network list opens again, to join one.
                 DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_configureNetworkBtn").PerformClick(null));
-                wifi = Page<WifiConfigurationController>(Page<NetworkConfigurationController>(status, "SecondaryViewSwap"), "SecondaryViewSwap");
-                list = Page<WifiNetworkListController>(wifi, "ViewSwap");
+                wifi = DesignerApp.Page<WifiConfigurationController>(DesignerApp.Page<NetworkConfigurationController>(status, "SecondaryViewSwap"), "SecondaryViewSwap");
+                list = DesignerApp.Page<WifiNetworkListController>(wifi, "ViewSwap");
                 Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => DesignerApp.Outlet<NSCollectionView>(list, "_networkListCollectionView").VisibleItems.Length) == 2, 10000));
             }
             finally
