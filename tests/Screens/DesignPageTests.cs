@@ -129,8 +129,7 @@ namespace DYMO.Screens.Tests
 
                 var path = NSIndexPath.Create(0, 0);
                 var item = (ClipartCollectionViewItem)clipart.GetItem(path);
-                clipart.SelectionIndexPaths = new NSSet(path);
-                clipart.Delegate.ItemsSelected(clipart, clipart.SelectionIndexPaths);
+                DesignerApp.Click(clipart, path);
                 using var image = new MemoryStream();
                 ClipArtManager.GetClipArt(item.Wrapper.Item).CopyTo(image);
                 Assert.Equal(Convert.ToBase64String(image.ToArray()), editor.ViewModel.LabelObject.Data);

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using AppKit;
+using Foundation;
 using DYMO.DCDesktop.Mac;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
@@ -138,6 +139,13 @@ namespace DYMO.Screens.Tests
         /// <summary>The button that a controller's outlet holds, clicked.</summary>
         public static void Click(object controller, string button) =>
             OnMain(() => Outlet<NSButton>(controller, button).PerformClick(null));
+
+        /// <summary>A click on a collection view's item: AppKit selects it and tells the delegate.</summary>
+        public static void Click(NSCollectionView view, NSIndexPath path)
+        {
+            view.SelectionIndexPaths = new NSSet(path);
+            view.Delegate.ItemsSelected(view, view.SelectionIndexPaths);
+        }
 
         /// <summary>The controller of type T at or under <paramref name="root"/>.</summary>
         public static T Find<T>(NSViewController root) where T : NSViewController =>

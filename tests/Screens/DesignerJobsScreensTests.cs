@@ -187,11 +187,11 @@ namespace DYMO.Screens.Tests
                 var list = DesignerApp.Outlet<NSCollectionView>(templates, "_templatesCollectionView");
                 for (int a = 0; a < applications.GetNumberOfItems(0); a++)
                 {
-                    Click(applications, a);
+                    DesignerApp.Click(applications, NSIndexPath.Create(0, a));
                     for (int t = 0; t < list.GetNumberOfItems(0); t++)
                         if (((LabelCollectionViewItem)list.GetItem(t)).Label.LayoutManager.LabelObjects.Count > 0)
                         {
-                            Click(list, t);
+                            DesignerApp.Click(list, NSIndexPath.Create(0, t));
                             return ((LabelCollectionViewItem)list.GetItem(t)).Label;
                         }
                 }
@@ -246,13 +246,6 @@ namespace DYMO.Screens.Tests
                 main.ActiveViewModel = null;
                 main.ActiveViewModel = main.LabelDesignVM;
             });
-        }
-
-        /// <summary>A click on an item: AppKit selects it and tells the delegate.</summary>
-        private static void Click(NSCollectionView view, int item)
-        {
-            view.SelectionIndexPaths = new NSSet(NSIndexPath.Create(0, item));
-            view.Delegate.ItemsSelected(view, view.SelectionIndexPaths);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace DYMO.Screens.Tests
             {
                 var (path, item) = Items(papers).First(i => i.Item2 is MultipleLabelCollectionViewItem paper
                     && !paper.Wrapper.ContainsMoreThanOneLabelInfo && paper.Wrapper.DisplayedLabelInfo.SKU != viewModel.CurrentLabelInfo.SKU);
-                Click(papers, path);
+                DesignerApp.Click(papers, path);
                 return ((MultipleLabelCollectionViewItem)item).Wrapper.DisplayedLabelInfo;
             });
             Assert.Equal(chosen.SKU, viewModel.CurrentLabelInfo.SKU);
@@ -72,7 +72,7 @@ namespace DYMO.Screens.Tests
             DesignerApp.OnMain(() =>
             {
                 var (place, _) = Items(recents).Single(i => ((FavoriteLabelCollectionViewItem)i.Item2).FavoriteLabelWrapper.Item == path);
-                Click(recents, place);
+                DesignerApp.Click(recents, place);
             });
             Assert.Equal(path, page.ViewModel.SelectedLabel.Item);
 
@@ -221,12 +221,5 @@ namespace DYMO.Screens.Tests
             Enumerable.Range(0, (int)view.NumberOfSections)
                 .SelectMany(s => Enumerable.Range(0, (int)view.GetNumberOfItems(s)).Select(i => NSIndexPath.Create(s, i)))
                 .Select(p => (p, view.GetItem(p))).ToArray();
-
-        /// <summary>A click on an item: AppKit selects it and tells the delegate.</summary>
-        private static void Click(NSCollectionView view, NSIndexPath path)
-        {
-            view.SelectionIndexPaths = new NSSet(path);
-            view.Delegate.ItemsSelected(view, view.SelectionIndexPaths);
-        }
     }
 }

@@ -176,8 +176,7 @@ namespace DYMO.Screens.Tests
                 {
                     // A click on the second network, Guest.
                     var networks = DesignerApp.Outlet<NSCollectionView>(list, "_networkListCollectionView");
-                    networks.SelectionIndexPaths = new NSSet(NSIndexPath.Create(0, 1));
-                    networks.Delegate.ItemsSelected(networks, networks.SelectionIndexPaths);
+                    DesignerApp.Click(networks, NSIndexPath.Create(0, 1));
                 });
                 var join = DesignerApp.Page<WifiNetworkConfigureController>(wifi, "ViewSwap");
                 DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(join, "_connectButton").PerformClick(null));
@@ -224,11 +223,7 @@ namespace DYMO.Screens.Tests
                 });
 
                 // A click on the printer found, whose own name is a printer of this host's.
-                DesignerApp.OnMain(() =>
-                {
-                    printers.SelectionIndexPaths = new NSSet(NSIndexPath.Create(0, 0));
-                    printers.Delegate.ItemsSelected(printers, printers.SelectionIndexPaths);
-                });
+                DesignerApp.OnMain(() => DesignerApp.Click(printers, NSIndexPath.Create(0, 0)));
                 Assert.False(NextAfter(""));
                 Assert.False(NextAfter("LW 550"));
                 Assert.True(NextAfter("Front desk"));
