@@ -9,6 +9,7 @@ using DYMO.AddressBook;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.DCDesktop.Interfaces;
+using DYMO.DCDesktop.Mac;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
 using DYMO.DCDesktop.Mac.CustomControls.LabelEditControl;
@@ -330,6 +331,51 @@ namespace DYMO.Screens.Tests
         static bool Checked(NSViewController page, string toggle) => DesignerApp.OnMain(() => DesignerApp.Outlet<ToggleSwitch>(page, toggle).Checked);
 
         [Fact]
+        public void NinetySixDpiChosenInTheDisplayPreferencesIsTheResolutionAgainAfterARestart()
+        {
+            var preferences = ServiceLocator.Instance.CreateServiceFromInterface<IDesktopPreferenceService>().Value;
+            var before = preferences.ScreenDPI;
+            try
+            {
+                var settings = DesignerApp.OpenPreferences();
+                Choose<float>(DesignerApp.Outlet<ResolutionComboBox>(DesignerApp.PreferencesPage<DisplayViewController>(settings, "DisplayButton"), "_resolutionComboBox"), dpi => dpi == 96f);
+                DesignerApp.Click(settings, "SaveButton");
+
+                // The designer started again, as its start command does, with the settings saved.
+                var home = Directory.CreateDirectory(Path.Combine(_app.Home, "restarted", "Documents")).Parent.FullName;
+                var file = Path.Combine(home, "settings.json");
+                File.Copy(Environment.GetEnvironmentVariable("PLUGIN_SETTINGS_FILE"), file);
+                var start = new System.Diagnostics.ProcessStartInfo("dotnet", new[] { "exec", typeof(AppDelegate).Assembly.Location }) { RedirectStandardInput = true, RedirectStandardOutput = true };
+                (start.Environment["HOME"], start.Environment["PLUGIN_SETTINGS_FILE"]) = (home, file);
+                using var designer = System.Diagnostics.Process.Start(start);
+                string Resolution()
+                {
+                    try { return System.Text.Json.JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, string>>(File.ReadAllText(file))["SCREENDPI"]; }
+                    catch (System.Text.Json.JsonException) { return null; }
+                }
+                try
+                {
+                    var shown = System.Threading.Tasks.Task.Run(() =>
+                    {
+                        string line;
+                        while ((line = designer.StandardOutput.ReadLine()) != null && line != "window: DYMO Connect") { }
+                        return line != null;
+                    });
+                    Assert.True(shown.Wait(60000) && shown.Result);
+                    Assert.Equal("96", Resolution());
+                }
+                finally
+                {
+                    designer.Kill();
+                }
+            }
+            finally
+            {
+                DesignerApp.OnMain(() => preferences.ScreenDPI = before);
+            }
+        }
+
+        [Fact]
         public void EachPreferencePageIsSavedAndShownAgainAndCancelKeepsThem()
         {
             var preferences = ServiceLocator.Instance.CreateServiceFromInterface<IDesktopPreferenceService>().Value;
@@ -344,13 +390,13 @@ namespace DYMO.Screens.Tests
                 Choose<string>(DesignerApp.Outlet<StringComboBox>(printing, "_pqComboBox"), q => q == PrintSettingsLoc.PQBarcode);
                 Toggle(DesignerApp.PreferencesPage<RulerSettingsViewController>(settings, "RulersAndGuidesButton"), "_showGuidesToggleSwitch");
                 Toggle(DesignerApp.PreferencesPage<LockLabelSettingsViewController>(settings, "LockLabelButton"), "_lockLabelToggleSwitch");
-                Choose<float>(DesignerApp.Outlet<ResolutionComboBox>(DesignerApp.PreferencesPage<DisplayViewController>(settings, "DisplayButton"), "_resolutionComboBox"), dpi => dpi == 72f);
+                Choose<float>(DesignerApp.Outlet<ResolutionComboBox>(DesignerApp.PreferencesPage<DisplayViewController>(settings, "DisplayButton"), "_resolutionComboBox"), dpi => dpi == 96f);
                 Toggle(DesignerApp.PreferencesPage<DataAnalyticsSettingsViewController>(settings, "DataAnalyticsButton"), "_collectToggleSwitch");
                 Toggle(DesignerApp.PreferencesPage<CheckForUpdatesViewController>(settings, "CheckForUpdateButton"), "_checkForUpdatesToggleSwitch");
                 DesignerApp.Click(settings, "SaveButton");
 
                 Assert.Equal((before.PrintSettings.NumCopies + 1, !before.PrintSettings.Mirror, EDesktopPrintQuality.Barcode), (preferences.PrintSettings.NumCopies, preferences.PrintSettings.Mirror, preferences.PrintSettings.PrintQuality));
-                Assert.Equal((!before.ShowGuides, !before.StartWithLayoutLocked, 72f, !before.DataCollectionAgreement, !before.CheckForUpdates),
+                Assert.Equal((!before.ShowGuides, !before.StartWithLayoutLocked, 96f, !before.DataCollectionAgreement, !before.CheckForUpdates),
                     (preferences.ShowGuides, preferences.StartWithLayoutLocked, preferences.ScreenDPI, shared.DataCollectionAgreement, preferences.CheckForUpdates));
 
                 // Opened again, the pages show what was saved; a change then cancelled is not kept.
@@ -358,7 +404,7 @@ namespace DYMO.Screens.Tests
                 printing = DesignerApp.PreferencesPage<PrinterSettingsViewController>(settings, "PrinterSettingsButton");
                 Assert.Equal(before.PrintSettings.NumCopies + 1, DesignerApp.OnMain(() => DesignerApp.Outlet<IntegerUpDown>(printing, "_copiesUpDown").Value));
                 Assert.Equal(PrintSettingsLoc.PQBarcode, DesignerApp.OnMain(() => DesignerApp.Outlet<StringComboBox>(printing, "_pqComboBox").SelectedItem));
-                Assert.Equal(72f, DesignerApp.OnMain(() => DesignerApp.Outlet<ResolutionComboBox>(DesignerApp.PreferencesPage<DisplayViewController>(settings, "DisplayButton"), "_resolutionComboBox").SelectedItem));
+                Assert.Equal(96f, DesignerApp.OnMain(() => DesignerApp.Outlet<ResolutionComboBox>(DesignerApp.PreferencesPage<DisplayViewController>(settings, "DisplayButton"), "_resolutionComboBox").SelectedItem));
                 var rulers = DesignerApp.PreferencesPage<RulerSettingsViewController>(settings, "RulersAndGuidesButton");
                 Assert.Equal(!before.ShowGuides, Checked(rulers, "_showGuidesToggleSwitch"));
                 Toggle(rulers, "_showGuidesToggleSwitch");

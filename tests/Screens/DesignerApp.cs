@@ -68,13 +68,19 @@ namespace DYMO.Screens.Tests
             Environment.SetEnvironmentVariable("PATH", bin + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
 
             var main = typeof(AppDelegate).Assembly.EntryPoint;
-            new Thread(() => main.Invoke(null, new object[] { Array.Empty<string>() })) { IsBackground = true }.Start();
+            _main = new Thread(() => main.Invoke(null, new object[] { Array.Empty<string>() })) { IsBackground = true };
+            _main.Start();
             Assert.True(SpinWait.SpinUntil(() => NSApplication.SharedApplication.Windows.Any(w => w.ContentViewController is MainViewController), 60000));
             // The rest of the launch is queued behind the window.
             OnMain(() => { });
         }
 
+        private readonly Thread _main;
+
         public string Home { get; }
+
+        /// <summary>The designer has quit: its Main has returned.</summary>
+        public bool Ended => !_main.IsAlive;
 
         /// <summary>Does what the user does and returns the path the program opened (through xdg-open) for it.</summary>
         public string Opened(Action act)

@@ -114,6 +114,31 @@ namespace DYMO.Screens.Tests
         }
 
         [Fact]
+        public void ARecentLabelSelectedStarredAndUnstarredInTheFavoritesLeavesThemWithoutIt()
+        {
+            // The label is third of the recent labels, past the one or two favorites.
+            var path = Path.Combine(_app.Home, "Unstarred label.dymo");
+            foreach (var label in new[] { path, path + ".2.dymo", path + ".3.dymo" })
+            {
+                DesignerApp.OnMain(() => ServiceLocator.Instance.CreateServiceFromInterface<IDCDesktopLabelService>().Value.SaveCurrentDesktopLabel(label)).Wait();
+                ServiceLocator.Instance.CreateServiceFromInterface<IDesktopPreferenceService>().Value.AddLabelToRecent(new FavoriteLabelWrapper(label));
+            }
+
+            var page = _app.ShowPage<OpenLabelViewController>(_app.Main.ViewModel.OpenCommand);
+            var labels = DesignerApp.Outlet<NSCollectionView>(page, "_labelCollectionView");
+            (NSIndexPath, FavoriteLabelCollectionViewItem) Listed() => Items(labels).Select(i => (i.Item1, (FavoriteLabelCollectionViewItem)i.Item2)).SingleOrDefault(i => i.Item2.FavoriteLabelWrapper.Item == path);
+            // The label clicked, then its star; the favorites shown, and its star clicked again.
+            DesignerApp.OnMain(() => DesignerApp.Click(labels, Listed().Item1));
+            DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(Listed().Item2, "_favoriteButton").PerformClick(null));
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOListButton>(page, "_favoritesButton").PerformClick(null));
+            DesignerApp.OnMain(() => DesignerApp.Outlet<NSButton>(Listed().Item2, "_favoriteButton").PerformClick(null));
+            Assert.Null(DesignerApp.OnMain(Listed).Item2);
+
+            DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(page, "_cancelButton").PerformClick(null));
+            AssertBackOnTheDesignPage(() => true);
+        }
+
+        [Fact]
         public void TwoCopiesChosenInThePrintSettingsArePrintedBehindTheSendToPrinterDialog()
         {
             var printed = Path.Combine(_app.Home, "printed");

@@ -15,6 +15,7 @@ using DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterFirmwareUpdate;
 using DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterStatus;
 using DYMO.DCDesktop.Mac.Views;
 using DYMO.LabelAPI.Printers;
+using DYMO.LabelAPI.Public.Interfaces;
 using Xunit;
 
 namespace DYMO.Screens.Tests
@@ -123,6 +124,37 @@ namespace DYMO.Screens.Tests
                     Assert.False(errors.Hidden);
                     Assert.Equal("Cover open", errors.ToolTip);
                 });
+            }
+            finally
+            {
+                DesignerApp.Click(page, "_cancelButton");
+                DesignerApp.Page<LabelDesignViewController>(app.Main, "MainViewSwap");
+            }
+        }
+
+        [Fact]
+        public void AWirelessPrintersStatusShowsItsAccessPointModeAndLeavesIt() => InStatusOf("LW Wireless", status =>
+        {
+            var modes = DesignerApp.Page<LWWStatusController>(() => DesignerApp.Outlet<ViewSwapController>(status, "StatusViewSwap"));
+            // The printer in client mode: its switch shows it once the printer has answered.
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => DesignerApp.Outlet<ToggleSwitch>(modes, "_clientToggleSwitch").Checked), 10000));
+            Assert.False(DesignerApp.OnMain(() => DesignerApp.Outlet<ToggleSwitch>(modes, "_apToggleSwitch").Checked));
+            Assert.Equal(EAPMode.ClientMode, Saved("LW Wireless").APMode);
+        });
+
+        [Fact]
+        public void ThePrinterDropDownShowsTheRollOfAPrinterThatReportsItPresent()
+        {
+            var app = DesignerApp.Instance;
+            var page = app.ShowPage<NewLabelViewController>(app.Main.ViewModel.NewCommand);
+            var dropDown = DesignerApp.Outlet<PrinterSelectionButton>(DesignerApp.OnMain(() => page.ChildViewControllers.OfType<PrinterRegionController>().Single()), "_printerSelectionButton");
+            DesignerApp.OnMain(() => DesignerApp.Outlet<ButtonBox>(dropDown, "ButtonBox").MouseUp(new NSEvent()));
+            try
+            {
+                // "LW 550" reports its roll present, with no validity of its own in the printers file.
+                var item = DesignerApp.OnMain(() => DesignerApp.Outlet<NSMenu>(dropDown, "PopUpMenu").Items.OfType<PrinterInfoMenuItem>().Single(i => i.DymoTag.Name == "LW 550").View);
+                var roll = DesignerApp.Outlet<RollInfoView>(item, "_rollInfoView");
+                Assert.False(DesignerApp.OnMain(() => DesignerApp.Outlet<NSStackView>(roll, "_rollInfoContainer").Hidden));
             }
             finally
             {

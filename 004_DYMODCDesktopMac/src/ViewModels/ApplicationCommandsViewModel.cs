@@ -151,7 +151,7 @@ namespace DYMO.DCDesktop.Mac.ViewModels
 					DYMOMessageBoxResult result = await UserInteractionService.ShowYesNoCancelBox(DCDesktop.Resources.Localization.MainWindowLoc.CloseHeader, DCDesktop.Resources.Localization.MainWindowLoc.CloseText,
 													 DCDesktop.Resources.Localization.MainWindowLoc.Save, DCDesktop.Resources.Localization.MainWindowLoc.DontSave, DCDesktop.Resources.Localization.MainWindowLoc.Cancel, null);
 
-					if (result == DYMOMessageBoxResult.Yes)
+					if (result == DYMOMessageBoxResult.OK)
 					{
 						// Set before saving so a save that finishes later can close the app
 						// through CallCloseApp.

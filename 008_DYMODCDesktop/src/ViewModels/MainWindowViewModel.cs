@@ -339,9 +339,11 @@ namespace DYMO.DCDesktop.ViewModels
                     OnPropertyChanged("CurrentLabelTitle");
                 }
 
-                // must close app, label has been opened from file system
-                if (MustCallCloseApp)
+                // A quit that asked for this save closes the app once the label is saved; a
+                // cancelled save panel leaves it open, and a later save does not close it.
+                if (MustCallCloseApp && !_isDirty)
                     CallCloseApp();
+                MustCallCloseApp = false;
 
                 DYMOCommandManager.Instance.InvalidateRequerySuggested();
             }

@@ -67,6 +67,7 @@ namespace AppKit
 			set {
 				_dataSource = value;
 				_items = null;
+				DropGoneSelection ();
 			}
 		}
 
@@ -150,6 +151,14 @@ namespace AppKit
 		{
 			_items = null;
 			_layout?.InvalidateLayout ();
+			DropGoneSelection ();
+		}
+
+		/// <summary>A selected item that the data source no longer holds is no longer selected, as in AppKit.</summary>
+		void DropGoneSelection ()
+		{
+			if (SelectionIndexPaths.Count > 0)
+				SelectionIndexPaths = new NSSet (SelectionIndexPaths.OfType<NSIndexPath> ().Where (p => p.Section < NumberOfSections && p.Item < GetNumberOfItems (p.Section)).ToArray ());
 		}
 
 		/// <summary>Every item of the data source, and each section's header, asked for once after each reload.</summary>

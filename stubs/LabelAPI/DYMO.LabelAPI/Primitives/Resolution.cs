@@ -6,8 +6,8 @@ namespace DYMO.LabelAPI
     /// <summary>A resolution: dots per inch and scale (1 when not given).</summary>
     public class Resolution : IResolution
     {
-        /// <summary>The resolution of a plain screen.</summary>
-        public const float DEFAULT_DPI = 96;
+        /// <summary>The resolution of a plain screen: on the Mac, its 72 points to the inch, as the screen helper reports.</summary>
+        public const float DEFAULT_DPI = 72;
 
         public float DPI { get; set; }
         public float Scale { get; set; }

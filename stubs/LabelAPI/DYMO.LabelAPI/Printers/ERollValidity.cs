@@ -8,8 +8,9 @@ namespace DYMO.LabelAPI
         RollPresent,
         NoLabelsRoll,
         NoRollPresentInPrinter,
-        OK,
-        Valid,
+        // A valid roll is one state, read as RollPresent by the SDK and as OK or Valid by the designer.
+        OK = RollPresent,
+        Valid = RollPresent,
         NotInRange,
         NotInPrinterFile,
         AuthenticLabelUnknown,

@@ -130,10 +130,12 @@ namespace DYMO.LabelAPI.Printers
 
         #region IAPMode
 
-        public Task<EAPMode?> GetAPMode()
+        /// <summary>The mode comes back a moment later, as a device answers over the network.</summary>
+        public async Task<EAPMode?> GetAPMode()
         {
             CheckConnected();
-            return Task.FromResult(Entry.APMode);
+            await Task.Delay(250);
+            return Entry.APMode;
         }
 
         public Task<EAPMode?> SetAPMode(EAPMode mode)

@@ -75,15 +75,15 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterStatus
 							 .Bind());
 
 			// The source here is the switch and the destination is the view model. User toggles
-			// flow into IsClientModeOn, but a change to IsClientModeOn made elsewhere does not
-			// move the switch.
+			// flow into IsClientModeOn, and the mode the printer reports moves the switch back
+			// through the same two-way binding.
 			Bindings.Add(
                 Binding<bool>.Create()
                              .FromSource(_clientToggleSwitch, nameof(_clientToggleSwitch.Checked))
                              .ToDestination(ViewModel, nameof(ViewModel.IsClientModeOn))
                              .Bind());
 
-            // Same direction as the client switch: only user toggles reach IsAPModeOn.
+            // Same direction as the client switch, both ways.
             Bindings.Add(
                             Binding<bool>.Create()
                                          .FromSource(_apToggleSwitch, nameof(_apToggleSwitch.Checked))

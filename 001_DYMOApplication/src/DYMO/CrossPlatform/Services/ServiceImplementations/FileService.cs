@@ -66,30 +66,28 @@ namespace DYMO.CrossPlatform.Services.ServiceImplementations
 
         /// <summary>
         /// The XML is written to a temporary file first, so a failed save leaves the old file as
-        /// it was.
+        /// it was. It is written before this returns, so a close that saves first finds the label
+        /// saved as soon as the save command has run.
         /// </summary>
-        public async Task<bool> SaveFile(string path, IDYMOXMLSerializable content, bool extensionChanged)
+        public Task<bool> SaveFile(string path, IDYMOXMLSerializable content, bool extensionChanged)
         {
             string temporary = path + ".tmp";
             try
             {
-                await Task.Run(() =>
+                using (new ScopeInvariantLocale())
+                using (XmlWriter writer = XmlWriter.Create(temporary, new XmlWriterSettings { Indent = true }))
                 {
-                    using (new ScopeInvariantLocale())
-                    using (XmlWriter writer = XmlWriter.Create(temporary, new XmlWriterSettings { Indent = true }))
-                    {
-                        content.Serialize(writer);
-                    }
-                    File.Move(temporary, path, true);
-                });
-                return true;
+                    content.Serialize(writer);
+                }
+                File.Move(temporary, path, true);
+                return Task.FromResult(true);
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is XmlException || e is InvalidOperationException)
             {
                 DYMOLog.Error(e);
                 if (File.Exists(temporary))
                     File.Delete(temporary);
-                return false;
+                return Task.FromResult(false);
             }
         }
 
