@@ -31,13 +31,21 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Shared
         #region Public
 
         /// <summary>
-        /// Not read until the margin bindings are created, so it must be set before bindings are
-        /// initialised; a null object leaves the four margin fields with no source.
+        /// The object whose margins the four fields edit; set once the bindings are made, the
+        /// fields are bound again to the new object. A null object leaves them with no source.
         /// </summary>
         public ILabelObject LabelObject
         {
             get { return _labelObject; }
-            set { _labelObject = value; }
+            set
+            {
+                _labelObject = value;
+                if (IsSetUp)
+                {
+                    ClearBindings();
+                    InitializeBindings();
+                }
+            }
         }
 
         #endregion
@@ -139,8 +147,8 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Shared
 
         private IDisposable CreateMarginBinding(NSTextField tf, string ctrlPropName, string marginName)
         {
-            // Binds to whatever LabelObject holds at this moment; assigning a new object later
-            // does not rebind these fields.
+            // Binds to whatever LabelObject holds at this moment; assigning a new object binds
+            // the fields again.
             return Binding<float>.Create().FromSource(LabelObject, $"Margin.{marginName}").ToDestination<float>(tf, ctrlPropName).Bind();
         }
 
