@@ -1,9 +1,9 @@
 // Stand-in for the Apple platform's collection views (see stubs/README.md): once its data source is
-// set or reloaded, the view asks it for every item when an item is next looked up (AppKit makes them
-// when it next lays out) and keeps them, with each section's header when a class is registered for
-// headers (the headers and the items' views shown as the view's subviews); an item made from a
-// registered nib is the class registered under that nib's name, with its outlets filled. Nothing lays
-// out or draws.
+// set or reloaded, the view asks it for every item when an item is next looked up or the view is next
+// shown (AppKit makes them when it next lays out) and keeps them, with each section's header when a
+// class is registered for headers (the headers and the items' views shown as the view's subviews); an
+// item made from a registered nib is the class registered under that nib's name, with its outlets
+// filled. Nothing lays out or draws.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,6 +67,17 @@ namespace AppKit
 			set {
 				_dataSource = value;
 				_items = null;
+			}
+		}
+
+		/// <summary>A hidden collection view that is shown lays out, as in AppKit: it makes its items and headers.</summary>
+		public override bool Hidden {
+			get => base.Hidden;
+			set {
+				bool shown = base.Hidden && !value;
+				base.Hidden = value;
+				if (shown)
+					_ = Items;
 			}
 		}
 
