@@ -1,6 +1,7 @@
 // Stand-in for the Apple platform's NSStoryboard (see stubs/README.md). A storyboard that the
 // app embeds as "<name>.storyboard" gives its scenes (customClass, title), their embed and window
-// content segues, and the objects that outlets and actions connect; no views or layout are read.
+// content segues, and the objects that outlets and actions connect (a view with its frame); no
+// view hierarchy or layout is read.
 // A controller it lacks is the class registered under its identifier (or that identifier with
 // "Controller" added). Outlets are filled with plain controls.
 using System;
@@ -189,10 +190,10 @@ namespace AppKit
 	/// <summary>
 	/// Fills a controller's [Outlet] properties, as loading its storyboard scene would; a collection
 	/// view comes in its scroll view. Of the objects its description (the scene, or a nib's plain
-	/// document) gives, these are read: an object's customClass, a button's type ("check", "radio"…),
-	/// a collection view's layout, a menu item's view (key "view"), a menu's items, and the action of
-	/// a control or menu item. A control with an action that no outlet holds is made too, in the
-	/// container.
+	/// document) gives, these are read: an object's customClass, a view's frame, a button's type
+	/// ("check", "radio"…), a collection view's layout, a menu item's view (key "view"), a menu's
+	/// items, and the action of a control or menu item. A control with an action that no outlet
+	/// holds is made too, in the container.
 	/// </summary>
 	internal static class Outlets
 	{
@@ -242,7 +243,7 @@ namespace AppKit
 				Connect (made, element, owner as NSObject, objects);
 		}
 
-		/// <summary>Makes the object an element describes (an outlet's, without one), with its layout, view or menu items.</summary>
+		/// <summary>Makes the object an element describes (an outlet's, without one), with its frame, layout, view or menu items.</summary>
 		static NSObject Make (XElement element, Type type, Dictionary<XElement, NSObject> objects)
 		{
 			var made = NSStoryboard.Create (type);
@@ -252,6 +253,9 @@ namespace AppKit
 			var layout = element.Elements ().FirstOrDefault (e => (string) e.Attribute ("key") == "collectionViewLayout");
 			if (made is NSCollectionView collectionView && layout != null)
 				collectionView.CollectionViewLayout = (NSCollectionViewLayout) NSStoryboard.Create (ElementType (layout));
+			var frame = element.Elements ("rect").FirstOrDefault (e => (string) e.Attribute ("key") == "frame");
+			if (made is NSView view && frame != null)
+				view.Frame = new CoreGraphics.CGRect ((double) frame.Attribute ("x"), (double) frame.Attribute ("y"), (double) frame.Attribute ("width"), (double) frame.Attribute ("height"));
 			if (made is NSButton button && element.Attribute ("buttonType") != null)
 				button.SetButtonType ((string) element.Attribute ("buttonType") == "check" ? NSButtonType.Switch : Enum.Parse<NSButtonType> ((string) element.Attribute ("buttonType"), true));
 			if (made is NSMenuItem menuItem && element.Elements ().Any (e => (string) e.Attribute ("key") == "view"))
