@@ -1,14 +1,7 @@
-using System;
 using System.Linq;
 using AppKit;
-using DYMO.CrossPlatform.Common.ServiceLocator;
-using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.DCDesktop.Commands;
-using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
-using DYMO.DCDesktop.Mac.CustomControls.MenuItems;
-using DYMO.DCDesktop.Mac.ViewControllers;
-using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
 using DYMO.DCDesktop.Mac.Views;
 using DYMO.LabelAPI.Interfaces;
 using Xunit;
@@ -23,13 +16,9 @@ namespace DYMO.Screens.Tests
         [Fact]
         public void TheClipArtOfAnImageAddedFromTheAddMenuShowsItsCategoriesAndImages()
         {
-            var title = ServiceLocator.Instance.CreateServiceFromInterface<ILabelObjectService>().Value.PotentialLabelObjects.Single(c => c.LabelObjectType == typeof(IImageObject)).DisplayName;
-            var menu = DesignerApp.Outlet<AddLabelObjectMenu>(NSApplication.SharedApplication.Delegate, "_addObjectSubMenuItem");
-            DesignerApp.OnMain(() => menu.PerformActionForItem(Array.FindIndex(menu.Items, i => i.Title == title)));
             DesignerApp.OnMain(() =>
             {
-                var properties = DesignerApp.Find<LabelObjectPropertiesViewController>(DesignerApp.Find<LabelDesignViewController>(_app.Main));
-                var editor = DesignerApp.Find<ViewSwapController>(properties).CurrentViewController;
+                var editor = _app.AddFromAddMenu<IImageObject>();
                 var clipart = DesignerApp.Outlet<NSCollectionView>(editor, "_clipartCollectionView");
                 var expander = DesignerApp.Outlet<ExpanderControl>(editor, "_clipArtExpander");
 

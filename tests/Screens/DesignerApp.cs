@@ -5,11 +5,17 @@ using System.Reflection;
 using System.Threading;
 using AppKit;
 using Foundation;
+using DYMO.CrossPlatform.Common.ServiceLocator;
+using DYMO.CrossPlatform.Services.Interfaces;
 using DYMO.DCDesktop.Mac;
 using DYMO.DCDesktop.Mac.CustomControllers;
 using DYMO.DCDesktop.Mac.CustomControls;
+using DYMO.DCDesktop.Mac.CustomControls.MenuItems;
 using DYMO.DCDesktop.Mac.ViewControllers;
+using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.Dialogs;
+using DYMO.DCDesktop.Mac.Views;
+using DYMO.LabelAPI.Interfaces;
 using Xunit;
 
 // The designer keeps process-wide state (the shared application, the service locator), so its
@@ -151,6 +157,34 @@ namespace DYMO.Screens.Tests
         {
             view.SelectionIndexPaths = new NSSet(path);
             view.Delegate.ItemsSelected(view, view.SelectionIndexPaths);
+        }
+
+        /// <summary>The design page's printer drop-down, its menu and the item of a printer in it.</summary>
+        public static (NSViewController Workspace, NSMenu Menu, PrinterInfoMenuItem Item) DropDownItem(string name)
+        {
+            var design = Page<LabelDesignViewController>(Instance.Main, "MainViewSwap");
+            var workspace = OnMain(() => design.ChildViewControllers.OfType<WorkspaceConfigurationController>().Single());
+            var menu = Outlet<NSMenu>(Outlet<PrinterSelectionButton>(workspace, "_printerSelectionButton"), "PopUpMenu");
+            return (workspace, menu, OnMain(() => menu.Items.OfType<PrinterInfoMenuItem>().Single(i => i.DymoTag.Name == name)));
+        }
+
+        /// <summary>Picks a printer from the design page's printer drop-down, as the user does.</summary>
+        public static void ChoosePrinter(string name)
+        {
+            var (_, menu, item) = DropDownItem(name);
+            OnMain(() => menu.PerformActionForItem(Array.IndexOf(menu.Items, item)));
+            var region = Instance.Main.ViewModel.LabelDesignVM.WorkspaceVM.PrinterRegionVM;
+            Assert.True(SpinWait.SpinUntil(() => OnMain(() => region.CurrentPrinter.Name) == name, 10000));
+        }
+
+        /// <summary>Adds an object of type T from the main menu's Add items: the editor the properties panel shows for it.</summary>
+        public NSViewController AddFromAddMenu<T>() where T : ILabelObject
+        {
+            var title = ServiceLocator.Instance.CreateServiceFromInterface<ILabelObjectService>().Value.PotentialLabelObjects.Single(c => c.LabelObjectType == typeof(T)).DisplayName;
+            var menu = Outlet<AddLabelObjectMenu>(NSApplication.SharedApplication.Delegate, "_addObjectSubMenuItem");
+            menu.PerformActionForItem(Array.FindIndex(menu.Items, i => i.Title == title));
+            var properties = Find<LabelObjectPropertiesViewController>(Find<LabelDesignViewController>(Main));
+            return Find<ViewSwapController>(properties).CurrentViewController;
         }
 
         /// <summary>The controller of type T at or under <paramref name="root"/>.</summary>

@@ -111,24 +111,6 @@ namespace DYMO.Screens.Tests
             }
         }
 
-        /// <summary>The design page's printer drop-down, its menu and the item of a printer in it.</summary>
-        static (NSViewController Workspace, NSMenu Menu, PrinterInfoMenuItem Item) DropDownItem(string name)
-        {
-            var design = DesignerApp.Page<LabelDesignViewController>(DesignerApp.Instance.Main, "MainViewSwap");
-            var workspace = DesignerApp.OnMain(() => design.ChildViewControllers.OfType<WorkspaceConfigurationController>().Single());
-            var menu = DesignerApp.Outlet<NSMenu>(DesignerApp.Outlet<PrinterSelectionButton>(workspace, "_printerSelectionButton"), "PopUpMenu");
-            return (workspace, menu, DesignerApp.OnMain(() => menu.Items.OfType<PrinterInfoMenuItem>().Single(i => i.DymoTag.Name == name)));
-        }
-
-        /// <summary>Picks a printer from the design page's printer drop-down, as the user does.</summary>
-        static void ChoosePrinter(string name)
-        {
-            var (_, menu, item) = DropDownItem(name);
-            DesignerApp.OnMain(() => menu.PerformActionForItem(Array.IndexOf(menu.Items, item)));
-            var region = DesignerApp.Instance.Main.ViewModel.LabelDesignVM.WorkspaceVM.PrinterRegionVM;
-            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => region.CurrentPrinter.Name) == name, 10000));
-        }
-
         [Fact]
         public void ALabelDetectedInAChosenPrinterIsOfferedOnlyWhenItIsNotTheLabelInUse()
         {
@@ -140,9 +122,9 @@ namespace DYMO.Screens.Tests
             PrintersFile.Save(office);
             try
             {
-                var (_, _, item) = DropDownItem("Office");
+                var (_, _, item) = DesignerApp.DropDownItem("Office");
                 Assert.True(SpinWait.SpinUntil(() => ((IRollStatus)item.DymoTag.Printer.PrinterCommunication).SkuNumber == "30256", 10000));
-                ChoosePrinter("Office");
+                DesignerApp.ChoosePrinter("Office");
                 var prompt = DesignerApp.Dialog<OKCancelMessageBoxViewController>();
                 Assert.Equal(DesktopLoc.NewLabelTypeDetectedMessage2, DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(prompt, "_messageTextField").StringValue));
                 DesignerApp.Click(prompt, "_cancelButton");
@@ -150,14 +132,14 @@ namespace DYMO.Screens.Tests
                 Assert.Equal("30252", consumables.CurrentLabelInfo.SKU);
 
                 // The first printer's roll is the label in use: no prompt.
-                ChoosePrinter("LW 550");
+                DesignerApp.ChoosePrinter("LW 550");
                 DesignerApp.AssertNoDialog();
             }
             finally
             {
                 office.Roll.Sku = roll;
                 PrintersFile.Save(office);
-                ChoosePrinter("LW 550");
+                DesignerApp.ChoosePrinter("LW 550");
             }
             Assert.Equal("30252", consumables.CurrentLabelInfo.SKU);
         }
@@ -165,7 +147,7 @@ namespace DYMO.Screens.Tests
         [Fact]
         public void ACustomLabelInAPrinterIsOfferedForDownloadFromTheDropDownAndFailsWithoutTheServer()
         {
-            var (workspace, _, item) = DropDownItem("Custom");
+            var (workspace, _, item) = DesignerApp.DropDownItem("Custom");
             // The drop-down opened, as the user opens it: its items show their printers.
             DesignerApp.OnMain(() => DesignerApp.Outlet<ButtonBox>(DesignerApp.Outlet<PrinterSelectionButton>(workspace, "_printerSelectionButton"), "ButtonBox").MouseUp(new NSEvent()));
             DesignerApp.OnMain(() => { });

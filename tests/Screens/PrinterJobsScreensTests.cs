@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using AppKit;
+using CoreGraphics;
 using DYMO.CrossPlatform.Common.ServiceLocator;
 using DYMO.DCDesktop.Interfaces;
 using DYMO.DCDesktop.Mac.CustomControllers;
@@ -20,7 +21,7 @@ using Xunit;
 
 namespace DYMO.Screens.Tests
 {
-    /// <summary>A printer's firmware update, a Twin Turbo's rolls, a MobileLabeler's cutter, the printer list and a fixed LAN address.</summary>
+    /// <summary>A printer's firmware update, a Twin Turbo's rolls and the roll chosen in its status dialog, a MobileLabeler's cutter, the printer list and a fixed LAN address.</summary>
     public class PrinterJobsScreensTests
     {
         static PrinterEntry Saved(string name) => PrintersFile.Load().Printers.Single(p => p.Name == name);
@@ -86,6 +87,61 @@ namespace DYMO.Screens.Tests
             });
         }
 
+        /// <summary>
+        /// A click in a roll box of the Twin Turbo's status dialog; then the label printed from the
+        /// design page's print settings: the roll its job asks for.
+        /// </summary>
+        static string ClickThenPrint(string box)
+        {
+            InStatusOf("Twin", status =>
+            {
+                var rolls = DesignerApp.Outlet<TwinRollInfoView>(DesignerApp.Page<TwinTurboStatusController>(status, "StatusViewSwap"), "_twinRollInfoView");
+                Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => rolls.ViewModel) != null, 10000));
+                DesignerApp.OnMain(() =>
+                {
+                    var clicked = DesignerApp.Outlet<NSBox>(rolls, box);
+                    var at = clicked.ConvertPointToView(new CGPoint(clicked.Bounds.Width / 2, clicked.Bounds.Height / 2), null);
+                    rolls.MouseUp(new NSEvent { Type = NSEventType.LeftMouseUp, ClickCount = 1, LocationInWindow = at, Window = rolls.Window });
+                });
+            });
+            var design = DesignerApp.Page<LabelDesignViewController>(DesignerApp.Instance.Main, "MainViewSwap");
+
+            var printed = Path.Combine(DesignerApp.Instance.Home, "printed");
+            string[] Jobs() => Directory.Exists(printed) ? Directory.GetFiles(printed, "Twin-*-roll.txt") : Array.Empty<string>();
+            var before = Jobs();
+            DesignerApp.OnMain(() => DesignerApp.Outlet<PrintButton>(design, "_printButton").PrintSettingsButton.PerformClick(null));
+            DesignerApp.Click(DesignerApp.Dialog<PrintSettingsRegionController>(), "_printButton");
+            string[] job = null;
+            Assert.True(SpinWait.SpinUntil(() => (job = Jobs().Except(before).ToArray()).Length == 1, 10000));
+            DesignerApp.AssertNoDialog();
+            return File.ReadAllText(job[0]);
+        }
+
+        [Fact]
+        public void AClickInARollBoxOfTheTwinTurboStatusDialogChoosesTheRollPrintedFrom()
+        {
+            var found = Saved("Twin");
+            // The printer's cover closed, so that it prints.
+            var closed = Saved("Twin");
+            closed.Errors = Array.Empty<string>();
+            PrintersFile.Save(closed);
+            DesignerApp.ChoosePrinter("Twin");
+            var twin = (IPrinterError)DesignerApp.Instance.Main.ViewModel.LabelDesignVM.WorkspaceVM.PrinterRegionVM.CurrentPrinter.PrinterCommunication;
+            try
+            {
+                Assert.True(SpinWait.SpinUntil(() => twin.Errors.Length == 0, 10000));
+                Assert.EndsWith("_Right", ClickThenPrint("_rollRightBox"));
+                Assert.EndsWith("_Left", ClickThenPrint("_rollLeftBox"));
+            }
+            finally
+            {
+                DesignerApp.ChoosePrinter("LW 550");
+                // The printer as it was found: its roll choice and its cover open.
+                PrintersFile.Save(found);
+                Assert.True(SpinWait.SpinUntil(() => twin.Errors.Length != 0, 10000));
+            }
+        }
+
         [Fact]
         public void AMobileLabelersCutterIsExposedAndHiddenFromItsStatusDialog() => InStatusOf("ML", status =>
         {
@@ -96,34 +152,20 @@ namespace DYMO.Screens.Tests
             Assert.True(SpinWait.SpinUntil(() => !Saved("ML").CutterExposed, 10000));
         });
 
-        [Fact]
-        public void ThePrinterDropDownShowsEachPrintersRollBatteryAndErrors()
+        /// <summary>
+        /// The new label page's printer drop-down opened, as the user opens it: the view of each
+        /// printer's item, by name, on the main queue; then the page closed.
+        /// </summary>
+        static void InDropDown(Action<System.Collections.Generic.Dictionary<string, NSView>> act)
         {
             var app = DesignerApp.Instance;
-            // The new label page's drop-down lists every printer.
             var page = app.ShowPage<NewLabelViewController>(app.Main.ViewModel.NewCommand);
             var region = DesignerApp.OnMain(() => page.ChildViewControllers.OfType<PrinterRegionController>().Single());
             var dropDown = DesignerApp.Outlet<PrinterSelectionButton>(region, "_printerSelectionButton");
-            // The drop-down opened, as the user opens it: its items show their printers.
             DesignerApp.OnMain(() => DesignerApp.Outlet<ButtonBox>(dropDown, "ButtonBox").MouseUp(new NSEvent()));
             try
             {
-                DesignerApp.OnMain(() =>
-                {
-                    var items = DesignerApp.Outlet<NSMenu>(dropDown, "PopUpMenu").Items.OfType<PrinterInfoMenuItem>().ToDictionary(i => i.DymoTag.Name, i => i.View);
-                    var roll = DesignerApp.Outlet<RollInfoView>(items["Fw"], "_rollInfoView");
-                    Assert.False(DesignerApp.Outlet<NSStackView>(roll, "_rollInfoContainer").Hidden);
-                    Assert.StartsWith("Address", DesignerApp.Outlet<NSTextField>(roll, "_labelTextField").StringValue);
-                    Assert.True(DesignerApp.Outlet<NSImageView>(items["Fw"], "_errorsImageView").Hidden);
-                    Assert.True(DesignerApp.Outlet<NSTextField>(items["Fw"], "_batteryInfoTextField").Hidden);
-
-                    var battery = DesignerApp.Outlet<NSTextField>(items["ML"], "_batteryInfoTextField");
-                    Assert.False(battery.Hidden);
-                    Assert.Contains("80", battery.StringValue);
-                    var errors = DesignerApp.Outlet<NSImageView>(items["Twin"], "_errorsImageView");
-                    Assert.False(errors.Hidden);
-                    Assert.Equal("Cover open", errors.ToolTip);
-                });
+                DesignerApp.OnMain(() => act(DesignerApp.Outlet<NSMenu>(dropDown, "PopUpMenu").Items.OfType<PrinterInfoMenuItem>().ToDictionary(i => i.DymoTag.Name, i => i.View)));
             }
             finally
             {
@@ -131,6 +173,23 @@ namespace DYMO.Screens.Tests
                 DesignerApp.Page<LabelDesignViewController>(app.Main, "MainViewSwap");
             }
         }
+
+        [Fact]
+        public void ThePrinterDropDownShowsEachPrintersRollBatteryAndErrors() => InDropDown(items =>
+        {
+            var roll = DesignerApp.Outlet<RollInfoView>(items["Fw"], "_rollInfoView");
+            Assert.False(DesignerApp.Outlet<NSStackView>(roll, "_rollInfoContainer").Hidden);
+            Assert.StartsWith("Address", DesignerApp.Outlet<NSTextField>(roll, "_labelTextField").StringValue);
+            Assert.True(DesignerApp.Outlet<NSImageView>(items["Fw"], "_errorsImageView").Hidden);
+            Assert.True(DesignerApp.Outlet<NSTextField>(items["Fw"], "_batteryInfoTextField").Hidden);
+
+            var battery = DesignerApp.Outlet<NSTextField>(items["ML"], "_batteryInfoTextField");
+            Assert.False(battery.Hidden);
+            Assert.Contains("80", battery.StringValue);
+            var errors = DesignerApp.Outlet<NSImageView>(items["Twin"], "_errorsImageView");
+            Assert.False(errors.Hidden);
+            Assert.Equal("Cover open", errors.ToolTip);
+        });
 
         [Fact]
         public void AWirelessPrintersStatusShowsItsAccessPointModeAndLeavesIt() => InStatusOf("LW Wireless", status =>
@@ -143,25 +202,12 @@ namespace DYMO.Screens.Tests
         });
 
         [Fact]
-        public void ThePrinterDropDownShowsTheRollOfAPrinterThatReportsItPresent()
+        public void ThePrinterDropDownShowsTheRollOfAPrinterThatReportsItPresent() => InDropDown(items =>
         {
-            var app = DesignerApp.Instance;
-            var page = app.ShowPage<NewLabelViewController>(app.Main.ViewModel.NewCommand);
-            var dropDown = DesignerApp.Outlet<PrinterSelectionButton>(DesignerApp.OnMain(() => page.ChildViewControllers.OfType<PrinterRegionController>().Single()), "_printerSelectionButton");
-            DesignerApp.OnMain(() => DesignerApp.Outlet<ButtonBox>(dropDown, "ButtonBox").MouseUp(new NSEvent()));
-            try
-            {
-                // "LW 550" reports its roll present, with no validity of its own in the printers file.
-                var item = DesignerApp.OnMain(() => DesignerApp.Outlet<NSMenu>(dropDown, "PopUpMenu").Items.OfType<PrinterInfoMenuItem>().Single(i => i.DymoTag.Name == "LW 550").View);
-                var roll = DesignerApp.Outlet<RollInfoView>(item, "_rollInfoView");
-                Assert.False(DesignerApp.OnMain(() => DesignerApp.Outlet<NSStackView>(roll, "_rollInfoContainer").Hidden));
-            }
-            finally
-            {
-                DesignerApp.Click(page, "_cancelButton");
-                DesignerApp.Page<LabelDesignViewController>(app.Main, "MainViewSwap");
-            }
-        }
+            // "LW 550" reports its roll present, with no validity of its own in the printers file.
+            var roll = DesignerApp.Outlet<RollInfoView>(items["LW 550"], "_rollInfoView");
+            Assert.False(DesignerApp.Outlet<NSStackView>(roll, "_rollInfoContainer").Hidden);
+        });
 
         [Fact]
         public void AFixedLanAddressIsSavedOnlyWithAGatewayInItsSubnet() => InStatusOf("LAN", status =>
