@@ -14,11 +14,13 @@ using Xunit.Abstractions;
 
 namespace DYMO.Screens.Tests
 {
-    /// <summary>The quit tests run after all others: a quit ends the designer that they share.</summary>
+    /// <summary>The quit tests run after all others, which keep xunit's order: a quit ends the designer that they share.</summary>
     public class QuitLast : ITestCollectionOrderer
     {
+        private readonly ITestCollectionOrderer _order = new Xunit.Sdk.DefaultTestCollectionOrderer();
+
         public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections) =>
-            testCollections.OrderBy(c => c.DisplayName.EndsWith(nameof(QuitScreensTests)));
+            _order.OrderTestCollections(testCollections).OrderBy(c => c.DisplayName.EndsWith(nameof(QuitScreensTests)));
     }
 
     public class QuitScreensTests

@@ -77,7 +77,7 @@ namespace DYMO.Screens.Tests
             DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(box, "_cancelButton").PerformClick(null));
             Assert.True(answer.Wait(5000));
             Assert.Equal(DYMOMessageBoxResult.Cancel, answer.Result);
-            Assert.Null(NSApplication.SharedApplication.ModalWindow);
+            DesignerApp.AssertNoDialog();
             Assert.Equal(windows, NSApplication.SharedApplication.Windows.Length);
         }
     }
