@@ -124,6 +124,34 @@ namespace DYMO.Screens.Tests
         }
 
         [Fact]
+        public void SelectAllOnTheDataSelectionChecksEveryRowForImportAndUncheckingItClearsThem()
+        {
+            var path = Path.Combine(_app.Home, "three.csv");
+            File.WriteAllText(path, "Name\nAnn\nBob\nCid\n");
+            BrowseOnTheImportPage(path);
+            var selection = DesignerApp.Dialog<DataSelectionViewController>();
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => selection.ViewModel.DataTable?.Rows.Count == 3), 10000));
+            DesignerApp.OnMain(() =>
+            {
+                var selectAll = DesignerApp.Outlet<DYMOCheckBox>(selection, "_selectAllCheckBox");
+                var import = DesignerApp.Outlet<DYMOButton>(selection, "_importButton");
+                void Click() => selectAll.Subviews.OfType<NSButton>().Single().PerformClick(null);
+                Click();
+                Assert.True(selectAll.IsChecked);
+                Assert.True(import.Enabled);
+                Click();
+                Assert.False(import.Enabled);
+                Click();
+                import.PerformClick(null);
+            });
+
+            var main = _app.Main.ViewModel;
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => main.ActiveViewModel == main.LabelDesignVM), 10000));
+            Assert.Equal(new[] { "Ann", "Bob", "Cid" }, Data.CurrentDataTable.Rows.Select(r => r["Name"]));
+            DesignerApp.OnMain(() => Data.CurrentDataTable = null);
+        }
+
+        [Fact]
         public void AFileOfAnotherTypeChosenOnTheImportPageIsReportedAndLeavesTheData()
         {
             UseNames("Kept");

@@ -57,6 +57,8 @@ namespace DYMO.Screens.Tests
                   { "Name": "ML", "DriverName": "DYMO MobileLabeler", "Model": "LabelManager", "Family": "LabelManager", "Discoverability": "General", "Battery": { "Level": 80 } },
                   { "Name": "Office", "DriverName": "DYMO LabelWriter 550", "Connection": "Network", "Roll": { "Sku": "30252", "LabelsRemaining": 80 } },
                   { "Name": "Custom", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "S0999999", "Validity": "OK" } },
+                  { "Name": "Empty", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "30252", "LabelsRemaining": 0, "Validity": "NoLabelsRoll" } },
+                  { "Name": "Range", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "30252", "LabelsRemaining": 40, "Validity": "NotInRange" } },
                   { "Name": "Fw", "DriverName": "DYMO LabelWriter 550", "Roll": { "Sku": "30252", "LabelsRemaining": 50, "Validity": "OK" },
                     "Firmware": { "Version": "1.0", "AvailableVersion": "1.1", "AvailableFile": "fw-1.1.bin" } },
                   { "Name": "Twin", "DriverName": "DYMO LabelWriter 550 Twin Turbo", "Model": "LabelWriterTwinTurbo", "Errors": [ "Cover open" ],

@@ -210,6 +210,19 @@ namespace DYMO.Screens.Tests
         });
 
         [Fact]
+        public void AnEmptyRollShowsNoRollPanelInTheStatusDialogAndARollOutOfRangeShowsItsLabelsRemaining()
+        {
+            NSView Panel(PrinterStatusController status) => DesignerApp.Outlet<NSView>(DesignerApp.Outlet<ViewSwapController>(status, "StatusViewSwap").CurrentViewController, "_mainView");
+            InStatusOf("Empty", status => Assert.True(DesignerApp.OnMain(() => Panel(status).Hidden)));
+            InStatusOf("Range", status => DesignerApp.OnMain(() =>
+            {
+                Assert.False(Panel(status).Hidden);
+                var roll = DesignerApp.Outlet<RollStatusView>(DesignerApp.Outlet<ViewSwapController>(status, "StatusViewSwap").CurrentViewController, "_rollStatusView");
+                Assert.Contains("40", DesignerApp.Outlet<NSTextField>(roll, "_labelsRemainingCountLabel").StringValue);
+            }));
+        }
+
+        [Fact]
         public void AFixedLanAddressIsSavedOnlyWithAGatewayInItsSubnet() => InStatusOf("LAN", status =>
         {
             Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOButton>(status, "_configureNetworkBtn").Enabled), 10000));

@@ -191,7 +191,7 @@ namespace AppKit
 	/// Fills a controller's [Outlet] properties, as loading its storyboard scene would; a collection
 	/// view comes in its scroll view. Of the objects its description (the scene, or a nib's plain
 	/// document) gives, these are read: an object's customClass, a view's frame, a button's type
-	/// ("check", "radio"…), a collection view's layout, a menu item's view (key "view"), a menu's
+	/// ("check", "radio"…), whether a table view allows multiple selection, a collection view's layout, a menu item's view (key "view"), a menu's
 	/// items, and the action of a control or menu item. A control with an action that no outlet
 	/// holds is made too, in the container.
 	/// </summary>
@@ -258,6 +258,8 @@ namespace AppKit
 				view.Frame = new CoreGraphics.CGRect ((double) frame.Attribute ("x"), (double) frame.Attribute ("y"), (double) frame.Attribute ("width"), (double) frame.Attribute ("height"));
 			if (made is NSButton button && element.Attribute ("buttonType") != null)
 				button.SetButtonType ((string) element.Attribute ("buttonType") == "check" ? NSButtonType.Switch : Enum.Parse<NSButtonType> ((string) element.Attribute ("buttonType"), true));
+			if (made is NSTableView table)
+				table.AllowsMultipleSelection = (string) element.Attribute ("allowsMultipleSelection") == "YES";
 			if (made is NSMenuItem menuItem && element.Elements ().Any (e => (string) e.Attribute ("key") == "view"))
 				menuItem.View = new NSView ();
 			if (made is NSMenu menu)

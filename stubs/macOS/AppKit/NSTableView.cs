@@ -91,9 +91,14 @@ namespace AppKit
 			SetSelection (byExtendingSelection ? SelectedRows.Concat (indexes) : indexes);
 		}
 
+		/// <summary>A table allows one selected row unless told otherwise.</summary>
+		public bool AllowsMultipleSelection { get; set; }
+
+		/// <summary>Selects every row of a table that allows multiple selection; does nothing on one that does not.</summary>
 		public void SelectAll (NSObject sender)
 		{
-			SetSelection (Enumerable.Range (0, (int) RowCount).Select (i => (nuint) i));
+			if (AllowsMultipleSelection)
+				SetSelection (Enumerable.Range (0, (int) RowCount).Select (i => (nuint) i));
 		}
 
 		public void DeselectAll (NSObject sender) => SetSelection (Enumerable.Empty<nuint> ());

@@ -8,12 +8,13 @@ namespace DYMO.LabelAPI
         RollPresent,
         NoLabelsRoll,
         NoRollPresentInPrinter,
-        // A valid roll is one state, read as RollPresent by the SDK and as OK or Valid by the designer.
-        OK = RollPresent,
-        Valid = RollPresent,
         NotInRange,
         NotInPrinterFile,
         AuthenticLabelUnknown,
-        Unsupported
+        Unsupported,
+        // A valid roll is one state, read as RollPresent by the SDK and as OK or Valid by the designer;
+        // the aliases stand last, so every other state keeps a value of its own.
+        OK = RollPresent,
+        Valid = RollPresent
     }
 }
