@@ -212,14 +212,22 @@ namespace DYMO.Screens.Tests
         [Fact]
         public void AnEmptyRollShowsNoRollPanelInTheStatusDialogAndARollOutOfRangeShowsItsLabelsRemaining()
         {
-            NSView Panel(PrinterStatusController status) => DesignerApp.Outlet<NSView>(DesignerApp.Outlet<ViewSwapController>(status, "StatusViewSwap").CurrentViewController, "_mainView");
-            InStatusOf("Empty", status => Assert.True(DesignerApp.OnMain(() => Panel(status).Hidden)));
-            InStatusOf("Range", status => DesignerApp.OnMain(() =>
+            static RollDetectionStatusController RollPage(PrinterStatusController status) => DesignerApp.Page<RollDetectionStatusController>(status, "StatusViewSwap");
+            InStatusOf("Empty", status =>
             {
-                Assert.False(Panel(status).Hidden);
-                var roll = DesignerApp.Outlet<RollStatusView>(DesignerApp.Outlet<ViewSwapController>(status, "StatusViewSwap").CurrentViewController, "_rollStatusView");
-                Assert.Contains("40", DesignerApp.Outlet<NSTextField>(roll, "_labelsRemainingCountLabel").StringValue);
-            }));
+                var page = RollPage(status);
+                Assert.True(DesignerApp.OnMain(() => DesignerApp.Outlet<NSView>(page, "_mainView").Hidden));
+            });
+            InStatusOf("Range", status =>
+            {
+                var page = RollPage(status);
+                DesignerApp.OnMain(() =>
+                {
+                    Assert.False(DesignerApp.Outlet<NSView>(page, "_mainView").Hidden);
+                    var roll = DesignerApp.Outlet<RollStatusView>(page, "_rollStatusView");
+                    Assert.Contains("40", DesignerApp.Outlet<NSTextField>(roll, "_labelsRemainingCountLabel").StringValue);
+                });
+            });
         }
 
         [Fact]

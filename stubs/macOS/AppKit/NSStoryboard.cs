@@ -191,9 +191,9 @@ namespace AppKit
 	/// Fills a controller's [Outlet] properties, as loading its storyboard scene would; a collection
 	/// view comes in its scroll view. Of the objects its description (the scene, or a nib's plain
 	/// document) gives, these are read: an object's customClass, a view's frame, a button's type
-	/// ("check", "radio"…), whether a table view allows multiple selection, a collection view's layout, a menu item's view (key "view"), a menu's
-	/// items, and the action of a control or menu item. A control with an action that no outlet
-	/// holds is made too, in the container.
+	/// ("check", "radio"…), whether a table view allows multiple selection, a collection view's
+	/// layout, a menu item's view (key "view"), a menu's items, and the action of a control or menu
+	/// item. A control with an action that no outlet holds is made too, in the container.
 	/// </summary>
 	internal static class Outlets
 	{
