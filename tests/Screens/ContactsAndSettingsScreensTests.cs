@@ -25,6 +25,7 @@ using DYMO.DCDesktop.Mac.ViewControllers.SettingsViewControllers;
 using DYMO.DCDesktop.Mac.Views;
 using DYMO.DCDesktop.Resources.Localization;
 using DYMO.DCDesktop.Misc;
+using DYMO.LabelAPI;
 using DYMO.LabelAPI.Helpers;
 using DYMO.LabelAPI.Interfaces;
 using Foundation;
@@ -111,10 +112,12 @@ namespace DYMO.Screens.Tests
         static void Check(AddressBookEntryViewItem item) =>
             DesignerApp.OnMain(() => DesignerApp.Outlet<DYMOCheckBox>(item, "_checkBox").Subviews.OfType<NSButton>().Single().PerformClick(null));
 
-        static AddressBookEntryViewItem[] Shown(object controller, int count)
+        static AddressBookEntryViewItem[] Shown(object controller, int count) => Shown(controller, "_addressesCollectionView", count);
+
+        static AddressBookEntryViewItem[] Shown(object controller, string grid, int count)
         {
             AddressBookEntryViewItem[] items = null;
-            Assert.True(SpinWait.SpinUntil(() => (items = DesignerApp.OnMain(() => DesignerApp.Outlet<NSCollectionView>(controller, "_addressesCollectionView").VisibleItems.OfType<AddressBookEntryViewItem>().ToArray())).Length == count, 10000));
+            Assert.True(SpinWait.SpinUntil(() => (items = DesignerApp.OnMain(() => DesignerApp.Outlet<NSCollectionView>(controller, grid).VisibleItems.OfType<AddressBookEntryViewItem>().ToArray())).Length == count, 10000));
             return items;
         }
 
@@ -257,13 +260,57 @@ namespace DYMO.Screens.Tests
             var lists = DesignerApp.Outlet<AddressListComboBox>(editor, "_addressListComboBox");
             var cloud = DesignerApp.OnMain(() => editor.ViewModel.AddressLists.Where(l => l.ID < 0).Select(l => l.Name).ToList());
             Assert.Equal(new[] { ManageContactsLoc.GoogleContacts, ManageContactsLoc.MicrosoftOutlook, ManageContactsLoc.AppleContactsMenuTitle }, cloud);
-            foreach (var name in cloud)
+            // Apple's contacts need no sign-in (and stay loaded once a test has given some).
+            foreach (var name in cloud.Take(2))
             {
                 Choose<AddressList>(lists, l => l.Name == name);
                 Until(() => editor.ViewModel.SelectedAddressList.Name == name && !editor.ViewModel.IsLoadingEntries);
                 // The grid, as it is shown, has no contacts, and says so.
                 Shown(editor, 0);
                 Assert.False(DesignerApp.OnMain(() => DesignerApp.Outlet<NSTextField>(editor, "_noContactsLabel").Hidden));
+            }
+        }
+
+        [Fact]
+        public void AppleContactsInManageContactsListTheStoresContactsWithAnyInfoAndTheSearchNarrowsThem()
+        {
+            using var contacts = DesignerApp.AppleContacts();
+            DesignerApp.ChooseMenuItem("_manageContactsMenuItem");
+            var dialog = DesignerApp.Dialog<ManageContactsViewController>();
+            // The Apple segment, the last, clicked.
+            DesignerApp.OnMain(() => DesignerApp.Outlet<AddressOptionsSegmentControl>(dialog, "_optionsSegmentedControl").Subviews.OfType<SegmentItemView<EContactMode>>().Last().MouseDown(new NSEvent { ClickCount = 1 }));
+            var apple = (AppleContactsViewController)typeof(ManageContactsViewController).GetField("_appleContactsVC", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+            string[] Names(int count) => Shown(apple, "_contactsCollectionView", count).Select(i => i.AddressEntry.RawData.Split("\r\n")[0]).ToArray();
+
+            Assert.Equal(new[] { "Ann Lee", "Bo Ray", "Cy Fox" }, Names(3).Order());
+            Type(DesignerApp.Outlet<DYMOTextField>(apple, "_searchTextField"), "austin");
+            Assert.Equal("Bo Ray", Names(1).Single());
+            Close(dialog);
+        }
+
+        [Fact]
+        public void TwoAppleContactsTickedInAnAddressObjectPrintALabelWithEachAddress()
+        {
+            using var contacts = DesignerApp.AppleContacts();
+            var editor = NewAddressObject();
+            var data = ServiceLocator.Instance.CreateServiceFromInterface<IDataService>().Value;
+            try
+            {
+                Choose<AddressList>(DesignerApp.Outlet<AddressListComboBox>(editor, "_addressListComboBox"), l => l.Name == ManageContactsLoc.AppleContactsMenuTitle);
+                Until(() => editor.ViewModel.SelectedAddressList.Name == ManageContactsLoc.AppleContactsMenuTitle && !editor.ViewModel.IsLoadingEntries);
+                var cards = Shown(editor, 3);
+                foreach (var card in cards.Where(c => !c.AddressEntry.RawData.StartsWith("Cy ")))
+                    Check(card);
+                Until(() => data.CurrentDataTable?.Rows.Count == 2);
+
+                var labels = Print().Where(f => f.EndsWith(".xml")).Select(File.ReadAllText).ToArray();
+                Assert.Equal(2, labels.Length);
+                Assert.Contains(labels, l => l.Contains("12 Main St"));
+                Assert.Contains(labels, l => l.Contains("3 Elm Rd"));
+            }
+            finally
+            {
+                DesignerApp.OnMain(() => data.CurrentDataTable = null);
             }
         }
 

@@ -19,6 +19,7 @@ using DYMO.DCDesktop.Mac.ViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObjectControllers;
 using DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObjectControllers.QRObjectControllers;
+using DYMO.DCDesktop.Mac.ViewControllers.Dialogs;
 using DYMO.DCDesktop.Mac.ViewControllers.Papers;
 using DYMO.DCDesktop.Mac.ViewControllers.Shared;
 using DYMO.DCDesktop.Mac.Views;
@@ -387,6 +388,47 @@ namespace DYMO.Screens.Tests
                 var entry = DesignerApp.Find<QRWebPageEntryViewController>(editor);
                 ((NSTextView)DesignerApp.Outlet<NSBox>(entry, "_boxControl").ContentView).InsertText(new NSString("dymo.example"));
                 Assert.Equal("dymo.example", ((MappableValueDataHolder)editor.ViewModel.LabelObject.DataHolder).Value.Text);
+                DeleteSelected();
+            });
+        }
+
+        [Fact]
+        public void AnAppleContactChosenForAVCardQRCodeFillsItsFields()
+        {
+            using var contacts = DesignerApp.AppleContacts();
+            var (editor, entry) = DesignerApp.OnMain(() =>
+            {
+                var editor = (QRCodeObjectController)AddObject<IQRCodeObject>();
+                var types = DesignerApp.Outlet<QRTypeComboBox>(editor, "_qrTypeComboBox");
+                DesignerApp.Outlet<NSMenu>(types, "PopUpMenu").PerformActionForItem(types.Items.IndexOf(EQRCodeType.vCard));
+                return (editor, DesignerApp.Find<QRVCardEntryViewController>(editor));
+            });
+            // Insert Contact, then Apple in the menu it opens.
+            DesignerApp.Click(entry, "_insertContactButton");
+            DesignerApp.OnMain(() =>
+            {
+                var menu = DesignerApp.Outlet<NSMenu>(entry, "_contactSelectionMenu");
+                menu.PerformActionForItem(Array.IndexOf(menu.Items, DesignerApp.Outlet<NSMenuItem>(entry, "_appleMenuItem")));
+            });
+
+            var dialog = DesignerApp.Dialog<ContactSelectionViewController>();
+            Assert.True(SpinWait.SpinUntil(() => DesignerApp.OnMain(() => dialog.ViewModel.Contacts?.Rows.Count == 3), 10000));
+            DesignerApp.OnMain(() =>
+            {
+                Assert.True(DesignerApp.Outlet<DYMOCheckBox>(dialog, "_selectAllCheckBox").Hidden);
+                var table = DesignerApp.Outlet<NSTableView>(dialog, "_tableView");
+                NSView Cell(string column, int row) => dialog.GetViewForItem(table, table.TableColumns().Single(c => c.Identifier == column), row);
+                var ann = Enumerable.Range(0, 3).Single(row => ((NSTableCellView)Cell("Name", row)).TextField.StringValue == "Ann Lee");
+                Assert.Equal("555-0100", ((NSTableCellView)Cell("Phone", ann)).TextField.StringValue);
+                ((RadioButtonTableCellView)Cell("Radio", ann)).Subviews.OfType<NSButton>().Single().PerformClick(null);
+                DesignerApp.Outlet<DYMOButton>(dialog, "_importButton").PerformClick(null);
+            });
+
+            DesignerApp.AssertNoDialog();
+            DesignerApp.OnMain(() =>
+            {
+                var vCard = (VCardDataHolder)editor.ViewModel.LabelObject.DataHolder;
+                Assert.Equal(("555-0100", "ann@example.com", "12 Main St\nSpringfield, IL 62704\nUSA"), (vCard.PhoneNumber, vCard.Email, vCard.Address));
                 DeleteSelected();
             });
         }

@@ -219,6 +219,36 @@ namespace DYMO.Screens.Tests
             return OnMain(() => (T)settings.ChildViewControllers.OfType<ViewSwapController>().Single().CurrentViewController);
         }
 
+        /// <summary>
+        /// The Apple contacts store holds a file of its own with 3 contacts (Ann Lee, Bo Ray, Cy Fox,
+        /// each with a phone, an e-mail and an address) and a 4th with only an empty name, until the
+        /// result is disposed.
+        /// </summary>
+        public static IDisposable AppleContacts()
+        {
+            var path = Path.Combine(Instance.Home, Guid.NewGuid().ToString("N") + "-contacts.json");
+            File.WriteAllText(path, """
+                { "Contacts": [
+                  { "GivenName": "Bo", "FamilyName": "Ray", "PhoneNumbers": [ { "Label": "work", "Value": "555-0101" } ],
+                    "EmailAddresses": [ { "Label": "home", "Value": "bo@example.com" } ],
+                    "PostalAddresses": [ { "Label": "work", "Street": "3 Elm Rd", "City": "Austin", "State": "TX", "PostalCode": "73301" } ] },
+                  { "GivenName": "Ann", "FamilyName": "Lee", "PhoneNumbers": [ { "Label": "mobile", "Value": "555-0100" } ],
+                    "EmailAddresses": [ { "Label": "work", "Value": "ann@example.com" } ],
+                    "PostalAddresses": [ { "Label": "home", "Street": "12 Main St", "City": "Springfield", "State": "IL", "PostalCode": "62704", "Country": "USA" } ] },
+                  { "GivenName": "", "FamilyName": "" },
+                  { "GivenName": "Cy", "FamilyName": "Fox", "PhoneNumbers": [ { "Label": "cabin", "Value": "555-0102" } ],
+                    "EmailAddresses": [ { "Label": "cabin", "Value": "cy@example.com" } ],
+                    "PostalAddresses": [ { "Label": "cabin", "Street": "9 Oak Ave", "City": "Salem", "State": "OR", "PostalCode": "97301" } ] } ] }
+                """);
+            Environment.SetEnvironmentVariable("DYMO_CONTACTS_FILE", path);
+            return new ContactsFile();
+        }
+
+        private sealed class ContactsFile : IDisposable
+        {
+            public void Dispose() => Environment.SetEnvironmentVariable("DYMO_CONTACTS_FILE", null);
+        }
+
         public static T OnMain<T>(Func<T> func)
         {
             T result = default;

@@ -191,9 +191,10 @@ namespace AppKit
 	/// Fills a controller's [Outlet] properties, as loading its storyboard scene would; a collection
 	/// view comes in its scroll view. Of the objects its description (the scene, or a nib's plain
 	/// document) gives, these are read: an object's customClass, a view's frame, a button's type
-	/// ("check", "radio"…), whether a table view allows multiple selection, a collection view's
-	/// layout, a menu item's view (key "view"), a menu's items, and the action of a control or menu
-	/// item. A control with an action that no outlet holds is made too, in the container.
+	/// ("check", "radio"…), whether a table view allows multiple selection and its columns (with
+	/// their identifiers), a collection view's layout, a menu item's view (key "view"), a menu's
+	/// items, and the action of a control or menu item. A control with an action that no outlet
+	/// holds is made too, in the container.
 	/// </summary>
 	internal static class Outlets
 	{
@@ -258,8 +259,13 @@ namespace AppKit
 				view.Frame = new CoreGraphics.CGRect ((double) frame.Attribute ("x"), (double) frame.Attribute ("y"), (double) frame.Attribute ("width"), (double) frame.Attribute ("height"));
 			if (made is NSButton button && element.Attribute ("buttonType") != null)
 				button.SetButtonType ((string) element.Attribute ("buttonType") == "check" ? NSButtonType.Switch : Enum.Parse<NSButtonType> ((string) element.Attribute ("buttonType"), true));
-			if (made is NSTableView table)
+			if (made is NSTableView table) {
 				table.AllowsMultipleSelection = (string) element.Attribute ("allowsMultipleSelection") == "YES";
+				foreach (var column in element.Elements ("tableColumns").Elements ("tableColumn"))
+					table.AddColumn ((NSTableColumn) (objects.TryGetValue (column, out var madeColumn) ? madeColumn : Make (column, typeof (NSTableColumn), objects)));
+			}
+			if (made is NSTableColumn tableColumn)
+				tableColumn.Identifier = (string) element.Attribute ("identifier");
 			if (made is NSMenuItem menuItem && element.Elements ().Any (e => (string) e.Attribute ("key") == "view"))
 				menuItem.View = new NSView ();
 			if (made is NSMenu menu)

@@ -1,5 +1,5 @@
-// Stand-in for the Apple platform's contact records and their keys (see stubs/README.md): the
-// store stand-in holds none, so a record is never filled.
+// Stand-in for the Apple platform's contact records and their keys (see stubs/README.md): a record
+// is one contact of the contacts file that the store stand-in reads.
 using Foundation;
 
 namespace Contacts
@@ -10,17 +10,37 @@ namespace Contacts
 
 	public class CNContact : NSObject
 	{
+		internal CNContact (string identifier, string givenName, string familyName, CNLabeledValue<CNPhoneNumber> [] phoneNumbers, CNLabeledValue<NSString> [] emailAddresses, CNLabeledValue<CNPostalAddress> [] postalAddresses)
+		{
+			Identifier = identifier;
+			GivenName = givenName;
+			FamilyName = familyName;
+			PhoneNumbers = phoneNumbers;
+			EmailAddresses = emailAddresses;
+			PostalAddresses = postalAddresses;
+		}
+
 		public string Identifier { get; }
 
-		public CNLabeledValue<CNPhoneNumber> [] PhoneNumbers { get; } = new CNLabeledValue<CNPhoneNumber> [0];
+		public string GivenName { get; }
 
-		public CNLabeledValue<NSString> [] EmailAddresses { get; } = new CNLabeledValue<NSString> [0];
+		public string FamilyName { get; }
 
-		public CNLabeledValue<CNPostalAddress> [] PostalAddresses { get; } = new CNLabeledValue<CNPostalAddress> [0];
+		public CNLabeledValue<CNPhoneNumber> [] PhoneNumbers { get; }
+
+		public CNLabeledValue<NSString> [] EmailAddresses { get; }
+
+		public CNLabeledValue<CNPostalAddress> [] PostalAddresses { get; }
 	}
 
 	public class CNLabeledValue<T> : NSObject where T : NSObject
 	{
+		public CNLabeledValue (string label, T value)
+		{
+			Label = label;
+			Value = value;
+		}
+
 		public string Label { get; }
 
 		public T Value { get; }
@@ -28,11 +48,25 @@ namespace Contacts
 
 	public class CNPhoneNumber : NSObject
 	{
+		public CNPhoneNumber (string stringValue)
+		{
+			StringValue = stringValue;
+		}
+
 		public string StringValue { get; }
 	}
 
 	public class CNPostalAddress : NSObject
 	{
+		public string Street { get; init; }
+
+		public string City { get; init; }
+
+		public string State { get; init; }
+
+		public string PostalCode { get; init; }
+
+		public string Country { get; init; }
 	}
 
 	public static class CNContactKey
