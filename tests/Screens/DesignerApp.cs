@@ -240,13 +240,13 @@ namespace DYMO.Screens.Tests
                     "EmailAddresses": [ { "Label": "cabin", "Value": "cy@example.com" } ],
                     "PostalAddresses": [ { "Label": "cabin", "Street": "9 Oak Ave", "City": "Salem", "State": "OR", "PostalCode": "97301" } ] } ] }
                 """);
-            Environment.SetEnvironmentVariable("DYMO_CONTACTS_FILE", path);
+            Environment.SetEnvironmentVariable(Contacts.CNContactStore.PathVariable, path);
             return new ContactsFile();
         }
 
         private sealed class ContactsFile : IDisposable
         {
-            public void Dispose() => Environment.SetEnvironmentVariable("DYMO_CONTACTS_FILE", null);
+            public void Dispose() => Environment.SetEnvironmentVariable(Contacts.CNContactStore.PathVariable, null);
         }
 
         public static T OnMain<T>(Func<T> func)

@@ -55,7 +55,7 @@ namespace Contacts
 		{
 			error = null;
 			bool stop = false;
-			foreach (var contact in Contacts ()) {
+			foreach (var contact in Contacts) {
 				block (contact, ref stop);
 				if (stop)
 					break;
@@ -66,16 +66,21 @@ namespace Contacts
 		/// <summary>The contact with that identifier, or null with an error.</summary>
 		public CNContact GetUnifiedContact<T> (string identifier, T [] keys, out NSError error) where T : ICNKeyDescriptor
 		{
-			var contact = Contacts ().FirstOrDefault (c => c.Identifier == identifier);
+			var contact = Contacts.FirstOrDefault (c => c.Identifier == identifier);
 			error = contact == null ? new NSError () : null;
 			return contact;
 		}
 
+		CNContact [] _contacts;
+
 		/// <summary>
 		/// The file's contacts ({ "Contacts": [ { "GivenName", "FamilyName", "PhoneNumbers",
-		/// "EmailAddresses", "PostalAddresses" } ] }), each identified by its place in the file.
+		/// "EmailAddresses", "PostalAddresses" } ] }), each identified by its place in the file; read
+		/// once for this store.
 		/// </summary>
-		static CNContact [] Contacts ()
+		CNContact [] Contacts => _contacts ??= Read ();
+
+		static CNContact [] Read ()
 		{
 			if (ContactsFile is not string path)
 				return new CNContact [0];
