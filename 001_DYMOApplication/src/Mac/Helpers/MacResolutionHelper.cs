@@ -10,9 +10,9 @@ namespace DYMO.Application.Mac.Helpers
 		// convert physical measurements(inch) to pixel for display
 		public static float ToScaledPixelFromInches(this float inches, IResolution resolution)
 		{
-			// Divides by Scale, while the point, size and rect overloads of the same name multiply
-			// by it, so the two forms give different pixels whenever Scale is not 1.
-			return inches * resolution.DPI / resolution.Scale;
+			// Multiplies by Scale, as the point, size and rect overloads of the same name do,
+			// so the two forms give the same pixels whatever the Scale.
+			return inches * resolution.DPI * resolution.Scale;
 		}
 
 		// convert Virtual Points To Inches from screen coordinates
