@@ -32,6 +32,12 @@ namespace AppKit
 			if (WeakDelegate != null)
 				NSApplication.SharedApplication.SendAction (new Selector ("comboBoxSelectionDidChange:"), WeakDelegate, new NSNotification ("NSComboBoxSelectionDidChangeNotification", this));
 		}
+
+		public void DeselectItem (nint index)
+		{
+			if (SelectedIndex == index)
+				SelectedIndex = -1;
+		}
 	}
 
 	public abstract class NSComboBoxDataSource : NSObject

@@ -78,8 +78,10 @@ namespace DYMO.Application.Mac.MVVM.Binding
 
 		public T Value {
 			get {
-				// With no selection SelectedIndex is -1, and that is passed on to the data source
-				// as it is.
+				// With no selection SelectedIndex is -1, and the default value is returned.
+				if (Control.SelectedIndex < 0) {
+					return default(T);
+				}
 				NSObject obj = Control.DataSource.ObjectValueForItem (Control, Control.SelectedIndex);
 				return Converter.PropertyGetConverter (obj);
 			}
@@ -89,6 +91,11 @@ namespace DYMO.Application.Mac.MVVM.Binding
 				string valAsString = value.ToString ();
 				int index = (int)Control.DataSource.IndexOfItem (Control, valAsString);
 				Control.StringValue = valAsString;
+				if (index >= 0) {
+					Control.SelectItem (index);
+				} else if (Control.SelectedIndex >= 0) {
+					Control.DeselectItem (Control.SelectedIndex);
+				}
 			}
 		}
 
