@@ -74,8 +74,8 @@ namespace DYMO.Application.Shared.Helpers
             request.AddQueryParameter("pageSize", "1000");
 
             var response =  await _googleClient.ExecuteAsync<ListConnectionsResponse>(request);
-            // Only 200 and 400 are handled. Any other status returns an empty collection without
-            // throwing, so callers cannot tell a failure apart from an account with no contacts.
+            // Any status other than 200 throws, so callers can tell a failure apart from an
+            // account with no contacts.
             if (response.StatusCode == HttpStatusCode.OK)
             {
                 var people = response.Data.Connections;
@@ -99,6 +99,10 @@ namespace DYMO.Application.Shared.Helpers
             else if (response.StatusCode == HttpStatusCode.BadRequest)
             {
                 throw new Exception("Bad Request to Google Contacts : " + response.Content);
+            }
+            else
+            {
+                throw new Exception("Google Contacts request failed (" + response.StatusCode + ") : " + response.Content);
             }
 
 

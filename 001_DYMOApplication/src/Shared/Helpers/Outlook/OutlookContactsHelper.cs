@@ -194,8 +194,8 @@ namespace DYMO.Application.Shared.Helpers.Outlook
                     // JsonProperty names above apply.
                     var response = await _outlookClient.ExecuteAsync(request);
 
-                    // A non-OK page ends the loop but keeps the contacts gathered from earlier
-                    // pages, so a failure partway through returns a partial list.
+                    // A non-OK page throws, so callers can tell a failure apart from an account
+                    // with no contacts.
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
                         OutlookContactFeed feed = JsonConvert.DeserializeObject<OutlookContactFeed>(response.Content);
@@ -212,7 +212,7 @@ namespace DYMO.Application.Shared.Helpers.Outlook
                     }
                     else
                     {
-                        nextCallURL = null;
+                        throw new Exception("Outlook Contacts request failed (" + response.StatusCode + ") : " + response.Content);
                     }
                 }
             }
