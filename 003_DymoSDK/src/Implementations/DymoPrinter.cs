@@ -92,15 +92,17 @@ namespace DymoSDK.Implementations
             {
                 if (_printFactInstance?.Printers != null)
                 {
+                    var refreshTasks = new List<Task>();
                     foreach (var printer in _printFactInstance.Printers)
                     {
-                        // Each refresh runs on a background task that is not awaited, so the
-                        // returned list may not yet reflect the connection state read here.
-                        Task.Run(() =>
+                        // Each refresh runs on a background task; all of them are waited on so
+                        // the returned list reflects the connection state read here.
+                        refreshTasks.Add(Task.Run(() =>
                         {
-                            AssignPrinterInfo(printer);
-                        });
+                            return AssignPrinterInfo(printer);
+                        }));
                     }
+                    Task.WaitAll(refreshTasks.ToArray());
                 }
             }
             catch (Exception ex)
@@ -111,7 +113,10 @@ namespace DymoSDK.Implementations
                 throw new Exception("Error getting printers", ex);
             }
 
-            return _printersList;
+            lock (_printerListLock)
+            {
+                return _printersList.ToList();
+            }
         }
 
         /// <summary>
@@ -311,8 +316,7 @@ namespace DymoSDK.Implementations
                     {
                         SetContinuousBlackColor(label._instanceLabel);
                         SetBarcodeResolution(label._instanceLabel, printerName);
-                        hasUpdateAfterPrint = label._instanceLabel.LayoutManager.LabelObjects.OfType<IUpdateAfterPrint>().Count() > 0;
-                        if (hasUpdateAfterPrint) break;
+                        hasUpdateAfterPrint |= label._instanceLabel.LayoutManager.LabelObjects.OfType<IUpdateAfterPrint>().Count() > 0;
                     }
 
                     if (hasUpdateAfterPrint)
@@ -413,7 +417,7 @@ namespace DymoSDK.Implementations
         /// Store the metadata from the printer object in our module printer class.
         /// </summary>
         /// <param name="printer">Useful info for the printer, driver, is connected, type, (twin turbo) roll selection.</param>
-        private async void AssignPrinterInfo(IPrinter printer)
+        private async Task AssignPrinterInfo(IPrinter printer)
         {
             var connected = false;
             // Printers without IPrinterInfo are recorded as not connected and not local.
