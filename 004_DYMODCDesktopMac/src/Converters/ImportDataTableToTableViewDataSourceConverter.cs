@@ -50,14 +50,14 @@ namespace DYMO.DCDesktop.Mac.Converters
 		{
 			NSTableColumn col;
 
-			// Column 0 is kept as the radio column; extra columns are cleared only when their
-			// count differs from the new table's, and sorting is reset first because the old
-			// descriptors point at removed columns.
-			if (_tableVW.ColumnCount > 1 && _tableVW.ColumnCount != dt.Columns.Count)
+			// Column 0 is kept as the radio column; extra columns are cleared when their count
+			// differs from the new table's (or always without a radio column), and sorting is
+			// reset first because the old descriptors point at removed columns.
+			if (!_withRadioColumn || (_tableVW.ColumnCount > 1 && _tableVW.ColumnCount != dt.Columns.Count + 1))
 			{
 				_tableVW.SortDescriptors = new NSSortDescriptor[0];
 
-				while (_tableVW.ColumnCount != 1)
+				while (_tableVW.ColumnCount > (_withRadioColumn ? 1 : 0))
 				{
 					_tableVW.RemoveColumn(_tableVW.TableColumns().LastOrDefault());
 				}
@@ -100,7 +100,7 @@ namespace DYMO.DCDesktop.Mac.Converters
 			{
 				var columns = _tableVW.TableColumns();
 				// Existing columns are renamed in place; the index shifts by one past the radio
-				// column, so without a radio column the first pass reads index -1 and throws.
+				// column.
 				for (int i = _withRadioColumn ? 1 : 0; i < _tableVW.ColumnCount; i++)
 				{
 					col = columns[i];
