@@ -10,14 +10,14 @@ namespace DYMO.DCDesktop.Mac.CustomControls
     {
         public ButtonBox(CGRect frame, NSView buttonView)
         {
-            // Zero margins and no border or title let buttonView, given the same frame, fill the
-            // box.
+            // Zero margins and no border or title let buttonView, given the box's size at a zero
+            // origin, fill the box.
             Frame = frame;
             ContentViewMargins = new CGSize();
             BoxType = NSBoxType.Custom;
             BorderType = NSBorderType.NoBorder;
             TitlePosition = NSTitlePosition.NoTitle;
-            buttonView.Frame = frame;
+            buttonView.Frame = new CGRect(0, 0, frame.Width, frame.Height);
             AddSubview(buttonView);
         }
 
