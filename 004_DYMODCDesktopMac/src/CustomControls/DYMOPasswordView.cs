@@ -392,13 +392,14 @@ namespace DYMO.DCDesktop.Mac.CustomControls
         #region Overridden methods
 
         /// <summary>
-        /// Raises GotFocusChanged and returns true without calling the base method.
+        /// Raises GotFocusChanged and returns the result of the base method.
         /// </summary>
         public override bool BecomeFirstResponder()
         {
+            var result = base.BecomeFirstResponder();
             GotFocusChanged?.Invoke(this, EventArgs.Empty);
             
-            return true;
+            return result;
         }
 
         #endregion Overridden methods
@@ -485,14 +486,15 @@ namespace DYMO.DCDesktop.Mac.CustomControls
         #region Overridden methods
 
         /// <summary>
-        /// Raises GotFocusChanged and returns true without calling the base method, as the plain
+        /// Raises GotFocusChanged and returns the result of the base method, as the plain
         /// field does.
         /// </summary>
         public override bool BecomeFirstResponder()
         {
+            var result = base.BecomeFirstResponder();
             GotFocusChanged?.Invoke(this, EventArgs.Empty);
 
-            return true;
+            return result;
         }
         #endregion Overridden methods
 
