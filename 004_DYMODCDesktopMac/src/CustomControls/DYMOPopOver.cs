@@ -209,13 +209,13 @@ namespace DYMO.DCDesktop.Mac.CustomControls
                     break;
                 case EPopOverPlacement.BottomCentered:
                     {
-                        position.X += ((relativeWin.Frame.X / 2) + (padding / 2));
+                        position.X += (relativeWin.Frame.X + (padding / 2));
                         position.Y += (relativeWin.Frame.Y - window.Frame.Height);
                     }
                     break;
                 case EPopOverPlacement.AboveCentered:
                     {
-                        position.X += ((relativeWin.Frame.X / 2) + (padding / 2));
+                        position.X += (relativeWin.Frame.X + (padding / 2));
                         position.Y += (relativeWin.Frame.Y + control.Frame.Height);
                     }
                     break;
