@@ -133,6 +133,8 @@ namespace DYMO.DCDesktop.Mac.CustomControls.DataMapping
         public NSView GetViewForItem(NSTableView tableView, NSTableColumn tableColumn, nint row)
         {
             var item = CheckeableItems[(int)row];
+            if (!CreateListFromSpecialItems && LabelObject != null)
+                item.IsSelected = LabelObject.GetMappedColumns().Contains(item.ItemID);
             var frame = new CGRect(0, 0, ITEM_WIDTH, ITEM_HEIGHT);
             DataMappingListItem cell = new DataMappingListItem(item.ItemID, item.ItemTextDisplay, item.IsSelected, frame);
             cell.OnSelect += OnSelectDataMappingItem;
