@@ -594,6 +594,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls.LabelEditControl
 
 				MapEditBoxMac.CloseMapEditBox();
 				MapEditBoxMac = null;
+				ViewModel.IsMapEditBoxOpened = false;
 			}
 		}
 
@@ -626,7 +627,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls.LabelEditControl
 			IsMapEditBoxOpened = open;
 			// MapEditBoxMac is null here if the object type cannot open the box or open is false
 			// after closing.
-			MapEditBoxMac.SetOpen();
+			MapEditBoxMac?.SetOpen();
 		}
 
 		#endregion Map Edit Box
