@@ -30,9 +30,9 @@ namespace DYMO.DCDesktop.Mac.CustomControls.LabelEditControl
 		void Initialize ()
 		{
 			BoxType = NSBoxType.NSBoxCustom;
-			TitlePosition = NSTitlePosition.NSNoTitle;
+			TitlePosition = NSTitlePosition.NoTitle;
 
-			BorderType = NSBorderType.NSLineBorder;
+			BorderType = NSBorderType.LineBorder;
 			BorderColor = UIColors.DYMOBlue;
 
 			ContentViewMargins = new CGSize (0, 0);
