@@ -96,7 +96,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls.LabelEditControl
 				var iv2 = v2 as ISupportsZIndex;
 				if(iv1 == null)
 				{
-					return -1;
+					return iv2 == null ? 0 : -1;
 				}
 
 				if(iv2 == null){
