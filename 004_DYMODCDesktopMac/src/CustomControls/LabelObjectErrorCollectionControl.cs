@@ -136,9 +136,9 @@ namespace DYMO.DCDesktop.Mac.CustomControls
 			float itemViewWidth = 220f;
 			float itemViewHeight = 20f;
 			float itemViewVerticalSpacing = 5f;
-			// This reads the old content view's height before it is replaced. For a height of 125
+			// This uses the content height that is set after the rows are added. For a height of 125
 			// the first row sits at y 100, then 75, 50 and so on.
-			float currentVerticalPostion = (float)contentView.Frame.Height - itemViewHeight - itemViewVerticalSpacing;
+			float currentVerticalPostion = (float)((labelObjectErrors.Count + 2) * 25) - itemViewHeight - itemViewVerticalSpacing;
 			int totalItemViews = 0;
 
 			// Clearing must come before LocalInitialize, because LocalInitialize replaces
