@@ -59,8 +59,12 @@ namespace DYMO.DCDesktop.Mac.CustomControls
 
         public static DYMOBrush ToDYMOBrush(this CGColor color)
         {
-            // Reads the first three colour components as red, green and blue, and takes alpha from
-            // Alpha.
+            // Reads the first three colour components as red, green and blue (or the first one as
+            // grey when there are fewer than three), and takes alpha from Alpha.
+            if (color.Components.Length < 3)
+            {
+                return new DYMOSolidColorBrush(new DYMOColor((float)color.Components[0], (float)color.Components[0], (float)color.Components[0], (float)color.Alpha));
+            }
             return new DYMOSolidColorBrush(new DYMOColor((float)color.Components[0], (float)color.Components[1], (float)color.Components[2], (float)color.Alpha));
         }
 
