@@ -501,7 +501,8 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             if (FormattedText.FitMode != ETextFitMode.AutoFit && FormattedText.ToString().Trim().Length == 0)
             {
                 needToSetbackFontAndFit = true;
-                originFontSize = FormattedText.AllTextSpans.First().FontInformation.FontSize;
+                if (FormattedText.AllTextSpans.Count > 0)
+                    originFontSize = FormattedText.AllTextSpans.First().FontInformation.FontSize;
                 FormattedText.FitMode = ETextFitMode.AutoFit;
             }
             // Autofit recalculation stays off while spans change and runs once afterwards, for the
@@ -530,6 +531,9 @@ namespace DYMO.DCDesktop.Mac.CustomControls
                     // is inserted at the caret.
                     if (FormattedText.AllTextSpans.Count == 1 && dmts.Equals(FormattedText.AllTextSpans[0]))
                     {
+                        FormattedText.DisableAutoFitCalculations = false;
+                        if (needToSetbackFontAndFit)
+                            FormattedText.FitMode = ETextFitMode.NoFit;
                         return;
                     }
                     FormattedText.RemoveSpan(dmts);
@@ -554,7 +558,8 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             if (needToSetbackFontAndFit)
             {
                 FormattedText.FitMode = ETextFitMode.NoFit;
-                FormattedText.AllTextSpans.First().FontInformation.FontSize = originFontSize;
+                if (FormattedText.AllTextSpans.Count > 0)
+                    FormattedText.AllTextSpans.First().FontInformation.FontSize = originFontSize;
             }
             else
             {
