@@ -101,7 +101,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
                     {
                         Clicked(item, EventArgs.Empty);
                     }
-                    Window.MakeFirstResponder(this);
+                    Window?.MakeFirstResponder(this);
                 }
             }
         }

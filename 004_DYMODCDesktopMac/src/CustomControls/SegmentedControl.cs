@@ -87,11 +87,22 @@ namespace DYMO.DCDesktop.Mac.CustomControls
         }
 
         /// <summary>
-        /// A fresh view is created and added for every item on each call; earlier views are not
-        /// removed here. Items must be non-null and non-empty, because Count is the divisor.
+        /// A fresh view is created and added for every item on each call; earlier segment views
+        /// are removed first. Nothing is built while Items is null; otherwise Items must be
+        /// non-empty, because Count is the divisor.
         /// </summary>
         private void RefreshSegments()
         {
+            foreach (NSView subview in Subviews)
+            {
+                SegmentItemView<T> oldView = subview as SegmentItemView<T>;
+                if (oldView == null)
+                    continue;
+                oldView.Clicked -= SegmentItemClicked;
+                oldView.RemoveFromSuperview();
+            }
+            if (Items == null)
+                return;
             double width = Convert.ToDouble(Frame.Width / Items.Count);
             double x = 0;
             foreach (SegmentedControlItem<T> item in Items)
