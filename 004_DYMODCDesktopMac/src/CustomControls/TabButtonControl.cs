@@ -174,9 +174,9 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             // The action is sent on right mouse down. Left-click selection goes through the
             // MouseDown override.
             SendActionOn(NSEventType.RightMouseDown);
-            // The tracking rectangle is fixed to Bounds at construction. SetFrameSize resizes only
-            // the text field.
-            NSTrackingArea trackingArea = new NSTrackingArea(Bounds, NSTrackingAreaOptions.MouseEnteredAndExited | NSTrackingAreaOptions.ActiveAlways, this, null);
+            // The tracking area follows the visible rect, so it keeps up with frame changes.
+            // SetFrameSize resizes only the text field.
+            NSTrackingArea trackingArea = new NSTrackingArea(Bounds, NSTrackingAreaOptions.MouseEnteredAndExited | NSTrackingAreaOptions.ActiveAlways | NSTrackingAreaOptions.InVisibleRect, this, null);
 
             AddTrackingArea(trackingArea);
 

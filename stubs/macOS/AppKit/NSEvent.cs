@@ -83,6 +83,7 @@ namespace AppKit
 		MouseMoved = 0x02,
 		ActiveInKeyWindow = 0x20,
 		ActiveAlways = 0x80,
+		InVisibleRect = 0x200,
 	}
 
 	public class NSCursor : NSObject

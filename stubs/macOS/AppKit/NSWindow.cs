@@ -81,7 +81,8 @@ namespace AppKit
 			foreach (var (view, area) in Views (ContentView).SelectMany (v => v.TrackingAreas ().Select (a => (v, a))).ToList ()) {
 				if (!area.Options.HasFlag (NSTrackingAreaOptions.MouseEnteredAndExited) || area.Owner is not NSView owner)
 					continue;
-				if (area.Rect.Contains (view.ConvertPointFromView (theEvent.LocationInWindow, null))) {
+				var rect = area.Options.HasFlag (NSTrackingAreaOptions.InVisibleRect) ? view.Bounds : area.Rect;
+				if (rect.Contains (view.ConvertPointFromView (theEvent.LocationInWindow, null))) {
 					if (_entered.Add (area))
 						owner.MouseEntered (theEvent);
 				} else if (_entered.Remove (area))
