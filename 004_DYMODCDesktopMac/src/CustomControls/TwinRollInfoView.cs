@@ -113,6 +113,9 @@ namespace DYMO.DCDesktop.Mac.CustomControls
         {
             base.MouseUp(e);
 
+            if (ViewModel == null)
+                return;
+
             if (IsPointInBox(this._rollLeftBox, e.LocationInWindow))
                 ViewModel.IsRightRollSelected = false;
             else if (IsPointInBox(this._rollRightBox, e.LocationInWindow))
