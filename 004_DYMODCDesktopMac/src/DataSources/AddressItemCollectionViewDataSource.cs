@@ -42,6 +42,7 @@ namespace DYMO.DCDesktop.Mac.DataSources
 			// A reused view item would otherwise keep the selection state of the entry it showed
 			// before.
 			viewItem.Selected = SelectedEntries.Contains(entry);
+			viewItem.OnSelectItemChanged -= AddressViewItem_OnSelectItemChanged;
 			viewItem.OnSelectItemChanged += AddressViewItem_OnSelectItemChanged;
 			viewItem.MainWidthOverride = MainWidthOverride;
 

@@ -38,6 +38,7 @@ namespace DYMO.DCDesktop.Mac.DataSources
 			viewItem.CanEditObjectButtonClick = labelObjectEntry.IsSelected;
 			viewItem.Selected = labelObjectEntry.IsSelected;
 			viewItem.LabelObjectHasError = labelObjectEntry.ObjectNameHasError;
+			viewItem.OnSelectItemChanged -= ObjectViewItem_OnSelectItemChanged;
 			viewItem.OnSelectItemChanged += ObjectViewItem_OnSelectItemChanged;
 			// The editing name is cleared the first time the matching object's item is produced,
 			// so it marks only one pass.
