@@ -122,9 +122,9 @@ namespace DYMO.DCDesktop.Mac.DataSources {
                 }
             }
             else {
-                // With one section, Detected items are counted too, but GetItem reads only Library
-                // items here, so any Detected item pushes the index past the end.
-                retVal = Items.Count(p => p.GroupType != ELabelGroupType.Consumable);
+                // With one section, only Library items are counted, matching what GetItem reads
+                // here.
+                retVal = Items.Count(p => p.GroupType == ELabelGroupType.Library);
             }
 
             return retVal;
