@@ -108,11 +108,12 @@ public class DesktopInteractionService : BaseDesktopUserInteractionService, IDes
         // Popups close before the source is created, and the source exists before publishing, so a
         // close raised while showing already finds it.
         await ClosePopups();
-        _currentActiveWindowSource = new TaskCompletionSource<bool>();
+        var source = new TaskCompletionSource<bool>();
+        _currentActiveWindowSource = source;
 
         EventService.GetEvent<ShowDialogWindowEvent>().Publish(packet);
         // Completes only when CloseActiveWindow runs.
-        return await _currentActiveWindowSource.Task;
+        return await source.Task;
     }
 
     public async Task<DYMOMessageBoxResult> ShowOKBox(string title, string message, string? okText = null,
