@@ -324,12 +324,17 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
                 {
                     if (!ViewModel.SelectionOperations.SelectedEntries.Contains(cdloudEntry))
                     {
+                        cdloudEntry.IsChecked = true;
                         ViewModel.SelectionOperations.SelectedEntries.Add(cdloudEntry);
                     }
                     else
                     {
+                        cdloudEntry.IsChecked = false;
                         ViewModel.SelectionOperations.SelectedEntries.Remove(cdloudEntry);
                     }
+                    source.SelectedEntries = ViewModel.SelectionOperations.SelectedEntries;
+                    ViewModel.SelectedContactsChanged();
+                    _contactsCollectionView.ReloadData();
                 }
             }
         }

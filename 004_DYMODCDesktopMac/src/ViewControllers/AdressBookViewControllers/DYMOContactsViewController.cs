@@ -620,12 +620,17 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
 				{
 					if(!ViewModel.SelectionOperations.SelectedEntries.Contains(selected))
 					{ 
+						selected.IsChecked = true;
 						ViewModel.SelectionOperations.SelectedEntries.Add(selected);
 					} 
 					else 
 					{
+						selected.IsChecked = false;
 						ViewModel.SelectionOperations.SelectedEntries.Remove(selected);
 					}
+					source.SelectedEntries = ViewModel.SelectionOperations.SelectedEntries;
+					ViewModel.SelectedEntriesChanged ();
+					_addressesCollectionView.ReloadData ();
 				}
 			}
 		}

@@ -300,12 +300,16 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
                 {
                     if (!ViewModel.SelectionOperations.SelectedEntries.Contains(item))
                     {
+                        item.IsChecked = true;
                         ViewModel.SelectionOperations.SelectedEntries.Add(item);
                     }
                     else
                     {
+                        item.IsChecked = false;
                         ViewModel.SelectionOperations.SelectedEntries.Remove(item);
                     }
+                    ViewModel.SelectedContactsChanged();
+                    _contactsCollectionview.ReloadData();
                 }
             }
         }
