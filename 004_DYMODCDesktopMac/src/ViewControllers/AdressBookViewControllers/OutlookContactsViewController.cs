@@ -318,12 +318,18 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
                     // A click toggles the entry: selected ones are removed, others are added.
                     if (!this.ViewModel.SelectionOperations.SelectedEntries.Contains (option))
                     {
+                        option.IsChecked = true;
                         this.ViewModel.SelectionOperations.SelectedEntries.Add (option);
                     }
                     else
                     {
+                        option.IsChecked = false;
                         this.ViewModel.SelectionOperations.SelectedEntries.Remove (option);
                     }
+
+                    this.source.SelectedEntries = this.ViewModel.SelectionOperations.SelectedEntries;
+                    this._contactsCollectionView.ReloadData ();
+                    this.ViewModel.SelectedContactsChanged ();
                 }
             }
         }
