@@ -62,6 +62,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObje
             _optionsExpander.ContentView = _counterOptionsStackView;
             // Each expander reports expand and collapse here so the panel height grows or shrinks
             // by the content height.
+            _optionsExpander.OnValueChangeScroll -= ExpanderValueChanged;
             _optionsExpander.OnValueChangeScroll += ExpanderValueChanged;
             // Options starts expanded while Format and Layout start collapsed; ViewHeight is only
             // adjusted by later toggles, so the starting height must already match this mix.
@@ -69,11 +70,13 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObje
 
             _formatExpander.HeaderText = DYMO.DCDesktop.Resources.Localization.EditPropertiesLoc.Format;
             _formatExpander.ContentView = _textFormatEditingViewController;
+            _formatExpander.OnValueChangeScroll -= ExpanderValueChanged;
             _formatExpander.OnValueChangeScroll += ExpanderValueChanged;
             _formatExpander.IsExpanded = false;
 
             _layoutExpander.HeaderText = DYMO.DCDesktop.Resources.Localization.EditPropertiesLoc.Layout;
             _layoutExpander.ContentView = _layoutContainerStackView;
+            _layoutExpander.OnValueChangeScroll -= ExpanderValueChanged;
             _layoutExpander.OnValueChangeScroll += ExpanderValueChanged;
             _layoutExpander.IsExpanded = false;
 
@@ -271,11 +274,11 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObje
             // The text field must be filled and hidden after the toggle is set, since Hidden
             // follows from Checked.
             _prefixToggleSwitch.Checked = !string.IsNullOrEmpty(ViewModel.LabelObject.Prefix);
-            _prefixTextField.StringValue = ViewModel.LabelObject.Prefix;
+            _prefixTextField.StringValue = ViewModel.LabelObject.Prefix ?? string.Empty;
             _prefixTextField.Hidden = !_prefixToggleSwitch.Checked;
 
             _suffixToggleSwitch.Checked = !string.IsNullOrEmpty(ViewModel.LabelObject.Postfix);
-            _suffixTextField.StringValue = ViewModel.LabelObject.Postfix;
+            _suffixTextField.StringValue = ViewModel.LabelObject.Postfix ?? string.Empty;
             _suffixTextField.Hidden = !_suffixToggleSwitch.Checked;
 
             // Collapses or expands the rows to match the toggles just set.
