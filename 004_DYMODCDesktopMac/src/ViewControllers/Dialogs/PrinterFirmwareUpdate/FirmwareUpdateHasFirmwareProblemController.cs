@@ -26,7 +26,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterFirmwareUpdate
         {
         }
 
-        public FirmwareUpdateHasFirmwareProblemController():base("FirmwareUpdateDownloading", NSBundle.MainBundle)
+        public FirmwareUpdateHasFirmwareProblemController():base("FirmwareUpdateHasFirmwareProblem", NSBundle.MainBundle)
         {
         }
 
