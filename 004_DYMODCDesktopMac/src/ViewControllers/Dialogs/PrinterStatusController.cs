@@ -32,6 +32,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs
 		private ViewSwapController _statusViewSwap;
 		private ViewSwapController _secondaryViewSwap;
 		private object _secondaryContent;
+		private IPrinterInfo _subscribedPrinterInfo;
 
 		protected ViewSwapController StatusViewSwap
 		{
@@ -360,16 +361,41 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs
 
 			// Run on each appearance, because the window does not exist yet when the view loads.
 			View.Window.RemoveTitlebar();
+			AttachPrinterInfo();
+		}
+
+		public override void ViewDidDisappear()
+		{
+			base.ViewDidDisappear();
+			DetachPrinterInfo();
+		}
+
+		private void AttachPrinterInfo()
+		{
+			DetachPrinterInfo();
+			if (ViewModel?.Printer?.PrinterCommunication is IPrinterInfo printerInfo)
+			{
+				printerInfo.IsConnectedChanged += PrinterInfo_IsConnectedChanged;
+				_subscribedPrinterInfo = printerInfo;
+			}
+		}
+
+		private void DetachPrinterInfo()
+		{
+			if (_subscribedPrinterInfo != null)
+			{
+				_subscribedPrinterInfo.IsConnectedChanged -= PrinterInfo_IsConnectedChanged;
+				_subscribedPrinterInfo = null;
+			}
 		}
 
 		protected override void OnViewModelSet()
 		{
 			base.OnViewModelSet();
 
-			// This handler is added in OnViewModelSet and is never removed here, so each new
-			// ViewModel adds one more subscription on its communication object.
-			if (ViewModel?.Printer?.PrinterCommunication is IPrinterInfo printerInfo)
-				printerInfo.IsConnectedChanged += PrinterInfo_IsConnectedChanged;
+			// The handler moves to the new ViewModel's communication object; the previous
+			// subscription is removed first.
+			AttachPrinterInfo();
 		}
 
 		private void InitializeViewSwapBindings()
