@@ -34,6 +34,11 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.ImportDataViewControllers
         /// programmatic uncheck does not wipe the selection it is reporting.
         /// </summary>
         private bool _resetIndexCollection = true;
+        /// <summary>
+        /// Raised while the select-all checkbox drives the table selection, so that
+        /// SelectionDidChange does not toggle indices the checkbox has already set.
+        /// </summary>
+        private bool _syncingTableSelection;
 
         #endregion
         public DataSelectionViewController(NativeHandle handle) : base(handle) => Initialize();
@@ -156,6 +161,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.ImportDataViewControllers
                 SelectedIndexCollection.Clear();
             }
 
+            _syncingTableSelection = true;
             if (_selectAllCheckBox.IsChecked)
             {
                 _tableView.SelectAll(this);
@@ -164,6 +170,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.ImportDataViewControllers
             {
                 _tableView.DeselectAll(this);
             }
+            _syncingTableSelection = false;
             // Radio states are read from SelectedIndexCollection, so a reload is needed for them
             // to reflect the new selection.
             _tableView.ReloadData();
@@ -263,7 +270,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.ImportDataViewControllers
         {
             // Each selected row toggles its index: an index that was absent is added, and one that
             // was already present is removed.
-            if (_tableView.SelectedRowCount > 0)
+            if (!_syncingTableSelection && _tableView.SelectedRowCount > 0)
             {
                 foreach (var row in _tableView.SelectedRows)
                 {
