@@ -63,7 +63,8 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Shared
                  {
                     _currentLabelObject = value;
                     InitBindings();
-                    RefreshCheckedItems();
+                    if (ViewLoaded)
+                        RefreshCheckedItems();
                  }
             }
         }
@@ -165,6 +166,8 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Shared
         protected override void InitializeBindings()
         {
             InitBindings();
+            if (CurrentLabelObject != null && VM != null)
+                RefreshCheckedItems();
         }
 
 
@@ -532,7 +535,11 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Shared
                 // Handlers are detached from the view model and the event service. Those sources
                 // outlive this panel and would otherwise keep it reachable and keep invoking its
                 // handlers.
-                UnSubscribeEventsChanged();
+                if (EventsCheckSubcribed)
+                {
+                    UnSubscribeEventsChanged();
+                    EventsCheckSubcribed = false;
+                }
             }
 
             base.Dispose(disposing);
