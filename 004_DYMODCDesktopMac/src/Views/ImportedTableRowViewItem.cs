@@ -69,7 +69,7 @@ namespace DYMO.DCDesktop.Mac.Views
         private void InitFromRow()
         {
             // A null entry leaves the text as it was.
-            if (RowEntry != null)
+            if (RowEntry != null && _rowTextField != null)
             {
                 _rowTextField.StringValue = RowEntry.TextValue;
             }
