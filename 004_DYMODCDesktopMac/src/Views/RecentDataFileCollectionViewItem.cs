@@ -89,6 +89,15 @@ namespace DYMO.DCDesktop.Mac.Views
         {
             // The layer is created here, before Selected writes its background color.
             _contentView.WantsLayer = true;
+            var collectionView = CollectionView;
+            if (collectionView != null)
+            {
+                foreach (var item in collectionView.VisibleItems)
+                {
+                    if (item != this && item.Selected)
+                        item.Selected = false;
+                }
+            }
             Selected = true;
         }
 
