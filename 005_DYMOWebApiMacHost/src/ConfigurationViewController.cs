@@ -169,9 +169,9 @@ namespace DYMO.WebApi.Mac.Host
         [Action("OnOkClick:")]
         private void OnOkClick(NSObject sender)
         {
+            var result = stpPort.IntValue;
             if (btnUseSinglePort.State == NSCellStateValue.On)
             {
-                int result;
                 // A forced port is accepted only when the text parses to 41951–41960 inclusive.
                 var portValid = int.TryParse(txtPort.StringValue, out result) && result >= 41951 && result <= 41960;
                 if (!portValid)
@@ -190,9 +190,9 @@ namespace DYMO.WebApi.Mac.Host
                 // The typed port is the one saved.
                 stpPort.IntValue = result;
             }
-            // The stored port is the stepper value clamped to 41951–41960: 41965 becomes 41960,
+            // The stored port is the chosen port clamped to 41951–41960: 41965 becomes 41960,
             // and 0 becomes 41951.
-            _settings.PortNumber = Math.Max(Math.Min(stpPort.IntValue, 41960), 41951);
+            _settings.PortNumber = Math.Max(Math.Min(result, 41960), 41951);
             _settings.ForcePort = btnUseSinglePort.State == NSCellStateValue.On;
             NSApplication.SharedApplication.StopModalWithCode(1);
             Window.Close();
