@@ -55,7 +55,17 @@ namespace MacSupportTool
 
 			_progressBar.MinValue = 0;
 			// time consuming work with progress
-			string zipPath = await Task.Run(GatherAndZipLogs);
+			string zipPath;
+			try
+			{
+				zipPath = await Task.Run(GatherAndZipLogs);
+			}
+			catch (Exception ex)
+			{
+				_button.Enabled = true;
+				new NSAlert { MessageText = ex.Message }.RunModal();
+				return;
+			}
 
 			// The await resumes on the main thread, so controls are set directly here.
 			_pathTextField.StringValue = zipPath;
