@@ -369,9 +369,8 @@ namespace DYMO.WebApi.Server.Controllers
                     }
                     else
                     {
-                        // A failed save still reports Status true. It differs from a success only
-                        // in that FilePath is not set.
-                        dymoResponse.Status = true;
+                        // A failed save reports Status false, and FilePath is not set.
+                        dymoResponse.Status = false;
                         dymoResponse.ResponseValue = label;
                     }
                 }
