@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using DYMO.CrossPlatform.Common;
 using DYMO.WebApi.Models;
@@ -23,6 +24,9 @@ namespace DYMO.WebApi.Server.Controllers
     public class DymoDCDAPIController : ControllerBase
     {
         private readonly DymoLabel _dymoLabel;
+
+        // Serialises load-and-use sequences on the process-wide shared label.
+        private static readonly SemaphoreSlim _labelLock = new SemaphoreSlim(1, 1);
 
         public DymoDCDAPIController()
         {
@@ -152,8 +156,16 @@ namespace DYMO.WebApi.Server.Controllers
             label.Label.XML = labelBase64.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&apos;", "'"); ;
             // The label must be loaded before GetPreviewLabel, because the preview is rendered
             // from whatever the shared label currently holds.
-            this._dymoLabel.LoadLabelFromXML(label.Label.XML);
-            label.Label.Preview = this._dymoLabel.GetPreviewLabel();
+            _labelLock.Wait();
+            try
+            {
+                this._dymoLabel.LoadLabelFromXML(label.Label.XML);
+                label.Label.Preview = this._dymoLabel.GetPreviewLabel();
+            }
+            finally
+            {
+                _labelLock.Release();
+            }
             // tempPath is overwritten by the out parameter, so the name comes from DefaultLabel,
             // not from the initial value.
             label.Label.Name = tempPath;
@@ -175,8 +187,16 @@ namespace DYMO.WebApi.Server.Controllers
                 {
                     // Printing uses the shared label, so the XML is loaded into it right before
                     // WebPrintLabel.
-                    this._dymoLabel.LoadLabelFromXML(printParameters.LabelXml);
-                    response.Status = await DymoPrinter.Instance.WebPrintLabel(this._dymoLabel, printParameters);
+                    await _labelLock.WaitAsync();
+                    try
+                    {
+                        this._dymoLabel.LoadLabelFromXML(printParameters.LabelXml);
+                        response.Status = await DymoPrinter.Instance.WebPrintLabel(this._dymoLabel, printParameters);
+                    }
+                    finally
+                    {
+                        _labelLock.Release();
+                    }
                     response.ResponseValue = printParameters;
                 }
                 catch (Exception e)
@@ -238,8 +258,18 @@ namespace DYMO.WebApi.Server.Controllers
 
                     // The shared label object is loaded right before Save, so the file holds this
                     // request's XML.
-                    this._dymoLabel.LoadLabelFromXML(label.Label.XML);
-                    if (this._dymoLabel.Save(filePath))
+                    bool saved;
+                    _labelLock.Wait();
+                    try
+                    {
+                        this._dymoLabel.LoadLabelFromXML(label.Label.XML);
+                        saved = this._dymoLabel.Save(filePath);
+                    }
+                    finally
+                    {
+                        _labelLock.Release();
+                    }
+                    if (saved)
                     {
                         label.Label.FilePath = filePath;
                         response.Status = true;
@@ -247,7 +277,7 @@ namespace DYMO.WebApi.Server.Controllers
                     }
                     else
                     {
-                        response.Status = true;
+                        response.Status = false;
                         response.ResponseValue = label;
                     }
                 }
