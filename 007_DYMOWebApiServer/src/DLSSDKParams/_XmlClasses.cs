@@ -38,15 +38,15 @@ namespace DYMO.WebApi.Server.DLSSDKParams
 
     public class Color
     {
-        private readonly byte _a;
-        private readonly byte _r;
-        private readonly byte _g;
-        private readonly byte _b;
+        private byte _a;
+        private byte _r;
+        private byte _g;
+        private byte _b;
 
-        public byte A => _a;
-        public byte R => _r;
-        public byte G => _g;
-        public byte B => _b;
+        public byte A { get => _a; set => _a = value; }
+        public byte R { get => _r; set => _r = value; }
+        public byte G { get => _g; set => _g = value; }
+        public byte B { get => _b; set => _b = value; }
 
 
         internal Color(System.Drawing.Color c)
