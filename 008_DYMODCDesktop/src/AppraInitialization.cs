@@ -80,9 +80,9 @@ namespace DYMO.DCDesktop
             }
 
             // if the last used printer is a twin printer, and auto-detection is on, then add the printer to the list to autoselect networked printers
-            ITwinRollStatus prnStatus = ((IPrinterServicePreferences)desktopPrference).LastUsedPrinter.PrinterCommunication as ITwinRollStatus;
+            ITwinRollStatus prnStatus = ((IPrinterServicePreferences)desktopPrference).LastUsedPrinter?.PrinterCommunication as ITwinRollStatus;
             // LastUsedPrinter is read again here rather than using printer, so a null last used
-            // printer throws at this point. The name is only added when it is not already in the
+            // printer leaves prnStatus null. The name is only added when it is not already in the
             // list, so it never appears twice.
             if (prnStatus != null && prnStatus.IsAutoSelection && !desktopPrference.BothRollPrinters.Contains(((IPrinterServicePreferences)desktopPrference).LastUsedPrinter.Name))
                 desktopPrference.AddBothRollPrinter(((IPrinterServicePreferences)desktopPrference).LastUsedPrinter.Name);
@@ -108,7 +108,7 @@ namespace DYMO.DCDesktop
         /// Order of preference: with no IPrint printers, the driver named "DYMO LabelWriter 5XL" is
         /// used; with exactly one, that printer is used; with several, the first connected one is
         /// used, or the first network printer if none are connected. If no printer is found, the
-        /// first printer of any kind is used. First() throws when the service has no printers.
+        /// first printer of any kind is used, or none when the service has no printers.
         /// </summary>
         private static IPrinter GetPrinterIfNoLastUsedPrinter(IPrinterService printerService)
         {
@@ -158,7 +158,7 @@ namespace DYMO.DCDesktop
 
             if (printer == null)
             {
-                printer = printerService.Printers.First();
+                printer = printerService.Printers.FirstOrDefault();
             }
 
             return printer;
