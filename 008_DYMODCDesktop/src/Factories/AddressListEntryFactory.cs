@@ -87,10 +87,16 @@ namespace DYMO.DCDesktop.Factories
             {              
                 addrListEntry.ABEntry.LastName = addrParts.Last();
             }
-            // Removes every occurrence of the leading text, not just the first, for example "Ann
-            // Lee\nAnn Lee St" leaves "\n St".
-            addrListEntry.ABEntry.Address = !string.IsNullOrEmpty(parseResult.PreData) ? rowData.Replace(parseResult.PreData, string.Empty) : rowData;
+            // Removes only the first occurrence of the leading text, for example "Ann
+            // Lee\nAnn Lee St" leaves "\nAnn Lee St".
+            addrListEntry.ABEntry.Address = !string.IsNullOrEmpty(parseResult.PreData) ? RemoveFirst(rowData, parseResult.PreData) : rowData;
             return addrListEntry;
+        }
+
+        private static string RemoveFirst(string text, string value)
+        {
+            var index = text.IndexOf(value, StringComparison.Ordinal);
+            return index < 0 ? text : text.Remove(index, value.Length);
         }
     }
 }

@@ -1092,9 +1092,9 @@ namespace DYMO.DCDesktop.ViewModels
                         AddressParser.AddressParseResult parsedAddress = _parser.ParseAddress(faddressData.InnerText);
                         if (parsedAddress != null && !string.IsNullOrEmpty(parsedAddress.PreData))
                         {
-                            // Strips the text the parser reports before the address from the
+                            // Strips the text the parser reports before the address, once, from the
                             // display address; RawData keeps the full original.
-                            x.ABEntry.Address = x.ABEntry.Address.Replace(parsedAddress.PreData, string.Empty);
+                            x.ABEntry.Address = x.ABEntry.Address.Remove(x.ABEntry.Address.IndexOf(parsedAddress.PreData, StringComparison.Ordinal), parsedAddress.PreData.Length);
                         }
                         x.RawData = faddressData.InnerText;
 
