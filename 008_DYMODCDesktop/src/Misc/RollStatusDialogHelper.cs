@@ -200,6 +200,7 @@ namespace DYMO.DCDesktop.Misc
 			{
 				_customConsumablesReadyDialogIsOpen = false;
 			}
+			_customConsumablesReadyDialogIsOpen = false;
 		}
 
 		private async Task CustomConsumablesDownloadNotFound(string skuStrings, bool showErrorMessage)
