@@ -64,6 +64,7 @@ namespace DYMO.DCDesktop.Misc.Updates
                     }
                 }
                 catch (Exception ex) when (ex is HttpRequestException or
+                                           TaskCanceledException or
                                            System.Net.WebException or
                                            IOException or
                                            XmlException)
