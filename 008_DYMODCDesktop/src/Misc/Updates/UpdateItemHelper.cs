@@ -19,13 +19,15 @@ namespace DYMO.DCDesktop.Misc.Updates
                 throw new SerializationException($"Wrong start point for deserialize firmware message. {reader.GetPositionInfo()}");
             }
 
+            if (reader.IsEmptyElement) return string.Empty;
+
 
             var dictionary = new Dictionary<string, string>();
 
-            // Stops only when both the read ends on an end element and that element is Message; a
-            // nested end tag keeps the loop going.
-            while ((reader.Read() && reader.NodeType != XmlNodeType.EndElement) ||
-                   !string.Equals(reader.Name, "Message", StringComparison.OrdinalIgnoreCase))
+            // Stops when the input ends, or when the read ends on an end element and that element is
+            // Message; a nested end tag keeps the loop going.
+            while (reader.Read() && (reader.NodeType != XmlNodeType.EndElement ||
+                   !string.Equals(reader.Name, "Message", StringComparison.OrdinalIgnoreCase)))
             {
                 if (reader.NodeType != XmlNodeType.Element) continue;
 
