@@ -184,12 +184,12 @@ namespace DYMO.DCDesktop.Models
 		{
 			var ap = application as IDefaultLabel;
 			var layout = application.CreateLayoutManager(_paperModel.CurrentLabelInfo);
-			// Both labels use the current printer's minimum label length, so a current printer is
-			// required here.
-			var portrait = LabelFactory.Create(_paperModel.CurrentLabelInfo, layout, _printerModel.CurrentPrinter.MinimumLabelLength);
+			// Both labels use the current printer's minimum label length, or none without a
+			// current printer.
+			var portrait = LabelFactory.Create(_paperModel.CurrentLabelInfo, layout, _printerModel.CurrentPrinter?.MinimumLabelLength ?? 0);
 			portrait.Orientation = portrait.PaperInfo.DefaultOrientation;
 			var layout2 = application.CreateLayoutManager(_paperModel.CurrentLabelInfo);
-			var landscape = LabelFactory.Create(_paperModel.CurrentLabelInfo, layout2, _printerModel.CurrentPrinter.MinimumLabelLength);
+			var landscape = LabelFactory.Create(_paperModel.CurrentLabelInfo, layout2, _printerModel.CurrentPrinter?.MinimumLabelLength ?? 0);
 			// The second label takes whichever orientation the paper's default is not, so one of
 			// each is always produced.
 			landscape.Orientation = portrait.Orientation == ELabelOrientation.Portrait ? ELabelOrientation.Landscape : ELabelOrientation.Portrait;
