@@ -360,9 +360,9 @@ namespace DYMO.DCDesktop.Services
 			set
 			{
 				const string dateFormat = "yyyy-MM-dd HH:mm:ss";
-				// The value is formatted as given and not converted to UTC, while the getter
+				// The value is converted to UTC before formatting, matching the getter, which
 				// treats the stored text as UTC.
-				var lastUpdateCheckString = value.ToString(dateFormat, CultureInfo.InvariantCulture);
+				var lastUpdateCheckString = value.ToUniversalTime().ToString(dateFormat, CultureInfo.InvariantCulture);
 				Helper.AddOrUpdateValue<string>("LastUpdateCheck", lastUpdateCheckString);
 			}
 		}
