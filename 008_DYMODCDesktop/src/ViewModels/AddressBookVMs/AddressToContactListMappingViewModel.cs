@@ -15,6 +15,7 @@ namespace DYMO.DCDesktop.ViewModels.AddressBookVMs
         private DelegateCommand<int> _selectedCommand;
         private string _currentContactRowData;
         private EnumerableCollection<CheckableAddressList> _addressLists;
+        private int _loadVersion;
         public event EventHandler OnAdressListChanged;
 
         public ICommand SelectedCommand => _selectedCommand ?? (_selectedCommand = new DelegateCommand<int>(OnSelect));
@@ -79,8 +80,11 @@ namespace DYMO.DCDesktop.ViewModels.AddressBookVMs
 
         private async Task LoadAddressListsAsync()
         {
+            int version = ++_loadVersion;
             var addressLists = await AddressBookDB.Instance.GetLists();
             var checkedLists = await FillIsExists(addressLists);
+            if (version != _loadVersion)
+                return;
             AddressLists = new EnumerableCollection<CheckableAddressList>(checkedLists);
         }
 
