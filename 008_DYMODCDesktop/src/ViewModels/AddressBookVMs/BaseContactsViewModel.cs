@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using DYMO.AddressBook;
@@ -61,7 +62,7 @@ namespace DYMO.DCDesktop.ViewModels.AddressBookVMs
             FixedCount = 0;
             ErrorCount = 0;
             IsFixing = true;
-            foreach (var entry in SelectionOperations.SelectedEntries)
+            foreach (var entry in new List<AddressListEntry>(SelectionOperations.SelectedEntries))
             {
                 // The stop flag is checked only between entries and is cleared when it takes
                 // effect. A stop request made while no loop runs stays set and ends the next run
