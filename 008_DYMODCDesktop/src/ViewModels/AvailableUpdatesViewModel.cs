@@ -89,8 +89,7 @@ namespace DYMO.DCDesktop.ViewModels
             UserInteractionService.CloseActiveWindow(true);
 
             var downloadUpdateViewModel = new DownloadUpdateViewModel(AvailableUpdates);
-            // Each update is applied once the download task finishes, even if it failed or was
-            // cancelled, since the continuation does not check the result.
+            // Each update is applied only once the download task runs to completion.
             downloadUpdateViewModel.DownloadUpdates().ContinueWith(
                 p =>
                 {
@@ -98,7 +97,7 @@ namespace DYMO.DCDesktop.ViewModels
                     {
                         item.Apply();
                     }
-                }, TaskContinuationOptions.ExecuteSynchronously);
+                }, TaskContinuationOptions.ExecuteSynchronously | TaskContinuationOptions.OnlyOnRanToCompletion);
 
             // Shown after the continuation is attached, so the continuation is set up before the
             // download dialog is displayed.
