@@ -78,7 +78,8 @@ namespace DYMO.DCDesktop.ViewModels
       {
         var strValue = PersianConversion.ToNormalNumber(value);
         // float.Parse throws if the converted text is not a number.
-        LabelObject.FontInfo.FontSize = float.Parse(strValue);
+        using (UndoService.CreateTransaction())
+          LabelObject.FontInfo.FontSize = float.Parse(strValue);
 
         OnPropertyChanged(nameof(SelectedFontSize));
       }
