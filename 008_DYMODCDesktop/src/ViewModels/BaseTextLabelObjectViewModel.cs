@@ -140,7 +140,8 @@ namespace DYMO.DCDesktop.ViewModels
 					LabelObject.FitMode = ETextFitMode.None;
 					// Any selection other than "Auto" switches off automatic fitting before the
 					// size is applied.
-					FontInfo.FontSize = ExtractFontSize(_selectedFontSize);
+					if (FontInfo != null)
+						FontInfo.FontSize = ExtractFontSize(_selectedFontSize);
 				}
 
 				OnPropertyChanged(nameof(SelectedFontSize));
