@@ -98,6 +98,7 @@ namespace DYMO.DCDesktop.ViewModels
             // The image is read only when the content type is Image; otherwise the preview is
             // cleared to null.
             Base64ClipboardImage = DoesClipboardContainImage ? ClipboardService.GetClipboardContentAsBase64Image(ImageFileName) : null;
+            _addCommand?.RaiseCanExecuteChanged();
         }
 
         public void Dispose()
