@@ -145,6 +145,8 @@ public class CloudContactsViewModel : BaseContactsViewModel
         }
 
         IsLoading = true;
+        try
+        {
         var accessToken = await _helper.GetAccessToken(token);
         if (!string.IsNullOrEmpty(accessToken))
         {
@@ -179,8 +181,16 @@ public class CloudContactsViewModel : BaseContactsViewModel
 
             _isInitialized = true;
         }
-
-        IsLoading = false;
+        }
+        catch (Exception e)
+        {
+            // A cancelled or failed load leaves the list unloaded, so a later call retries it.
+            DYMOLog.Error(e);
+        }
+        finally
+        {
+            IsLoading = false;
+        }
         OnPropertyChanged(nameof(ContactsCount));
     }
 
