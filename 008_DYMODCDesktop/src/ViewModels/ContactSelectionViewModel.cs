@@ -156,9 +156,19 @@ namespace DYMO.DCDesktop.ViewModels
         private async void GetContacts()
         {
             IsLoading = true;
-            _contacts = await _helper.GetContacts(_accessToken);
-            Contacts = GetDataTableFromContactList();
-            IsLoading = false;
+            try
+            {
+                _contacts = await _helper.GetContacts(_accessToken);
+                Contacts = GetDataTableFromContactList();
+            }
+            catch (Exception)
+            {
+                // The fetch failed; the table stays empty.
+            }
+            finally
+            {
+                IsLoading = false;
+            }
         }
 
         private IEnumerable<DYMOContact> GetFilteredContacts()
