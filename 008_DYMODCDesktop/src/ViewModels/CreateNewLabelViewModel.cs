@@ -333,9 +333,9 @@ namespace DYMO.DCDesktop.ViewModels
 	        if (CheckCustomConsumable(args.NewConsumable, args.SkuNumber))
 		        return;
 
-	        // Only MailPersonalized consumables reach the dialog; NewConsumable is dereferenced
-	        // here with no null check, before the null check that follows later.
-	        if (args.NewConsumable.PaperInfo.Platform != EPaperPlatform.MailPersonalized)
+	        // Only MailPersonalized consumables reach the dialog; a null NewConsumable passes
+	        // on so the unknown-roll prompt below can still be shown.
+	        if (args.NewConsumable != null && args.NewConsumable.PaperInfo.Platform != EPaperPlatform.MailPersonalized)
 		        return;
 
 	        ThreadHelper.InvokeOnMainThread(async () =>
