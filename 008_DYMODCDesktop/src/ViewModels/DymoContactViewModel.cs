@@ -182,12 +182,13 @@ namespace DYMO.DCDesktop.ViewModels
                         break;
 
                     case IMPORT_FROM_EXCEL_CURRENTLIST_ID:
+                        _importToNewList = false;
                         ImportFromExcelCommand.Execute(null);
                         break;
 
                     case IMPORT_FROM_EXCEL_NEWLIST_ID:
-                        // Consumed and cleared by the import, which creates the new list first; if
-                        // the import is cancelled the flag stays set for the next import.
+                        // Consumed and cleared by the import, which creates the new list first;
+                        // cancelling the import, or importing to the selected list, clears it too.
                         _importToNewList = true;
                         ImportFromExcelCommand.Execute(null);
                         break;
@@ -749,9 +750,10 @@ namespace DYMO.DCDesktop.ViewModels
                 base.OnMoveFieldToAddress();
                 return;
             }
-            // Assumes SelectedMappedField is set and mapped; CanMoveFieldToAddress only checks
-            // that it is not null.
+            // Assumes SelectedMappedField is set; CanMoveFieldToAddress only checks that it is not
+            // null. A field whose mapping was cleared moves nothing.
             MappableColumnItem column = _selectedMappings[SelectedMappedField.Value];
+            if (column == null) return;
             DataColumn dataColumn = ImportedDataTable.Columns[column.Index];
             EventService.GetEvent<AddressDataMappingAddedEvent>().Publish(dataColumn.ColumnName);
         }
@@ -763,6 +765,7 @@ namespace DYMO.DCDesktop.ViewModels
             ResetPropertiesControls();
             ResetListSelection();
             _selectedMappings.Clear();
+            _importToNewList = false;
         }
 
         public ICommand ImportCommand => _importCommand ??= new DelegateCommand(OnImport, CanImport);
@@ -1115,13 +1118,15 @@ namespace DYMO.DCDesktop.ViewModels
                     await AddressBookDB.Instance.InsertEntry(x.ABEntry);
                 }
 
-                // Added at the end, unlike other new lists that go before the option rows.
-                Lists.Add(newList);
+                // Inserted before the option rows, like other new lists.
+                Lists.Insert(Lists.Count(c => c.ID > 0), newList);
                 SelectedAddressList = newList;
                 ListAdded?.Invoke(this, newList);
             }
-            catch
+            catch (Exception e)
             {
+                DYMOLog.Error(e);
+                ResetListSelection();
             }
         }
 
@@ -1197,7 +1202,7 @@ namespace DYMO.DCDesktop.ViewModels
         {
             // An unmapped field gives null, which the address text generator gets as a missing
             // part.
-            if (_selectedMappings.ContainsKey(field))
+            if (_selectedMappings.ContainsKey(field) && _selectedMappings[field] != null)
             {
                 DataRow row = ImportedDataTable.Rows[index];
                 int colIndex = _selectedMappings[field].Index;
@@ -1278,7 +1283,7 @@ namespace DYMO.DCDesktop.ViewModels
 
             // Entries left in edit mode are cancelled, so unsaved edits are discarded rather than
             // saved.
-            foreach (var entry in Entries.Where(e => e.IsEditing))
+            foreach (var entry in Entries?.Where(e => e.IsEditing) ?? Enumerable.Empty<AddressListEntry>())
             {
                 entry.CancelEditingCommand.Execute(null);
             }
@@ -1328,12 +1333,17 @@ namespace DYMO.DCDesktop.ViewModels
             // remove any columns-mappings that aren't used anymore
             if (MappableColumns.Count > ImportedDataTable.Columns.Count)
             {
-                // Drops items beyond the new column count; a mapping to a dropped item is still in
-                // _selectedMappings.
+                // Drops items beyond the new column count, and any mapping to a dropped item.
                 while (MappableColumns.Count > ImportedDataTable.Columns.Count)
                 {
                     MappableColumns.RemoveAt(MappableColumns.Count - 1);
                 }
+                foreach (var staleField in _selectedMappings.Where(m => m.Value != null && m.Value.Index >= ImportedDataTable.Columns.Count).Select(m => m.Key).ToList())
+                {
+                    _selectedMappings.Remove(staleField);
+                }
+                OnMultiPropertyChanged(nameof(MappedFields), nameof(AddressTextPreview));
+                DYMOCommandManager.Instance.InvalidateRequerySuggested();
             }
         }
 
@@ -1367,7 +1377,7 @@ namespace DYMO.DCDesktop.ViewModels
         private string GetMappedFieldValueForRow(EAddressBookField field, int rowIndex)
         {
             // make sure this entry has a value for the field
-            if (!_selectedMappings.ContainsKey(field))
+            if (!_selectedMappings.ContainsKey(field) || _selectedMappings[field] == null)
             {
                 return null;
             }
