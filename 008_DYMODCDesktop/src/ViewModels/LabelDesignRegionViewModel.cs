@@ -282,8 +282,8 @@ namespace DYMO.DCDesktop.ViewModels
         #region event handlers
         /// <summary>
         /// Runs for every roll change reported by the printer. Unknown media is handed to
-        /// CheckCustomConsumable and stops here, and only consumables on the External paper
-        /// platform go further. As an async void handler, an exception thrown after an await is not
+        /// CheckCustomConsumable and stops here, and consumables on the External paper
+        /// platform stop here too. As an async void handler, an exception thrown after an await is not
         /// returned to the publisher.
         /// </summary>
         private async void OnConsumableInPrinterChanged(ConsumableInPrinterChangedArgs args)
@@ -292,7 +292,7 @@ namespace DYMO.DCDesktop.ViewModels
             if (CheckCustomConsumable(args.NewConsumable, args.SkuNumber))
                 return;
 
-            if (args.NewConsumable?.PaperInfo.Platform != EPaperPlatform.External)
+            if (args.NewConsumable?.PaperInfo.Platform == EPaperPlatform.External)
                 return;
 
             // The size-mismatch prompt applies only to LabelWriter printers and only to continuous
