@@ -150,9 +150,8 @@ namespace DYMO.DCDesktop.ViewModels
             {
                 if (item.Capabilities.LabelObjectType.Equals(labelObjectInterfaceType))
                 {
-                    // Selects the holder's view model rather than the holder itself, so
-                    // OnSelectionChanged does not publish for this selection.
-                    SelectedLabelObject = (BasePropertyNotify)item.LabelObjectVM;
+                    // Selects the holder itself, so the matching tab becomes the selected one.
+                    SelectedLabelObject = item;
                     return;
                 }
             }
