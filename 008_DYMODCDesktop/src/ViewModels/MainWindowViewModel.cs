@@ -251,6 +251,11 @@ namespace DYMO.DCDesktop.ViewModels
 
         private async void OnSave()
         {
+            await SaveLabelAsync();
+        }
+
+        private async Task SaveLabelAsync()
+        {
             // Saving a clean label does nothing. That is also why SaveBeforeHelper can test
             // _isDirty right after calling this.
             if (!_isDirty)
@@ -259,7 +264,7 @@ namespace DYMO.DCDesktop.ViewModels
             // Try to save in a default spot or open a saveAs dialog
             if (String.IsNullOrEmpty(_currentFilepath) || !Directory.Exists(Path.GetPathRoot(_currentFilepath)))
             {
-                OnSaveAs();
+                await SaveLabelAsAsync();
             }
             else
             {
@@ -288,7 +293,7 @@ namespace DYMO.DCDesktop.ViewModels
                 catch (UnauthorizedAccessException e)
                 {
                     DYMOLog.Error(e);
-                    OnSaveAs();
+                    await SaveLabelAsAsync();
                 }
                 catch (AggregateException e)
                 {
@@ -296,7 +301,7 @@ namespace DYMO.DCDesktop.ViewModels
                     if (innerExceptions.Count() > 0)
                     {
                         DYMOLog.Error(innerExceptions.First());
-                        OnSaveAs();
+                        await SaveLabelAsAsync();
                     }
                 }
             }
@@ -315,6 +320,11 @@ namespace DYMO.DCDesktop.ViewModels
         private DelegateCommand _saveAsCommand;
 
         private async void OnSaveAs()
+        {
+            await SaveLabelAsAsync();
+        }
+
+        private async Task SaveLabelAsAsync()
         {
             try
             {
@@ -1270,10 +1280,8 @@ namespace DYMO.DCDesktop.ViewModels
             // false and blocks the caller.
             if (result == DYMOMessageBoxResult.OK)
             {
-                // OnSave is async void and is not awaited. The dirty check below sees the state
-                // only at the first await inside the save, so a save that is still running can
-                // read as still dirty and cancel the pending action.
-                OnSave();
+                // The save is awaited, so the dirty check below sees its outcome.
+                await SaveLabelAsync();
                 if (!_isDirty) // If they canceled the saveAs they should go back to what they are doing
                     retVal = true;
             }
@@ -1423,15 +1431,8 @@ namespace DYMO.DCDesktop.ViewModels
         /// <param name="obj"></param>
         private void OnUndoChanged(EUndoServiceState obj)
         {
-            // If they didn't undo the last thing they did make the label dirty
-            if (obj == EUndoServiceState.Undo)
-            {
-                _isDirty = false;
-            }
-            else
-            {
-                _isDirty = true;
-            }
+            // Any change to the undo stack, an undo included, makes the label dirty
+            _isDirty = true;
 
             OnPropertyChanged("CurrentLabelTitle");
             OnPropertyChanged("UndoCount");
