@@ -152,9 +152,12 @@ namespace DYMO.DCDesktop.ViewModels
                     throw new ArgumentOutOfRangeException();
             }
 
-            // A cloud source without a registered helper gives null content here, and this await
-            // then fails.
-            await CurrentContent.LoadContacts(_authorizationCts.Token);
+            // A cloud source without a registered helper gives null content here, and no contacts
+            // are loaded.
+            if (CurrentContent != null)
+            {
+                await CurrentContent.LoadContacts(_authorizationCts.Token);
+            }
         }
 
         private CloudContactsViewModel CreateCloudContactsViewModel(EContactProvider contactProvider)
@@ -214,7 +217,7 @@ namespace DYMO.DCDesktop.ViewModels
         public void CloseManageContactView()
         {
             // Any address fixing is stopped before the list editing state is reset.
-            CurrentContent.StopAddressFixingProcess();
+            CurrentContent?.StopAddressFixingProcess();
 
             if (DymoVM?.EnableOldDesign == true)
             {
