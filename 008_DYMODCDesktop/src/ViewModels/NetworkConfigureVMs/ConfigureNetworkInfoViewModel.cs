@@ -346,9 +346,10 @@ public class ConfigureNetworkInfoViewModel : BaseViewModelWithServices, INotifyD
         SSID = details.SSID;
         BSSID = details.BSSID;
         // Setting SecurityType here runs UpdateCiphers, which reads EncryptionType while it still
-        // holds its default; the cipher is therefore set again from the scan result just below.
+        // holds its default; the cipher is therefore set again from the scan result just below,
+        // when the cipher list allows it.
         SecurityType = ConvertAuthenticationMode(details.AuthenticationMode);
-        if (TryConvertCipher(details.EncryptionType, out var cipher))
+        if (TryConvertCipher(details.EncryptionType, out var cipher) && Ciphers.Contains(cipher))
         {
             Cipher = cipher;
         }
