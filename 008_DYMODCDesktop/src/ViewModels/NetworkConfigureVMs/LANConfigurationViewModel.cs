@@ -32,8 +32,8 @@ namespace DYMO.DCDesktop.ViewModels.NetworkConfigureVMs
         public ICommand SaveCommand => _saveCommand ?? (_saveCommand = new DelegateCommand(OnSave, CanSave));
 
         /// <summary>
-        /// The busy flags are cleared in finally, but an exception from the save still escapes this
-        /// async void handler because there is no catch.
+        /// The busy flags are cleared in finally, and an exception from the save is caught and
+        /// shown as the error state.
         /// </summary>
         private async void OnSave()
         {
@@ -51,6 +51,10 @@ namespace DYMO.DCDesktop.ViewModels.NetworkConfigureVMs
                 await Task.WhenAll(t1, t2);
                 status = t1.Result;
             }
+            catch (Exception)
+            {
+                status = false;
+            }
             finally
             {
                 IsSettingConfiguration = false;
@@ -59,9 +63,9 @@ namespace DYMO.DCDesktop.ViewModels.NetworkConfigureVMs
 
             if (status == true)
             {
-                // SetResult throws if the source was already completed, for example by Cancel
-                // during the save.
-                _tcs.SetResult(true);
+                // TrySetResult does nothing if the source was already completed, for example by
+                // Cancel during the save.
+                _tcs.TrySetResult(true);
             }
             else
             {
@@ -100,7 +104,7 @@ namespace DYMO.DCDesktop.ViewModels.NetworkConfigureVMs
 
         private void OnCancel()
         {
-            _tcs.SetResult(false);
+            _tcs.TrySetResult(false);
         }
 
         public NetworkConfiguration LANConfiguration
