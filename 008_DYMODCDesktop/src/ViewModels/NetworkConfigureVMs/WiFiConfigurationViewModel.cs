@@ -347,11 +347,11 @@ namespace DYMO.DCDesktop.ViewModels.NetworkConfigureVMs
         }
 
         /// <summary>
-        /// Read whenever the command is queried, so it assumes the join form exists at that point.
+        /// Read whenever the command is queried, so the join form may not exist at that point.
         /// </summary>
         private bool CanConnect()
         {
-            if (ConfigureNetworkInfoViewModel.HasErrors)
+            if (ConfigureNetworkInfoViewModel == null || ConfigureNetworkInfoViewModel.HasErrors)
             {
                 return false;
             }
