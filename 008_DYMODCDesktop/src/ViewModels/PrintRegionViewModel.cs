@@ -497,6 +497,11 @@ namespace DYMO.DCDesktop.ViewModels
                 UserInteractionService.CloseWindowWithDataContext(stpvm);
                 await UserInteractionService.ShowOKBox(DialogLoc.PrintJobTooBigTitle, DialogLoc.PrintJobTooBigMessage);                            
             }            
+            catch (Exception ex)
+            {
+                UserInteractionService.CloseWindowWithDataContext(stpvm);
+                UserInteractionService.ShowNotification(ex.Message, TimeSpan.FromSeconds(5));
+            }
         }
 
         private async void ShowSendToPrinterWindow(SendToPrinterViewModel vm)
