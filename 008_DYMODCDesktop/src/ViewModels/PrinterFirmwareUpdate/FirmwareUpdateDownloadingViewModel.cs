@@ -38,14 +38,23 @@ namespace DYMO.DCDesktop.ViewModels.PrinterFirmwareUpdate
         }
 
         /// <summary>
-        /// async void: an exception thrown by DownloadFirmware is not caught here and leaves the
-        /// method without calling either callback.
+        /// async void: an exception thrown by DownloadFirmware is caught here and reported through
+        /// the failure callback.
         /// </summary>
         private async void Start()
         {
             // Runs on a worker thread so the UI stays responsive; CancellationToken.None means the
             // download cannot be cancelled.
-            var result = await Task.Run(() => _firmwarePrinterManager.DownloadFirmware(_progress, CancellationToken.None));
+            bool result;
+            try
+            {
+                result = await Task.Run(() => _firmwarePrinterManager.DownloadFirmware(_progress, CancellationToken.None));
+            }
+            catch (Exception)
+            {
+                _failed?.Invoke();
+                return;
+            }
             if (result)
             {
                 _success?.Invoke();

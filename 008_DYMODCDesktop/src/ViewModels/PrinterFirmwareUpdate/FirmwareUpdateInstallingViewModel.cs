@@ -38,14 +38,23 @@ namespace DYMO.DCDesktop.ViewModels.PrinterFirmwareUpdate
         }
 
         /// <summary>
-        /// async void: an exception from InstallFirmware is not caught here and skips both
-        /// callbacks.
+        /// async void: an exception from InstallFirmware is caught here and reported through the
+        /// failure callback.
         /// </summary>
         private async void Start()
         {
             // Runs on a worker thread; CancellationToken.None means the install cannot be
             // cancelled.
-            var result = await Task.Run(() => _firmwarePrinterManager.InstallFirmware(_progress, CancellationToken.None));
+            bool result;
+            try
+            {
+                result = await Task.Run(() => _firmwarePrinterManager.InstallFirmware(_progress, CancellationToken.None));
+            }
+            catch (Exception)
+            {
+                _failed?.Invoke();
+                return;
+            }
             if (result)
             {
                 _success?.Invoke();
