@@ -115,8 +115,7 @@ namespace DYMO.DCDesktop.ViewModels
         }
 
         /// <summary>
-        /// The finalizer calls Dispose as well; Dispose has to tolerate running twice, which the
-        /// null checks on the tickets and on the status view model allow.
+        /// The finalizer calls the same Dispose only when Dispose was not called explicitly.
         /// </summary>
         ~PrinterRegionViewModel()
         {
@@ -440,6 +439,7 @@ namespace DYMO.DCDesktop.ViewModels
             // change.
             PrinterInfos = null;
             UnSubscribeToEvents();
+            GC.SuppressFinalize(this);
         }
 
         #endregion

@@ -218,9 +218,10 @@ namespace DYMO.DCDesktop.ViewModels
         {
             UnSubscribeToEvents();
             RollStatusRootVM.Dispose();
+            GC.SuppressFinalize(this);
         }
         /// <summary>
-        /// The finalizer calls the same Dispose, so its steps may run more than once.
+        /// The finalizer calls the same Dispose only when Dispose was not called explicitly.
         /// </summary>
         ~RollDetectionStatusViewModel()
         {
