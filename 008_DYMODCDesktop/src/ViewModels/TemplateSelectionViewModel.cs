@@ -206,8 +206,8 @@ namespace DYMO.DCDesktop.ViewModels
                     return;
                 }
             }
-            // This should only be called if it's changing from one app to another.
-            else if (SelectedLabelApplication != null && SelectedLabelApplication.Items.OfType<object>().Count() > 0)
+            // This runs when changing from one app to another, or when the cached index is out of range.
+            if (SelectedLabelApplication != null && SelectedLabelApplication.Items.OfType<object>().Count() > 0)
             {
                 _templateChangeGeneratedByUser = false;
                 CurrentTemplate = SelectedLabelApplication.Items.OfType<object>().First() as ILabel<ILayoutManager>;
