@@ -91,7 +91,7 @@ namespace DYMO.DCDesktop.ViewModels
             {
                 if(SetField(ref _printerErrors, value))
                 {
-                    OnPropertyChanged(nameof(HasPrinterErrors));
+                    HasPrinterErrors = value?.Length > 0;
                 }
             }
         }
