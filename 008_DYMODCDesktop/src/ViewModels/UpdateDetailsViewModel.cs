@@ -41,7 +41,10 @@ namespace DYMO.DCDesktop.ViewModels
                 {
                     UserInteractionService.CloseWindowWithDataContext(vm);
                 }
-                DcdUpdateItem.Apply();
+                if (p.Status == System.Threading.Tasks.TaskStatus.RanToCompletion)
+                {
+                    DcdUpdateItem.Apply();
+                }
             }, System.Threading.Tasks.TaskContinuationOptions.ExecuteSynchronously);
             UserInteractionService.ShowDialogWindow(vm, true, true);
         }
