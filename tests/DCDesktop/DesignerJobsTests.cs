@@ -110,8 +110,10 @@ namespace DYMO.Tests.DCDesktop
         {
             var entry = AddressListEntryFactory.Create("Ann Lee\n12 Main St\nSpringfield, IL 62704", 1);
             var note = AddressListEntryFactory.Create("call back", 1);
+            var namesake = AddressListEntryFactory.Create("Ann Lee\n12 Ann Lee St\nSpringfield, IL 62704", 1);
 
             Assert.Equal(("Ann", "Lee", "\n12 Main St\nSpringfield, IL 62704"), (entry.ABEntry.FirstName, entry.ABEntry.LastName, entry.ABEntry.Address));
+            Assert.Equal("\n12 Ann Lee St\nSpringfield, IL 62704", namesake.ABEntry.Address);
             Assert.Null(note.ABEntry.Address);
         }
     }

@@ -28,6 +28,9 @@ namespace DYMO.Tests.DCDesktopJobs
             var wifi = (WiFiConfigurationViewModel)Configure(status).ActiveViewModel;
             Wait.Until(() => !wifi.IsInitializing && wifi.WiFiNetworks != null);
 
+            // An enterprise network scanned with TKIP gets a cipher that its security offers.
+            wifi.NetworkClickedCommand.Execute(wifi.WiFiNetworks.Single(n => n.Ssid == "Lab"));
+            Assert.Contains(wifi.ConfigureNetworkInfoViewModel.Cipher, wifi.ConfigureNetworkInfoViewModel.Ciphers);
             wifi.NetworkClickedCommand.Execute(wifi.WiFiNetworks.Single(n => n.Ssid == "Guest"));
             Assert.True(wifi.ConnectCommand.CanExecute(null));
             wifi.ConnectCommand.Execute(null);

@@ -44,6 +44,7 @@ namespace DYMO.Tests.Mac
             var names = new EnumerableCollection<string> { "Ann", "Bob" };
             using var source = new ComboBoxDataSourceBinding<string>(view.NameBox, names, ValueConverterFactory<string>.CreateValueConverter(typeof(string), typeof(NSString)));
 
+            Assert.Null(source.Value);
             view.Extension.OnViewAppear();
             view.NameBox.SelectItem(1);
             Assert.Equal("Bob", view.ViewModel.Name);
@@ -52,6 +53,8 @@ namespace DYMO.Tests.Mac
             view.Extension.OnViewDisappear();
             view.NameBox.SelectItem(0);
             Assert.Equal("Bob", view.ViewModel.Name);
+            source.Value = "Bob";
+            Assert.Equal("Bob", source.Value);
         }
     }
 }

@@ -265,6 +265,8 @@ namespace DYMO.Screens.Tests
                 var columns = (DataMappingListControl)typeof(DataMappingImageView).GetField("DMControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(icon);
                 var list = (NSTableView)columns.Subviews.OfType<NSScrollView>().Single().DocumentView;
                 columns.GetViewForItem(list, list.TableColumns()[0], 0).Subviews.OfType<NSButton>().Single().PerformClick(null);
+                // The row made again, as on scrolling back, shows the column mapped.
+                Assert.Equal(NSCellStateValue.On, columns.GetViewForItem(list, list.TableColumns()[0], 0).Subviews.OfType<NSButton>().Single().State);
             });
 
             DesignerApp.ChooseMenuItem("_printMenuItem");

@@ -23,6 +23,9 @@ namespace DYMO.Screens.Tests
             var app = DesignerApp.Instance;
             var designVM = app.Main.ViewModel.LabelDesignVM;
             DesignerApp.OnMain(() => designVM.ActionBarViewModel.SelectedLabelObject = designVM.ActionBarViewModel.LabelObjects.First());
+            // Two changes and one undo leave a change to save.
+            DesignerApp.OnMain(() => designVM.ActionBarViewModel.SelectedLabelObject = designVM.ActionBarViewModel.LabelObjects.First());
+            DesignerApp.ChooseMenuItem("_undoMenuItem");
             var window = DesignerApp.OnMain(() => app.Main.View.Window);
 
             window.BeginInvokeOnMainThread(() => window.PerformClose(null));

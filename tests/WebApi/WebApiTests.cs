@@ -107,6 +107,11 @@ namespace DYMO.Tests.WebApi
             Assert.False(refused.GetProperty("status").GetBoolean());
             Assert.Equal("The label file path must be inside the labels folder.", refused.GetProperty("error").GetString());
             Assert.False(File.Exists(Path.Combine(labels, "..", "outside.dymo")));
+
+            // A folder standing where the label file goes makes the save fail, and both routes say so.
+            Directory.CreateDirectory(Path.Combine(labels, "Taken.dymo"));
+            Assert.False(Post("api/addin/save-label", new { label = new { xml = DefaultLabelXml(), name = "Taken" } }).GetProperty("status").GetBoolean());
+            Assert.False(Post("dcd/api/save-label", new { label = new { xml = DefaultLabelXml(), name = "x", filePath = "Taken.dymo" } }).GetProperty("status").GetBoolean());
         }
 
         [Fact]
