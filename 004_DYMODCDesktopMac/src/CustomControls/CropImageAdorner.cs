@@ -223,8 +223,8 @@ namespace DYMO.DCDesktop.Mac.CustomControls
 
 		private NSBox CreateLine()
 		{
-			return new NSBox() { BoxType = NSBoxType.BoxCustom,
-								 TitlePosition = NSTitlePosition.AtNoTitle,
+			return new NSBox() { BoxType = NSBoxType.NSBoxCustom,
+								 TitlePosition = NSTitlePosition.NoTitle,
 								 BorderType = NSBorderType.LineBorder,
 								 BorderColor = UIColors.Disabled,
 								 ContentViewMargins = new CGSize(),

@@ -404,7 +404,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers
 			_counterButton.SetTabButton("counter-20", nameof(LabelAPI.Interfaces.ICounterObject), tabs);
 			_labelPropButton.SetTabButton("border", nameof(EditLabelPropertiesViewModel), tabs);
 
-			_boxforSpace.BorderType = NSBorderType.None;
+			_boxforSpace.BorderType = NSBorderType.NoBorder;
 			_boxforSpace.BorderWidth = 0;
 			_boxforSpace.FillColor = UIColors.Disabled;
 			// This handler keeps the tabs following selections that are made outside the tab

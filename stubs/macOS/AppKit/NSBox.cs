@@ -66,7 +66,6 @@ namespace AppKit
 		Separator = 2,
 		Custom = 4,
 		NSBoxCustom = Custom,
-		BoxCustom = Custom,
 	}
 
 	public enum NSBorderType : ulong
@@ -75,16 +74,11 @@ namespace AppKit
 		LineBorder = 1,
 		BezelBorder = 2,
 		GrooveBorder = 3,
-		None = NoBorder,
-		NSNoBorder = NoBorder,
-		NSLineBorder = LineBorder,
 	}
 
 	public enum NSTitlePosition : ulong
 	{
 		NoTitle = 0,
 		AtTop = 2,
-		NSNoTitle = NoTitle,
-		AtNoTitle = NoTitle,
 	}
 }

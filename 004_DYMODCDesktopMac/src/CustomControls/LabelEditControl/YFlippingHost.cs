@@ -33,11 +33,11 @@ namespace DYMO.DCDesktop.Mac.CustomControls.LabelEditControl
 		void Initialize ()
 		{
 			BoxType = NSBoxType.NSBoxCustom;
-			BorderType = NSBorderType.NSNoBorder;
+			BorderType = NSBorderType.NoBorder;
 			BorderColor = NSColor.FromCalibratedRgb (0, 0, 1);
 			FillColor = UIColors.Transparent;
 			// Hack to kill the box decorations:
-			TitlePosition = NSTitlePosition.NSNoTitle;
+			TitlePosition = NSTitlePosition.NoTitle;
 			ContentViewMargins = new CGSize (0, 0);
 		}
 		#endregion
