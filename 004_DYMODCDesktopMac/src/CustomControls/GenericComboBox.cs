@@ -1,200 +1,438 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using AppKit;
 using CoreGraphics;
 using DYMO.Application.Mac.Styles;
-using DYMO.LabelAPI;
-using DYMO.AddressBook;
-using DYMO.AddressBook.Models;
-using System;
-using DYMO.DCDesktop.ViewModels;
-using DYMO.DCDesktop.Models;
+using DYMO.CrossPlatform.Common;
+using DYMO.CrossPlatform.Common.MVVM.Binding;
+using Foundation;
+using ObjCRuntime;
 
 namespace DYMO.DCDesktop.Mac.CustomControls
 {
-	/// <summary>
-	/// Registered under this name so Interface Builder and the Objective-C runtime can instantiate
-	/// it; the handle and coder constructors exist for that path.
-	/// </summary>
-	[Foundation.Register("StringComboBox")]
-	public class StringComboBox : GenericComboBox<string>
-	{
-		public StringComboBox(CGRect rect) : base(rect) { }
+    /// <summary>
+    /// Pop-up picker over items of type T; each item becomes a menu entry rendered by a view
+    /// factory, and the chosen one is drawn in the button.
+    /// </summary>
+    public class GenericComboBox<T> : BasePopUpButton, IPropertyChangedNotification
+    {
+        public event EventHandler SelectedItemChanged;
+        public event EventHandler OnValueChanged;
 
-		public StringComboBox(ObjCRuntime.NativeHandle handle) : base(handle) { }
+        private T _selectedItem;
+        public T SelectedItem
+        {
+            get
+            {
+                return _selectedItem;
+            }
+            set
+            {
+                // Re-assigning an equal item raises no events and only re-syncs the check marks.
+                if (!CompareItems(value, _selectedItem))
+                {
+                    _selectedItem = value;
+                    SelectedItemChanged?.Invoke(this, EventArgs.Empty);
+                    OnValueChanged?.Invoke(this, EventArgs.Empty);
+                    // Re-enters the setter with the same item, which then takes the equal branch,
+                    // so events fire once.
+                    MenuSelected(_selectedItem);
+                }
+                else
+                {
+                    SetCurrentItemAsChecked(value);
+                }
+            }
+        }
 
-		[Foundation.Export("initWithCoder:")]
-		public StringComboBox(Foundation.NSCoder coder) : base(coder) { }
-	}
+        private IList<T> _items;
+        public IList<T> Items
+        {
+            get
+            {
+                return _items;
+            }
+            set
+            {
+                this._items = value;
+            }
+        }
 
-	[Foundation.Register("DateFormatComboBox")]
-	public class DateFormatComboBox : GenericComboBox<DateTimeFormatItem>
-	{
-		public DateFormatComboBox(CGRect rect) : base(rect) { }
+        public Func<T, NSView> ViewToDisplay { get; set; } = null;
 
-		public DateFormatComboBox(ObjCRuntime.NativeHandle handle) : base(handle) { }
+        public GenericComboBox(CGRect rect) : base(rect)
+        {
+            LocalInitialize();
+        }
 
-		[Foundation.Export("initWithCoder:")]
-		public DateFormatComboBox(Foundation.NSCoder coder) : base(coder) { }
-	}
+        // Called when created from unmanaged code
+        public GenericComboBox(NativeHandle handle) : base(handle)
+        {
+            LocalInitialize();
+        }
+        [Export("initWithCoder:")]
+        public GenericComboBox(NSCoder coder) : base(coder)
+        {
+            LocalInitialize();
+        }
 
-	[Foundation.Register("TimeFormatComboBox")]
-	public class TimeFormatComboBox : GenericComboBox<DateTimeFormatItem>
-	{
-		public TimeFormatComboBox(CGRect rect) : base(rect) { }
 
-		public TimeFormatComboBox(ObjCRuntime.NativeHandle handle) : base(handle) { }
+        /// <summary>
+        /// Display text comes from the named property read by reflection; an empty name uses
+        /// ToString.
+        /// </summary>
+        public void SetDataSource(string propDisplayName, IEnumerable<T> values)
+        {
+            ViewToDisplay = GeneratePropNameFunction(propDisplayName);
+            this.Items = new List<T>();
+            foreach (T v in values)
+            {
+                this.Items.Add(v);
+            }
+            this.RefreshComboBox();
+        }
 
-		[Foundation.Export("initWithCoder:")]
-		public TimeFormatComboBox(Foundation.NSCoder coder) : base(coder) { }
-	}
+        public void SetDataSource(Func<T, NSView> generatorfunc, IEnumerable<T> values)
+        {
+            ViewToDisplay = generatorfunc;
+            this.Items = new List<T>();
+            foreach (T v in values)
+            {
+                this.Items.Add(v);
+            }
+            this.RefreshComboBox();
+        }
 
-	/// <summary>
-	/// Built by one of two constructors: a date item leaves the time fields at null and false, a
-	/// time item leaves DateFormat at its default, so read only the side that matches the combo it
-	/// sits in.
-	/// </summary>
-	public class DateTimeFormatItem
-	{
-		public string StringDateFormat { get; set; }
-		public string StringTimeFormat { get; set; }
-		public EDateFormat DateFormat { get; set; }
-		public bool Is24Hrs { get; set; }
+        public void RefreshComboBox()
+        {
+            if (Items != null)
+            {
+                // The menu is rebuilt from scratch; check marks are not restored here.
+                this.PopUpMenu.RemoveAllItems();
+                foreach (T item in this.Items)
+                {
+                    AddMenuItem(GenerateMenuItem(item));
+                }
 
-		public DateTimeFormatItem(EDateFormat dateF, string dateStr)
-		{
-			this.DateFormat = dateF;
-			this.StringDateFormat = dateStr;
-		}
+                if (SelectedItem != null)
+                {
+                    NSView nSView = GenerateViewFromItem(SelectedItem);
+                    (ButtonView as ComboButtonView).SelectedItemView = nSView;
+                }
+            }
 
-		public DateTimeFormatItem(bool is24hrs, string timeStr)
-		{
-			this.Is24Hrs = is24hrs;
-			this.StringTimeFormat = timeStr;
-		}
-	}
+            ApplyStyleAfterRefreshCombobox();
+        }
 
-	[Foundation.Register("ResolutionComboBox")]
-	public class ResolutionComboBox : GenericComboBox<float>
-	{
-		public ResolutionComboBox(CGRect rect) : base(rect) { }
+        public virtual void ApplyStyleAfterRefreshCombobox() { }
 
-		public ResolutionComboBox(ObjCRuntime.NativeHandle handle) : base(handle) { }
+        protected void LocalInitialize()
+        {
+            this.WantsLayer = true;
+            this.Layer.BorderWidth = 1;
+            this.Layer.BorderColor = NSColor.LightGray.CGColor;
+            this.Layer.BackgroundColor = NSColor.White.CGColor;
 
-		[Foundation.Export("initWithCoder:")]
-		public ResolutionComboBox(Foundation.NSCoder coder) : base(coder) { }
-	}
+            // The button view must exist before the refresh, which casts it to ComboButtonView.
+            ButtonView = new ComboButtonView(this.Frame);
+            this.RefreshComboBox();
+        }
 
-	[Foundation.Register("IPAddressingModeComboBox")]
-	public class IPAddressingModeComboBox : GenericComboBox<Boolean>
-	{
-		public IPAddressingModeComboBox(CGRect rect) : base(rect) { }
+        public override void SetFrameSize(CGSize newSize)
+        {
+            base.SetFrameSize(newSize);
+            if (ButtonView != null)
+            {
+                ButtonView.Frame = new CGRect(0, 0, newSize.Width, newSize.Height);
+            }
+        }
 
-		public IPAddressingModeComboBox(ObjCRuntime.NativeHandle handle) : base(handle) { }
+        const int IMPORT_FROM_EXCEL_ID = -3;
+        const int SEPARATOR_ITEM = -6;
 
-		[Foundation.Export("initWithCoder:")]
-		public IPAddressingModeComboBox(Foundation.NSCoder coder) : base(coder) { }
-	}
+        protected virtual NSMenuItem GenerateMenuItem(T item)
+        {
+            ComboMenuItem<T> cmi = new ComboMenuItem<T>(GenerateViewFromItem(item), this.Frame, false, item);
+            cmi.Activated += MenuItemActivated;
 
-	[Foundation.Register("AddressListComboBox")]
-	public class AddressListComboBox : GenericComboBox<AddressList>
-	{
+            return cmi;
+        }
 
-		public AddressListComboBox(CGRect rect) : base(rect) { }
+        private void MenuItemActivated(object sender, EventArgs e)
+        {
+            ComboMenuItem<T> cmi = sender as ComboMenuItem<T>;
+            if (cmi == null || cmi.IsDummy)
+            {
+                return;
+            }
 
-		public AddressListComboBox(ObjCRuntime.NativeHandle handle) : base(handle) { }
+            this.MenuSelected(cmi.DymoTag);
+        }
 
-		[Foundation.Export("initWithCoder:")]
-		public AddressListComboBox(Foundation.NSCoder coder) : base(coder) { }
+        private void MenuSelected(T itemSel)
+        {
+            ComboButtonView btn = (ComboButtonView)ButtonView;
+            // A null selection clears the shown view and unchecks all real entries.
+            if (itemSel == null)
+            {
+                btn.SelectedItemView = null;
 
-		/// <summary>
-		/// Re-marks the selected entry as checked after the menu is rebuilt; with nothing selected
-		/// no item is checked.
-		/// </summary>
-		public override void ApplyStyleAfterRefreshCombobox()
-		{
-			if (SelectedItem != null)
-				SetCurrentItemAsChecked(SelectedItem);
-		}
-	}
+                foreach (ComboMenuItem<T> cMenu in this.PopUpMenu.Items.OfType<ComboMenuItem<T>>().Where(x => !x.IsDummy))
+                {
+                    cMenu.Checked = false;
+                }
+            }
+            else
+            {
+                SetCurrentItemAsChecked(itemSel);
+                NSView nSView = this.GenerateViewFromItem(itemSel);
+                btn.SelectedItemView = nSView;
+                this.SelectedItem = itemSel;
+            }
+        }
 
-	[Foundation.Register("DYMOListsComboBox")]
-	public class DYMOListsComboBox : GenericComboBox<AddressList>
-	{
+        protected void SetCurrentItemAsChecked(T itemSel)
+        {
+            try
+            {
+                if (itemSel == null)
+                {
+                    return;
+                }
 
-		public DYMOListsComboBox(CGRect rect) : base(rect) { }
+                foreach (var cMenu in this.PopUpMenu.Items.OfType<ComboMenuItem<T>>().Where(x => !x.IsDummy))
+                {
+                    cMenu.Checked = object.Equals(cMenu.DymoTag, itemSel);
+                }
+            }
+            catch (Exception e)
+            {
+                DYMOLog.Error(e);
+            }
+        }
 
-		public DYMOListsComboBox(ObjCRuntime.NativeHandle handle) : base(handle) { }
+        protected NSView GenerateViewFromItem(T item)
+        {
+            // Without a factory, items are shown with ToString.
+            return ViewToDisplay != null ? ViewToDisplay(item) : GeneratePropNameFunction("")(item);
+        }
 
-		[Foundation.Export("initWithCoder:")]
-		public DYMOListsComboBox(Foundation.NSCoder coder) : base(coder) { }
+        private Func<T, NSView> GeneratePropNameFunction(string propName)
+        {
+            return (T t) =>
+                {
+                    string text = GetDisplayText(propName, t);
+                    NSTextField textLabel = new NSTextField() { Cell = new VerticallyCenteredTextFieldCell() };
+                    textLabel.Cell.Wraps = false;
+                    textLabel.Cell.TruncatesLastVisibleLine = true;
+                    NSMutableAttributedString NSMutableAttributedString_string = new NSMutableAttributedString(text);
+                    NSRange string_range = new NSRange(0, text.Length);
 
-		/// <summary>
-		/// Separator and NoList IDs are handled here; a null item reaches the switch as a null ID
-		/// and falls through to the base menu item.
-		/// </summary>
-		protected override NSMenuItem GenerateMenuItem(AddressList item)
-		{
-			switch (item?.ID)
-			{
-				case (int)AddressListManager.AddressListID.Separator:
-					return NSMenuItem.SeparatorItem;
+                    NSMutableAttributedString_string.BeginEditing();
+                    NSMutableAttributedString_string.AddAttribute(NSStringAttributeKey.Font, NSFont.FromFontName("Arial", 14), string_range);
+                    NSMutableAttributedString_string.EndEditing();
 
-				case (int)AddressListManager.AddressListID.NoList:
-					{
-						var firstItem = GenerateViewFromItem(item);
-						NSMenuItem firstItem2 = new ComboMenuItem<AddressList>(firstItem, Frame, true, null);
-						return firstItem2;
-					}
+                    textLabel.AttributedStringValue = NSMutableAttributedString_string;
+                    textLabel.TextColor = DYMO.Application.Mac.Styles.UIColors.TextColor;
+                    textLabel.Editable = false;
+                    textLabel.DrawsBackground = false;
+                    textLabel.Selectable = false;
+                    textLabel.Bordered = false;
+                    textLabel.Appearance = NSAppearance.GetAppearance(NSAppearance.NameAqua);
+                    return textLabel;
+                };
+        }
 
-				default:
-					return base.GenerateMenuItem(item);
-			}
-		}
+        private string GetDisplayText(string propName, T item)
+        {
+            if (item != null)
+            {
+                if (string.IsNullOrEmpty(propName))
+                {
+                    return item.ToString();
+                }
+                // Throws if the property does not exist or its value is null.
+                PropertyInfo pi = item.GetType().GetProperty(propName);
+                return pi.GetValue(item, null).ToString();
+            }
+            return string.Empty;
+        }
 
-		/// <summary>
-		/// Only when nothing is selected is the button view reset, so it shows the view generated
-		/// for a null item rather than a stale selection.
-		/// </summary>
-		public override void ApplyStyleAfterRefreshCombobox()
-		{
-			if (SelectedItem == null)
-				(ButtonView as ComboButtonView).SelectedItemView = GenerateViewFromItem(SelectedItem);
-		}
-	}
+        private bool CompareItems(T item1, T item2)
+        {
+            if (item1 == null && item2 == null)
+            {
+                return true;
+            }
+            if (item1 == null && item2 != null)
+            {
+                return false;
+            }
+            if (item1 != null && item2 == null)
+            {
+                return false;
+            }
 
-	[Foundation.Register("ContactsOrderByComboBox")]
-	public class ContactsOrderByComboBox : GenericComboBox<OrderByAddressModel>
-	{
+            // Uses T's own Equals, so reference types without an override compare by identity.
+            return item1.Equals(item2);
+        }
 
-		public ContactsOrderByComboBox(CGRect rect) : base(rect) { }
 
-		public ContactsOrderByComboBox(ObjCRuntime.NativeHandle handle) : base(handle) { }
+    }
 
-		[Foundation.Export("initWithCoder:")]
-		public ContactsOrderByComboBox(Foundation.NSCoder coder) : base(coder) { }
 
-		public override void ApplyStyleAfterRefreshCombobox()
-		{
-			if (SelectedItem != null)
-				SetCurrentItemAsChecked(SelectedItem);
-		}
 
-	}
+    class ComboButtonView : BaseChevronButtonView
+    {
+        private NSView _selectedItemView = null;
+        public NSView SelectedItemView
+        {
+            get
+            {
+                return _selectedItemView;
+            }
+            set
+            {
+                if (_selectedItemView != null)
+                {
+                    _selectedItemView.RemoveFromSuperview();
+                }
 
-	[Foundation.Register("MappableColumnComboBox")]
-	public class MappableColumnComboBox : GenericComboBox<DymoContactViewModel.MappableColumnItem>
-	{
+                _selectedItemView = value;
+                if (_selectedItemView != null)
+                {
+                    // Leaves 30 points for the chevron: a 200-point button shows the item in 170
+                    // points starting at x 5.
+                    var width = this.Frame.Width - (NFloat)30;
+                    var rect = new CGRect(new CGPoint(5, 0), new CGSize(width, this.Frame.Height));
+                    _selectedItemView.Frame = rect;
+                    this.AddSubview(_selectedItemView);
+                }
+            }
+        }
 
-		public MappableColumnComboBox(CGRect rect) : base(rect) { }
 
-		public MappableColumnComboBox(ObjCRuntime.NativeHandle handle) : base(handle) { }
+        public ComboButtonView(CGRect frame) : base(frame)
+        {
 
-		[Foundation.Export("initWithCoder:")]
-		public MappableColumnComboBox(Foundation.NSCoder coder) : base(coder) { }
+        }
 
-		public override void ApplyStyleAfterRefreshCombobox()
-		{
-			if (SelectedItem != null)
-				SetCurrentItemAsChecked(SelectedItem);
-		}
-	}
+        public override void SetFrameSize(CGSize newSize)
+        {
+            base.SetFrameSize(newSize);
+            if (SelectedItemView != null)
+            {
+                var width = this.Frame.Width - (NFloat)30;
+                var rect = new CGRect(new CGPoint(5, 0), new CGSize(width, this.Frame.Height));
+                this.SelectedItemView.Frame = rect;
+            }
+        }
+    }
+
+
+    public class ComboMenuItem<T> : BaseMenuItem<T>
+    {
+        public ComboMenuItem(NativeHandle handle) : base(handle)
+        {
+        }
+
+        public ComboMenuItem(NSView content, T dymoTag = default(T))
+            : base(dymoTag)
+        {
+            this.DymoView = new ComboMenuItemView(content, this);
+        }
+
+        public ComboMenuItem(NSView content, CGRect frame, bool isDummy = false, T dymoTag = default(T))
+            : base(dymoTag)
+        {
+            this.DymoView = new ComboMenuItemView(content, this, frame, isDummy);
+        }
+
+        /// <summary>
+        /// Reads false and ignores writes while the menu item has no ComboMenuItemView.
+        /// </summary>
+        public bool Checked
+        {
+            get
+            {
+                ComboMenuItemView view = this.View as ComboMenuItemView;
+                return view != null && view.Checked;
+            }
+            set
+            {
+                ComboMenuItemView view = this.View as ComboMenuItemView;
+                if (view != null) view.Checked = value;
+            }
+        }
+
+        public new bool IsDummy
+        {
+            get
+            {
+                return this.DymoView.IsDummy;
+            }
+        }
+    }
+
+    public class ComboMenuItemView : BaseSelectableMenuItemView
+    {
+        private NSView _contentView;
+        private bool _checked;
+
+        public ComboMenuItemView(NativeHandle handle) : base(handle)
+        {
+        }
+
+        public ComboMenuItemView(NSView view, NSMenuItem menuItem) : base(menuItem)
+        {
+            this._contentView = view;
+
+            this.LayoutControls();
+        }
+
+        public ComboMenuItemView(NSView view, NSMenuItem menuItem, CGRect frame, bool isDummy = false) : base(menuItem, frame, isDummy)
+        {
+            this._contentView = view;
+
+            this.LayoutControls();
+        }
+
+        protected void LayoutControls()
+        {
+            // Content is sized once from the frame at construction and does not follow later
+            // resizes.
+            this._contentView.Frame = new CGRect(5, 0, this.Frame.Width - 35, this.Frame.Height);
+            this.AddSubview(this._contentView);
+
+            // The check mark sits 22 points from the right edge, inside the space the content
+            // leaves free.
+            this.CheckView = new NSImageView(new CGRect(this.Frame.Width - 22, 8, 14, 14));
+            this.CheckView.Hidden = true;
+            this.CheckView.Image = NSImage.ImageNamed("check");
+            this.AddSubview(CheckView);
+        }
+
+        NSImageView CheckView
+        {
+            get;
+            set;
+        }
+
+        public bool Checked
+        {
+            get
+            {
+                return this._checked;
+            }
+
+            set
+            {
+                this._checked = value;
+                this.CheckView.Hidden = !this.Checked;
+            }
+        }
+    }
 }

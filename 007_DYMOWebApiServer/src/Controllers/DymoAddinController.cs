@@ -1,439 +1,452 @@
+using DYMO.WebApi.Models;
 using DymoSDK.Implementations;
 using DymoSDK.Interfaces;
 using DymoSDK.Model;
-using DYMO.WebApi.Models;
 using Microsoft.AspNetCore.Cors;
 using Microsoft.AspNetCore.Mvc;
-using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Runtime.Serialization.Json;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace DYMO.WebApi.Server.Controllers
 {
-	[ApiController]
-	[Route("api/addin")]
-	[EnableCors("CorsPolicy")]
-	public class DymoAddinController : ControllerBase
-	{
-		/// <summary>
-		/// The label object comes from DymoLabel.Instance. Every action loads the request's XML
-		/// into it before reading a preview, SKU or content, so results never depend on what an
-		/// earlier request loaded.
-		/// </summary>
-		private readonly DymoLabel _dymoLabel;
+    [ApiController]
+    [Route("api/addin")]
+    [EnableCors("CorsPolicy")]
+    public class DymoAddinController : ControllerBase
+    {
+        private readonly DymoLabel _dymoLabel = null;
 
-		public DymoAddinController()
-		{
-			if (_dymoLabel == null)
-				_dymoLabel = DymoLabel.Instance as DymoLabel;
-		}
-		[HttpGet]
-		[Route("get-printers")]
-		public IActionResult GetPrinters()
-		{
-			var response = DymoResponse.Create();
-			try
-			{
-				var printers = DymoPrinter.Instance.GetPrinters();
-				response.ResponseValue = printers;
-				// Only a null list is a failure, returned as 400 with no body. An empty list is
-				// still a success.
-				if (printers != null)
-				{
-					response.Status = true;
-					return Ok(response);
-				}
+        public DymoAddinController()
+        {
+            // _dymoLabel is always null at this point, so every controller instance takes
+            // DymoLabel.Instance. A failed cast leaves the field null, and any action that uses it
+            // then throws.
+            if (_dymoLabel == null)
+            {
+                _dymoLabel = DymoLabel.Instance as DymoLabel;
+            }
+        }
 
-				return BadRequest();
+        [HttpGet]
+        [Route("get-printers")]
+        public IActionResult GetPrinters()
+        {
+            DymoResponse dymoResponse = DymoResponse.Create();
+            try
+            {
+                var printers = DymoPrinter.Instance.GetPrinters();
+                dymoResponse.ResponseValue = printers;
+                // A null printer list yields a 400 with no body rather than an empty list.
+                if (printers != null)
+                {
+                    dymoResponse.Status = true;
+                    return Ok(dymoResponse);
+                }
+                else
+                {
+                    return BadRequest();
+                }
+            }
+            catch (Exception exp)
+            {
+                // Errors return the exception message together with its stack trace as a 400 body.
+                return BadRequest($"{exp.Message}, StackTrace: {exp.StackTrace}");
+            }
+        }
+        [HttpGet]
+        [Route("get-consumables-printer/{printerName}")]
+        public IActionResult GetConsumablesByPrinterName(string printerName)
+        {
+            DymoResponse dymoResponse = DymoResponse.Create();
+            var labels = _dymoLabel.GetConsumablesByPrintName(printerName);
+            // Missing consumables still give 200, with Status false and an error message.
+            dymoResponse.Status = labels != null ? true : false;
+            dymoResponse.ResponseValue = labels;
+            if (labels == null)
+            {
+                dymoResponse.Error = $"No labels found for {printerName}";
+            }
 
-			}
-			catch (Exception ex)
-			{
-				return BadRequest(ex.Message + ", StackTrace: " + ex.StackTrace);
-			}
-		}
+            return Ok(dymoResponse);
+        }
 
-		[HttpGet]
-		[Route("get-consumables-printer/{printerName}")]
-		public IActionResult GetConsumablesByPrinterName(string printerName)
-		{
-			var response = DymoResponse.Create();
-			var labels = _dymoLabel.GetConsumablesByPrintName(printerName);
-			// A null result from the SDK is still HTTP 200, with Status false and an error message
-			// naming the printer.
-			response.Status = labels != null;
-			response.ResponseValue = labels;
-			if (labels == null)
-				response.Error = "No labels found for " + printerName;
-			return Ok(response);
-		}
+        [HttpGet]
+        [Route("get-default-label/{printerType}")]
+        public IActionResult GetDefaultLabel(string printerType)
+        {
+            DymoResponse dymoResponse = DymoResponse.Create();
+            LabelToPrintModel defaultLabel = new LabelToPrintModel();
 
-		private const string PrinterNameErrorMessage = "Printer name is not provided.";
-		[HttpGet]
-		[Route("get-default-label/{printerType}")]
-		public IActionResult GetDefaultLabel(string printerType)
-		{
+            defaultLabel.Label = new ConsumableModel();
+            defaultLabel.Label.CompatiblePrinterType = printerType;
 
-			var response = DymoResponse.Create();
-			var label = new LabelToPrintModel();
-			label.Label = new ConsumableModel();
-			label.Label.CompatiblePrinterType = printerType;
-			string labelName = "Address30251";
-			string labelBackImg = "iVBORw0KGgoAAAANSUhEUgAAAUkAAABmCAYAAABGB2P/AAAAAXNSR0IArs4c6QAAAARnQU1BAACxjwv8YQUAAAAJcEhZcwAADsMAAA7DAcdvqGQAAAa7SURBVHhe7dxrbtNKGIdx74llsAeWwA5YARtgAWyA7yyA76naNDWkoklzKaeJRG5Npc7JP8ej89axXzuXSlA/P2kkmthuPj2MZ5wmdQyHv8L19c/Q6XTC2dlZSNM09Pv9MBqNGAwG448f6pW6pX6pY+rZcHgXssQdbjKZh/Pz8zAej8N0Og2r1SoAwN9MHZtMJpt4jjd9u9i0bX5YLHu92215Hx8fs0sDwOuyXq/D1VUaer1B/VD+/r0OFxftTWXvsssAwOs2HI5Du30ZZrO1H0sFMk1/hOXyITsVAJphsVhtZpXf/VBqBrlYEEgAzTSfr7YzyiyJz93c3HKLDaDxdOu9s0apXWwtXj49ZUcBQEOpg51O+nzXW4/5PDywiw0Aslqtt48HbQOpB8UHg3H2FgBA1EX1Mel2f4bJZJq9DACQ+/tJuL6+CcnlZScsl3yTBgAsdVF9TPRdRgDArlarFRLtagMAdqmPSa/Xz34EAFjqY6I/IwQA2KU+EkkAKEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSTxoj58+BCSJNmOjx8/Zq/WF88tG2/fvt3+jm/fvmVn7Gc2m4WvX79uP9u7d+92rv/+/fvw6dOng6+Pvx+RxItRgGxw3rx5k71Tnz2/aiho+p11ff78efuZiq5VNFqtVnYmmoRI4sV8+fJlJzSate0jnqcZo6Jmh2Z/et1eX6GsMh6Pd2aNiqXOtdfXDNVen0g2E5HEi4mBUXxiaBSefcTzvPgpvPE4DS9m3W732exRn7Eq3Iqqgkwkm4lI4kUoRjFEWtOza5OKTl3xnKoZon5HPFazwCK6FbczQ32mfW7P0UxEEi9CM68YI0XRzvbKIlYknlMVSW2sVF3ffqaq6wERkcSLiLe0WvsTu4mj2VxddaNWFUk7s9VnYwaJuogkTs7OGrV5E9mZXN31vXh8VSTttRXEPPv+PjNZgEji5Oz6o52x2dmeolVHPN6LpJ0llh1nN2uYRWIfRBInpfXHGKOinex9YxWPLYqf4mg3bHRrX3TNOhEFyhBJnJRuZWOQih6tsVGrevRG4rHe0BqndwutW/t4rH4/sA8iiZOKj9hoxljEzuripo4nHls1YiiLZpI23KxHYl9EEidjZ2zemqN9VrHqmcl4XIygHZoV6vY5HhOPy2/c6Nj4vv4N7INI4mTq7l7brytW3f7G47y1RIXWbhblZ6hEEscgkjgJ3ebGTRnN5jx2c6fstjyKx9XZcLGzSrveaWe4RZtJgIdI4iTss5H7Du/PkMVj6kTSPmJkY2ijXBVwII9I4iTyf1Vnn+HN7uIxdSJpZ4z54+06qLcUAOQRSRwtP1PTul+dYZ+ZLNvAie8fG0n9vn2uBUREEkezzz7aryFWsRs9ZefF9+uEzd7y53fX7Zqpxj6fE81GJHE0eytbNiMsYp+ZLFsrjO/XiaS95S96UN3uqpcdA+QRSRylbLOkLhvY/PONEt/zIqkw6/14bFlwxc5eNfSZq8Kuz6XzWMtsJiKJoygyMTiHzMzs7C5/iyzxvbK1ThtHDd1SF8XWyodSQ7NQvZ6/to04kWwmIomDaZ3PhqboK4FV7KaPApe/hr1+1VDoqgIZaQZsA1hn1L02XhciiYNVzQLr8maj8fWyobDq/EPXFxVLffaiR5g0k9R7uvYh/wHgdSCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgGA43kez1+tmPAABLfUyurtLsRwCApT4mZ2dn2Y8AAKvVaoXk8rITlstV9hIAQNRF9THpdn+G+/tJ9jIAQNTF6+ubkAyHv8JgMA5PT9k7ANBw6uHt7TiMRr9CIufnF5up5Tp7GwCabbl8CBcX7f8CKdPpPHQ6KbNJAI2nDnY6V2E6XfwfSen1BtvbbgBossFgFHq94fNARu32ZVgs2OkG0Ezz+TK0253iQMpstg5p+n1zIKEE0CwKZJr+CLPZY3kkRaHUjJIdbwBNoM7pFlszyMpAWlqj1GbOasWuN4DXabV62G7SlK5BVtGutx4Pur0dbR+sXK24DQfwd1PH1LPB4G77mM/OLvYh9MC5njzXV3T0XcY0TUO/39/+rTUGg8H404d6pW6pX+qYejYa/VMjjknyL9vTOrkL4MgpAAAAAElFTkSuQmCC";
-			string xml = DefaultLabel.GetDefaultLabel(out labelName, out labelBackImg);
-			// DefaultLabel returns entity-escaped XML. The four entities are turned back into
-			// markup before the SDK loads it.
-			label.Label.XML = xml.Replace("&lt;", "<").Replace("&gt;", ">")
-				.Replace("&quot;", "\"").Replace("&apos;", "'");
-			// GetPreviewLabel renders whatever label was loaded last, so the default XML must be
-			// loaded first.
-			_dymoLabel.LoadLabelFromXML(label.Label.XML);
-			label.Label.Preview = _dymoLabel.GetPreviewLabel();
-			label.Label.Name = labelName;
-			response.Status = label != null;
-			response.ResponseValue = label;
-			return Ok(response);
+            string labelName = "Address30251";
+            string labelPreview = "iVBORw0KGgoAAAANSUhEUgAAAUkAAABmCAYAAABGB2P/AAAAAXNSR0IArs4c6QAAAARnQU1BAACxjwv8YQUAAAAJcEhZcwAADsMAAA7DAcdvqGQAAAa7SURBVHhe7dxrbtNKGIdx74llsAeWwA5YARtgAWyA7yyA76naNDWkoklzKaeJRG5Npc7JP8ej89axXzuXSlA/P2kkmthuPj2MZ5wmdQyHv8L19c/Q6XTC2dlZSNM09Pv9MBqNGAwG448f6pW6pX6pY+rZcHgXssQdbjKZh/Pz8zAej8N0Og2r1SoAwN9MHZtMJpt4jjd9u9i0bX5YLHu92215Hx8fs0sDwOuyXq/D1VUaer1B/VD+/r0OFxftTWXvsssAwOs2HI5Du30ZZrO1H0sFMk1/hOXyITsVAJphsVhtZpXf/VBqBrlYEEgAzTSfr7YzyiyJz93c3HKLDaDxdOu9s0apXWwtXj49ZUcBQEOpg51O+nzXW4/5PDywiw0Aslqtt48HbQOpB8UHg3H2FgBA1EX1Mel2f4bJZJq9DACQ+/tJuL6+CcnlZScsl3yTBgAsdVF9TPRdRgDArlarFRLtagMAdqmPSa/Xz34EAFjqY6I/IwQA2KU+EkkAKEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSTxoj58+BCSJNmOjx8/Zq/WF88tG2/fvt3+jm/fvmVn7Gc2m4WvX79uP9u7d+92rv/+/fvw6dOng6+Pvx+RxItRgGxw3rx5k71Tnz2/aiho+p11ff78efuZiq5VNFqtVnYmmoRI4sV8+fJlJzSate0jnqcZo6Jmh2Z/et1eX6GsMh6Pd2aNiqXOtdfXDNVen0g2E5HEi4mBUXxiaBSefcTzvPgpvPE4DS9m3W732exRn7Eq3Iqqgkwkm4lI4kUoRjFEWtOza5OKTl3xnKoZon5HPFazwCK6FbczQ32mfW7P0UxEEi9CM68YI0XRzvbKIlYknlMVSW2sVF3ffqaq6wERkcSLiLe0WvsTu4mj2VxddaNWFUk7s9VnYwaJuogkTs7OGrV5E9mZXN31vXh8VSTttRXEPPv+PjNZgEji5Oz6o52x2dmeolVHPN6LpJ0llh1nN2uYRWIfRBInpfXHGKOinex9YxWPLYqf4mg3bHRrX3TNOhEFyhBJnJRuZWOQih6tsVGrevRG4rHe0BqndwutW/t4rH4/sA8iiZOKj9hoxljEzuripo4nHls1YiiLZpI23KxHYl9EEidjZ2zemqN9VrHqmcl4XIygHZoV6vY5HhOPy2/c6Nj4vv4N7INI4mTq7l7brytW3f7G47y1RIXWbhblZ6hEEscgkjgJ3ebGTRnN5jx2c6fstjyKx9XZcLGzSrveaWe4RZtJgIdI4iTss5H7Du/PkMVj6kTSPmJkY2ijXBVwII9I4iTyf1Vnn+HN7uIxdSJpZ4z54+06qLcUAOQRSRwtP1PTul+dYZ+ZLNvAie8fG0n9vn2uBUREEkezzz7aryFWsRs9ZefF9+uEzd7y53fX7Zqpxj6fE81GJHE0eytbNiMsYp+ZLFsrjO/XiaS95S96UN3uqpcdA+QRSRylbLOkLhvY/PONEt/zIqkw6/14bFlwxc5eNfSZq8Kuz6XzWMtsJiKJoygyMTiHzMzs7C5/iyzxvbK1ThtHDd1SF8XWyodSQ7NQvZ6/to04kWwmIomDaZ3PhqboK4FV7KaPApe/hr1+1VDoqgIZaQZsA1hn1L02XhciiYNVzQLr8maj8fWyobDq/EPXFxVLffaiR5g0k9R7uvYh/wHgdSCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgGA43kez1+tmPAABLfUyurtLsRwCApT4mZ2dn2Y8AAKvVaoXk8rITlstV9hIAQNRF9THpdn+G+/tJ9jIAQNTF6+ubkAyHv8JgMA5PT9k7ANBw6uHt7TiMRr9CIufnF5up5Tp7GwCabbl8CBcX7f8CKdPpPHQ6KbNJAI2nDnY6V2E6XfwfSen1BtvbbgBossFgFHq94fNARu32ZVgs2OkG0Ezz+TK0253iQMpstg5p+n1zIKEE0CwKZJr+CLPZY3kkRaHUjJIdbwBNoM7pFlszyMpAWlqj1GbOasWuN4DXabV62G7SlK5BVtGutx4Pur0dbR+sXK24DQfwd1PH1LPB4G77mM/OLvYh9MC5njzXV3T0XcY0TUO/39/+rTUGg8H404d6pW6pX+qYejYa/VMjjknyL9vTOrkL4MgpAAAAAElFTkSuQmCC";
+            // The out arguments replace both values set just above, so labelName and labelPreview
+            // always come from DefaultLabel. The stored preview is also replaced by the one
+            // rendered below.
+            var label = DefaultLabel.GetDefaultLabel(out labelName, out labelPreview);
+            // The stored label XML arrives entity-escaped. Only these four entities are turned
+            // back into characters, in this order, before the XML is loaded. Any "&amp;" stays as
+            // it is.
+            defaultLabel.Label.XML = label.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&apos;", "'");
+            // The label is loaded into the shared instance first, so that the preview rendered
+            // next reflects this XML.
+            _dymoLabel.LoadLabelFromXML(defaultLabel.Label.XML);
+            defaultLabel.Label.Preview = _dymoLabel.GetPreviewLabel();
+            defaultLabel.Label.Name = labelName;
+            // defaultLabel is never null here, so Status is always true.
+            dymoResponse.Status = defaultLabel != null ? true : false;
+            dymoResponse.ResponseValue = defaultLabel;
+            return Ok(dymoResponse);
+        }
 
-		}
+        [HttpPost]
+        [Route("preview-label")]
+        public IActionResult PreviewLabel([FromBody] LabelToPrintModel labelToPrint)
+        {
+            DymoResponse dymoResponse = DymoResponse.Create();
+            // A missing or empty XML string returns Status false with no error text. A null Label
+            // object throws before this point.
+            if (!string.IsNullOrEmpty(labelToPrint.Label.XML))
+            {
+                try
+                {
+                    _dymoLabel.LoadLabelFromXML(labelToPrint.Label.XML);
+                    // Set new Layout based on label type.
 
-		[HttpPost]
-		[Route("preview-label")]
-		public IActionResult PreviewLabel([FromBody] LabelToPrintModel labelToPrint)
-		{
-			var response = DymoResponse.Create();
-			if (!string.IsNullOrEmpty(labelToPrint.Label.XML))
-			{
-				try
-				{
+                    if (labelToPrint.IsLayoutChanged)
+                    {
+                        // The layout is set only when the caller marks it as changed. The flag is
+                        // then cleared in the response, so the next preview does not apply it
+                        // again.
+                        _dymoLabel.SetLayout(labelToPrint.IsVertical);
+                    }
+                    var compatiblePrinterType = string.Empty;
+                    var IsVertical = false;
+                    // This applies the caller's new text to the first text object. It also reports
+                    // the printer type and orientation that the response carries back.
+                    _dymoLabel.UpdateFirstTextObject(labelToPrint.NewData, out compatiblePrinterType, out IsVertical, labelToPrint.Culture);
 
-					_dymoLabel.LoadLabelFromXML(labelToPrint.Label.XML);
-					// The layout is only changed when the client flags it. Otherwise the
-					// orientation stored in the XML stands.
-					if (labelToPrint.IsLayoutChanged)
-					{
-						_dymoLabel.SetLayout(labelToPrint.IsVertical);
-					}
-					string compatiblePrinterType = "";
-					bool isVertical = false;
-					// The out values describe the label after the update and are sent back so the
-					// client's printer type and orientation match it.
-					_dymoLabel.UpdateFirstTextObject(labelToPrint.NewData, out compatiblePrinterType, out isVertical, labelToPrint.Culture);
+                    // The XML is written back only when the new data has at least one text span.
+                    // Otherwise the caller's XML is returned unchanged.
+                    if (labelToPrint?.NewData != null
+                        && labelToPrint?.NewData.TextSpans != null
+                        && labelToPrint?.NewData.TextSpans.Count() > 0)
+                    {                        
+                        labelToPrint.Label.XML = _dymoLabel.XMLContent;
+                    }
+                    labelToPrint.Label.CompatiblePrinterType = compatiblePrinterType;
+                    labelToPrint.Label.Preview = _dymoLabel.GetPreviewLabel();
+                    labelToPrint.IsVertical = IsVertical;
+                    labelToPrint.IsLayoutChanged = false;
+                    // The SKU is filled from the loaded label only when the caller left it blank.
+                    if (string.IsNullOrWhiteSpace(labelToPrint.Label.Sku))
+                    {
+                        labelToPrint.Label.Sku = _dymoLabel.GetLabelSku();
+                    }
+                    dymoResponse.Status = labelToPrint != null ? true : false;
+                    dymoResponse.ResponseValue = labelToPrint;
+                    // This branch never runs, because labelToPrint was already dereferenced above.
+                    if (labelToPrint == null) dymoResponse.Error = "Cannot create a label image";
+                }
+                catch (Exception exp)
+                {
+                    // On an exception Status stays at whatever Create set, and only the message is
+                    // returned.
+                    dymoResponse.Error = exp.Message;
+                }
+            }
+            else
+            {
+                dymoResponse.Status = false;
+                dymoResponse.ResponseValue = null;
+            }
+            return Ok(dymoResponse);
+        }
 
-					// The XML is written back only when new text spans were sent. Otherwise the
-					// client's XML is returned unchanged.
-					if( labelToPrint.NewData !=null && labelToPrint.NewData.TextSpans != null && labelToPrint.NewData.TextSpans.Count() >0)
-					{
-						labelToPrint.Label.XML = _dymoLabel.XMLContent;
-					}
+        [HttpPost]
+        [Route("update-to-consumable")]
+        public IActionResult ChangeLabelType([FromBody] UpdateConsumable updateLabelType)
+        {
+            DymoResponse dymoResponse = DymoResponse.Create();
+            if (!string.IsNullOrEmpty(updateLabelType.CurrentLabelXml) && !string.IsNullOrEmpty(updateLabelType.NewLabelName))
+            {
+                IConsumable newLabel;
+                // A new label name containing "Day of the Week" starts from the stored day-of-week
+                // template instead of converting the caller's XML.
+                if (updateLabelType.NewLabelName.Contains("Day of the Week"))
+                {
+                    //  Load an existing Day of the week label to set the visibility property
+                    var labelName = string.Empty;
+                    string image64 = string.Empty;
+                    var dayOfTheWeekLabel = DefaultLabel.GetDayOfTheWeekDefaultLabel(out labelName, out image64);
+                    // This unescapes the same four entities as the default label. The current
+                    // label XML sent by the caller is not used on this branch.
+                    dayOfTheWeekLabel = dayOfTheWeekLabel.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&apos;", "'");
 
-					labelToPrint.Label.CompatiblePrinterType = compatiblePrinterType;
-					labelToPrint.Label.Preview = _dymoLabel.GetPreviewLabel();
+                    newLabel = _dymoLabel.UpdateLabelWithDayOfTheWeekLabelType(dayOfTheWeekLabel, updateLabelType.NewLabelName);
+                }
+                else
+                {
+                    newLabel = _dymoLabel.UpdateLabelWithLabelType(updateLabelType.CurrentLabelXml, updateLabelType.NewLabelName);
+                }
 
-					labelToPrint.IsVertical = isVertical;
-					// Cleared so the next preview of this model does not apply the layout again.
-					labelToPrint.IsLayoutChanged = false;
-					// A SKU supplied by the client is kept. Only a blank one is filled from the
-					// loaded label.
-					if (string.IsNullOrWhiteSpace(labelToPrint.Label.Sku))
-					{
-						labelToPrint.Label.Sku = _dymoLabel.GetLabelSku();
-					}
+                dymoResponse.Status = true;
+                dymoResponse.ResponseValue = newLabel;
+            }
+            else
+            {
+                dymoResponse.Status = false;
+                dymoResponse.ResponseValue = null;
+                dymoResponse.Error = "parameters are missing";
+            }
+            return Ok(dymoResponse);
+        }
 
-					response.Status = labelToPrint != null;
-					response.ResponseValue = labelToPrint;
-					if (labelToPrint == null)
-					{
-						response.Error = "Cannot create a label image";
-					}
-				}
-				catch (Exception ex)
-				{
-					response.Error = ex.Message;
-				}
-			}
-			else
-			{
-				response.Status = false;
-				response.ResponseValue = null;
-			}
-			return Ok(response);
-		}
+        [HttpPost]
+        [Route("print-label")]
+        public async Task<IActionResult> PrintLabel([FromBody] LabelToPrintModel label)
+        {
+            DymoResponse response = DymoResponse.Create();
+            if (!string.IsNullOrEmpty(label.Label.XML))
+            {
+                try
+                {
+                    var threadId = Thread.CurrentThread.ManagedThreadId;
+                    _dymoLabel.LoadLabelFromXML(label.Label.XML);
+                    // The layout is always set from IsVertical here, unlike in preview, where it
+                    // depends on IsLayoutChanged.
+                    _dymoLabel.SetLayout(label.IsVertical);
+                    await DymoPrinter.Instance.PrintLabel(_dymoLabel, label.PrinterName, label.Copies, false, false, label.SelectedRoll);
+                    // Counters are updated only after the print call returns without throwing. If
+                    // printing fails, the returned XML keeps the counter values it had before.
+                    var counterLabelObjects = _dymoLabel.GetLabelObjects().Where(w => w.Type == TypeObject.Counter).ToList();
+                    if (counterLabelObjects.Count > 0)
+                    {
+                        // Label printed so update NoOfCopiesPrinted
+                        foreach (var labelObject in counterLabelObjects)
+                        {
+                            // Each counter object is given the number of copies just printed.
+                            _dymoLabel.UpdateLabelObject(labelObject, label.Copies.ToString());
+                        }
 
+                        label.Label.XML = _dymoLabel.XMLContent;
+                    }
 
-		[HttpPost]
-		[Route("update-to-consumable")]
-		public IActionResult ChangeLabelType([FromBody] UpdateConsumable updateLabelType)
-		{
-			var response = DymoResponse.Create();
-			if (!string.IsNullOrEmpty(updateLabelType.CurrentLabelXml)
-			   && !string.IsNullOrEmpty(updateLabelType.NewLabelName))
-			{
+                    response.Status = true;
+                    response.ResponseValue = label;
+                }
+                catch (Exception exp)
+                {
+                    response.Status = false;
+                    response.ResponseValue = label;
+                    response.Error = exp.Message;
+                }
+            }
+            else
+            {
+                response.Status = false;
+                response.ResponseValue = null;
+            }
+            return Ok(response);
+        }
 
-				IConsumable label;
-				// Day of the Week label types are rebuilt from the built-in template, not from
-				// CurrentLabelXml. Even so, CurrentLabelXml must be non-empty for either branch to
-				// run.
-				if (updateLabelType.NewLabelName.Contains("Day of the Week"))
-				{
-					string lLabelName = string.Empty;
-					string lLabelBackImg = string.Empty;
-					string xml = DefaultLabel.GetDayOfTheWeekDefaultLabel(out lLabelName, out lLabelBackImg);
-					xml = xml.Replace("&lt;", "<").Replace("&gt;", ">")
-						.Replace("&quot;", "\"").Replace("&apos;", "'");
-					label = _dymoLabel.UpdateLabelWithDayOfTheWeekLabelType(xml, updateLabelType.NewLabelName);
+        [HttpPost]
+        [Route("print-multiple-label")]
+        public async Task<IActionResult> PrintLabel([FromBody] MultipleLabelsToPrintModel payload)
+        {
+            DymoResponse response = DymoResponse.Create();
+            // The list must be present; an empty list returns Status false without printing.
+            if (payload.labelsList.Count > 0)
+            {
+                // The first label is taken before the try block, so the catch can still return it
+                // along with the error.
+                LabelToPrintModel firstLabel = payload.labelsList.First();
+                try
+                {
+                    //Multiple print jobs
+                    List<IDymoLabel> dymoLabels = new List<IDymoLabel>();
+                    foreach (var label in payload.labelsList)
+                    {
+                        // Each label in the list is loaded into whatever instance
+                        // DymoLabel.Instance returns. Entries for which that cast gives null are
+                        // skipped silently.
+                        var dymoLabel = DymoLabel.Instance as DymoLabel;
 
-				}
-				else
-				{
-					label = _dymoLabel.UpdateLabelWithLabelType(updateLabelType.CurrentLabelXml, updateLabelType.NewLabelName);
-				}
+                        if (dymoLabel != null)
+                        {
+                            dymoLabel.LoadLabelFromXML(label.Label.XML);
+                            var compatiblePrinterType = string.Empty;
+                            var IsVertical = false;
+                            dymoLabel.UpdateFirstTextObject(label.NewData, out compatiblePrinterType, out IsVertical, label.Culture);
+                            dymoLabels.Add(dymoLabel);
+                        }
+                    }
+                    // Printer name, copies and roll are all taken from the first label. Those
+                    // settings on later entries are ignored.
+                    await DymoPrinter.Instance.PrintLabel(dymoLabels, firstLabel.PrinterName, firstLabel.Copies, false, false, firstLabel.SelectedRoll);
+                    response.Status = true;
+                    response.ResponseValue = firstLabel;
+                }
+                catch (Exception exp)
+                {
+                    response.Status = false;
+                    response.ResponseValue = firstLabel;
+                    response.Error = exp.Message;
+                }
+            }
+            else
+            {
+                response.Status = false;
+                response.ResponseValue = null;
+            }
+            return Ok(response);
+        }
 
-				response.Status = true;
-				response.ResponseValue = label;
-			}
-			else
-			{
-				response.Status = false;
-				response.ResponseValue = null;
-				response.Error = "parameters are missing";
-			}
+        [HttpPost]
+        [Route("save-label")]
+        public IActionResult SaveLabel([FromBody] LabelToPrintModel label)
+        {
+            DymoResponse dymoResponse = DymoResponse.Create();
+            if (!string.IsNullOrEmpty(label.Label.XML))
+            {
+                try
+                {
+                    int suffix = 1;
+                    string file = string.Empty;
+                    string name = string.Empty;
+                    var appPath = Environment.GetFolderPath(
+                        Environment.SpecialFolder.MyDocuments);
+                    // Label files go to "DYMO Label/Labels" under the user's documents folder. The
+                    // folder is created on first save.
+                    appPath = Path.Combine(Path.Combine(appPath, "DYMO Label"), "Labels");
+                    if (!Directory.Exists(appPath))
+                    {
+                        Directory.CreateDirectory(appPath);
+                    }
+                    var invalidNameChars = Path.GetInvalidFileNameChars();
+                    // Spaces and both slash characters are stripped first, then every other
+                    // character the platform forbids in file names. A name made only of such
+                    // characters becomes empty, and the file is then just ".dymo" in the Labels
+                    // folder.
+                    var fileName = new string(label.Label.Name.Replace(" ", "").Replace("\\", "").Replace("/", "")
+                        .Where(c => !invalidNameChars.Contains(c)).ToArray());
+                    file = Path.Combine(appPath, fileName);
+                    // file and name both start as the same full path ending in ".dymo". Collision
+                    // names are built from name, so each retry replaces the whole suffix rather
+                    // than stacking it: "Shelf.dymo" is followed by "Shelf(1).dymo", then
+                    // "Shelf(2).dymo".
+                    file = name = Path.ChangeExtension(file, "dymo");
+                    // The folder prefix gets exactly one trailing separator. Without it, a sibling
+                    // folder such as "Labels2" would also pass the StartsWith test.
+                    var baseFolder = Path.TrimEndingDirectorySeparator(Path.GetFullPath(appPath)) + Path.DirectorySeparatorChar;
+                    // The comparison uses the full path, so any ".." or rooted form left in the
+                    // cleaned name that resolves outside the Labels folder is rejected before
+                    // anything is written.
+                    if (!Path.GetFullPath(file).StartsWith(baseFolder, StringComparison.OrdinalIgnoreCase))
+                    {
+                        throw new ArgumentException("Invalid label name.");
+                    }
+                    // The loop keeps trying numbered names until one does not exist, so an
+                    // existing label file is never overwritten by this method.
+                    while (System.IO.File.Exists(file))
+                    {
+                        file = Path.Combine(appPath, $"{Path.GetFileNameWithoutExtension(name)}({suffix++}).dymo");
+                    }
 
-			return Ok(response);
-		}
+                    _dymoLabel.LoadLabelFromXML(label.Label.XML);
+                    var isSaved = _dymoLabel.Save(file);
+                    if (isSaved)
+                    {
+                        label.Label.FilePath = file;
+                        dymoResponse.Status = true;
+                        dymoResponse.ResponseValue = label;
+                    }
+                    else
+                    {
+                        // A failed save reports Status false, and FilePath is not set.
+                        dymoResponse.Status = false;
+                        dymoResponse.ResponseValue = label;
+                    }
+                }
+                catch (Exception exp)
+                {
+                    dymoResponse.Status = false;
+                    dymoResponse.ResponseValue = label;
+                    dymoResponse.Error = exp.Message;
+                }
+            }
+            else
+            {
+                dymoResponse.Status = false;
+                dymoResponse.ResponseValue = null;
+            }
+            return Ok(dymoResponse);
+        }
+        [HttpGet]
+        [Route("checkApiStatus")]
+        public IActionResult checkApiStatus()
+        {
+            // This always returns true and is used as a liveness check.
+            return Ok(true);
+        }
+        #region Printer Roll Status
 
-		[HttpPost]
-		[Route("print-label")]
-		public async Task<IActionResult> PrintLabel([FromBody] LabelToPrintModel label)
-		{
-			var response = DymoResponse.Create();
-			if (!string.IsNullOrEmpty(label.Label.XML))
-			{
-				try
-				{
-					int threadID = Thread.CurrentThread.ManagedThreadId;
-					_dymoLabel.LoadLabelFromXML(label.Label.XML);
-					// Printing always applies IsVertical. Preview applies it only when
-					// IsLayoutChanged is set.
-					_dymoLabel.SetLayout(label.IsVertical);
-					await DymoPrinter.Instance.PrintLabel(_dymoLabel as IDymoLabel,
-								label.PrinterName, label.Copies, condenseRendering: false, saveForEcho: false, label.SelectedRoll);
+        private const string PrinterNameErrorMessage = "Printer name is not provided.";
+        [HttpGet]
+        [Route("is-roll-status-supported/{printerName}")]
+        public async Task<IActionResult> IsRollStatusSupported(string printerName)
+        {
+            if (string.IsNullOrEmpty(printerName))
+            {
+                return BadRequest(PrinterNameErrorMessage);
+            }
+            try
+            {
+                var response = DymoResponse.Create();
+                response.Status = true;
+                response.ResponseValue = DymoPrinter.Instance.IsRollStatusSupported(printerName);
+                return Ok(response);
+            }
+            catch (Exception exp)
+            {
+                return BadRequest($"{exp.Message}, StackTrace: {exp.StackTrace}");
+            }
+        }
 
-					// This runs after the awaited print, so changing barcode values does not alter
-					// the labels just printed. Every barcode object is set to the copy count, and
-					// the updated XML is returned to the client.
-					var getObjects = _dymoLabel.GetLabelObjects().Where(w => w.Type == DymoSDK.Interfaces.TypeObject.BarCode).ToList();
-					if (getObjects.Count > 0)
-					{
-						foreach (var obj in getObjects)
-						{
-							_dymoLabel.UpdateLabelObject(obj, label.Copies.ToString());
-						}
-						label.Label.XML = _dymoLabel.XMLContent;
-					}
-
-					response.Status = true;
-					response.ResponseValue = label;
-				}
-				catch (Exception ex)
-				{
-					response.Status = false;
-					response.ResponseValue = label;
-					response.Error = ex.Message;
-				}
-
-			}
-			else
-			{
-				response.Status = false;
-				response.ResponseValue = null;
-			}
-			return Ok(response);
-		}
-
-		[HttpPost]
-		[Route("print-multiple-label")]
-		public async Task<IActionResult> PrintLabel([FromBody] MultipleLabelsToPrintModel payload)
-		{
-			var response = DymoResponse.Create();
-			// An empty list returns Status false. Printer name, copies and roll are taken from the
-			// first item only, and the same values on later items are ignored.
-			if (payload.labelsList.Count > 0)
-			{
-				var objInit = payload.labelsList.First();
-				try
-				{
-
-					List<IDymoLabel> labels = new List<IDymoLabel>();
-					foreach (var item in payload.labelsList)
-					{
-						var ins = DymoLabel.Instance as DymoLabel;
-
-						if (ins != null)
-						{
-							ins.LoadLabelFromXML(item.Label.XML);
-							ins.UpdateFirstTextObject(item.NewData, out string compatiblePrinterType, out bool IsVertical, item.Culture);
-							labels.Add(ins);
-						}
-					}
-
-					await DymoPrinter.Instance.PrintLabel(labels, objInit.PrinterName, objInit.Copies, false, false, objInit.SelectedRoll);
-					response.Status = true;
-					response.ResponseValue = objInit;
-				}
-				catch (Exception ex)
-				{
-					response.Status = false;
-					response.ResponseValue = objInit;
-					response.Error = ex.Message;
-				}
-
-			}
-			else
-			{
-				response.Status = false;
-				response.ResponseValue = null;
-			}
-			return Ok(response);
-		}
-
-		[HttpPost]
-		[Route("save-label")]
-		public IActionResult SaveLabel([FromBody] LabelToPrintModel label)
-		{
-			var response = DymoResponse.Create();
-			if (!string.IsNullOrEmpty(label.Label.XML))
-			{
-				try
-				{
-					int nDupicateCount = 1;
-					string fileName = string.Empty;
-					string currentFilePath = string.Empty;
-					string saveLabelPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-					saveLabelPath = Path.Combine(Path.Combine(saveLabelPath, "DYMO Label"), "Labels");
-					if (!Directory.Exists(saveLabelPath))
-					{
-						Directory.CreateDirectory(saveLabelPath);
-					}
-					// Spaces and both slash kinds are stripped from the label name so it cannot
-					// point into a subfolder. ChangeExtension then swaps any extension for .dymo,
-					// so "My Label" becomes "MyLabel.dymo". A null name throws here and is
-					// reported through the catch as Status false.
-					currentFilePath = Path.Combine(saveLabelPath, label.Label.Name.Replace(" ", "").Replace(@"\", "").Replace(@"/", ""));
-					currentFilePath = fileName = Path.ChangeExtension(currentFilePath, ".dymo");
-					// An existing file is never overwritten. A counter starting at 1 is appended
-					// to the base name kept in fileName, so suffixes do not stack: MyLabel.dymo,
-					// then MyLabel(1).dymo, then MyLabel(2).dymo.
-					while (System.IO.File.Exists(currentFilePath))
-					{
-						currentFilePath = Path.Combine(saveLabelPath, $"{Path.GetFileNameWithoutExtension(fileName)}({nDupicateCount++}).dymo");
-					}
-
-					_dymoLabel.LoadLabelFromXML(label.Label.XML);
-					var succeeded = _dymoLabel.Save(currentFilePath);
-					if (succeeded)
-					{
-						label.Label.FilePath = currentFilePath;
-						response.Status = true;
-						response.ResponseValue = label;
-					}
-					else
-					{
-						response.Status = true;
-						response.ResponseValue = label;
-					}
-				}
-				catch (Exception ex)
-				{
-					response.Status = false;
-					response.ResponseValue = label;
-					response.Error = ex.Message;
-				}
-
-			}
-			else
-			{
-				response.Status = false;
-				response.ResponseValue = null;
-			}
-			return Ok(response);
-		}
-
-		[HttpGet]
-		[Route("checkApiStatus")]
-		public IActionResult checkApiStatus()
-		{
-			// Lets the add-in detect that the service is running; it returns true whenever the
-			// service answers.
-			return Ok(true);
-		}
-
-		#region Roll support
-
-		/// <summary>
-		/// Gets the value that indicates whether the specified printer supports roll API methods.
-		/// </summary>
-		/// <param name="printerName">Name of the printer.</param>
-		/// <returns>
-		///   <c>true</c> if the specified printer supports roll API methods; otherwise, <c>false</c>.
-		/// </returns>
-		[HttpGet]
-		[Route("is-roll-status-supported/{printerName}")]
-		public async Task<IActionResult> IsRollStatusSupported(string printerName)
-		{
-			// Checked before the SDK is called so an empty name gets a fixed message instead of an
-			// SDK exception.
-			if (string.IsNullOrEmpty(printerName))
-			{
-				return BadRequest(PrinterNameErrorMessage);
-			}
-
-			try
-			{
-				var response = DymoResponse.Create();
-				response.Status = true;
-				response.ResponseValue = DymoPrinter.Instance.IsRollStatusSupported(printerName);
-				return Ok(response);
-			}
-			catch (Exception ex)
-			{
-				return BadRequest(ex.Message + ", StackTrace: " + ex.StackTrace);
-			}
-		}
-
-		/// <summary>
-		/// Gets the roll status in printer.
-		/// </summary>
-		/// <param name="printerName">Name of the printer.</param>
-		/// <returns></returns>
-		[HttpGet]
-		[Route("get-roll-status-in-printer/{printerName}")]
-		public async Task<IActionResult> GetRollStatusInPrinter(string printerName)
-		{
-			if (string.IsNullOrEmpty(printerName))
-			{
-				return BadRequest(PrinterNameErrorMessage);
-			}
-
-			try
-			{
-				var response = DymoResponse.Create();
-				var rollStatus = await DymoPrinter.Instance.GetRollStatusInPrinter(printerName);
-				// A null roll status is returned as 400 with no body rather than an empty success.
-				if (rollStatus == null)
-				{
-					return BadRequest();
-				}
-
-				response.ResponseValue = rollStatus;
-				response.Status = true;
-				return Ok(response);
-
-			}
-			catch (Exception ex)
-			{
-				return BadRequest(ex.Message + ", StackTrace: " + ex.StackTrace);
-			}
-		}
-		#endregion
-	}
+        [HttpGet]
+        [Route("get-roll-status-in-printer/{printerName}")]
+        public async Task<IActionResult> GetRollStatusInPrinter(string printerName)
+        {
+            if (string.IsNullOrEmpty(printerName))
+            {
+                return BadRequest(PrinterNameErrorMessage);
+            }
+            try
+            {
+                var response = DymoResponse.Create();
+                var responseValue =  await DymoPrinter.Instance.GetRollStatusInPrinter(printerName);                
+                IRollStatusInPrinter rollStatusInPrinter = responseValue;
+                // A null roll status is reported as a 400 with no body.
+                if (rollStatusInPrinter == null) 
+                {
+                    return BadRequest();
+                }
+                response.ResponseValue = rollStatusInPrinter;
+                response.Status = true;
+                return Ok(response);
+            }
+            catch (Exception exp)
+            {
+                return BadRequest($"{exp.Message}, StackTrace: {exp.StackTrace}");
+            }
+        }
+        
+        #endregion
+    }
 }

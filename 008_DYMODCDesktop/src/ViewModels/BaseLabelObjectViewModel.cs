@@ -32,7 +32,7 @@ namespace DYMO.DCDesktop.ViewModels
       this.SubscribeToEvents();
     }
 
-    /* Built once, from BaseLabelObjectViewModel.2.cs (its setter also notifies and calls OnLabelObjectChanged): this copy is left out.
+    /* Built once, from BaseLabelObjectViewModel.LabelObject.cs (its setter also notifies and calls OnLabelObjectChanged): this copy is left out.
     /// <summary>
     /// The LabelObject referenced by this viewmodel
     /// </summary>
