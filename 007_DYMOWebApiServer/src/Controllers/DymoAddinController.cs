@@ -84,8 +84,8 @@ namespace DYMO.WebApi.Server.Controllers
             defaultLabel.Label = new ConsumableModel();
             defaultLabel.Label.CompatiblePrinterType = printerType;
 
-            string labelName = "Address30251";
-            string labelPreview = "iVBORw0KGgoAAAANSUhEUgAAAUkAAABmCAYAAABGB2P/AAAAAXNSR0IArs4c6QAAAARnQU1BAACxjwv8YQUAAAAJcEhZcwAADsMAAA7DAcdvqGQAAAa7SURBVHhe7dxrbtNKGIdx74llsAeWwA5YARtgAWyA7yyA76naNDWkoklzKaeJRG5Npc7JP8ej89axXzuXSlA/P2kkmthuPj2MZ5wmdQyHv8L19c/Q6XTC2dlZSNM09Pv9MBqNGAwG448f6pW6pX6pY+rZcHgXssQdbjKZh/Pz8zAej8N0Og2r1SoAwN9MHZtMJpt4jjd9u9i0bX5YLHu92215Hx8fs0sDwOuyXq/D1VUaer1B/VD+/r0OFxftTWXvsssAwOs2HI5Du30ZZrO1H0sFMk1/hOXyITsVAJphsVhtZpXf/VBqBrlYEEgAzTSfr7YzyiyJz93c3HKLDaDxdOu9s0apXWwtXj49ZUcBQEOpg51O+nzXW4/5PDywiw0Aslqtt48HbQOpB8UHg3H2FgBA1EX1Mel2f4bJZJq9DACQ+/tJuL6+CcnlZScsl3yTBgAsdVF9TPRdRgDArlarFRLtagMAdqmPSa/Xz34EAFjqY6I/IwQA2KU+EkkAKEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSQBwEEkAcBBJAHAQSTxoj58+BCSJNmOjx8/Zq/WF88tG2/fvt3+jm/fvmVn7Gc2m4WvX79uP9u7d+92rv/+/fvw6dOng6+Pvx+RxItRgGxw3rx5k71Tnz2/aiho+p11ff78efuZiq5VNFqtVnYmmoRI4sV8+fJlJzSate0jnqcZo6Jmh2Z/et1eX6GsMh6Pd2aNiqXOtdfXDNVen0g2E5HEi4mBUXxiaBSefcTzvPgpvPE4DS9m3W732exRn7Eq3Iqqgkwkm4lI4kUoRjFEWtOza5OKTl3xnKoZon5HPFazwCK6FbczQ32mfW7P0UxEEi9CM68YI0XRzvbKIlYknlMVSW2sVF3ffqaq6wERkcSLiLe0WvsTu4mj2VxddaNWFUk7s9VnYwaJuogkTs7OGrV5E9mZXN31vXh8VSTttRXEPPv+PjNZgEji5Oz6o52x2dmeolVHPN6LpJ0llh1nN2uYRWIfRBInpfXHGKOinex9YxWPLYqf4mg3bHRrX3TNOhEFyhBJnJRuZWOQih6tsVGrevRG4rHe0BqndwutW/t4rH4/sA8iiZOKj9hoxljEzuripo4nHls1YiiLZpI23KxHYl9EEidjZ2zemqN9VrHqmcl4XIygHZoV6vY5HhOPy2/c6Nj4vv4N7INI4mTq7l7brytW3f7G47y1RIXWbhblZ6hEEscgkjgJ3ebGTRnN5jx2c6fstjyKx9XZcLGzSrveaWe4RZtJgIdI4iTss5H7Du/PkMVj6kTSPmJkY2ijXBVwII9I4iTyf1Vnn+HN7uIxdSJpZ4z54+06qLcUAOQRSRwtP1PTul+dYZ+ZLNvAie8fG0n9vn2uBUREEkezzz7aryFWsRs9ZefF9+uEzd7y53fX7Zqpxj6fE81GJHE0eytbNiMsYp+ZLFsrjO/XiaS95S96UN3uqpcdA+QRSRylbLOkLhvY/PONEt/zIqkw6/14bFlwxc5eNfSZq8Kuz6XzWMtsJiKJoygyMTiHzMzs7C5/iyzxvbK1ThtHDd1SF8XWyodSQ7NQvZ6/to04kWwmIomDaZ3PhqboK4FV7KaPApe/hr1+1VDoqgIZaQZsA1hn1L02XhciiYNVzQLr8maj8fWyobDq/EPXFxVLffaiR5g0k9R7uvYh/wHgdSCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgIJIA4CCSAOAgkgDgGA43kez1+tmPAABLfUyurtLsRwCApT4mZ2dn2Y8AAKvVaoXk8rITlstV9hIAQNRF9THpdn+G+/tJ9jIAQNTF6+ubkAyHv8JgMA5PT9k7ANBw6uHt7TiMRr9CIufnF5up5Tp7GwCabbl8CBcX7f8CKdPpPHQ6KbNJAI2nDnY6V2E6XfwfSen1BtvbbgBossFgFHq94fNARu32ZVgs2OkG0Ezz+TK0253iQMpstg5p+n1zIKEE0CwKZJr+CLPZY3kkRaHUjJIdbwBNoM7pFlszyMpAWlqj1GbOasWuN4DXabV62G7SlK5BVtGutx4Pur0dbR+sXK24DQfwd1PH1LPB4G77mM/OLvYh9MC5njzXV3T0XcY0TUO/39/+rTUGg8H404d6pW6pX+qYejYa/VMjjknyL9vTOrkL4MgpAAAAAElFTkSuQmCC";
+            string labelName = DefaultLabel.DefaultName;
+            string labelPreview = DefaultLabel.DefaultLabelPreview;
             // The out arguments replace both values set just above, so labelName and labelPreview
             // always come from DefaultLabel. The stored preview is also replaced by the one
             // rendered below.
@@ -430,8 +430,7 @@ namespace DYMO.WebApi.Server.Controllers
             try
             {
                 var response = DymoResponse.Create();
-                var responseValue =  await DymoPrinter.Instance.GetRollStatusInPrinter(printerName);                
-                IRollStatusInPrinter rollStatusInPrinter = responseValue;
+                IRollStatusInPrinter rollStatusInPrinter = await DymoPrinter.Instance.GetRollStatusInPrinter(printerName);
                 // A null roll status is reported as a 400 with no body.
                 if (rollStatusInPrinter == null) 
                 {

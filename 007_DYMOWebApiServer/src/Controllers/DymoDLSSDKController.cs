@@ -122,15 +122,13 @@ namespace DYMO.WebApi.Server.Controllers
         {
             using (var client = new HttpClient())
             {
-                var xmlContent = await client.GetStringAsync(url);
-                return xmlContent;
+                return await client.GetStringAsync(url);
             }
         }
         private static bool IsLocalPath(string path)
         {
             // Check if the new uri is a file or url
-            var uri = new Uri(path);
-            return uri.IsFile;
+            return new Uri(path).IsFile;
         }
 
         /// <summary>
@@ -144,8 +142,8 @@ namespace DYMO.WebApi.Server.Controllers
         public async Task<IActionResult> PrintLabel([FromForm] PrintLabelParams formDataCollection)
         {
             bool printedResult = false;
+            bool collate = false; //only for TapePrinter
             bool chainMarks = false; //only for TapePrinter
-            bool ColorPrintingOption = false; //only for TapePrinter
             bool barcodeGrapQuality = false; //only for LabelWrite (True for BarcodeAndGraphics / False for Text)
             int numCopies = 1;
             int rollSel = 0;
@@ -171,7 +169,7 @@ namespace DYMO.WebApi.Server.Controllers
 
                 if (!string.IsNullOrEmpty(printParamsXml))
                 {
-                    GetPrintParameters(printParamsXml, ref numCopies, ref rollSel, ref ColorPrintingOption, ref barcodeGrapQuality);
+                    GetPrintParameters(printParamsXml, ref numCopies, ref rollSel, ref chainMarks, ref barcodeGrapQuality);
                 }
 
                 if (!string.IsNullOrEmpty(labelSetXml))
@@ -182,7 +180,7 @@ namespace DYMO.WebApi.Server.Controllers
                     {
                         // If it is successful, "printedResult" will be returned
                         // otherwise, the SDK will throw an exception
-                        printedResult = await DymoPrinter.Instance.PrintLabel(labelItems, printerName, numCopies, chainMarks, false,rollSel, ColorPrintingOption, barcodeGrapQuality);
+                        printedResult = await DymoPrinter.Instance.PrintLabel(labelItems, printerName, numCopies, collate, false,rollSel, chainMarks, barcodeGrapQuality);
                     }
 
                     return Ok(printedResult);
@@ -191,7 +189,7 @@ namespace DYMO.WebApi.Server.Controllers
                 _labelInstance.LoadLabelFromXML(labelXml);
 
 
-                printedResult = await DymoPrinter.Instance.PrintLabel(_labelInstance, printerName, numCopies, chainMarks, false, rollSel,ColorPrintingOption, barcodeGrapQuality);
+                printedResult = await DymoPrinter.Instance.PrintLabel(_labelInstance, printerName, numCopies, collate, false, rollSel,chainMarks, barcodeGrapQuality);
 
             }
             catch (Exception exc)
@@ -214,8 +212,8 @@ namespace DYMO.WebApi.Server.Controllers
         public async Task<IActionResult> PrintLabel2([FromForm] PrintLabelParams formDataCollection)
         {
             bool printedResult = false;
+            bool collate = false; //only for TapePrinter
             bool chainMarks = false; //only for TapePrinter
-            bool ColorPrintingOption = false; //only for TapePrinter
             bool barcodeGrapQuality = false; //only for LabelWrite (True for BarcodeAndGraphics / False for Text)
             int numCopies = 1;
             int rollSel = 0;
@@ -241,7 +239,7 @@ namespace DYMO.WebApi.Server.Controllers
 
                 if (!string.IsNullOrEmpty(printParamsXml))
                 {
-                    GetPrintParameters(printParamsXml, ref numCopies, ref  rollSel, ref ColorPrintingOption, ref barcodeGrapQuality);
+                    GetPrintParameters(printParamsXml, ref numCopies, ref  rollSel, ref chainMarks, ref barcodeGrapQuality);
                 }
 
                 if (!string.IsNullOrEmpty(labelSetXml))
@@ -252,7 +250,7 @@ namespace DYMO.WebApi.Server.Controllers
                     {
                         // If it is successful, "printedResult" will be returned
                         // otherwise, the SDK will throw an exception
-                        printedResult = await DymoPrinter.Instance.PrintLabel(labelItems, printerName, numCopies, chainMarks, false, rollSel,ColorPrintingOption, barcodeGrapQuality);
+                        printedResult = await DymoPrinter.Instance.PrintLabel(labelItems, printerName, numCopies, collate, false, rollSel,chainMarks, barcodeGrapQuality);
                     }
 
                     return Ok(printedResult);
@@ -261,7 +259,7 @@ namespace DYMO.WebApi.Server.Controllers
                 _labelInstance.LoadLabelFromXML(labelXml);
 
 
-                printedResult = await DymoPrinter.Instance.PrintLabel(_labelInstance, printerName, numCopies, chainMarks, false, rollSel, ColorPrintingOption, barcodeGrapQuality);
+                printedResult = await DymoPrinter.Instance.PrintLabel(_labelInstance, printerName, numCopies, collate, false, rollSel, chainMarks, barcodeGrapQuality);
             }
             catch (Exception exc)
             {
