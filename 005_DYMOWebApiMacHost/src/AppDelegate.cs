@@ -49,7 +49,7 @@ namespace DYMO.WebApi.Mac.Host
                     
                     // The second button opens System Settings: the extension page on macOS 15 and
                     // later, the security pane before that.
-                    if (alert.RunModal() == 1001 /*NSAlertSecondButtonReturn*/)
+                    if (alert.RunModal() == (int)NSAlertButtonReturn.Second)
                     {
                         NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(isVersion15OrNewer ? "x-apple.systempreferences:com.apple.LoginItems-Settings.extension" : "x-apple.systempreferences:com.apple.preference.security"));
                     }

@@ -77,7 +77,7 @@ namespace DYMO.WebApi.Mac.Host
         {
             var arr = _languages.ToArray();
             for (var i = 0; i < arr.Length; i++)
-                if (arr.ElementAt((int)i).ToString().Equals(_settings.Language))
+                if (arr.ElementAt(i).ToString().Equals(_settings.Language))
                     return i;
             return -1;
         }

@@ -17,10 +17,10 @@ namespace DYMO.WebApi.Mac.Host
             // type; the wrapper holds that handle.
             NSApplication.Init();
 
-            var x1 = Class.GetHandle(typeof(DYMOWebAPIApplication));
-            var x2 = new Selector("sharedApplication").Handle;
+            var classHandle = Class.GetHandle(typeof(DYMOWebAPIApplication));
+            var sharedApplicationSelector = new Selector("sharedApplication").Handle;
 
-            var response = IntPtr_objc_msgSend(x1, x2);
+            var response = IntPtr_objc_msgSend(classHandle, sharedApplicationSelector);
             var nsApplication = new DYMOWebAPIApplication(response);
         }
 

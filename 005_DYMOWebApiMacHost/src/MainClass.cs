@@ -22,8 +22,8 @@ namespace DYMO.WebApi.Mac.Host
             // subclass.
             DYMOWebAPIApplication.Init();
             // The appearance API is used only on macOS 10.14 or later.
-            var version11 = new NSOperatingSystemVersion(10, 14, 0);
-            if (NSProcessInfo.ProcessInfo.IsOperatingSystemAtLeastVersion(version11))
+            var osVersion = new NSOperatingSystemVersion(10, 14, 0);
+            if (NSProcessInfo.ProcessInfo.IsOperatingSystemAtLeastVersion(osVersion))
             {
                 NSApplication.SharedApplication.Appearance = NSAppearance.GetAppearance(NSAppearance.NameVibrantLight);
             }
@@ -38,8 +38,7 @@ namespace DYMO.WebApi.Mac.Host
             Process currentProcess = Process.GetCurrentProcess();
             // Compares by process name only, so any other process with the same name counts as a
             // running instance.
-            var isRunning = Process.GetProcesses().Any(p => p.ProcessName == currentProcess.ProcessName & p.Id != currentProcess.Id);
-            return isRunning;
+            return Process.GetProcesses().Any(p => p.ProcessName == currentProcess.ProcessName & p.Id != currentProcess.Id);
         }
 
         static void ShowAlreadyRunningAlertAndTerminate()
