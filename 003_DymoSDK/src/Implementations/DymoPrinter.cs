@@ -423,8 +423,7 @@ namespace DymoSDK.Implementations
             // Printers without IPrinterInfo are recorded as not connected and not local.
             var localPrinter = false;
 
-            IPrinterCommunication printerCommunication = printer.PrinterCommunication;
-            if (printerCommunication is IPrinterInfo printerInfo)
+            if (printer.PrinterCommunication is IPrinterInfo printerInfo)
             {
                 // A failed connection refresh is logged and ignored; IsConnected and
                 // IsNetworkPrinter are still read afterwards.

@@ -12,7 +12,7 @@ namespace Contacts
 
 	public enum CNPostalAddressFormatterStyle : long
 	{
-		None = 0,
+		MailingAddress = 0,
 	}
 
 	public class CNContactFormatter : NSObject

@@ -13,8 +13,7 @@ namespace DYMO.Application.Mac.Helpers
 		{
 			// A fresh NSObject is used only to reach InvokeOnMainThread, which dispatches the
 			// action to the main thread.
-			var menu = new NSObject();
-			menu.InvokeOnMainThread(action);
+			new NSObject().InvokeOnMainThread(action);
 		}
 	}
 }

@@ -176,13 +176,13 @@ namespace DYMO.Application.Shared.Helpers
             {
                 if (person.PhoneNumbers.Count == 1)
                 {
-                    contact.AddPhone(GetEPhoneTypeFromGoogleAddress(person.PhoneNumbers.FirstOrDefault()), person.PhoneNumbers.FirstOrDefault().Value, true);
+                    contact.AddPhone(GetEPhoneTypeFromGooglePhoneNumber(person.PhoneNumbers.FirstOrDefault()), person.PhoneNumbers.FirstOrDefault().Value, true);
                 }
                 else
                 {
                     foreach (PhoneNumber phoneNumber in person.PhoneNumbers)
                     {
-                        contact.AddPhone(GetEPhoneTypeFromGoogleAddress(phoneNumber), phoneNumber.Value, false);
+                        contact.AddPhone(GetEPhoneTypeFromGooglePhoneNumber(phoneNumber), phoneNumber.Value, false);
                     }
                 }
             }
@@ -228,7 +228,7 @@ namespace DYMO.Application.Shared.Helpers
         /// <summary>
         /// Types not listed, such as "homeFax", and null fall through to Other.
         /// </summary>
-        private EPhoneType GetEPhoneTypeFromGoogleAddress(PhoneNumber phoneNumber)
+        private EPhoneType GetEPhoneTypeFromGooglePhoneNumber(PhoneNumber phoneNumber)
         {
             switch(phoneNumber.Type)
             {

@@ -73,10 +73,9 @@ public class ZipFile
       }
 
       long total = 0;
-      var entries = _entries;
       // The total is fixed from file sizes before writing. A log that grows meanwhile can push the
       // transferred count past it.
-      var totalLength = entries.Sum(entry => new FileInfo(entry.Item1).Length);
+      var totalLength = _entries.Sum(entry => new FileInfo(entry.Item1).Length);
 
       using var zipFile = System.IO.Compression.ZipFile.Open(zipPath, ZipArchiveMode.Create);
       foreach (var (filePath, entryName) in _entries)

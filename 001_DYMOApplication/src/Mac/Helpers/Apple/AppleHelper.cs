@@ -103,7 +103,7 @@ namespace DYMO.Application.Mac.Helpers.Apple
 				{
 					// Postal addresses are flattened into one formatted string; their labels share
 					// the address type mapping with e-mails.
-					contact.AddMailingAddress(GetAddressType(mailingAddress.Label), CNPostalAddressFormatter.GetStringFrom(mailingAddress.Value, CNPostalAddressFormatterStyle.None));
+					contact.AddMailingAddress(GetAddressType(mailingAddress.Label), CNPostalAddressFormatter.GetStringFrom(mailingAddress.Value, CNPostalAddressFormatterStyle.MailingAddress));
 				}
 			}
 

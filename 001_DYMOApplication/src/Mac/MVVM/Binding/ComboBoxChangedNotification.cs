@@ -135,8 +135,7 @@ namespace DYMO.Application.Mac.MVVM.Binding
 		{
 			T valAsT = Converter.PropertyGetConverter (value);
 			// An item that is not present gives -1 from IndexOf, which is the value returned.
-			int index = Collection.IndexOf (valAsT);
-			return index;
+			return Collection.IndexOf (valAsT);
 		}
 
 		public override nint ItemCount (NSComboBox comboBox)
