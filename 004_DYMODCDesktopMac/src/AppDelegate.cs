@@ -824,21 +824,21 @@ namespace DYMO.DCDesktop.Mac
                 // Only the major version is compared. macOS 15 and later get their own text and
                 // button, and that button opens the Login Items extension settings. Older systems
                 // open the Security settings pane.
-                bool isSonomaOrNewer = NSProcessInfo.ProcessInfo.IsOperatingSystemAtLeastVersion(new NSOperatingSystemVersion(15, 0, 0));
+                bool isMacOS15OrNewer = NSProcessInfo.ProcessInfo.IsOperatingSystemAtLeastVersion(new NSOperatingSystemVersion(15, 0, 0));
                 NSAlert alert = new NSAlert()
                 {
                     AlertStyle = NSAlertStyle.Informational,
-                    InformativeText = isSonomaOrNewer ? Resources.Localization.MainWindowLoc.SystemExtensionBlockedText_macOS15 : Resources.Localization.MainWindowLoc.SystemExtensionBlockedText,
+                    InformativeText = isMacOS15OrNewer ? Resources.Localization.MainWindowLoc.SystemExtensionBlockedText_macOS15 : Resources.Localization.MainWindowLoc.SystemExtensionBlockedText,
                     MessageText = Resources.Localization.MainWindowLoc.SystemExtensionBlockedTitle
                 };
                 alert.AddButton(Resources.Localization.MainWindowLoc.OK);
-                alert.AddButton(isSonomaOrNewer ? Resources.Localization.MainWindowLoc.SystemExtensionBlockedButton_macOS15 : Resources.Localization.MainWindowLoc.SystemExtensionBlockedButton);
+                alert.AddButton(isMacOS15OrNewer ? Resources.Localization.MainWindowLoc.SystemExtensionBlockedButton_macOS15 : Resources.Localization.MainWindowLoc.SystemExtensionBlockedButton);
                 // OK is added first and the settings button second, so only the second button
                 // opens System Settings. Reordering the AddButton calls changes which button does
                 // what.
                 if (alert.RunModal() == (int)NSAlertButtonReturn.Second)
                 {
-                    NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(isSonomaOrNewer ? "x-apple.systempreferences:com.apple.LoginItems-Settings.extension" : "x-apple.systempreferences:com.apple.preference.security"));
+                    NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(isMacOS15OrNewer ? "x-apple.systempreferences:com.apple.LoginItems-Settings.extension" : "x-apple.systempreferences:com.apple.preference.security"));
                 }
             }
 

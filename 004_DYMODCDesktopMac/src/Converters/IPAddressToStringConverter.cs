@@ -34,15 +34,13 @@ namespace DYMO.DCDesktop.Mac.Converters
 			{
 				return (string str) =>
 				{
-					var s = str as string;
-
 					// Empty or unparsable text stores null.
-					if (string.IsNullOrEmpty(s))
+					if (string.IsNullOrEmpty(str))
 						return null;
 
 					IPAddress ipAddress;
 
-					if (IPAddress.TryParse(s, out ipAddress))
+					if (IPAddress.TryParse(str, out ipAddress))
 						return ipAddress;
 
 					return null;

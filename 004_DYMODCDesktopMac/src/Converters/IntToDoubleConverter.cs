@@ -25,7 +25,7 @@ namespace DYMO.DCDesktop.Mac.Converters
 			get
 			{
                 // The cast truncates toward zero: 2.9 stores 2 and -2.9 stores -2.
-                return (p) => { double val = p;  return (int)val as object; };
+                return (p) => { return (int)p as object; };
 			}
 		}
 	}

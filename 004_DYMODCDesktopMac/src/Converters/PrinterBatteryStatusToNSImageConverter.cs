@@ -34,7 +34,7 @@ namespace DYMO.DCDesktop.Mac.Converters
         {
             get
             {
-                return new Func<NSImage, object>(printer =>
+                return new Func<NSImage, object>(image =>
                 {
                     return null;
                 });

@@ -26,7 +26,7 @@ namespace DYMO.DCDesktop.Mac.Converters
         {
             get
             {
-                return (NSImage printer) =>
+                return (NSImage image) =>
                 {
                     // Writing an image back never changes the printer; it always yields null.
                     return null;

@@ -42,7 +42,7 @@ namespace DYMO.DCDesktop.Mac.Converters
         /// <summary>
         /// Converting back throws, so this binding must stay one-way.
         /// </summary>
-        public Func<NSImage, object> PropertySetConverter => new Func<NSImage, object>(state =>
+        public Func<NSImage, object> PropertySetConverter => new Func<NSImage, object>(image =>
         {
             throw new NotImplementedException();
         });

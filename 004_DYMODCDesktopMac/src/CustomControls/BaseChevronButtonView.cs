@@ -21,7 +21,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
 
 		protected void Initialize()
 		{
-			BoxType = NSBoxType.Custom;
+			BoxType = NSBoxType.NSBoxCustom;
 			BorderType = NSBorderType.NoBorder;
 			// Both colors use BackgroundColor, transparent unless overridden, so the box draws
 			// nothing itself.

@@ -43,7 +43,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
 		private void Initialize()
 		{
 			// This view is the nib owner, so outlets connect to it.
-			NSBundle.MainBundle.LoadNibNamed(NameOfNib as string, this, out var topLevelObjects);
+			NSBundle.MainBundle.LoadNibNamed(NameOfNib, this, out var topLevelObjects);
 			RootView = topLevelObjects.OfType<NSView>().FirstOrDefault();
 			if (RootView == null)
 			{

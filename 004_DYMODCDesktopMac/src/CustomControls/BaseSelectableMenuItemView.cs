@@ -46,7 +46,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
         protected void Initialize()
         {
             Frame = FrameRect;
-            BoxType = NSBoxType.Custom;
+            BoxType = NSBoxType.NSBoxCustom;
             BorderType = NSBorderType.NoBorder;
             TitlePosition = NSTitlePosition.NoTitle;
             FillColor = NotSelectedColor;

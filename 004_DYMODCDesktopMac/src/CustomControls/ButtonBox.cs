@@ -14,7 +14,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             // origin, fill the box.
             Frame = frame;
             ContentViewMargins = new CGSize();
-            BoxType = NSBoxType.Custom;
+            BoxType = NSBoxType.NSBoxCustom;
             BorderType = NSBorderType.NoBorder;
             TitlePosition = NSTitlePosition.NoTitle;
             buttonView.Frame = new CGRect(0, 0, frame.Width, frame.Height);

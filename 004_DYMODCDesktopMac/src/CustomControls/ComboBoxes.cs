@@ -141,8 +141,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
 				case (int)AddressListManager.AddressListID.NoList:
 					{
 						var firstItem = GenerateViewFromItem(item);
-						NSMenuItem firstItem2 = new ComboMenuItem<AddressList>(firstItem, Frame, true, null);
-						return firstItem2;
+						return new ComboMenuItem<AddressList>(firstItem, Frame, true, null);
 					}
 
 				default:

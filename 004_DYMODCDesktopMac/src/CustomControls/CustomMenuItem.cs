@@ -160,10 +160,9 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             AddSubview(label);
 
             var image = new NSImageView(new CGRect(new CGPoint(15, 8), new CGSize(14, 14)));
-            string img = IconName;
             // The icon is looked up by name in the app bundle, so iconName must match an image
             // asset there.
-            image.Image = NSImage.ImageNamed(img);
+            image.Image = NSImage.ImageNamed(IconName);
             AddSubview(image);
         }
 
@@ -232,7 +231,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             // The frame must be set before LayoutControls, because the divider width is read from
             // Frame.Width.
             Frame = FrameRect;
-            BoxType = AppKit.NSBoxType.Custom;
+            BoxType = AppKit.NSBoxType.NSBoxCustom;
             BorderType = AppKit.NSBorderType.NoBorder;
             TitlePosition = AppKit.NSTitlePosition.NoTitle;
             FillColor = NotSelectedColor;
@@ -246,7 +245,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             var divider = new AppKit.NSBox(new CGRect(new CGPoint(0, 14), new CGSize(Frame.Width, 2)));
             divider.FillColor = DividerColor;
             divider.BorderColor = DividerColor;
-            divider.BoxType = AppKit.NSBoxType.Custom;
+            divider.BoxType = AppKit.NSBoxType.NSBoxCustom;
             divider.TitlePosition = AppKit.NSTitlePosition.NoTitle;
             AddSubview(divider);
         }
@@ -307,7 +306,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
 
         void Initialize()
         {
-            BoxType = AppKit.NSBoxType.Custom;
+            BoxType = AppKit.NSBoxType.NSBoxCustom;
             BorderType = AppKit.NSBorderType.NoBorder;
             TitlePosition = AppKit.NSTitlePosition.NoTitle;
             FillColor = NotSelectedColor;

@@ -68,8 +68,8 @@ namespace DYMO.DCDesktop.Mac.CustomControls
                 Cell = new VerticallyCenteredTextFieldCell()
             };
 
-            NSMutableAttributedString NSMutableAttributedString_string = new NSMutableAttributedString(fontName);
-            NSRange string_range = new NSRange(0, fontName.Length);
+            NSMutableAttributedString attributedText = new NSMutableAttributedString(fontName);
+            NSRange fullRange = new NSRange(0, fontName.Length);
 
             // The range was taken from the shown name, so the label keeps the listed name while
             // the font is looked up under another.
@@ -78,21 +78,21 @@ namespace DYMO.DCDesktop.Mac.CustomControls
                 fontName = "PT Sans";
             }
 
-            NSMutableAttributedString_string.BeginEditing();
+            attributedText.BeginEditing();
 
             try
             {
-                NSMutableAttributedString_string.AddAttribute(NSStringAttributeKey.Font, NSFont.FromFontName(fontName, fontSize), string_range);
-                NSMutableAttributedString_string.AddAttribute(NSStringAttributeKey.Cursor, NSCursor.ArrowCursor, string_range);
+                attributedText.AddAttribute(NSStringAttributeKey.Font, NSFont.FromFontName(fontName, fontSize), fullRange);
+                attributedText.AddAttribute(NSStringAttributeKey.Cursor, NSCursor.ArrowCursor, fullRange);
             }
             catch (ArgumentNullException e)
             {
                 DYMOLog.Error(e);
             }
 
-            NSMutableAttributedString_string.EndEditing();
+            attributedText.EndEditing();
 
-            textLabel.AttributedStringValue = NSMutableAttributedString_string;
+            textLabel.AttributedStringValue = attributedText;
             textLabel.Editable = false;
             textLabel.DrawsBackground = false;
             textLabel.Selectable = false;

@@ -40,7 +40,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
                     {
                         var fixedSpanAsImageFI = textSpan.Clone() as TextSpan;
                         fixedSpanAsImageFI.FontInformation.FontSize = 12;
-                        var tmp = fixedSpanAsImageFI.ToImage();
+                        var spanImage = fixedSpanAsImageFI.ToImage();
                         NSTextAttachmentCell attachementCell;
                         if (textSpan is DataMappingTextSpan mapping)
                         {
@@ -50,7 +50,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
                         {
                             attachementCell = new NSTextAttachmentCell(spanText);
                         }
-                        attachementCell.Image = tmp;
+                        attachementCell.Image = spanImage;
                         var attrStringValueWithImage = NSAttributedString.FromAttachment(new NSTextAttachment { AttachmentCell = attachementCell });
                         result.Append(attrStringValueWithImage);
                         if (textSpanIndex == textSpanCount && lineIndex < formattedText.LineTextSpans.Count)

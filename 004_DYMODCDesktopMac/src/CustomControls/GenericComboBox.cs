@@ -119,8 +119,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
 
                 if (SelectedItem != null)
                 {
-                    NSView nSView = GenerateViewFromItem(SelectedItem);
-                    (ButtonView as ComboButtonView).SelectedItemView = nSView;
+                    (ButtonView as ComboButtonView).SelectedItemView = GenerateViewFromItem(SelectedItem);
                 }
             }
 
@@ -188,8 +187,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             else
             {
                 SetCurrentItemAsChecked(itemSel);
-                NSView nSView = this.GenerateViewFromItem(itemSel);
-                btn.SelectedItemView = nSView;
+                btn.SelectedItemView = this.GenerateViewFromItem(itemSel);
                 this.SelectedItem = itemSel;
             }
         }
@@ -228,14 +226,14 @@ namespace DYMO.DCDesktop.Mac.CustomControls
                     NSTextField textLabel = new NSTextField() { Cell = new VerticallyCenteredTextFieldCell() };
                     textLabel.Cell.Wraps = false;
                     textLabel.Cell.TruncatesLastVisibleLine = true;
-                    NSMutableAttributedString NSMutableAttributedString_string = new NSMutableAttributedString(text);
-                    NSRange string_range = new NSRange(0, text.Length);
+                    NSMutableAttributedString attributedText = new NSMutableAttributedString(text);
+                    NSRange fullRange = new NSRange(0, text.Length);
 
-                    NSMutableAttributedString_string.BeginEditing();
-                    NSMutableAttributedString_string.AddAttribute(NSStringAttributeKey.Font, NSFont.FromFontName("Arial", 14), string_range);
-                    NSMutableAttributedString_string.EndEditing();
+                    attributedText.BeginEditing();
+                    attributedText.AddAttribute(NSStringAttributeKey.Font, NSFont.FromFontName("Arial", 14), fullRange);
+                    attributedText.EndEditing();
 
-                    textLabel.AttributedStringValue = NSMutableAttributedString_string;
+                    textLabel.AttributedStringValue = attributedText;
                     textLabel.TextColor = DYMO.Application.Mac.Styles.UIColors.TextColor;
                     textLabel.Editable = false;
                     textLabel.DrawsBackground = false;

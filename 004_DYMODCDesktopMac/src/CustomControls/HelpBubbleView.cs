@@ -191,7 +191,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
                     TitlePosition = NSTitlePosition.NoTitle,
                     CornerRadius = 4
                 };
-                box.BoxType = NSBoxType.Custom;
+                box.BoxType = NSBoxType.NSBoxCustom;
                 box.BorderType = NSBorderType.LineBorder;
                 box.BorderColor = index == _currentTipIndex ? UIColors.DYMOColor : UIColors.BorderBrush;
                 box.FillColor = index == _currentTipIndex ? UIColors.DYMOColor : UIColors.BorderBrush;

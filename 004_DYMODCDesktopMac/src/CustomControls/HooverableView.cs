@@ -31,7 +31,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
 
         protected void Initialize()
         {
-            BoxType = NSBoxType.Custom;
+            BoxType = NSBoxType.NSBoxCustom;
             BorderType = NSBorderType.NoBorder;
             TitlePosition = NSTitlePosition.NoTitle;
             ContentViewMargins = new CGSize();

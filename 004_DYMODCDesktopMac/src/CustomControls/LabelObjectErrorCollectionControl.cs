@@ -181,8 +181,8 @@ namespace DYMO.DCDesktop.Mac.CustomControls
 
 		void ErrorItemView_Clicked(object sender, EventArgs e)
 		{
-			var clickedItemEventArg = sender as LabelObjectErrorCollectionItemView;
-			this.LabelObjectErrorSelected = clickedItemEventArg.LabelObjectError;
+			var clickedItemView = sender as LabelObjectErrorCollectionItemView;
+			this.LabelObjectErrorSelected = clickedItemView.LabelObjectError;
 			// DYMOPopOver must be set before any row can be clicked.
 			DYMOPopOver.CloseWindow();
 

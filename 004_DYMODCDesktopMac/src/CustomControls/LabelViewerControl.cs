@@ -210,9 +210,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
         {
             get
             {
-                var screenRes = Resolution;
-
-                var result = LabelFactory.CreateRenderer(screenRes);
+                var result = LabelFactory.CreateRenderer(Resolution);
                 result.Label = Label;
                 return result;
             }

@@ -146,8 +146,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             {
                 if (FormattedText.AllTextSpans.Count != 0)
                     return FormattedText.FirstLineTextSpans.FirstSpan.FontInformation.FontBrush;
-                IDYMOBrush brush = new DYMOSolidColorBrush(LabelService.CurrentLabel.LabelInfo.ForegroundColor);
-                return brush;
+                return new DYMOSolidColorBrush(LabelService.CurrentLabel.LabelInfo.ForegroundColor);
             }
         }
 
@@ -209,8 +208,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
 
         private DYMO.LabelAPI.FontInfo GetDefaultFontInfo(IDYMOBrush fontColor, NSFont nsFont)
         {
-            FontInfo fi = MapEditBoxHelper.ToFontInfo(nsFont, fontColor);
-            return fi;
+            return MapEditBoxHelper.ToFontInfo(nsFont, fontColor);
         }
 
         private void UpdateForAutofit()
@@ -573,8 +571,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
         public NSTextAttachment CreateMappedInline(FixedTextSpan span, nint location)
         {
             var displayString = span.Text;
-            var attachment = new NSTextAttachment();
-            return attachment;
+            return new NSTextAttachment();
         }
 
         public override void KeyDown(NSEvent theEvent)
@@ -585,7 +582,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             {
                 // Return and Enter are swallowed for prefix/suffix objects, which keeps their text
                 // on the one line built above.
-                if (key == NSKey.Return || key == NSKey.Enter)
+                if (key == NSKey.Return || key == NSKey.KeypadEnter)
                     return;
             }
 

@@ -65,7 +65,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
 
         void Initialize()
         {
-            BoxType = NSBoxType.Custom;
+            BoxType = NSBoxType.NSBoxCustom;
             BorderType = NSBorderType.LineBorder;
             CornerRadius = 5;
             BackgroundColor = UIColors.DYMOColor;

@@ -79,8 +79,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
         {
             // Origin is the centre minus half of 18, e.g. a 100x30 cell puts the button at (41,
             // 6).
-            CGRect rbNewSize = new CGRect(Frame.Width / 2 - 9, Frame.Height / 2 - 9, 18, 18);
-            _rb.Frame = rbNewSize;
+            _rb.Frame = new CGRect(Frame.Width / 2 - 9, Frame.Height / 2 - 9, 18, 18);
         }
     }
 }

@@ -141,20 +141,20 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             // This runs before the subviews exist, which is why the Enabled override checks them
             // for null.
             Enabled = true;
-            var imgDim = (float)20f;
+            var imgDim = 20f;
             var buttonW = (float)Frame.Width;
             var buttonH = (float)Frame.Height;
             var origX = (buttonW - imgDim) / 2;
-            var hlHeight = (float)3f;
-            var tagHeight = (float)17f;
-            var topShift = (float)12f;
+            var hlHeight = 3f;
+            var tagHeight = 17f;
+            var topShift = 12f;
             var textShift = hlHeight + 7f;
             var mouseOverSide = 2f;
             var mouseOverFrame = new CGSize(buttonW - 2 * mouseOverSide, buttonH - textShift);
             var mouseOverRct = new CGRect(new CGPoint(0, textShift - mouseOverSide), mouseOverFrame);
             _mouseOver = new NSBox(mouseOverRct)
             {
-                BoxType = NSBoxType.Custom,
+                BoxType = NSBoxType.NSBoxCustom,
                 TitlePosition = NSTitlePosition.NoTitle,
                 FillColor = UIColors.UIDetailColor
             };
@@ -183,7 +183,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
             var hlRect = new CGRect(new CGPoint(hlOrigX, 1f), hlFrame);
             _highlite = new NSBox(hlRect)
             {
-                BoxType = NSBoxType.Custom,
+                BoxType = NSBoxType.NSBoxCustom,
                 TitlePosition = NSTitlePosition.NoTitle,
                 FillColor = UIColors.DYMOColor
             };

@@ -24,7 +24,7 @@ namespace DYMO.DCDesktop.Mac.DataSources {
         public override NSCollectionViewItem GetItem(NSCollectionView collectionView, NSIndexPath indexPath) {
             // Returns null when the registered item is not a WifiNetworkCollectionViewItem,
             // instead of throwing.
-            if (collectionView.MakeItem("wifiNetworkItem", indexPath) is WifiNetworkCollectionViewItem item) {
+            if (collectionView.MakeItem(WifiNetworkCollectionViewItem.ItemIdentifier, indexPath) is WifiNetworkCollectionViewItem item) {
                 item.WiFiNetwork = _networks.ElementAt((int)indexPath.Item);
                 return item;
             }

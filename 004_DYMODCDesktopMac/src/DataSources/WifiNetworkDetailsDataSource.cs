@@ -13,8 +13,8 @@ namespace DYMO.DCDesktop.Mac.DataSources {
     public class WifiNetworkDetailsDataSource : NSCollectionViewDataSource {
         private IEnumerable<NetworkDetailItem> _networkDetails;
 
-        public WifiNetworkDetailsDataSource(IEnumerable<NetworkDetailItem> networks) {
-            _networkDetails = networks;
+        public WifiNetworkDetailsDataSource(IEnumerable<NetworkDetailItem> networkDetails) {
+            _networkDetails = networkDetails;
         }
 
         public override nint GetNumberofItems(NSCollectionView collectionView, nint section) {
@@ -23,7 +23,7 @@ namespace DYMO.DCDesktop.Mac.DataSources {
 
         public override NSCollectionViewItem GetItem(NSCollectionView collectionView, NSIndexPath indexPath) {
             // Gives back null if the registered item has a different class.
-            if (collectionView.MakeItem("wifiNetworkDetailsItem", indexPath) is WifiNetworkDetailsCollectionViewItem item) {
+            if (collectionView.MakeItem(WifiNetworkDetailsCollectionViewItem.ItemIdentifier, indexPath) is WifiNetworkDetailsCollectionViewItem item) {
                 item.NetworkDetailItem = _networkDetails.ElementAt((int)indexPath.Item);
                 return item;
             }

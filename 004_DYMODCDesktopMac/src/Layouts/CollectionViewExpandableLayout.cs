@@ -94,23 +94,22 @@ namespace DYMO.DCDesktop.Mac.Layouts
 			string[] splitted = textValue.Split('\n');
 			for (int i = 0; i < splitted.Length; i++)
 			{
-				// This is a quotient, not a modulus; lines shorter than numberOfChar give 0 and
-				// are copied once.
-				int modulusResultOfString = splitted[i].Length / numberOfChar;
-				if (modulusResultOfString < 1)
+				// Lines shorter than numberOfChar give 0 and are copied once.
+				int fullChunkCount = splitted[i].Length / numberOfChar;
+				if (fullChunkCount < 1)
 				{
 					adjustedString += splitted[i];
 					if (i < splitted.Length - 1)
 						adjustedString += Environment.NewLine;
 				}
 
-				for (int j = 0; j < modulusResultOfString; j++)
+				for (int j = 0; j < fullChunkCount; j++)
 				{
 					if (j < 1)
 					{
 						adjustedString += splitted[i];
 					}
-					if (i < splitted.Length - 1 || j < modulusResultOfString)
+					if (i < splitted.Length - 1 || j < fullChunkCount)
 					{
 						adjustedString += Environment.NewLine;
 					}

@@ -62,10 +62,9 @@ namespace AppKit
 
 	public enum NSBoxType : ulong
 	{
-		Primary = 0,
-		Separator = 2,
-		Custom = 4,
-		NSBoxCustom = Custom,
+		NSBoxPrimary = 0,
+		NSBoxSeparator = 2,
+		NSBoxCustom = 4,
 	}
 
 	public enum NSBorderType : ulong

@@ -51,7 +51,7 @@ namespace AppKit
 		Return = 0x24,
 		Tab = 0x30,
 		Delete = 0x33,
-		Enter = 0x4c,
+		KeypadEnter = 0x4c,
 		Command = 0x37,
 		Shift = 0x38,
 		Option = 0x3a,

@@ -97,7 +97,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls.AddressBook
                     IAddressObject addressObj = LabelObject as IAddressObject;
                     if (addressObj != null)
                     {
-                        addressToListVM.CurrentContactRowData = (addressObj as IAddressObject).FormattedText.ToString();
+                        addressToListVM.CurrentContactRowData = addressObj.FormattedText.ToString();
                     }
                     dymoPO.ShowWindow(this, EPopOverPlacement.BottomRight, 0, 62);
                 }

@@ -280,9 +280,9 @@ namespace DYMO.DCDesktop.Mac.CustomControls.LabelEditControl
 		// 51 Backspace
 		public override void KeyUp(NSEvent theEvent)
 		{
-			// Key code 117 is Delete and 51 is Backspace. They delete the selection only when no
+			// ForwardDelete is Delete and Delete is Backspace. They delete the selection only when no
 			// selected object has its edit box open; otherwise the key goes on to the base class.
-			if (theEvent.KeyCode == 117 || theEvent.KeyCode == 51)
+			if (theEvent.KeyCode == (int)NSKey.ForwardDelete || theEvent.KeyCode == (int)NSKey.Delete)
 			{
 				if (ViewModel.ActiveLOFs.Count() > 0)
 				{
@@ -649,7 +649,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls.LabelEditControl
 				if (_labelBoundsBox == null)
 				{
 					_labelBoundsBox = new NSBox(Label.LayoutBounds.ToScaledVirtualPointFromInch(Resolution).Rect());
-					_labelBoundsBox.BoxType = NSBoxType.Custom;
+					_labelBoundsBox.BoxType = NSBoxType.NSBoxCustom;
 					_labelBoundsBox.BorderColor = UIColors.DYMOColor;
 					_labelBoundsBox.TitlePosition = NSTitlePosition.NoTitle;
 					_labelBoundsBox.BorderType = NSBorderType.LineBorder;

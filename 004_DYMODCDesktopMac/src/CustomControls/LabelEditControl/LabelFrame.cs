@@ -95,7 +95,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls.LabelEditControl
 			// No title, custom type and no border make the box an empty container, so the Skia
 			// view fills it edge to edge.
 			this.TitlePosition = NSTitlePosition.NoTitle;
-			this.BoxType = NSBoxType.Custom;
+			this.BoxType = NSBoxType.NSBoxCustom;
 			this.BorderType = NSBorderType.NoBorder;
 			// The Skia view is built with the frame the box has at construction time;
 			// SetFrameFromLabelSize later resizes the box to the label.
@@ -175,8 +175,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls.LabelEditControl
 			if (_viewModel != null && _viewModel.Label != null)
 			{
 				DYMOSize size = ViewModel.Label.LabelSize.ToScaledVirtualPointFromInch(Resolution);
-				var rectangleF = new CGRect(new CGPoint(0, 0), size.Size());
-				SetFrameSize(rectangleF.Size);
+				SetFrameSize(size.Size());
 				// Tracking areas are bound to Bounds, so they must be rebuilt after every size
 				// change or enter and exit events use the old size.
 				UpdateTrackingAreas();

@@ -89,7 +89,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls.LabelEditControl
 
 			// Box Type = Custom, Title Position = No Title to define as empty transparent container
 			this.TitlePosition = NSTitlePosition.NoTitle;
-			this.BoxType = NSBoxType.Custom;
+			this.BoxType = NSBoxType.NSBoxCustom;
 
 			this.Selected = false;
 
@@ -317,10 +317,9 @@ namespace DYMO.DCDesktop.Mac.CustomControls.LabelEditControl
 		{
 			// For example, a 1 by 0.5 inch object at 96 DPI and zoom 2 becomes a 192 by 96 point
 			// frame before flipping.
-			DYMORect inchRect = LabelObject.Layout.Rect.ToScaledVirtualPointFromInch(Resolution);
-			CGRect cgFrame = this.FlipLocation(inchRect.Rect());
+			DYMORect scaledRect = LabelObject.Layout.Rect.ToScaledVirtualPointFromInch(Resolution);
 
-			Frame = cgFrame;
+			Frame = this.FlipLocation(scaledRect.Rect());
 
 			UpdateTrackingAreas();
 		}

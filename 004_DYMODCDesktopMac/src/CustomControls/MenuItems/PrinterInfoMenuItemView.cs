@@ -97,11 +97,11 @@ namespace DYMO.DCDesktop.Mac.CustomControls.MenuItems
 		protected override void LayoutControls()
 		{
 			// Puts the check mark at the right edge, vertically centred on the printer icon. For
-			// example, with Frame.Width 300, CheckPad 5 and CheckSize 16, testX is 300 - 26 = 274
+			// example, with Frame.Width 300, CheckPad 5 and CheckSize 16, checkX is 300 - 26 = 274
 			// and the image starts at x = 279, leaving CheckPad to the right.
-			double testX = (double)Frame.Width - (2 * CheckPad + CheckSize);
-			double testY = (double)_printerImageView.Frame.Top + ((double)_printerImageView.Frame.Height - CheckSize) / 2;
-			CheckView = new NSImageView(new CGRect(new CGPoint(CheckPad + testX, testY), new CGSize(CheckSize, CheckSize)));
+			double checkX = (double)Frame.Width - (2 * CheckPad + CheckSize);
+			double checkY = (double)_printerImageView.Frame.Top + ((double)_printerImageView.Frame.Height - CheckSize) / 2;
+			CheckView = new NSImageView(new CGRect(new CGPoint(CheckPad + checkX, checkY), new CGSize(CheckSize, CheckSize)));
 			// Starts hidden; the base class decides when the chosen printer shows it.
 			CheckView.Hidden = true;
 			CheckView.Image = NSImage.ImageNamed("check");

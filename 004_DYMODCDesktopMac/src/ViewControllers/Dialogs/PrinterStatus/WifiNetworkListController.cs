@@ -76,7 +76,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterStatus
 
             // The "wifiNetworkItem" identifier ties this nib to the items that
             // WifiNetworkDataSource asks for. Both names must change together.
-            _networkListCollectionView.RegisterNib(new NSNib(@"WifiNetworkCollectionViewItem", NSBundle.MainBundle),"wifiNetworkItem");
+            _networkListCollectionView.RegisterNib(new NSNib(@"WifiNetworkCollectionViewItem", NSBundle.MainBundle), WifiNetworkCollectionViewItem.ItemIdentifier);
             // The delegate is a separate object, so selection reaches this controller only through
             // the SelectionChanged event.
             var collDelegate =  new CollectionViewChangedDelegate();
