@@ -61,15 +61,15 @@ namespace DYMO.DCDesktop
             // The templates assembly is added only after the error scanner has started, so types
             // it exports cannot be resolved by the code above.
             ServiceLocator.Instance.AddAssemblyToLocator("DYMO.LabelTemplates");
-            IPrinterService printerService = ServiceLocator.Instance.CreateServiceFromInterface<IPrinterService>().Value as IPrinterService;
+            IPrinterService printerService = ServiceLocator.Instance.CreateServiceFromInterface<IPrinterService>().Value;
 
             var desktopPrference = ServiceLocator.Instance.CreateServiceFromInterface<IDesktopPreferenceService>().Value;
             // for the first time use the default unit determined by region
             if (desktopPrference.IsFirstRun)
-                ((IConsumableServicePreferences)desktopPrference).CurrentMeasurementType = DYMORegionHelper.CurrentRegion == 0 ? EMeasurementType.English : EMeasurementType.Metric;
+                desktopPrference.CurrentMeasurementType = DYMORegionHelper.CurrentRegion == 0 ? EMeasurementType.English : EMeasurementType.Metric;
             // get last used printer
 
-            IPrinter printer = ((IPrinterServicePreferences)desktopPrference).LastUsedPrinter;
+            IPrinter printer = desktopPrference.LastUsedPrinter;
             if (printer != null)
             {
                 printerService.SetCurrentPrinter(printer);
@@ -80,12 +80,12 @@ namespace DYMO.DCDesktop
             }
 
             // if the last used printer is a twin printer, and auto-detection is on, then add the printer to the list to autoselect networked printers
-            ITwinRollStatus prnStatus = ((IPrinterServicePreferences)desktopPrference).LastUsedPrinter?.PrinterCommunication as ITwinRollStatus;
+            ITwinRollStatus prnStatus = desktopPrference.LastUsedPrinter?.PrinterCommunication as ITwinRollStatus;
             // LastUsedPrinter is read again here rather than using printer, so a null last used
             // printer leaves prnStatus null. The name is only added when it is not already in the
             // list, so it never appears twice.
-            if (prnStatus != null && prnStatus.IsAutoSelection && !desktopPrference.BothRollPrinters.Contains(((IPrinterServicePreferences)desktopPrference).LastUsedPrinter.Name))
-                desktopPrference.AddBothRollPrinter(((IPrinterServicePreferences)desktopPrference).LastUsedPrinter.Name);
+            if (prnStatus != null && prnStatus.IsAutoSelection && !desktopPrference.BothRollPrinters.Contains(desktopPrference.LastUsedPrinter.Name))
+                desktopPrference.AddBothRollPrinter(desktopPrference.LastUsedPrinter.Name);
 
             var zoomSer = ServiceLocator.Instance.CreateServiceFromInterface<IZoomService>();
             // The zoom level is restored from preferences after the printer is chosen.

@@ -872,9 +872,8 @@ namespace DYMO.DCDesktop.Commands
                 string value = "none";
                 if (HelpService.CurrentViewTokens != null)
                 {
-                    // This assumes the current view token is a BaseToken. Its Name is what gets
-                    // compared with the page tokens.
-                    value = ((BaseToken) (HelpService.CurrentViewTokens.ViewToken)).Name;
+                    // The current view token's Name is what gets compared with the page tokens.
+                    value = HelpService.CurrentViewTokens.ViewToken.Name;
                 }
                 return value;
             }

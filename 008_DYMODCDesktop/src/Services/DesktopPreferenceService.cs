@@ -146,8 +146,7 @@ namespace DYMO.DCDesktop.Services
 			{
 				// This fresh PrintSettings instance is what the getter returns when no settings
 				// are stored.
-				var dummy = new PrintSettings();
-				return Helper.GetSerializableValueOrDefault<PrintSettings>("PrintSettings", dummy);
+				return Helper.GetSerializableValueOrDefault<PrintSettings>("PrintSettings", new PrintSettings());
 			}
 			set
 			{
@@ -404,8 +403,8 @@ namespace DYMO.DCDesktop.Services
 						var preferencetype = (Type)attributedata.ConstructorArguments[0].Value;
 						// GetEvent is generic, so the event type taken from the attribute has to
 						// be bound at run time through reflection.
-						var dymoeventtype = EventService.Value.GetType().GetRuntimeMethod("GetEvent", new Type[] { }).MakeGenericMethod(new Type[] { preferencetype });
-						var dymoevent = dymoeventtype.Invoke(EventService.Value, new object[] { });
+						var getEventMethod = EventService.Value.GetType().GetRuntimeMethod("GetEvent", new Type[] { }).MakeGenericMethod(new Type[] { preferencetype });
+						var dymoevent = getEventMethod.Invoke(EventService.Value, new object[] { });
 						// The first method named Publish is taken, and it must accept the value,
 						// null and null in that order, as the direct Publish calls in the setters
 						// do.

@@ -1062,7 +1062,7 @@ namespace DYMO.DCDesktop.ViewModels
         {
             if (e.ABEntry.ListID == SelectedAddressList?.ID)
             {
-                AddressListEntry test = new AddressListEntry()
+                AddressListEntry entryCopy = new AddressListEntry()
                 {
                     ABEntry = new AddressBookEntry()
                     {
@@ -1075,7 +1075,7 @@ namespace DYMO.DCDesktop.ViewModels
                     RawData = e.RawData,
                     CheckCommand = SelectionOperations.SelectedEntryCommand
                 };
-                AddressEntries.Add(test);
+                AddressEntries.Add(entryCopy);
                 AddressEntries = GetAddressEntriesSort(AddressEntries.ToList());
             }
 

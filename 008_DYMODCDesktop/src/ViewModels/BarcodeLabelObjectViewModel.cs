@@ -372,8 +372,7 @@ namespace DYMO.DCDesktop.ViewModels
 
     private int GetMaxCharactersForBarcodeType(EBarcodeType barcodeType)
     {
-      var b = BarcodeFactory.GetBarcode(barcodeType);
-      return b.MaxLength;
+      return BarcodeFactory.GetBarcode(barcodeType).MaxLength;
     }
 
     private void OnDataTableChanged(DataTable dt)

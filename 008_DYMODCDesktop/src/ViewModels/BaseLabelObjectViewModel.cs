@@ -143,14 +143,14 @@ namespace DYMO.DCDesktop.ViewModels
       if (target == null) return;
 
       MethodInfo method = null;
-      var methodBase = target.GetType().GetTypeInfo();
+      var typeInfo = target.GetType().GetTypeInfo();
       int maxDepth = 100;
       // GetDeclaredMethod only sees members declared on that exact type. The loop therefore walks
       // up base types, for at most 100 levels, until it finds OnPropertyChanged.
       while (method == null && maxDepth-- > 0)
       {
-        method = methodBase.GetDeclaredMethod("OnPropertyChanged");
-        methodBase = methodBase.BaseType.GetTypeInfo();
+        method = typeInfo.GetDeclaredMethod("OnPropertyChanged");
+        typeInfo = typeInfo.BaseType.GetTypeInfo();
       }
 
       if (method != null)
@@ -169,12 +169,12 @@ namespace DYMO.DCDesktop.ViewModels
       if (target == null) return;
 
       MethodInfo method = null;
-      var methodBase = target.GetType().GetTypeInfo();
+      var typeInfo = target.GetType().GetTypeInfo();
       int maxDepth = 100;
       while (method == null && maxDepth-- > 0)
       {
-        method = methodBase.GetDeclaredMethod("OnPropertyChanged");
-        methodBase = methodBase.BaseType.GetTypeInfo();
+        method = typeInfo.GetDeclaredMethod("OnPropertyChanged");
+        typeInfo = typeInfo.BaseType.GetTypeInfo();
       }
 
       // Raises a notification for every property with a public getter. It recurses into values

@@ -30,12 +30,12 @@ public class DataAnalyticsViewModel : BasePreferenceVM
 
     public override void Initialize()
     {
-        AnalyticsEnabled =((IPrinterServicePreferences)DesktopPreferenceService).DataCollectionAgreement;
+        AnalyticsEnabled =DesktopPreferenceService.DataCollectionAgreement;
     }
 
     public override void Commit()
     {
-        ((IPrinterServicePreferences)DesktopPreferenceService).DataCollectionAgreement = AnalyticsEnabled;
+        DesktopPreferenceService.DataCollectionAgreement = AnalyticsEnabled;
     }
 }
 }

@@ -18,7 +18,7 @@ namespace DYMO.DCDesktop.ViewModels
 
         #region Public Properties
 
-        public EMeasurementType Units => ((IConsumableServicePreferences)DesktopPreferenceService).CurrentMeasurementType;
+        public EMeasurementType Units => DesktopPreferenceService.CurrentMeasurementType;
 
         /// <summary>
         /// Only 72 and 96 DPI are offered.

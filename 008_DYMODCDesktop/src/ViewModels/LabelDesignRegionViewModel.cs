@@ -199,8 +199,7 @@ namespace DYMO.DCDesktop.ViewModels
                 // The count is shown in native digits for the default thread culture, using
                 // PersianConversion.
                 CultureInfo culture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture;
-                string format = string.Format(PrintSettingsLoc.MultiLabelPrint, PersianConversion.ToNativeNumber(numLabels, culture));
-                return format;
+                return string.Format(PrintSettingsLoc.MultiLabelPrint, PersianConversion.ToNativeNumber(numLabels, culture));
             }
         }
 

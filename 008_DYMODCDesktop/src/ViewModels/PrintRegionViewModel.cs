@@ -362,8 +362,7 @@ namespace DYMO.DCDesktop.ViewModels
         {
             get
             {
-                var errors = _printerErrors;
-                return errors?.FirstOrDefault();
+                return _printerErrors?.FirstOrDefault();
             }
         }
 
@@ -600,15 +599,15 @@ namespace DYMO.DCDesktop.ViewModels
                 // count simply match nothing.
                 var labelIndexes = GetPageNumbersFromRange().Select(p => p - 1).ToHashSet();
 
-                List<ILabel<ILayoutManager>> test = new List<ILabel<ILayoutManager>>();
+                List<ILabel<ILayoutManager>> labelsInRange = new List<ILabel<ILayoutManager>>();
 
                 for (int i = 0; i < labels.Count(); i++)
                 {
                     if (labelIndexes.Contains(i))
-                        test.Add(labels.ElementAt(i));
+                        labelsInRange.Add(labels.ElementAt(i));
                 }
 
-                labels = test;
+                labels = labelsInRange;
 
                 timeDelay += labels.Count() / 100 * 100;
             }
@@ -784,7 +783,7 @@ namespace DYMO.DCDesktop.ViewModels
 
         }
 
-        private EDesktopPrintQuality InterpretBarcodeEnumAsString(string input)
+        private EDesktopPrintQuality ParsePrintQuality(string input)
         {
             if (input != null)
             {

@@ -94,7 +94,7 @@ namespace DYMO.DCDesktop.ViewModels
             Mirror = printSettings.Mirror;
             Collate = printSettings.Collate;
             AutoCut = printSettings.AutoCut;
-            PrintQuality = InterpretStringAsBarcodeEnum(DesktopPreferenceService.PrintSettings.PrintQuality);
+            PrintQuality = PrintQualityToDisplayText(DesktopPreferenceService.PrintSettings.PrintQuality);
         }
         #endregion  
 
@@ -102,7 +102,7 @@ namespace DYMO.DCDesktop.ViewModels
         /// Turns the stored enum into its localized text; despite its name, this goes from enum to
         /// string, and unknown values give null.
         /// </summary>
-        private string InterpretStringAsBarcodeEnum(EDesktopPrintQuality input)
+        private string PrintQualityToDisplayText(EDesktopPrintQuality input)
         {
             switch (input)
             {
@@ -120,7 +120,7 @@ namespace DYMO.DCDesktop.ViewModels
         /// <summary>
         /// Goes from the localized text back to the enum; null or unknown text saves Auto.
         /// </summary>
-        private EDesktopPrintQuality InterpretBarcodeEnumAsString(string input)
+        private EDesktopPrintQuality ParsePrintQuality(string input)
         {
             if (input != null)
             {
@@ -157,7 +157,7 @@ namespace DYMO.DCDesktop.ViewModels
                 Mirror = Mirror,
                 Collate = Collate,
                 AutoCut = AutoCut,
-                PrintQuality = InterpretBarcodeEnumAsString(PrintQuality)
+                PrintQuality = ParsePrintQuality(PrintQuality)
             };
 
             DesktopPreferenceService.PrintSettings = printSettings;

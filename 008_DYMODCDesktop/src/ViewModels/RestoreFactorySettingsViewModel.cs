@@ -45,7 +45,7 @@ namespace DYMO.DCDesktop.ViewModels
             // Preferences are cleared right after the user confirms, not on Commit.
             if (result.Equals(DYMOMessageBoxResult.OK))
             {
-                ((IPreferenceService)DesktopPreferenceService).ClearPreferences();
+                DesktopPreferenceService.ClearPreferences();
             }
         }
 

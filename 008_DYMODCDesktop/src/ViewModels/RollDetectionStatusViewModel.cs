@@ -132,10 +132,9 @@ namespace DYMO.DCDesktop.ViewModels
             {
                 if (!IsNullCurrentConsumable)
                 {
-                    var consumableInPrinter = RollStatusVM.CurrentConsumable;
-                    if (consumableInPrinter is { } consumableInPrinter2)
+                    if (RollStatusVM.CurrentConsumable is { } consumableInPrinter)
                     {
-                        return consumableInPrinter2.LongName;
+                        return consumableInPrinter.LongName;
                     }
                 }
 

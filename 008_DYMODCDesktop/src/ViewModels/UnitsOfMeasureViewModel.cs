@@ -52,14 +52,14 @@ namespace DYMO.DCDesktop.ViewModels
         public override void Initialize()
         {
             // Sets the field directly, so both properties are raised by hand.
-            currentMeasurement = ((IConsumableServicePreferences)DesktopPreferenceService).CurrentMeasurementType;
+            currentMeasurement = DesktopPreferenceService.CurrentMeasurementType;
             OnPropertyChanged(nameof(IsMetric));
             OnPropertyChanged(nameof(IsEnglish));
         }
 
         public override void Commit()
         {
-            ((IConsumableServicePreferences)DesktopPreferenceService).CurrentMeasurementType = currentMeasurement;
+            DesktopPreferenceService.CurrentMeasurementType = currentMeasurement;
         }
         #endregion
 

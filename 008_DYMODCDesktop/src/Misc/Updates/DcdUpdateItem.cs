@@ -71,7 +71,7 @@ namespace DYMO.DCDesktop.Misc.Updates
             {
                 if (reader.NodeType == XmlNodeType.Element)
                 {
-                    string xmlItemName = NormalizeFirmwareSubItemNames(reader.Name);
+                    string xmlItemName = NormalizeDymoConnectSubItemNames(reader.Name);
                     switch (xmlItemName)
                     {
                         case "ProductName":
@@ -122,7 +122,7 @@ namespace DYMO.DCDesktop.Misc.Updates
             }
         }
         
-        private static string NormalizeFirmwareSubItemNames(string name)
+        private static string NormalizeDymoConnectSubItemNames(string name)
         {
             if (name.Equals("ProductName", StringComparison.OrdinalIgnoreCase)) return "ProductName";
             if (name.Equals("UpdateName", StringComparison.OrdinalIgnoreCase)) return "UpdateName";

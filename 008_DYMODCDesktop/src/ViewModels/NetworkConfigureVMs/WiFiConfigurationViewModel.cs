@@ -369,10 +369,10 @@ namespace DYMO.DCDesktop.ViewModels.NetworkConfigureVMs
                 uint gateway = BitConverter.ToUInt32(CurrentNetworkConfig.IPv4DefaultGateway.GetAddressBytes(), 0);
                 uint subnetMask = BitConverter.ToUInt32(CurrentNetworkConfig.IPv4SubnetMask.GetAddressBytes(), 0);
 
-                uint thirdOct1 = subnetMask & address;
-                uint thirdOct2 = subnetMask & gateway;
+                uint addressNetwork = subnetMask & address;
+                uint gatewayNetwork = subnetMask & gateway;
 
-                if (thirdOct1 != thirdOct2)
+                if (addressNetwork != gatewayNetwork)
                 {
                     return false;
                 }

@@ -130,11 +130,10 @@ namespace DYMO.DCDesktop.ViewModels.PrinterInfo
         }
 
         /// <summary>
-        /// A direct cast, not "as": a roll status that does not implement IConsumableDetection
-        /// throws here, while a null roll status gives null.
+        /// A null roll status gives null.
         /// </summary>
         public virtual ILabelInfo<IPaperInfo> CurrentConsumable =>
-            ((IConsumableDetection)RollStatus)?.CurrentConsumable;
+            RollStatus?.CurrentConsumable;
 
         public virtual int LabelsRemaining => RollStatus?.LabelsRemaining ?? 0;
 

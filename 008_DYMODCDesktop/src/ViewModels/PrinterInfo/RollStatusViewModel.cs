@@ -232,7 +232,7 @@ namespace DYMO.DCDesktop.ViewModels.PrinterInfo
             if (CurrentConsumable?.SKU == "30270")
             {
                 IDesktopPreferenceService desktopPreferences = ServiceLocator.Instance.CreateServiceFromInterface<IDesktopPreferenceService>().Value;
-                var currentMeasurementType = ((IConsumableServicePreferences)desktopPreferences).CurrentMeasurementType;
+                var currentMeasurementType = desktopPreferences.CurrentMeasurementType;
 
                 if (currentMeasurementType == EMeasurementType.English)
                 {
