@@ -41,7 +41,7 @@ namespace DYMO.DCDesktop.Mac.DataSources {
         }
 
         public override NSCollectionViewItem GetItem(NSCollectionView collectionView, NSIndexPath indexPath) {
-            PdfThumbnailCollectionViewItem item = collectionView.MakeItem("pdfThumbnailItem", indexPath) as PdfThumbnailCollectionViewItem;
+            PdfThumbnailCollectionViewItem item = collectionView.MakeItem(PdfThumbnailCollectionViewItem.DefaultIdentifier, indexPath) as PdfThumbnailCollectionViewItem;
             item.PageNumber = _pages[(int)indexPath.Item];
             // A thumbnail is made on every GetItem call, including when an item scrolls back into
             // view.

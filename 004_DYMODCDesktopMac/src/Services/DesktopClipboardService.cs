@@ -210,13 +210,13 @@ namespace DYMO.DCDesktop.Mac.Services
         {
             // Must match NSPASTEBOARD_TYPE_LABELOBJECTS and the readable types below, or a copy
             // could not be read back.
-            return ["com.dymo.labelobjects"];
+            return [DesktopClipboardService.NSPASTEBOARD_TYPE_LABELOBJECTS];
         }
 
         [Export("pasteboardPropertyListForType:")]
         public virtual NSObject GetPasteboardPropertyListForType(string type)
         {
-            if (type == "com.dymo.labelobjects")
+            if (type == DesktopClipboardService.NSPASTEBOARD_TYPE_LABELOBJECTS)
             {
                 // The archive carries LabelObjectsXML through EncodeTo.
                 return NSKeyedArchiver.GetArchivedData(this);
@@ -227,13 +227,13 @@ namespace DYMO.DCDesktop.Mac.Services
         [Export("readableTypesForPasteboard:")]
         public static string[] GetReadableTypesForPasteboard(NSPasteboard pasteboard)
         {
-            return new string[] { "com.dymo.labelobjects" };
+            return new string[] { DesktopClipboardService.NSPASTEBOARD_TYPE_LABELOBJECTS };
         }
 
         [Export("readingOptionsForType:pasteboard:")]
         public static NSPasteboardReadingOptions GetReadingOptionsForType(string type, NSPasteboard pasteboard)
         {
-            if (type == "com.dymo.labelobjects")
+            if (type == DesktopClipboardService.NSPASTEBOARD_TYPE_LABELOBJECTS)
             {
                 // Keyed-archive reading makes the pasteboard unarchive the data through
                 // initWithCoder:, which restores the XML.
@@ -245,7 +245,7 @@ namespace DYMO.DCDesktop.Mac.Services
         [Export("initWithPasteboardPropertyList:ofType:")]
         public NSObject InitWithPasteboardPropertyList(NSObject propertyList, string type)
         {
-            if (type == "com.dymo.labelobjects")
+            if (type == DesktopClipboardService.NSPASTEBOARD_TYPE_LABELOBJECTS)
             {
                 return new LabelObjectsInfo();
             }

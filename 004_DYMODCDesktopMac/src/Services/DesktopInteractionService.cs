@@ -51,7 +51,7 @@ public class DesktopInteractionService : BaseDesktopUserInteractionService, IDes
 
     public async Task<bool> ShowDialogWindow(BaseViewModel viewmodel, DYMOSize? suggestedSize = null)
     {
-        var vm = new ShowDialogWindowPacket(viewmodel)
+        var packet = new ShowDialogWindowPacket(viewmodel)
         {
             SuggestedSize = suggestedSize
         };
@@ -66,41 +66,41 @@ public class DesktopInteractionService : BaseDesktopUserInteractionService, IDes
             };
         }
 
-        return await ShowDialogWindow(vm);
+        return await ShowDialogWindow(packet);
     }
 
     public async Task<bool> ShowDialogWindow(BaseViewModel viewmodel, bool allowTransparency, DYMOSize? suggestedSize = null)
     {
-        var vm = new ShowDialogWindowPacket(viewmodel)
+        var packet = new ShowDialogWindowPacket(viewmodel)
         {
             AllowsTransparency = allowTransparency,
             SuggestedSize = suggestedSize
         };
 
-        return await ShowDialogWindow(vm);
+        return await ShowDialogWindow(packet);
     }
 
     public async Task<bool> ShowDialogWindow(BaseViewModel viewmodel, bool allowTransparency, bool sizeToContent, DYMOSize? suggestedSize = null)
     {
-        var vm = new ShowDialogWindowPacket(viewmodel)
+        var packet = new ShowDialogWindowPacket(viewmodel)
         {
             AllowsTransparency = allowTransparency,
             SizeToContent = sizeToContent,
             SuggestedSize = suggestedSize
         };
 
-        return await ShowDialogWindow(vm);
+        return await ShowDialogWindow(packet);
     }
 
     public async Task<bool> ShowDialogWindow(BaseViewModel viewmodel, DYMOPoint startLocation, DYMOSize? suggestedSize = null)
     {
-        var vm = new ShowDialogWindowPacket(viewmodel)
+        var packet = new ShowDialogWindowPacket(viewmodel)
         {
             StartingLocation = startLocation,
             SuggestedSize = suggestedSize
         };
 
-        return await ShowDialogWindow(vm);
+        return await ShowDialogWindow(packet);
     }
 
     private async Task<bool> ShowDialogWindow(ShowDialogWindowPacket packet)

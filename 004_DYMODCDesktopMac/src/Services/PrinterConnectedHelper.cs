@@ -14,7 +14,6 @@ public class PrinterConnectedHelper : IPrinterConnectedHelper
     /// </summary>
     public bool IsPrinterConnected(IPrinter target)
     {
-        var printerInfo = target.PrinterCommunication as IPrinterInfo;
-        return printerInfo is { IsConnected: true };
+        return target.PrinterCommunication is IPrinterInfo { IsConnected: true };
     }
 }

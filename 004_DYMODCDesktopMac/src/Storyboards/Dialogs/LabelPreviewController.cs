@@ -60,7 +60,7 @@ namespace DYMO.DCDesktop.Mac.Storyboards.Dialogs
 			// ScaleToFit is off so the label shows at real size, capped at 90% of the main window:
 			// 1000x800 gives at most 900x720.
 			_labelViewerControl.ScaleToFit = false;
-			_labelViewerControl.MaxContentSize = new CGSize((double)(mainWindow.Frame.Width * .9), (double)(mainWindow.Frame.Height * 0.9) );
+			_labelViewerControl.MaxContentSize = new CGSize(mainWindow.Frame.Width * .9, mainWindow.Frame.Height * 0.9);
 		}
 
 		public override void ViewWillAppear()

@@ -82,10 +82,10 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
 		#region Public properties
 
 		/// <summary>
-		/// The cast matches the field's own type. Any value, including null, is stored as given.
+		/// Any value, including null, is stored as given.
 		/// </summary>
 		public ImportFromDataFileViewModel ViewModel {
-			get { return (ImportFromDataFileViewModel)_viewModel; }
+			get { return _viewModel; }
 			set { _viewModel = value; }
 		}
 

@@ -185,7 +185,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
         {
             // The inset, item size and spacing apply only when the collection view uses
             // CollectionViewExpandableLayout; other layouts keep their own settings.
-            if ((_importFromDataFileCollectionView.CollectionViewLayout as CollectionViewExpandableLayout) is CollectionViewExpandableLayout flowLayout)
+            if (_importFromDataFileCollectionView.CollectionViewLayout is CollectionViewExpandableLayout flowLayout)
             {
                 flowLayout.SectionInset = new NSEdgeInsets(0, 0, 0, 0);
                 flowLayout.ItemSize = new CGSize(250, 25);
@@ -418,7 +418,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.AdressBookViewControllers
                 _addressBox.Hidden = false;
                 // The caret position in the address text view is passed on, so the editor opens
                 // where the user clicked.
-                var cursorLocation = (nint)_addressTextView.SelectedRange.Location;
+                var cursorLocation = _addressTextView.SelectedRange.Location;
                 _addressMEB.SetLocation((int)cursorLocation);
                 _addressMEB.SetFirstResponder();
                 // The flag is set last. It guards against opening twice, and it makes later

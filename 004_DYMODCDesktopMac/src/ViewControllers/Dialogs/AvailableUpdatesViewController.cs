@@ -177,15 +177,15 @@ public class AvailableUpdatesViewController : BaseVMNoNewViewController<Availabl
 
 		// The learn-more button is drawn as a link: the whole title gets the brand colour and link
 		// font, and this replaces the plain Title set above.
-		NSMutableAttributedString menuItemTitleMA = new NSMutableAttributedString (UpdateLoc.LearnMore);
-		NSRange menuItemTitleRange = new NSRange (0, UpdateLoc.LearnMore.Length);
+		NSMutableAttributedString learnMoreTitle = new NSMutableAttributedString (UpdateLoc.LearnMore);
+		NSRange learnMoreTitleRange = new NSRange (0, UpdateLoc.LearnMore.Length);
 
-		menuItemTitleMA.BeginEditing();
-		menuItemTitleMA.AddAttribute(NSStringAttributeKey.ForegroundColor, UIColors.DYMOColor, menuItemTitleRange);
-		menuItemTitleMA.AddAttribute(NSStringAttributeKey.Font, UIFonts.UIFont(EFontStyle.SmallBodyNormalStyle), menuItemTitleRange);
-		menuItemTitleMA.EndEditing();
+		learnMoreTitle.BeginEditing();
+		learnMoreTitle.AddAttribute(NSStringAttributeKey.ForegroundColor, UIColors.DYMOColor, learnMoreTitleRange);
+		learnMoreTitle.AddAttribute(NSStringAttributeKey.Font, UIFonts.UIFont(EFontStyle.SmallBodyNormalStyle), learnMoreTitleRange);
+		learnMoreTitle.EndEditing();
 
-		_learnmoreButton.AttributedTitle = menuItemTitleMA;
+		_learnmoreButton.AttributedTitle = learnMoreTitle;
 	}
 
 	private void InitializeCommandActions()

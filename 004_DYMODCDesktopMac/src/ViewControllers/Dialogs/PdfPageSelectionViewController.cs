@@ -63,7 +63,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs
 
 			// The reuse identifier must match the one the data source asks for when it dequeues
 			// items, or cells will not be created.
-			_thumbnailCollectionView.RegisterNib(new NSNib(nameof(PdfThumbnailCollectionViewItem), NSBundle.MainBundle), "pdfThumbnailItem");
+			_thumbnailCollectionView.RegisterNib(new NSNib(nameof(PdfThumbnailCollectionViewItem), NSBundle.MainBundle), PdfThumbnailCollectionViewItem.DefaultIdentifier);
 
 			// Only the collection view's delegate property holds this object, so replacing that
 			// delegate stops selection changes reaching this controller.

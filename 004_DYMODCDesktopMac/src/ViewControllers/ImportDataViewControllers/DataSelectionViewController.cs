@@ -100,8 +100,8 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.ImportDataViewControllers
 
             _tableView.Delegate = this;
             // The replacement header keeps the current width but has a fixed height of 34 points.
-            var nsview = _tableView.HeaderView.Frame;
-            _tableView.HeaderView = new DYMOTableHeaderView(new CGRect(0, 0, nsview.Size.Width, 34));
+            var headerViewFrame = _tableView.HeaderView.Frame;
+            _tableView.HeaderView = new DYMOTableHeaderView(new CGRect(0, 0, headerViewFrame.Size.Width, 34));
             _tableView.RowSizeStyle = NSTableViewRowSizeStyle.Medium;
 
             _selectAllCheckBox.Text = DataSelectionLoc.SelectAll;

@@ -102,7 +102,6 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.ImportDataViewControllers
 
 		NSView GetTextView(NSTableView tableView, NSTableColumn tableColumn, nint row)
 		{
-			NSView view;
 			// A new label is built for every cell, with no reuse, and it is given the column's
 			// identifier.
 			var textField = new NSTextField() { Cell = new CustomControls.VerticallyCenteredTextFieldCell() };
@@ -123,9 +122,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.ImportDataViewControllers
 				textField.StringValue = ViewModel.DataTable.Rows[(int)row][tableColumn.Identifier] ?? string.Empty;
 			}
 
-			view = textField;
-
-			return view;
+			return textField;
 		}
 
 		#endregion

@@ -125,10 +125,10 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.NewLabelViewControllers
 			var labelApplicationCollectionViewSource = new LabelApplicationCollectionViewSource(ViewModel.LabelApplications);
 
 			_labelApplicationsCollectionView.DataSource = labelApplicationCollectionViewSource;
-			var deleg1 = new CollectionViewChangedDelegate();
-			deleg1.SelectionChanged += CollDelegate_SelectionChanged;
+			var labelApplicationsDelegate = new CollectionViewChangedDelegate();
+			labelApplicationsDelegate.SelectionChanged += CollDelegate_SelectionChanged;
 
-			_labelApplicationsCollectionView.Delegate = deleg1;
+			_labelApplicationsCollectionView.Delegate = labelApplicationsDelegate;
 			_labelApplicationsCollectionView.RegisterNib(new NSNib("LabelApplicationCollectionViewItem", NSBundle.MainBundle), "labelApplicationItem");
 
 			var layout = _templatesCollectionView.CollectionViewLayout as CollectionViewLeftFlowLayout;
@@ -140,10 +140,10 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.NewLabelViewControllers
 
 			_templatesCollectionView.RegisterNib(new NSNib("LabelCollectionViewItem", NSBundle.MainBundle), "labelItem");
 
-			var deleg2 = new CollectionViewChangedDelegate();
-			deleg2.SelectionChanged += TemplatesDelegate_SelectionChanged;
+			var templatesDelegate = new CollectionViewChangedDelegate();
+			templatesDelegate.SelectionChanged += TemplatesDelegate_SelectionChanged;
 
-			_templatesCollectionView.Delegate = deleg2;
+			_templatesCollectionView.Delegate = templatesDelegate;
 			// Defaults to the first application; DowStorage templates select index 11 instead.
 			var selectedIndexSet = new NSIndexSet(0);
 			// The remembered selection stays at the first application even when index 11 is chosen

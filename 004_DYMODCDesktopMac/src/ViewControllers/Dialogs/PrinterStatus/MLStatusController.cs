@@ -122,7 +122,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterStatus
                 .FromSource(_btDiscoveryExp, nameof(_btDiscoveryExp.IsExpanded))
                 .ToDestination(_btDiscHeightConst, nameof(_btDiscHeightConst.Constant))
                 .OnSourceEvent(_btDiscoveryExp, nameof(_btDiscoveryExp.OnValueChanged))
-                .WithConverter(new BoolToNFloatConverter(0f, 80.0f))
+                .WithConverter(new BoolToNFloatConverter(0f, BTVIEWHEIGHT))
                 .OneWay()
                 .Bind());
 
@@ -139,7 +139,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterStatus
                 .FromSource(_cutterCleaningExp, nameof(_cutterCleaningExp.IsExpanded))
                 .ToDestination(_cutterCleanHeightConst, nameof(_cutterCleanHeightConst.Constant))
                 .OnSourceEvent(_cutterCleaningExp, nameof(_cutterCleaningExp.OnValueChanged))
-                .WithConverter(new BoolToNFloatConverter(0f, 80.0f))
+                .WithConverter(new BoolToNFloatConverter(0f, CCVIEWHEIGHT))
                 .OneWay()
                 .Bind());
 
