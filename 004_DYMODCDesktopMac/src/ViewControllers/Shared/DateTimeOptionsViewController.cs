@@ -461,11 +461,11 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Shared
             // The toggle state is derived from the data, not stored separately. A null or empty
             // prefix shows the switch off and hides the text box.
             _tgswitchPrefix.Checked = !string.IsNullOrEmpty(CurrentLabelObject.Prefix);
-            _textfieldAddPrefix.StringValue = CurrentLabelObject.Prefix;
+            _textfieldAddPrefix.StringValue = CurrentLabelObject.Prefix ?? string.Empty;
             _textfieldAddPrefix.Hidden = string.IsNullOrEmpty(CurrentLabelObject.Prefix);
 
             _tgswitchPostfix.Checked = !string.IsNullOrEmpty(CurrentLabelObject.Postfix);
-            _textfieldAddPostfix.StringValue = CurrentLabelObject.Postfix;
+            _textfieldAddPostfix.StringValue = CurrentLabelObject.Postfix ?? string.Empty;
             _textfieldAddPostfix.Hidden = string.IsNullOrEmpty(CurrentLabelObject.Postfix);
 
             _tgShowDate.Checked = VM.ShowDate; 
