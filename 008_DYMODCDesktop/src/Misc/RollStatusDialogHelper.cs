@@ -195,11 +195,7 @@ namespace DYMO.DCDesktop.Misc
 		private async Task CustomConsumablesDownloadSuccess(string insertedSku)
 		{
 			_customConsumablesReadyDialogIsOpen = true;
-			var result = await _userInteractionService.ShowOKBox(DesktopLoc.DownloadComplete, string.Format(DesktopLoc.CustomConsumablesReady, insertedSku), DesktopLoc.Close, null, null);
-			if (result == DYMOMessageBoxResult.OK)
-			{
-				_customConsumablesReadyDialogIsOpen = false;
-			}
+			await _userInteractionService.ShowOKBox(DesktopLoc.DownloadComplete, string.Format(DesktopLoc.CustomConsumablesReady, insertedSku), DesktopLoc.Close, null, null);
 			_customConsumablesReadyDialogIsOpen = false;
 		}
 
