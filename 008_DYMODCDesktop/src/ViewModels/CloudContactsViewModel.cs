@@ -147,40 +147,40 @@ public class CloudContactsViewModel : BaseContactsViewModel
         IsLoading = true;
         try
         {
-        var accessToken = await _helper.GetAccessToken(token);
-        if (!string.IsNullOrEmpty(accessToken))
-        {
-            var contacts = await _helper.GetContacts(accessToken);
-            var newContacts = new EnumerableCollection<CloudListEntry>();
-            foreach (var contact in contacts)
+            var accessToken = await _helper.GetAccessToken(token);
+            if (!string.IsNullOrEmpty(accessToken))
             {
-                // Contacts with no name and no mailing address are skipped; DefaultMailingAddress
-                // is dereferenced, so it must not be null.
-                if (string.IsNullOrWhiteSpace(contact.FullName) && string.IsNullOrWhiteSpace(contact.DefaultMailingAddress.Value))
+                var contacts = await _helper.GetContacts(accessToken);
+                var newContacts = new EnumerableCollection<CloudListEntry>();
+                foreach (var contact in contacts)
                 {
-                    continue;
+                    // Contacts with no name and no mailing address are skipped; DefaultMailingAddress
+                    // is dereferenced, so it must not be null.
+                    if (string.IsNullOrWhiteSpace(contact.FullName) && string.IsNullOrWhiteSpace(contact.DefaultMailingAddress.Value))
+                    {
+                        continue;
+                    }
+
+                    var entry = new CloudListEntry(contact)
+                    {
+                        CheckCommand = SelectionOperations.SelectedEntryCommand,
+                    };
+
+                    newContacts.Add(entry);
                 }
 
-                var entry = new CloudListEntry(contact)
-                {
-                    CheckCommand = SelectionOperations.SelectedEntryCommand,
-                };
+                // The sort on RawData is immediately replaced by the chosen order in OrderContactsBy.
+                Contacts = new EnumerableCollection<CloudListEntry>(newContacts.OrderBy(o => o.RawData));
+                OrderContactsBy();
 
-                newContacts.Add(entry);
+                // A fresh load starts with nothing selected.
+                SelectionOperations.SelectedEntries = new List<AddressListEntry>();
+
+                RefreshFilteredContacts();
+                ContactsCollectionChanged?.Invoke(this, EventArgs.Empty);
+
+                _isInitialized = true;
             }
-
-            // The sort on RawData is immediately replaced by the chosen order in OrderContactsBy.
-            Contacts = new EnumerableCollection<CloudListEntry>(newContacts.OrderBy(o => o.RawData));
-            OrderContactsBy();
-
-            // A fresh load starts with nothing selected.
-            SelectionOperations.SelectedEntries = new List<AddressListEntry>();
-
-            RefreshFilteredContacts();
-            ContactsCollectionChanged?.Invoke(this, EventArgs.Empty);
-
-            _isInitialized = true;
-        }
         }
         catch (Exception e)
         {
