@@ -84,12 +84,8 @@ namespace DYMO.WebApi.Server.Controllers
             defaultLabel.Label = new ConsumableModel();
             defaultLabel.Label.CompatiblePrinterType = printerType;
 
-            string labelName = DefaultLabel.DefaultName;
-            string labelPreview = DefaultLabel.DefaultLabelPreview;
-            // The out arguments replace both values set just above, so labelName and labelPreview
-            // always come from DefaultLabel. The stored preview is also replaced by the one
-            // rendered below.
-            var label = DefaultLabel.GetDefaultLabel(out labelName, out labelPreview);
+            // The stored preview is replaced by the one rendered below.
+            var label = DefaultLabel.GetDefaultLabel(out var labelName, out _);
             // The stored label XML arrives entity-escaped. Only these four entities are turned
             // back into characters, in this order, before the XML is loaded. Any "&amp;" stays as
             // it is.

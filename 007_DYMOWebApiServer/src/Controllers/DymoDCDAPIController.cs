@@ -148,9 +148,7 @@ namespace DYMO.WebApi.Server.Controllers
             var label = new LabelToPrintModel();
             label.Label = new ConsumableModel();
             label.Label.CompatiblePrinterType = printerType;
-            var labelName = DefaultLabel.DefaultName;
-            var tempImageBase64 = DefaultLabel.DefaultLabelPreview;
-            var labelXml = DefaultLabel.GetDefaultLabel(out labelName, out tempImageBase64);
+            var labelXml = DefaultLabel.GetDefaultLabel(out var labelName, out _);
             // The default label comes back with XML entities escaped, and they are turned back
             // into markup before loading.
             label.Label.XML = labelXml.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&apos;", "'"); ;
@@ -166,8 +164,6 @@ namespace DYMO.WebApi.Server.Controllers
             {
                 _labelLock.Release();
             }
-            // labelName is overwritten by the out parameter, so the name comes from DefaultLabel,
-            // not from the initial value.
             label.Label.Name = labelName;
             response.Status = label != null;
             response.ResponseValue = label;
