@@ -37,7 +37,12 @@ namespace DYMO.WebApi.Mac.Host
         {
             try
             {
-                File.WriteAllBytes(Path.Combine(Path.GetFullPath("/tmp"), "DYMOService.pfx"), exchangeCert.Export(X509ContentType.Pfx, "LabelWriter"));
+                // The file holds the private key: it is made anew, readable by its owner alone (the
+                // install script reads it with administrator rights).
+                string pfxFile = Path.Combine(Path.GetFullPath("/tmp"), "DYMOService.pfx");
+                File.Delete(pfxFile);
+                using (var stream = new FileStream(pfxFile, new FileStreamOptions { Mode = FileMode.CreateNew, Access = FileAccess.Write, UnixCreateMode = UnixFileMode.UserRead | UnixFileMode.UserWrite }))
+                    stream.Write(exchangeCert.Export(X509ContentType.Pfx, "LabelWriter"));
             }
             catch (Exception ex)
             {

@@ -27,6 +27,7 @@ namespace DYMO.Tests.DCDesktopJobs
                                        { "SSID": "Guest", "BSSID": "00-11-22-33-44-66", "Security": "Open", "Encryption": "Open", "SignalStrength": 40 },
                                        { "SSID": "Lab", "BSSID": "00-11-22-33-44-77", "Security": "WPA2_802_1x", "Encryption": "WEP_TKIP", "SignalStrength": 30 } ],
                 "Firmware": { "Version": "1.2.3", "AvailableVersion": "1.2.4" } },
+              { "Name": "Wi-Fi 550", "DriverName": "DYMO LabelWriter 550", "Connection": "Wireless" },
               { "Name": "FwFail", "DriverName": "DYMO LabelWriter 550", "Firmware": { "AvailableVersion": "1.1", "AvailableFile": "fw-fail-1.1.bin" } },
               { "Name": "FwBlocked", "DriverName": "DYMO LabelWriter 550", "Firmware": { "Version": "1.0", "AvailableVersion": "1.1", "Blockers": "PrinterIsOffline" } },
               { "Name": "Mobile", "DriverName": "DYMO MobileLabeler", "Model": "LabelManager", "Family": "LabelManager", "Dpi": 180,

@@ -36,6 +36,8 @@ namespace DYMO.Tests.DCDesktopJobs
                 Wait.Until(() => Printers.CurrentPrinter == twin);
                 Assert.Same(twin, ((IPrinterServicePreferences)Preferences).LastUsedPrinter);
                 Assert.Same(twin, region.CurrentPrinterViewModel.Printer);
+                // Each printer in the list shows how it is connected.
+                Assert.Equal(DYMO.DCDesktop.ViewModels.PrinterInfo.PrinterStatusIcon.Wifi, region.PrinterInfos.Single(i => i.Printer.Name == "Wi-Fi 550").ConnectionInfo.StatusIcon);
             }
             finally
             {
@@ -68,6 +70,30 @@ namespace DYMO.Tests.DCDesktopJobs
             {
                 status.UseBothRolls = false;
                 status.Dispose();
+            }
+        }
+
+        [Fact]
+        public async Task ARollsLabelsRemainingAreHiddenWhileItsPrinterIsDisconnected()
+        {
+            var twin = PrinterBench.Printer("Twin");
+            var connection = (DYMO.LabelAPI.Helpers.IPrinterInfo)twin.PrinterCommunication;
+            var roll = new DYMO.DCDesktop.ViewModels.PrinterInfo.RollInfoViewModel(twin);
+            var entry = Saved("Twin");
+            try
+            {
+                Assert.False(roll.RollStatusVM.HideLabelsRemaining);
+                entry.Connected = false;
+                PrintersFile.Save(entry);
+                await connection.RefreshPrinterConnection();
+                Assert.True(roll.RollStatusVM.HideLabelsRemaining);
+            }
+            finally
+            {
+                entry.Connected = true;
+                PrintersFile.Save(entry);
+                await connection.RefreshPrinterConnection();
+                roll.Dispose();
             }
         }
 

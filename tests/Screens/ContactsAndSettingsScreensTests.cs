@@ -151,6 +151,11 @@ namespace DYMO.Screens.Tests
             var import = (OldImportFromDataFileViewController)typeof(ManageContactsViewController).GetField("_oldImportFromDataFileVC", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
             Toggle(import, "_firstRowIsColumnHeader");
             DesignerApp.Click(import, "_autoButton");
+            // The next record's values are shown in place of the first's.
+            DesignerApp.Click(import, "_nextRecordButton");
+            var rows = (DYMO.DCDesktop.Mac.DataSources.ImportedRowCollectionViewDataSource)typeof(OldImportFromDataFileViewController).GetField("source", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(import);
+            var shown = DesignerApp.OnMain(() => rows.Items.Select(r => r.TextValue).ToList());
+            Assert.Equal(new[] { "Bo Ray", "3 Elm Rd", "Austin, TX 73301" }, shown);
             DesignerApp.Click(import, "_importButton");
 
             Assert.True(SpinWait.SpinUntil(() => AddressBookDB.Instance.GetEntriesForList(list).Result.Count == 2, 10000));

@@ -17,6 +17,8 @@ namespace DYMO.Tests.WebApiHost
             DymoWebApiContext.Setup();
 
             Assert.Contains("security.enterprise_roots.enabled", File.ReadAllText(Path.Combine(profile, "user.js")));
+            // The exchange certificate with its private key, left for the install script: its owner's alone.
+            Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode("/tmp/DYMOService.pfx"));
         }
     }
 }

@@ -37,10 +37,10 @@ namespace DYMO.DCDesktop.Mac.CustomControls {
         public IEnumerable<ILabelObjectCapabilities> LabelObjects {
             get { return _labelObjects; }
             set {
-                // Setting null throws here. A different sequence appends its menu items after the
-                // old ones rather than replacing them.
+                // Setting null throws here. A different sequence replaces the old menu items.
                 if (!value.Equals(_labelObjects)) {
                     _labelObjects = value;
+                    PopUpMenu.RemoveAllItems();
                     // Menu order follows OrderIndex, not the order of the sequence.
                     foreach (ILabelObjectCapabilities item in LabelObjects.OrderBy(a => a.OrderIndex)) {
                         IconHeaderMenuItem<ILabelObjectCapabilities> submenuItem = new IconHeaderMenuItem<ILabelObjectCapabilities>(item.IconName, item.DisplayName, item);

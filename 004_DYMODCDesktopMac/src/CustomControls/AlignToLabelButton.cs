@@ -64,7 +64,7 @@ namespace DYMO.DCDesktop.Mac.CustomControls
                         imageName = "align-label-left";
                         break;
                     case EAlignToLabel.Middle:
-                        label = ActionBarLoc.Center;
+                        label = ActionBarLoc.Middle;
                         imageName = "align-label-middle";
                         break;
 					case EAlignToLabel.Top:

@@ -46,11 +46,9 @@ namespace DYMO.DCDesktop.Mac.Views
                     _checkBox.IsChecked = value;
                     NSCursor.ArrowCursor.Set();
                     _ignoreEvent = false;
-
-                    // The edit button shows only while the item is selected, and only when the
-                    // checkbox had to be changed.
-                    CanEditObjectButtonClick = value;
                 }
+                // The edit button shows only while the item is selected.
+                CanEditObjectButtonClick = value;
             }
         }
 

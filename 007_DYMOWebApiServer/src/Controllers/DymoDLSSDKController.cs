@@ -98,6 +98,9 @@ namespace DYMO.WebApi.Server.Controllers
                 // Check if the fileName is a local path
                 if (IsLocalPath(fileName))
                 {
+                    if (!_allowedLabelExtensions.Contains(Path.GetExtension(new Uri(fileName).LocalPath)))
+                        return BadRequest("The specified file path is not permitted.");
+
                     _labelInstance.LoadLabelFromFilePath(fileName);
                 }
                 else
@@ -417,6 +420,10 @@ namespace DYMO.WebApi.Server.Controllers
                 {
                     System.Net.HttpWebRequest request = (System.Net.HttpWebRequest)WebRequest.Create(imageUri);
                     System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)request.GetResponse();
+                    // Only an image is handed back, as only image files are read above.
+                    if (!response.ContentType.StartsWith("image/", StringComparison.OrdinalIgnoreCase))
+                        return BadRequest("The specified address is not an image.");
+
                     Stream imageStream = response.GetResponseStream();
 
                     using (var ms = new MemoryStream())
@@ -597,6 +604,10 @@ namespace DYMO.WebApi.Server.Controllers
         // Only load image files with known image extensions (prevents reading arbitrary file types).
         private static readonly HashSet<string> _allowedImageExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
             { ".png", ".jpg", ".jpeg", ".gif", ".bmp", ".tif", ".tiff" };
+
+        // Only label files are opened by a local path.
+        private static readonly HashSet<string> _allowedLabelExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+            { ".dymo", ".label" };
 
         private static bool IsImagePathAllowed(string canonicalPath)
             => _allowedImageExtensions.Contains(Path.GetExtension(canonicalPath));

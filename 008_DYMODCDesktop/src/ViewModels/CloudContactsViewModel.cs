@@ -211,9 +211,8 @@ public class CloudContactsViewModel : BaseContactsViewModel
     protected override Task UpdateEntryAsync(AddressListEntry entry, string correctedAddress)
     {
         entry.ABEntry.Address = correctedAddress;
-        // RawData is rebuilt from the first name only, while the constructor builds it from
-        // FullName.
-        entry.RawData = string.Format("{0}\r\n{1}", entry.ABEntry.FirstName, entry.ABEntry.Address);
+        // RawData keeps its first line, the full name the constructor wrote.
+        entry.RawData = string.Format("{0}\r\n{1}", entry.RawData.Split("\r\n")[0], entry.ABEntry.Address);
 
         return Task.CompletedTask;
     }

@@ -462,8 +462,8 @@ namespace DYMO.DCDesktop.ViewModels
                 // Reads the whole sheet again and always restarts at the first row.
                 ImportedDataTable = Importer.GetDataTableFromFile(_currentFileName, SelectedTableName , FirstRowAsHeaders);
                 CurrentIndex = 0;
-                HandleImportedDataTable();
             }
+            HandleImportedDataTable();
 
             OnPropertyChanged("CurrentItemPosition");
             OnPropertyChanged("TotalItems");

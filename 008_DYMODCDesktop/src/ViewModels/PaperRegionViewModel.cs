@@ -324,12 +324,10 @@ namespace DYMO.DCDesktop.ViewModels
                 if (DetailsMode)
                 {
                     // In details mode, opening the popup preselects the non-Recent stack whose
-                    // name matches the current label. If none matches, null is passed to
-                    // CloneWithOrientationSet.
-                    DetailsLabelInfoWrapper =
-                        CloneWithOrientationSet(
-                            Papers.FirstOrDefault(
-                                u => (u.DisplayName == CurrentLabelInfo.Name) && (u.GroupType != ELabelGroupType.Recent)));
+                    // name matches the current label. If none matches, none is preselected.
+                    MultipleLabelInfoWrapper match = Papers.FirstOrDefault(
+                                u => (u.DisplayName == CurrentLabelInfo.Name) && (u.GroupType != ELabelGroupType.Recent));
+                    DetailsLabelInfoWrapper = match != null ? CloneWithOrientationSet(match) : null;
                 }
             }
             else
@@ -747,9 +745,8 @@ namespace DYMO.DCDesktop.ViewModels
             }
             OnPropertyChanged("CurrentLabelInfo");
 
-            // The cached CurrentLabelInfoWrapper is null when there is no current label. This call
-            // then throws NullReferenceException.
-            CurrentLabelInfoWrapper.RespondToChangeInUnitsOfMeasurement();
+            // The cached CurrentLabelInfoWrapper is null when there is no current label.
+            CurrentLabelInfoWrapper?.RespondToChangeInUnitsOfMeasurement();
             OnPropertyChanged("CurrentLabelInfoWrapper");
         }
 

@@ -68,8 +68,7 @@ namespace DYMO.DCDesktop.ViewModels.PrinterInfo
                     switch (connectionType)
                     {
                         case ConnectionType.Undefined: return PrinterStatusIcon.Virtual;
-                        // Wireless is shown with the LAN icon, not the WiFi one.
-                        case ConnectionType.Wireless: return PrinterStatusIcon.Lan;
+                        case ConnectionType.Wireless: return PrinterStatusIcon.Wifi;
                         case ConnectionType.WiFi: return PrinterStatusIcon.Wifi;
                         case ConnectionType.Network: return PrinterStatusIcon.Lan;
                         case ConnectionType.USB: return PrinterStatusIcon.Usb;

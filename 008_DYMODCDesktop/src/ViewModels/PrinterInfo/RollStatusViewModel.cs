@@ -54,6 +54,7 @@ namespace DYMO.DCDesktop.ViewModels.PrinterInfo
         {
             _rootVM = rootVM;
             RootVM.RollStatusChanged += OnRollStatusChanged;
+            RootVM.ConnectedChanged += OnRollStatusChanged;
             Update();
         }
 
@@ -280,6 +281,7 @@ namespace DYMO.DCDesktop.ViewModels.PrinterInfo
         public virtual void Dispose()
         {
             RootVM.RollStatusChanged -= OnRollStatusChanged;
+            RootVM.ConnectedChanged -= OnRollStatusChanged;
         }
 
         #endregion

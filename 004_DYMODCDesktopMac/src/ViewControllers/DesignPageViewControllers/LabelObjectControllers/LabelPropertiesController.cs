@@ -227,7 +227,7 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.DesignPageViewControllers.LabelObje
             Bindings.Add(Binding<bool>.Create().FromSource(ViewModel, nameof(ViewModel.HasFixedLength)).
                  ToDestination(_toggleFixedLength, nameof(_toggleFixedLength.Checked)).TwoWay().Bind());
 
-            // The label-length row is hidden when a fixed length is set.
+            // The label-length row shows only while a fixed length is set.
             Bindings.Add(Binding<bool>.Create().FromSource(ViewModel, nameof(ViewModel.HasFixedLength)).
                 ToDestination(_stackViewLabelLength, nameof(_stackViewLabelLength.Hidden)).WithConverter(new InverseBoolConverter()).Bind());
 

@@ -57,9 +57,8 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterStatus
         #region Binding
         protected override void InitializeBindings()
         {
-            // ConfigEnabled only enables or disables the switches. It never sets whether they are
-            // checked, and the binding is one-way, so the view model cannot push a value back into
-            // them.
+            // ConfigEnabled only enables or disables the switches. Whether they are checked comes
+            // from the two bindings below.
             Bindings.Add(
 				Binding<bool>.Create()
 							 .FromSource(ViewModel, nameof(ViewModel.ConfigEnabled))
@@ -74,20 +73,19 @@ namespace DYMO.DCDesktop.Mac.ViewControllers.Dialogs.PrinterStatus
 							 .OneWay()
 							 .Bind());
 
-			// The source here is the switch and the destination is the view model. User toggles
-			// flow into IsClientModeOn, and the mode the printer reports moves the switch back
-			// through the same two-way binding.
+			// The source here is the view model, so the switch first shows the mode the printer
+			// reports. User toggles flow back into IsClientModeOn through the same two-way binding.
 			Bindings.Add(
                 Binding<bool>.Create()
-                             .FromSource(_clientToggleSwitch, nameof(_clientToggleSwitch.Checked))
-                             .ToDestination(ViewModel, nameof(ViewModel.IsClientModeOn))
+                             .FromSource(ViewModel, nameof(ViewModel.IsClientModeOn))
+                             .ToDestination(_clientToggleSwitch, nameof(_clientToggleSwitch.Checked))
                              .Bind());
 
             // Same direction as the client switch, both ways.
             Bindings.Add(
                             Binding<bool>.Create()
-                                         .FromSource(_apToggleSwitch, nameof(_apToggleSwitch.Checked))
-                                         .ToDestination(ViewModel, nameof(ViewModel.IsAPModeOn))
+                                         .FromSource(ViewModel, nameof(ViewModel.IsAPModeOn))
+                                         .ToDestination(_apToggleSwitch, nameof(_apToggleSwitch.Checked))
                                          .Bind());
         }
         #endregion
